@@ -1,0 +1,10 @@
+public class AchievementVO : BaseVO
+{
+	public AchievementItemVO[] items;
+}
+
+public class AchievementClaimVO : BaseVO
+{
+	public bool bClaimSuccessfully;
+	public int ID;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class AppLangVO
+{
+	public Dictionary<string, string> lang;
+}

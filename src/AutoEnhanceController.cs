@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AutoEnhanceController
+{
+	private EnhanceView enhanceView;
+	
+	public AutoEnhanceController()
+	{
+	}
+}

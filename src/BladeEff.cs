@@ -1,0 +1,22 @@
+using PrivetorLab.Logic;
+using Skills;
+using UnityEngine;
+
+public class BladeEff : MonoBehaviour
+{
+	public BladeEff()
+	{
+	}
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+
+	public void Test()
+	{
+	}
+}

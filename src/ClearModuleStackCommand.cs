@@ -1,0 +1,20 @@
+using UnityEngine;
+using PureMVC.Patterns;
+using PureMVC.Interfaces;
+using PrideRo;
+using KabamLogger;
+
+public class ClearModuleStackCommand : SimpleCommand
+{
+	public override void Execute (INotification notification)
+	{
+		ModuleStackProxy moduleStackProxy = Facade.RetrieveProxy("ModuleStackProxy") as ModuleStackProxy;
+		if (notification.Body != null) {
+			bool keepCurrentModule = (bool)notification.Body;
+			moduleStackProxy.ClearModule (keepCurrentModule);
+		} else {
+			moduleStackProxy.ClearModule(false);
+		}
+		
+	}
+}

@@ -1,0 +1,4 @@
+public class ClickMask : UnityEngine.MonoBehaviour
+{
+    private void OnClick(){}
+}

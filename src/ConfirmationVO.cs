@@ -1,0 +1,88 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// <para>Confirmation VO. </para>
+/// </summary>
+public class ConfirmationVO
+{
+	public delegate void ConfirmCallback(bool yes);
+
+	public const int BUTTON_NONE = 0;
+	public const int BUTTON_OK = 1;
+	public const int BUTTON_CANCEL = 2;
+	public const int BUTTON_OK_CANCEL = 3;
+	public string title;
+	public string description;
+	public string bottomtips; // 底部的提示信息
+	public string okKey;
+	public string cancelKey;
+	public int buttonFlag;
+	public ConfirmCallback confirmCallBack;
+	public Action OkClickHandler; // 更特殊的, 玩家点击确认按钮的回调函数
+	public Action CancleClickHandler;
+	public Action<object, bool> confirmWithSenderCB;
+	public bool bShowNext;
+
+	bool bIngoreMask;
+
+	public int frameType;
+
+	public ConfirmationVO (string description, string title = "", int buttonFlag = BUTTON_OK_CANCEL, ConfirmCallback callBack = null, bool ignoreMask = false)
+	{
+		this.title = title;
+		this.description = description;
+		this.buttonFlag = buttonFlag;
+		bIngoreMask = ignoreMask;
+		this.confirmCallBack = callBack;
+		this.bottomtips = string.Empty;
+		DescPivot = UIWidget.Pivot.Center;
+		SetButtonString ();
+	}
+
+	public ConfirmationVO (string description, string title = "", string bottomtips = "", int buttonFlag = BUTTON_OK_CANCEL, ConfirmCallback callBack = null, bool ignoreMask = false)
+	{
+		this.bottomtips = bottomtips;
+		this.title = title;
+		this.description = description;
+		this.buttonFlag = buttonFlag;
+		bIngoreMask = ignoreMask;
+		this.confirmCallBack = callBack;
+		DescPivot = UIWidget.Pivot.Center;
+		SetButtonString ();
+	}
+
+	public bool ShowToggle {
+		get;
+		set;
+	}
+
+	public UIWidget.Pivot DescPivot {
+		get;
+		set;
+	}
+
+	public int TimeOut { 
+		get;
+		set;
+	}
+
+	public void SetButtonString ()
+	{
+		okKey = DataStr.getLocalString ("common.ok");
+		cancelKey = DataStr.getLocalString ("common.cancel");
+	}
+
+	public void SetButtonString (string key1, string key2)
+	{
+		okKey = DataStr.getString (key1);
+		cancelKey = DataStr.getString (key2);
+	}
+
+	public bool IngoreMask {
+		get { return bIngoreMask; }
+		set { bIngoreMask = value; }
+	}
+
+	public string Description { get { return description; } set { description = value; } }
+}

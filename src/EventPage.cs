@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class EventPage : MonoBehaviour
+{
+	void Start ()
+	{
+	}
+
+	void Update ()
+	{
+	}
+}

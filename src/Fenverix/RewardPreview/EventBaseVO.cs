@@ -1,0 +1,9 @@
+namespace Fenverix.RewardPreview
+{
+	public class EventBaseVO
+	{
+		public int eventType;
+
+		public int eventId;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Fenverix.Tournament
+{
+	public class TournamentType
+    {
+		public const string RANDOM_ARENA = "RandomArena";
+	}
+}

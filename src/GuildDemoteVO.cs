@@ -1,0 +1,4 @@
+public class GuildDemoteVO : BaseVO
+{
+        public int status = 1;
+}

@@ -1,0 +1,4 @@
+public class GuildDisbandVO : GuildInfoVO
+{
+    public int status = 1;
+}

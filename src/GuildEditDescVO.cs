@@ -1,0 +1,4 @@
+public class GuildEditDescVO : BaseVO
+{
+        public int status = 1;
+}

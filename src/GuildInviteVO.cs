@@ -1,0 +1,4 @@
+public class GuildInviteVO : BaseVO
+{
+        public int status = 1;
+}

@@ -1,0 +1,4 @@
+public class GuildJoinVO : GuildVO
+{
+    public int status = 1;
+}

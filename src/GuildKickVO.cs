@@ -1,0 +1,4 @@
+public class GuildKickVO : BaseVO
+{
+        public int status = 1;
+}

@@ -1,0 +1,4 @@
+public class GuildLeaveVO : BaseVO
+{
+        public int status = 1;
+}

@@ -1,0 +1,4 @@
+public class GuildPromoteVO : BaseVO
+{
+        public int status = 1;
+}

@@ -1,0 +1,4 @@
+public class GuildUndisbandVO : GuildInfoVO
+{
+    public int status = 1;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class HelpSideContent : MonoBehaviour
+{
+	//=====================================================
+	// Unity
+	//=====================================================
+	void Start()
+	{
+		
+	}
+	
+	void Update()
+	{
+
+	}
+
+	
+}

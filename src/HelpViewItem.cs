@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class HelpViewItem : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class KBMessageItem : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+}

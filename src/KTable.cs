@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public  class KTable : MonoBehaviour {
+
+    public UITable table;
+
+    void OnEnable() {
+        table.Reposition();
+    }
+}

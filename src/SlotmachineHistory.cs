@@ -1,0 +1,4 @@
+public class SlotmachineHistory
+{
+    public bool history;
+}

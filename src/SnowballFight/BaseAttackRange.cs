@@ -1,0 +1,11 @@
+namespace SnowballFight
+{
+	public abstract class BaseAttackRange : IAttackRange
+	{
+		#region IAttackRange implementation
+		
+		public abstract int[] GetAttackRange (int target,int level);
+		
+		#endregion
+	}
+}

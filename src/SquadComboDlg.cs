@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class SquadComboDlg : MonoBehaviour
+{
+	public GameObject dlg;
+
+	void Awake()
+	{
+
+	}
+
+	void Start()
+	{
+		PrideRo.Utils.BindButtonClickEvent(dlg, "OnDlgTap", gameObject);
+	}
+
+	void OnDlgTap()
+	{
+		gameObject.SetActive(false);
+	}
+}

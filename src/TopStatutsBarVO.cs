@@ -1,0 +1,5 @@
+public class TopStatutsBarVO
+{
+	public string titleName;
+	public string titleKey;
+}

@@ -1,0 +1,5 @@
+public class TournamentLeagueRequirement
+{
+	public string requireType;
+	public string[] requireParam;
+}

@@ -1,0 +1,4 @@
+public class TournamentType
+{
+	public const string RANDOM_ARENA = "RandomArena";
+}

@@ -1,0 +1,5 @@
+public class VipGachaEventVO : GachaEventVO
+{
+        public int itemId;
+        public int itemCount = 1;
+}
