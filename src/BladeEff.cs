@@ -1,5 +1,3 @@
-using PrivetorLab.Logic;
-using Skills;
 using UnityEngine;
 
 public class BladeEff : MonoBehaviour

@@ -1,9 +1,7 @@
 using UnityEngine;
 using PrivetorLab.Core;
-using Bingo.Task;
 using PrideRo;
 using System;
-using Privetor.DataCenter;
 
 public class ItemObj : MonoBehaviour
 {

@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/**
+ * What the back key (Android's escape) does: screens and dialogs register the method it should call on
+ * their GameObject while they are shown; OnEscape calls the one of the highest priority, the latest
+ * registered first among equals. With none registered the back key quits the game: QuitGame is set and the
+ * app pauses, where AppPauseCommand schedules the local pushes and then quits.
+ */
+public static class EscapeResponseManager
+{
+	public static class Priority
+	{
+		/** a screen */
+		public const int Normal = 0;
+		/** a dialog or pop-up over a screen */
+		public const int PopUp = 1;
+	}
+
+	private class Response
+	{
+		public GameObject target;
+		public string method;
+		public int priority;
+	}
+
+	private static readonly List<Response> mResponses = new List<Response>();
+
+	/** set when the back key asked to quit the game */
+	public static bool QuitGame;
+
+	/**
+	 * Makes the back key send method to target (replacing what target had registered).
+	 */
+	public static void RegisterResponse(GameObject target, string method, int priority = Priority.Normal)
+	{
+		if (target == null || string.IsNullOrEmpty(method))
+		{
+			return;
+		}
+		UnRegisterResponse(target);
+		Response response = new Response();
+		response.target = target;
+		response.method = method;
+		response.priority = priority;
+		mResponses.Add(response);
+	}
+
+	public static void UnRegisterResponse(GameObject target)
+	{
+		mResponses.RemoveAll(r => r.target == null || r.target == target);
+	}
+
+	/**
+	 * The back key was pressed.
+	 */
+	public static void OnEscape()
+	{
+		mResponses.RemoveAll(r => r.target == null);
+
+		Response top = null;
+		foreach (Response r in mResponses)
+		{
+			if (r.target.activeInHierarchy && (top == null || r.priority >= top.priority))
+			{
+				top = r;
+			}
+		}
+
+		if (top != null)
+		{
+			top.target.SendMessage(top.method, SendMessageOptions.DontRequireReceiver);
+		}
+		else
+		{
+			QuitGame = true;
+			ApplicationFacade.Instance.SendNotification("app_pause", true);
+		}
+	}
+}

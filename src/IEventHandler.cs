@@ -1,0 +1,7 @@
+/// <summary>
+/// A component told by AnimationEventHandler that an animation has ended.
+/// </summary>
+public interface IEventHandler
+{
+	void EventHanlder();
+}

@@ -1,0 +1,28 @@
+// Stand-in for Google Play Games sign-in: a scene object that answers signed out.
+using UnityEngine;
+
+public class GoogleGameCenter : MonoBehaviour
+{
+	static GoogleGameCenter instance;
+
+	/** Whether the player is signed in; false, only a test would set it. */
+	public static bool Authenticated;
+
+	/** The service's object, made on first use. */
+	public static GoogleGameCenter Instance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				instance = new GameObject("GoogleGameCenter").AddComponent<GoogleGameCenter>();
+			}
+			return instance;
+		}
+	}
+
+	public bool IsAuthenticated()
+	{
+		return Authenticated;
+	}
+}

@@ -1,0 +1,111 @@
+// Stand-in for NGUI's UICheckbox: a toggle (or a radio button among the checkboxes under radioButtonRoot) that shows its check sprite and tells onStateChange and its event receiver.
+using UnityEngine;
+
+public class UICheckbox : MonoBehaviour
+{
+	public delegate void OnStateChange(bool state);
+
+	/** The checkbox whose change is being told. */
+	public static UICheckbox current;
+
+	public UISprite checkSprite;
+	public UILabel text;
+	public bool startsChecked = true;
+	public Transform radioButtonRoot;
+	public bool optionCanBeNone;
+	public GameObject eventReceiver;
+	public string functionName = "OnActivate";
+	public OnStateChange onStateChange;
+
+	bool mChecked = true;
+	bool mStarted;
+
+	public bool isChecked
+	{
+		get { return mChecked; }
+		set
+		{
+			if (radioButtonRoot == null || value || optionCanBeNone || !mStarted)
+			{
+				Set(value);
+			}
+		}
+	}
+
+	/** Shows or hides the check sprite alone, leaving the state as it is. */
+	public bool SetCheckSprite
+	{
+		set
+		{
+			if (checkSprite != null)
+			{
+				checkSprite.alpha = value ? 1f : 0f;
+			}
+		}
+	}
+
+	void Awake()
+	{
+		if (eventReceiver == null)
+		{
+			eventReceiver = gameObject;
+		}
+	}
+
+	void Start()
+	{
+		if (eventReceiver == null)
+		{
+			eventReceiver = gameObject;
+		}
+		mChecked = !startsChecked;
+		mStarted = true;
+		Set(startsChecked);
+	}
+
+	void OnClick()
+	{
+		if (enabled)
+		{
+			isChecked = !isChecked;
+		}
+	}
+
+	void Set(bool state)
+	{
+		if (!mStarted)
+		{
+			mChecked = state;
+			startsChecked = state;
+			SetCheckSprite = state;
+			return;
+		}
+		if (mChecked == state)
+		{
+			return;
+		}
+		if (radioButtonRoot != null && state)
+		{
+			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+			{
+				if (cb != this && cb.radioButtonRoot == radioButtonRoot)
+				{
+					cb.Set(false);
+				}
+			}
+		}
+		mChecked = state;
+		SetCheckSprite = state;
+		UICheckbox previous = current;
+		current = this;
+		if (onStateChange != null)
+		{
+			onStateChange(mChecked);
+		}
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+		{
+			eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
+		}
+		current = previous;
+	}
+}

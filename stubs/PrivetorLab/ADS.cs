@@ -1,0 +1,12 @@
+// Stand-in for the maker's shared SDK, PrivetorLab.ADS: advertising networks and their tracking. No ad is shown, nothing is sent or recorded.
+using System.Collections.Generic;
+
+namespace PrivetorLab.ADS
+{
+	public static class KADS
+	{
+		public static void TrackNanigansEvent(string userId, string type, string name, Dictionary<string, string> extra)
+		{
+		}
+	}
+}

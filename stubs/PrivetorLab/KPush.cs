@@ -1,0 +1,39 @@
+// Stand-in for the maker's shared SDK, PrivetorLab.KPush: local push notifications. Nothing is scheduled or recorded.
+using System;
+
+namespace PrivetorLab.KPush
+{
+	/** A notification to show some seconds from now. */
+	public class PushVO
+	{
+		public string message;
+		public DateTime date;
+
+		public PushVO(string message, int seconds)
+		{
+			this.message = message;
+			date = DateTime.Now.AddSeconds(seconds);
+		}
+
+		/** Whether there is something to show, in the future. */
+		public bool available
+		{
+			get { return !string.IsNullOrEmpty(message) && date > DateTime.Now; }
+		}
+	}
+
+	public static class PushMgr
+	{
+		public static void init()
+		{
+		}
+
+		public static void clearAllLocalPush()
+		{
+		}
+
+		public static void localPush(PushVO push)
+		{
+		}
+	}
+}

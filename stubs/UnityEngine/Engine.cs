@@ -1,0 +1,480 @@
+// Stand-in for the Unity player's loop: it wakes components, runs Start, Update, coroutines, Invoke and LateUpdate each frame, and destroys what was marked.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Engine
+	{
+		/** How deep a placeholder fills serialized fields with blank children. */
+		public const int PlaceholderDepth = 3;
+
+		internal static readonly List<GameObject> roots = new List<GameObject>();
+		internal static readonly List<Object> destroyQueue = new List<Object>();
+		internal static readonly List<Behaviour> live = new List<Behaviour>();
+		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+		internal static readonly List<Timer> timers = new List<Timer>();
+		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+
+		internal class Timer
+		{
+			public readonly MonoBehaviour owner;
+			public readonly string method;
+			public readonly Action action;
+			public float due;
+			public readonly float repeat;
+
+			public Timer(MonoBehaviour owner, string method, float delay, float repeat)
+			{
+				this.owner = owner;
+				this.method = method;
+				this.due = Time.time + delay;
+				this.repeat = repeat;
+			}
+
+			public Timer(Action action, float delay)
+			{
+				this.action = action;
+				this.due = Time.time + delay;
+				this.repeat = -1f;
+			}
+		}
+
+		public static IEnumerable<GameObject> Roots()
+		{
+			return roots.ToArray();
+		}
+
+		/** Runs one frame of dt seconds. */
+		public static void Step(float dt)
+		{
+			Time.Advance(dt);
+			foreach (Behaviour b in live.ToArray())
+			{
+				if (!b.started && b.isActiveAndEnabled)
+				{
+					b.started = true;
+					IEnumerator routine = Call(b, "Start") as IEnumerator;
+					if (routine != null && b is MonoBehaviour)
+					{
+						((MonoBehaviour)b).StartCoroutine(routine);
+					}
+				}
+			}
+			Each("Update");
+			foreach (Timer t in timers.ToArray())
+			{
+				if (t.due > Time.time || !timers.Contains(t))
+				{
+					continue;
+				}
+				if (t.repeat > 0f)
+				{
+					t.due += t.repeat;
+				}
+				else
+				{
+					timers.Remove(t);
+				}
+				if (t.action != null)
+				{
+					t.action();
+				}
+				else if (!t.owner.destroyed)
+				{
+					Invoke(t.owner, t.method, null);
+				}
+			}
+			foreach (Coroutine c in coroutines.ToArray())
+			{
+				c.Advance();
+			}
+			coroutines.RemoveAll(c => c.done);
+			Each("LateUpdate");
+			foreach (Object o in destroyQueue.ToArray())
+			{
+				destroyQueue.Remove(o);
+				Object.DestroyImmediate(o);
+			}
+		}
+
+		/** Runs frames of dt seconds until the given game time has passed. */
+		public static void Run(float seconds, float dt = 0.05f)
+		{
+			float end = Time.time + seconds;
+			do
+			{
+				Step(dt);
+			}
+			while (Time.time < end);
+		}
+
+		/** Forgets every object and timer: a new, empty scene. */
+		public static void Reset()
+		{
+			foreach (GameObject go in Roots())
+			{
+				go.DestroyNow();
+			}
+			roots.Clear();
+			destroyQueue.Clear();
+			live.Clear();
+			coroutines.Clear();
+			timers.Clear();
+		}
+
+		static void Each(string method)
+		{
+			foreach (Behaviour b in live.ToArray())
+			{
+				if (b.started && b.isActiveAndEnabled)
+				{
+					Call(b, method);
+				}
+			}
+		}
+
+		internal static void Later(float delay, Action action)
+		{
+			timers.Add(new Timer(action, delay));
+		}
+
+		internal static void Forget(Component c)
+		{
+			Behaviour b = c as Behaviour;
+			if (b != null)
+			{
+				live.Remove(b);
+			}
+			MonoBehaviour m = c as MonoBehaviour;
+			if (m != null)
+			{
+				m.StopAllCoroutines();
+				timers.RemoveAll(t => t.owner == m);
+			}
+		}
+
+		/** Wakes a component of an active object: Awake once, then OnEnable. */
+		internal static void Activate(Component c)
+		{
+			if (!c.awoken)
+			{
+				c.awoken = true;
+				if (c is Behaviour)
+				{
+					live.Add((Behaviour)c);
+				}
+				Call(c, "Awake");
+			}
+			Behaviour b = c as Behaviour;
+			if (b != null && b.enabled && !c.destroyed && c.gameObject.activeInHierarchy)
+			{
+				Call(c, "OnEnable");
+			}
+		}
+
+		/** An object became active (on) or inactive in the hierarchy: tells its components and its active children's. */
+		internal static void Propagate(GameObject go, bool on)
+		{
+			foreach (Component c in go.components.ToArray())
+			{
+				if (c.destroyed)
+				{
+					continue;
+				}
+				if (on)
+				{
+					Activate(c);
+				}
+				else
+				{
+					Behaviour b = c as Behaviour;
+					if (b != null && b.enabled && c.awoken)
+					{
+						Call(c, "OnDisable");
+					}
+					if (c is MonoBehaviour)
+					{
+						((MonoBehaviour)c).StopAllCoroutines();
+					}
+				}
+			}
+			for (int i = 0; i < go.transform.childCount; i++)
+			{
+				GameObject child = go.transform.GetChild(i).gameObject;
+				if (child.activeSelf)
+				{
+					Propagate(child, on);
+				}
+			}
+		}
+
+		/** Gives a placeholder's component what its prefab would: a blank child for each serialized object field, empty arrays and lists. */
+		internal static void FillPlaceholder(Component c, int depth)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null)
+					{
+						continue;
+					}
+					Type ft = f.FieldType;
+					if (ft == typeof(string))
+					{
+						f.SetValue(c, "");
+					}
+					else if (ft.IsArray)
+					{
+						f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					}
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+					{
+						f.SetValue(c, Activator.CreateInstance(ft));
+					}
+					else if (depth < PlaceholderDepth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
+					{
+						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
+						child.isAsset = c.gameObject.isAsset;
+						child.transform.SetParentQuiet(c.transform);
+						f.SetValue(c, ft == typeof(GameObject) ? (object)child : child.GetComponent(ft));
+					}
+				}
+			}
+		}
+
+		/** SendMessage: calls the method on every MonoBehaviour of the object that has it. */
+		internal static bool Message(GameObject go, string method, object value)
+		{
+			bool received = false;
+			foreach (Component c in go.components.ToArray())
+			{
+				if (c is MonoBehaviour && Find(c.GetType(), method) != null)
+				{
+					received = true;
+					Invoke(c, method, value);
+				}
+			}
+			return received;
+		}
+
+		internal static object Call(Component c, string method)
+		{
+			return Find(c.GetType(), method) == null ? null : Invoke(c, method, null);
+		}
+
+		internal static object Invoke(Component c, string method, object value)
+		{
+			MethodInfo m = Find(c.GetType(), method);
+			if (m == null)
+			{
+				Debug.LogError("No method " + method + " on " + c.GetType().Name);
+				return null;
+			}
+			ParameterInfo[] ps = m.GetParameters();
+			object[] args = ps.Length == 0 ? null : new object[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
+			try
+			{
+				return m.Invoke(c, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException);
+				return null;
+			}
+		}
+
+		static MethodInfo Find(Type type, string method)
+		{
+			string key = type.FullName + ":" + method;
+			MethodInfo m;
+			if (!methods.TryGetValue(key, out m))
+			{
+				for (Type t = type; t != null && m == null; t = t.BaseType)
+				{
+					foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (mi.Name == method && mi.GetParameters().Length <= 1 && !mi.IsGenericMethod)
+						{
+							m = mi;
+							break;
+						}
+					}
+				}
+				methods[key] = m;
+			}
+			return m;
+		}
+	}
+
+	public static partial class Time
+	{
+		public static float time { get; private set; }
+		public static float deltaTime { get; private set; }
+		public static float unscaledTime { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
+		public static float realtimeSinceStartup { get; private set; }
+		public static float timeSinceLevelLoad { get; private set; }
+		public static int frameCount { get; private set; }
+		public static float timeScale { get; set; } = 1f;
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+
+		public static float smoothDeltaTime
+		{
+			get { return deltaTime; }
+		}
+
+		internal static void Advance(float dt)
+		{
+			frameCount++;
+			unscaledDeltaTime = dt;
+			unscaledTime += dt;
+			realtimeSinceStartup += dt;
+			deltaTime = dt * timeScale;
+			time += deltaTime;
+			timeSinceLevelLoad += deltaTime;
+		}
+	}
+
+	public class YieldInstruction
+	{
+	}
+
+	public class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+
+		public WaitForSeconds(float seconds)
+		{
+			this.seconds = seconds;
+		}
+	}
+
+	public class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
+	public class WaitForFixedUpdate : YieldInstruction
+	{
+	}
+
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+
+		public object Current
+		{
+			get { return null; }
+		}
+
+		public bool MoveNext()
+		{
+			return keepWaiting;
+		}
+
+		public void Reset()
+		{
+		}
+	}
+
+	/** A running coroutine: a stack of enumerators, each step run when what it waits for is over. */
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal readonly MonoBehaviour owner;
+		internal readonly IEnumerator routine;
+		internal string methodName;
+		internal bool done;
+		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		object waiting;
+		float until;
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			this.owner = owner;
+			this.routine = routine;
+			stack.Push(routine);
+		}
+
+		internal void Stop()
+		{
+			done = true;
+			owner.coroutines.Remove(this);
+		}
+
+		bool Waiting()
+		{
+			if (waiting is WaitForSeconds)
+			{
+				return Time.time < until;
+			}
+			if (waiting is Coroutine)
+			{
+				return !((Coroutine)waiting).done;
+			}
+			if (waiting is CustomYieldInstruction)
+			{
+				return ((CustomYieldInstruction)waiting).keepWaiting;
+			}
+			if (waiting is AsyncOperation)
+			{
+				return !((AsyncOperation)waiting).isDone;
+			}
+			return false;
+		}
+
+		internal void Advance()
+		{
+			if (done || Waiting())
+			{
+				return;
+			}
+			waiting = null;
+			while (!done && stack.Count > 0)
+			{
+				IEnumerator top = stack.Peek();
+				bool more;
+				try
+				{
+					more = top.MoveNext();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+					Stop();
+					return;
+				}
+				if (!more)
+				{
+					stack.Pop();
+					continue;
+				}
+				object y = top.Current;
+				if (y is IEnumerator && !(y is CustomYieldInstruction))
+				{
+					stack.Push((IEnumerator)y);
+					continue;
+				}
+				waiting = y;
+				if (y is WaitForSeconds)
+				{
+					until = Time.time + ((WaitForSeconds)y).seconds;
+				}
+				if (!Waiting() && (y is Coroutine || y is CustomYieldInstruction || y is AsyncOperation))
+				{
+					continue;
+				}
+				return;
+			}
+			Stop();
+		}
+	}
+
+	public partial class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; } = true;
+		public float progress { get; internal set; } = 1f;
+	}
+}
