@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using PureMVC.Interfaces;
-using UIWidgets;
 using PrivetorLab.Core;
 using PrivetorLab.GATA;
 using PrivetorLab.ADS;
@@ -11,7 +10,6 @@ using PrivetorLab.Util;
 using PrivetorLab.Encrypt;
 using PrivetorLab.Adx;
 using PrideRo;
-using FTE;
 
 public class ApplicationProxy : Proxy {
 

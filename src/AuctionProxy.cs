@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CardGame;
 using PureMVC.Patterns;
 
 public class AuctionProxy : Proxy

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using CardGame;
 using JsonFx.Json;
 using PureMVC.Patterns;
 using System;
-using ConfigEnum;
 
 public class BattleReplayProxy : Proxy
 {

@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using CardGame;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using ConfigEnum;
 
 public class BossProxy : Proxy
 {

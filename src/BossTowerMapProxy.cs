@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CardGame;
 using PureMVC.Patterns;
-using ConfigEnum;
 using System.Text;
 
 public class BossTowerMapProxy : Proxy

@@ -1,7 +1,6 @@
 using UnityEngine;
 using PrivetorLab.Core;
 using Privetor.DataCenter;
-using Bingo.Task;
 
 public class CardObj : MonoBehaviour
 {

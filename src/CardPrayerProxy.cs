@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using DeviceLocker;
 
 public class CardPrayerProxy : Proxy
 {

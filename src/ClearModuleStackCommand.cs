@@ -2,7 +2,6 @@ using UnityEngine;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
 using PrideRo;
-using KabamLogger;
 
 public class ClearModuleStackCommand : SimpleCommand
 {

@@ -5,7 +5,7 @@ public static class ConfirmationExtension
 {
 	public static ConfirmationVO SimpleConfirmation = new ConfirmationVO (String.Empty, String.Empty, ConfirmationVO.BUTTON_OK, null);
 
-	public static ConfirmationVO GetConfirmationVO (string localKey = null, object para = null,
+	public static ConfirmationVO GetConfirmationVO (this string localKey, object para = null,
 	                                               int buttonflag = ConfirmationVO.BUTTON_OK_CANCEL)
 	{
 		string desc = string.IsNullOrEmpty (localKey) ? null : DataStr.getString (localKey, para);

@@ -43,7 +43,7 @@ public class DServerBinaryConnection
 
     public String apiServer;
 
-    public ConnectSuccessCallback connectSuccessCallBack; // 使用这个的原因 请求数据里  于游戏数据里相同名称的数据 会交叉使用
+    public DServerConnection.ConnectSuccessCallback connectSuccessCallBack; // 使用这个的原因 请求数据里  于游戏数据里相同名称的数据 会交叉使用
     public ErrorCallBack globalErrorCallBack; // 使用这个的原因 请求数据里  于游戏数据里相同名称的数据 会交叉使用
 
     public DServerBinaryConnection()

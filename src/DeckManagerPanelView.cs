@@ -17,7 +17,8 @@ public enum DeckEditMode
     GodOfWar,
     WidgetArena,
     TeamWar,
-    Brawl
+    Brawl,
+    Arena3v3
 }
 
 public class DeckManagerPanelView : MonoBehaviour {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CardGame;
 using UnityEngine;
 using PureMVC.Interfaces;
 using BlackJack.ServerLogic.Network.Protobuf_Entity;

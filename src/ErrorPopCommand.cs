@@ -1,8 +1,6 @@
 using UnityEngine;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
-using PrideRo.WebConsole;
-using KabamLogger;
 
 public class ErrorPopCommand : SimpleCommand
 {

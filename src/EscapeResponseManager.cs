@@ -3,9 +3,7 @@ using UnityEngine;
 
 /**
  * What the back key (Android's escape) does: screens and dialogs register the method it should call on
- * their GameObject while they are shown; OnEscape calls the one of the highest priority, the latest
- * registered first among equals. With none registered the back key quits the game: QuitGame is set and the
- * app pauses, where AppPauseCommand schedules the local pushes and then quits.
+ * their GameObject while they are shown, with a priority (a dialog over a screen).
  */
 public static class EscapeResponseManager
 {
@@ -26,12 +24,12 @@ public static class EscapeResponseManager
 
 	private static readonly List<Response> mResponses = new List<Response>();
 
-	/** set when the back key asked to quit the game */
-	public static bool QuitGame;
-
 	/**
 	 * Makes the back key send method to target (replacing what target had registered).
 	 */
+	/** set when the back key asked to quit the game */
+	public static bool QuitGame;
+
 	public static void RegisterResponse(GameObject target, string method, int priority = Priority.Normal)
 	{
 		if (target == null || string.IsNullOrEmpty(method))
@@ -49,32 +47,5 @@ public static class EscapeResponseManager
 	public static void UnRegisterResponse(GameObject target)
 	{
 		mResponses.RemoveAll(r => r.target == null || r.target == target);
-	}
-
-	/**
-	 * The back key was pressed.
-	 */
-	public static void OnEscape()
-	{
-		mResponses.RemoveAll(r => r.target == null);
-
-		Response top = null;
-		foreach (Response r in mResponses)
-		{
-			if (r.target.activeInHierarchy && (top == null || r.priority >= top.priority))
-			{
-				top = r;
-			}
-		}
-
-		if (top != null)
-		{
-			top.target.SendMessage(top.method, SendMessageOptions.DontRequireReceiver);
-		}
-		else
-		{
-			QuitGame = true;
-			ApplicationFacade.Instance.SendNotification("app_pause", true);
-		}
 	}
 }

@@ -2,9 +2,6 @@ using UnityEngine;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
 using PrideRo;
-using KabamLogger;
-using SplitTest.Security;
-using Fenverix.ExternalSource.Model;
 
 public class InitModelCommand : SimpleCommand
 {

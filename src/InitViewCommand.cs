@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Collections.Generic;
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
-using BlockySDK;
 using UnityEngine;
 using System.Linq;
 using Fenverix.Attribute;

@@ -1,5 +1,4 @@
 using System;
-using DeckData;
 
 public class LoginStatusVO : BaseVO
 {

@@ -1,6 +1,5 @@
 using PureMVC.Patterns;
 using PureMVC.Interfaces;
-using Com.Privetor.Hg.Player;
 using PrideRo;
 using System.Collections.Generic;
 using UnityEngine;
@@ -92,7 +91,7 @@ public class MergeProxy : Proxy{
 
         // 是商店锁定状态 and 玩家等级>lowLevel
         // 强化结果并不显示此条信息
-        if (gdsProxy.GetVipState(info) == GDSProxy.VIP_UNOPEN && info.VIPLV >= lowLevel && !isEnhenceResult)
+        if (gdsProxy.GetVipState(info) == GDSProxy.VIPState.Disabled && info.VIPLV >= lowLevel && !isEnhenceResult)
         {
             int expBonus;
             expBonus = gdsProxy.GetAdditionalEnhanceEXPByVIP(VIPLV - 1);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using BlockySDK;
 /// <summary>
 ///  to swtich the module
 /// </summary>

@@ -14,6 +14,8 @@ public class NewGvGProxy : Proxy
 {
     public new const string NAME = "NewGvGProxy";
 
+    public enum GVG_SEASON_TYPE { PRE, OVER }
+
     public NewGvGProxy()
         : base(NAME)
     {

@@ -1,7 +1,5 @@
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using BlockySDK;
-using BlockySDK.Payment;
 
 public class PaymentInitCommand : SimpleCommand
 {

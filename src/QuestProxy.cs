@@ -1,4 +1,3 @@
-using cn.sharesdk.unity3d;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
@@ -6,7 +5,6 @@ using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using PureMVC.Core;
 using System.Linq;
-using Fenverix.Script;
 using Fenverix.Pandora;
 
 /// <summary>

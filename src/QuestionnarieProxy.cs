@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using PureMVC.Patterns;
 using PureMVC.Core;
-using cn.sharesdk.unity3d;
-using Fenverix.UnityStub;
-using Fenverix.DynamicServer;
 using Fenverix.Pandora;
 
 public class QuestionnarieProxy : Proxy
@@ -45,46 +42,4 @@ public class QuestionnarieProxy : Proxy
         if (isFirst || vo.qId != 0)
             SendNotification("questionnair_popup", vo.qId);
     }
-}
-
-public class QuestionVO : BaseVO
-{
-    public int qid;
-    public int rewardCount;
-    public string titleContent;
-    public QuestionnarieEntity[] questions;
-
-    public QuestionVO(int id, int rewardCount, string titleContent, QuestionnarieEntity[] question)
-    {
-        this.qid = id;
-        this.rewardCount = rewardCount;
-        this.titleContent = titleContent;
-        this.questions = question;
-    }
-}
-
-public class QuestionnarieEntity
-{
-    public int id;
-    public int redirect;
-    public string content;
-
-    public QuestionnarieEntity(int id, int redirect, string content)
-    {
-        this.id = id;
-        this.redirect = redirect;
-        this.content = content;
-    }
-
-    public QuestionnarieEntity()
-    {
-
-    }
-}
-
-public class SubmitSurveyVO
-{
-    public int qid;
-    public int ans;
-    public string info;
 }

@@ -1,4 +1,3 @@
-using DeckData;
 using System;
 using UnityEngine;
 

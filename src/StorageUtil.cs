@@ -1,5 +1,4 @@
 using UnityEngine;
-using DeckData;
 using Fabric;
 
 public class GDS_TYPE

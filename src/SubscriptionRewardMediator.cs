@@ -1,4 +1,3 @@
-using Telnerex;
 using PrideRo;
 using System.Collections;
 using System.Collections.Generic;

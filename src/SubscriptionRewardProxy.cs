@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Telnerex;
 
 public class SubscriptionRewardProxy : PureMVC.Patterns.Proxy
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using PureMVC.Patterns;
 using Fenverix.Alchemy.AlchemyVO;
-using GameCmd;
 using Fenverix;
 namespace Fenverix.Alchemy
 {

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
-using Fenverix.AntiCheat.AntiCheatVO;
 
 namespace Fenverix.AntiCheat
 {
+    using Fenverix.AntiCheat.AntiCheatVO;
+
     public class AntiCheatProxy : BaseModuleProxy
     {
 

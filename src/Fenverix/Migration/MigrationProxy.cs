@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using JsonFx.Json;
-using MCommon;
 using UnityEngine;
 
 namespace Fenverix.Migration

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PureMVC.Patterns;
-using Fenverix.Script;
 using Fenverix.RandomAreana;
 using Fenverix.Pandora;
 

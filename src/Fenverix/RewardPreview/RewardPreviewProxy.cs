@@ -1,4 +1,3 @@
-using Fenverix.Script;
 using Fenverix.RewardPreview;
 using Fenverix.Pandora;
 

@@ -1,0 +1,6 @@
+/**
+ * The answer of CardService.getCardDetail, passed on as "getCardDetailOk".
+ */
+public class CardDetailVO : BaseVO
+{
+}

@@ -1,0 +1,6 @@
+/**
+ * The answer of CardService.toogleCardLockState, passed on as "toogleCardLockOk".
+ */
+public class CardLocklVO : BaseVO
+{
+}

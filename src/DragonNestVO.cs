@@ -1,0 +1,14 @@
+/**
+ * DragonService.enter: the dragon nest, shown by the module "module_dragon_nest".
+ */
+public class DragonNestVO : BaseVO
+{
+}
+
+/**
+ * A dragon of the nest; battleId is the boss sent to VSService.getVSInfo.
+ */
+public class DragonNestItemVO
+{
+	public int battleId;
+}

@@ -1,0 +1,7 @@
+/**
+ * The recent gacha summons shown by GachaRecentView.
+ */
+public class GachaEventsVO : BaseVO
+{
+	public GachaEventVO[] events;
+}

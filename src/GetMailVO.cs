@@ -1,0 +1,6 @@
+/**
+ * The answer to MailService.getMail and MailService.LootAttachment.
+ */
+public class GetMailVO : BaseVO
+{
+}

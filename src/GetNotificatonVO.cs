@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+/**
+ * The answer to MailService.getNotification: the player's notices.
+ */
+public class GetNotificatonVO : BaseVO
+{
+	public NotificationItemVO[] notifiactions;
+}
+
+/**
+ * A notice in the inbox.
+ */
+public class NotificationItemVO
+{
+	/** 0: unread */
+	public int status;
+}

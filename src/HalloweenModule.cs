@@ -1,0 +1,25 @@
+using UnityEngine;
+using HalloweenData;
+
+/**
+ * The Halloween pumpkin on the home panel. SetContent(null) asks HalloweenProxy for the next pumpkin,
+ * which the proxy hands back through SetContent.
+ */
+public class HalloweenModule : MonoBehaviour
+{
+	private HallweenItemVO item;
+
+	public void SetContent(HallweenItemVO item)
+	{
+		this.item = item;
+		if (item == null)
+		{
+			HalloweenProxy proxy = ApplicationFacade.Instance.RetrieveProxy(HalloweenProxy.NAME) as HalloweenProxy;
+			if (proxy != null)
+			{
+				proxy.View = this;
+				proxy.GetNextItem();
+			}
+		}
+	}
+}

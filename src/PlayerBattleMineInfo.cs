@@ -1,0 +1,8 @@
+/**
+ * Answer of DuelService.myGame / myBetting / myWarReport: the player's own matches, bets or reports.
+ */
+public class PlayerBattleMineInfo : BaseVO
+{
+	/** the player's duel info, when sent */
+	public PlayerBattleSiglePlayerInfoVo userinfo;
+}

@@ -1,0 +1,7 @@
+/**
+ * Answer of DuelService.duelList / getUserHonor: the player's duel info.
+ */
+public class PlayerBattlePlayerInfoVo : BaseVO
+{
+	public PlayerBattleSiglePlayerInfoVo userinfo;
+}

@@ -1,0 +1,7 @@
+/**
+ * One player of the player battle (duel).
+ */
+public class PlayerBattleSiglePlayerInfoVo
+{
+	public int uid;
+}

@@ -1,0 +1,7 @@
+/**
+ * Answer of PrayService.enter: the player's card prayer.
+ */
+public class PrayerData : BaseVO
+{
+	public PrayerDataVo prayData;
+}

@@ -1,0 +1,7 @@
+/**
+ * Answer of GameService.redeem (a store receipt redeemed).
+ */
+public class RedeemV0 : BaseVO
+{
+	public bool redemptionSucccess;
+}

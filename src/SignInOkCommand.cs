@@ -1,0 +1,21 @@
+using PureMVC.Patterns;
+using PureMVC.Interfaces;
+
+/// <summary>
+/// called when signing in and preloading are done: a player past the first tutorial stage goes home,
+/// a new player starts with the story board that leads into the tutorial.
+/// </summary>
+public class SignInOkCommand : SimpleCommand
+{
+	public override void Execute(INotification notification)
+	{
+		if (!FTEProxy.enableFTE || FTEProxy.IsStageComplete(0))
+		{
+			SendNotification("fte_complete_fte", false);
+		}
+		else
+		{
+			SendNotification("module_story_board", 0);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+/**
+ * The answer to UserClassService's get / set current class (ClassesProxy), passed on as
+ * "module_switch_class" / "module_switch_class_finish".
+ */
+public class SimpleClassVO : BaseVO
+{
+}

@@ -1,0 +1,158 @@
+// Stand-in for the Unity player's host part: starts the game server's stand-in, points the game at it, creates the start object and runs frames.
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+
+namespace Player
+{
+	public class Host : IDisposable
+	{
+		/** The start object's component: the scene's root, found by name as the scene would name it. */
+		public const string START_COMPONENT = "MainContainer, Game";
+		public const float FRAME = 0.05f;
+
+		public readonly GameServer.Server server;
+		public GameObject root;
+
+		public Host(string dataDir, string prefsDir)
+		{
+			Engine.Reset();
+			Application.persistentDataPath = prefsDir;
+			Resources.root = Path.Combine(SourceRoot(), "src", "Resources");
+			WWW.OnRequest = s => Console.Error.WriteLine("request: " + s);
+			server = new GameServer.Server(dataDir);
+			server.Start();
+			PlayerPrefs.SetString("serverUrl", server.Url);
+			PlayerPrefs.Save();
+		}
+
+		/** The folder that holds src/ and stubs/: found upwards from the working folder or the program. */
+		public static string SourceRoot()
+		{
+			foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+			{
+				for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+				{
+					if (File.Exists(Path.Combine(d.FullName, "Game.csproj")))
+					{
+						return d.FullName;
+					}
+				}
+			}
+			return Directory.GetCurrentDirectory();
+		}
+
+		/** Creates the start object, as the scene would, and runs frames until the start's requests are answered. */
+		public void Start()
+		{
+			Type start = Type.GetType(START_COMPONENT, true);
+			root = GameObject.Placeholder(start.Name, true);
+			root.AddComponent(start);
+			Wait(0f);
+		}
+
+		/** Runs frames for that much game time, then until no request is in flight (at most 30 s of real time). */
+		public void Wait(float seconds)
+		{
+			Engine.Run(seconds, FRAME);
+			DateTime limit = DateTime.Now.AddSeconds(30);
+			for (int settled = 0; settled < 3 && DateTime.Now < limit; )
+			{
+				Engine.Step(FRAME);
+				if (WWW.InFlight > 0)
+				{
+					settled = 0;
+					Thread.Sleep(5);
+				}
+				else
+				{
+					settled++;
+				}
+			}
+		}
+
+		public static GameObject Find(string path)
+		{
+			GameObject go = GameObject.Find(path);
+			if (go == null)
+			{
+				throw new ArgumentException("no active object at " + path);
+			}
+			return go;
+		}
+
+		public void Click(string path)
+		{
+			UICamera.Click(Find(path));
+			Wait(0f);
+		}
+
+		public void Send(string path, string method, string arg)
+		{
+			Find(path).SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
+			Wait(0f);
+		}
+
+		public void Input(string path, string text)
+		{
+			GameObject go = Find(path);
+			UICamera.Click(go);
+			UICamera.Notify(go, "OnInput", text + "\n");
+			Wait(0f);
+		}
+
+		/** The active objects under the path (or every root), one a line, with what their widgets show. */
+		public string Show(string path)
+		{
+			StringBuilder sb = new StringBuilder();
+			if (string.IsNullOrEmpty(path))
+			{
+				foreach (GameObject go in Engine.Roots())
+				{
+					Show(go.transform, 0, sb);
+				}
+			}
+			else
+			{
+				Show(Find(path).transform, 0, sb);
+			}
+			return sb.ToString();
+		}
+
+		static void Show(Transform t, int depth, StringBuilder sb)
+		{
+			if (!t.gameObject.activeInHierarchy)
+			{
+				return;
+			}
+			sb.Append(new string(' ', depth * 2)).Append(t.name);
+			UILabel label = First(t.GetComponents<UILabel>());
+			if (label != null) sb.Append(" label=\"").Append(label.text).Append('"');
+			UISprite sprite = First(t.GetComponents<UISprite>());
+			if (sprite != null) sb.Append(" sprite=").Append(sprite.spriteName);
+			UIInput input = First(t.GetComponents<UIInput>());
+			if (input != null) sb.Append(" input=\"").Append(input.text).Append('"');
+			UICheckbox check = First(t.GetComponents<UICheckbox>());
+			if (check != null) sb.Append(" checked=").Append(check.isChecked);
+			UISlider slider = First(t.GetComponents<UISlider>());
+			if (slider != null) sb.Append(" slider=").Append(slider.sliderValue);
+			sb.Append('\n');
+			for (int i = 0; i < t.childCount; i++)
+			{
+				Show(t.GetChild(i), depth + 1, sb);
+			}
+		}
+
+		static T First<T>(T[] found) where T : class
+		{
+			return found.Length > 0 ? found[0] : null;
+		}
+
+		public void Dispose()
+		{
+			server.Stop();
+		}
+	}
+}
