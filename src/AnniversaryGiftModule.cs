@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using UnityUIExtension;
 using System.Collections;
 
 public class AnniversaryGiftModule : MonoBehaviour {

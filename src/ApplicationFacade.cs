@@ -5,6 +5,8 @@ using PureMVC.Patterns;
  */
 public class ApplicationFacade : Facade
 {
+	public const string STARTUP = "startup";
+
 	public new static ApplicationFacade Instance
 	{
 		get
@@ -21,5 +23,16 @@ public class ApplicationFacade : Facade
 			}
 			return m_instance as ApplicationFacade;
 		}
+	}
+
+	protected override void InitializeController()
+	{
+		base.InitializeController();
+		RegisterCommand(STARTUP, typeof(StartupCommand));
+	}
+
+	public void Startup(MainContainer container)
+	{
+		SendNotification(STARTUP, container);
 	}
 }

@@ -159,7 +159,7 @@ public class ArmyForce : BaseForce
 	public override void Defend()
 	{
 		fighter.Defend();
-		fighter.UpdateHP(mRound.hurtHP, showCratical: true);
+		fighter.UpdateHP(mRound.hurtHP, bAni: true);
 		if (doDefendHandler != null)
 		{
 			doDefendHandler();
@@ -349,7 +349,7 @@ public class ArmyForce : BaseForce
 			beAttacked.Attack();
 			//patch for extra Attack
 			toAttack.Defend();
-			toAttack.UpdateHP(round.hurtHP, showCratical: true);
+			toAttack.UpdateHP(round.hurtHP, bAni: true);
 			if (round.attackFeedback != null)
 				beAttacked.playAniFeedback(round.attackFeedback);
 			if (doDefendHandler != null)

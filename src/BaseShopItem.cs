@@ -1,5 +1,4 @@
 using System;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 
 /// <summary>

@@ -27,7 +27,7 @@ public class BossTowerMapProxy : Proxy
     }
 
     /** 进入层 */
-    public void Enter(int floorId)
+    public void Enter(int floorId = 0)
     {
         //防止消息交错.
 

@@ -38,6 +38,7 @@ public class Card : MonoBehaviour , IContentById
 		SIZE_640_960,
 		SIZE_784_164,
 		SIZE_NONE,
+		SIZE_105_157,
 	}
 	public bool isGacha = false;
 	public Card.CardSizeT mSize = Card.CardSizeT.SIZE_NONE;
@@ -398,7 +399,7 @@ public class Card : MonoBehaviour , IContentById
 		}
 	}
 
-	public void setSmallCardId(int id , bool isCardId , bool isFoil){
+	public void setSmallCardId(int id , bool isCardId = true, bool isFoil = false){
 		GDSProxy gProxy = ApplicationFacade.Instance.RetrieveProxy("gds_proxy") as GDSProxy;
 		GDS_CardVO cardVO = gProxy.gds_GetCard (id);
 		int cardImgID = 0;

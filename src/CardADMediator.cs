@@ -3,11 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using TKResourceEntity;
-using TKProxyEntity;
-using TKParserEntity;
-using TKParser;
-using TKCSVEntity;
 using Fabric;
 
 public class CardADMediator : ModuleMediator 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PrivetorLab.Core;
-using Privetor.DataCenter;
 
 public class CardObj : MonoBehaviour
 {

@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
-using com.privetor.marvel.util;
-using com.privetor.marvel.resources;
 using PrivetorLab.Core;
-using com.privetor.marvel.multilanguage;
-using com.privetor.marvel.ApplicationProxyService.ActionManager;
 
 public class CastleEnterStateView : MonoBehaviour
 {

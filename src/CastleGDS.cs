@@ -57,5 +57,7 @@ public class GDS_CastleRoute
  */
 public class GDS_CastleWayPoint
 {
-	public int id;
+	public string id;
+	/** map position "x:y" */
+	public string position;
 }

@@ -3,7 +3,6 @@ using PrivetorLab.Core;
 using PrideRo;
 using System;
 using System.Collections.Generic;
-using GameDefine;
 
 public class CastlePVPRankingDialog : MonoBehaviour {
 	public PrivetorLab.Core.IActionHandler actionHandler;

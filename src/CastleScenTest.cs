@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDefine;
 using WallyAlDente.Json;
 
 

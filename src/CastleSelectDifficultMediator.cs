@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PureMVC.Interfaces;
-using com.privetor.marvel.ApplicationProxyService.ActionManager;
 using PrivetorLab.Core;
 
 public class CastleSelectDifficultMediator : GameModuleMediator

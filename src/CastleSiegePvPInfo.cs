@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using WallyAlDente.Json;
-using GameDefine;
 using PrivetorLab.Core;
 using PrideRo;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using PureMVC.Interfaces;
-using frame8.Logic.Misc.Visual.UiScrollable.ExampleVariableRowSizes;
 using System;
 using System.Collections.Generic;
 

@@ -140,7 +140,7 @@ public class ConfirmDialogView : MonoBehaviour
     /// </summary>
     public void OnClickOK()
     {
-        PrideRo.SoundHelper.PlaySFX("UI/Button/Tap");
+        SoundHelper.PlaySFX("UI/Button/Tap");
         okHandler(this, null);
     }
 
@@ -149,7 +149,7 @@ public class ConfirmDialogView : MonoBehaviour
     /// </summary>
     public void OnClickCancel()
     {
-        PrideRo.SoundHelper.PlaySFX("UI/Button/Tap");
+        SoundHelper.PlaySFX("UI/Button/Tap");
         cancelHandler(this, null);
     }
 

@@ -67,7 +67,7 @@ public static class ConfirmationExtension
 		return confirmation;
 	}
 
-	public static ConfirmationVO SetShowToggle (this ConfirmationVO confirmation, bool showToggle)
+	public static ConfirmationVO SetShowToggle (this ConfirmationVO confirmation, bool showToggle = true)
 	{
 		confirmation.ShowToggle = showToggle;
 		return confirmation;

@@ -12,6 +12,8 @@ public class ConfirmationVO
 	public const int BUTTON_OK = 1;
 	public const int BUTTON_CANCEL = 2;
 	public const int BUTTON_OK_CANCEL = 3;
+	public const int TYPE_OK = BUTTON_OK, CONFIRM_TYPE_OK_ONLY = BUTTON_OK, TYPE_OKCANCEL = BUTTON_OK_CANCEL;
+	public static class ConfirmationStyle { public const int YES_NO = BUTTON_OK_CANCEL; }
 	public string title;
 	public string description;
 	public string bottomtips; // 底部的提示信息
@@ -40,7 +42,7 @@ public class ConfirmationVO
 		SetButtonString ();
 	}
 
-	public ConfirmationVO (string description, string title = "", string bottomtips = "", int buttonFlag = BUTTON_OK_CANCEL, ConfirmCallback callBack = null, bool ignoreMask = false)
+	public ConfirmationVO (string description, string title, string bottomtips, int buttonFlag = BUTTON_OK_CANCEL, ConfirmCallback callBack = null, bool ignoreMask = false)
 	{
 		this.bottomtips = bottomtips;
 		this.title = title;
@@ -86,3 +88,5 @@ public class ConfirmationVO
 
 	public string Description { get { return description; } set { description = value; } }
 }
+
+public static class EnumConfirmationButtonStatus { public const int CONFIRM_ONLY = ConfirmationVO.BUTTON_OK; }

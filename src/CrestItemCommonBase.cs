@@ -2,10 +2,16 @@ using UnityEngine;
 
 /**
  * What the guild crest pieces share: where the OTA bundles of crest styles and emblems are,
- * their versions, and the tint of a crest color id.
+ * their versions, the tint of a crest color id; and, for the crest editor's list items,
+ * the focus mark and the small image.
  */
 public class CrestItemCommonBase : MonoBehaviour
 {
+	/** shown while the item is the chosen one */
+	public GameObject focusMark;
+	/** the item's small crest image */
+	public UITexture image;
+
 	/** resource kinds for GetResURL / GetImageVersionByID */
 	private const int RES_STYLE = 1;
 	private const int RES_EMBLEM = 2;
@@ -83,7 +89,27 @@ public class CrestItemCommonBase : MonoBehaviour
 		return CrestColors[(id - 1) % CrestColors.Length];
 	}
 
-	private static GDS_CrestStyle FindStyle(int id)
+	public void SetFocused(bool focused)
+	{
+		if (focusMark != null)
+			focusMark.SetActive(focused);
+	}
+
+	/** Shows the small image of a crest style or emblem (its OTA bundle). */
+	protected void LoadSmallImage(string imageName, int version)
+	{
+		if (image == null || string.IsNullOrEmpty(imageName))
+			return;
+		AssetPool.Instance.GetAsset(GetSmallCrestResURL(imageName), version, OnSmallImageLoaded, AssetPoolId.SMALL_CREST);
+	}
+
+	private void OnSmallImageLoaded(Texture texture)
+	{
+		if (texture != null && image != null)
+			image.mainTexture = texture;
+	}
+
+	protected static GDS_CrestStyle FindStyle(int id)
 	{
 		if (GuildProxy.CrestStyle != null)
 		{
@@ -96,7 +122,7 @@ public class CrestItemCommonBase : MonoBehaviour
 		return null;
 	}
 
-	private static GDS_CrestEmblem FindEmblem(int id)
+	protected static GDS_CrestEmblem FindEmblem(int id)
 	{
 		if (GuildProxy.CrestEmblem != null)
 		{

@@ -18,7 +18,12 @@ public enum DeckEditMode
     WidgetArena,
     TeamWar,
     Brawl,
-    Arena3v3
+    Arena3v3,
+    DuelChallenge,
+    DuelFight,
+    GvG,
+    RandomArena,
+    Hero
 }
 
 public class DeckManagerPanelView : MonoBehaviour {

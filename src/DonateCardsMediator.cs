@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using PureMVC.Interfaces;
-using BlackJack.ServerLogic.Network.Protobuf_Entity;
 
 public class DonateCardsMediator : ModuleMediator
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Privetor.DataCenter;
 
 public class DummyRankingItem : PlayerRankingItem
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PureMVC.Interfaces;
-using PrivetorLab.Services;
 using PrivetorLab.Core;
 
 public class EmbedResultMediator : GameModuleMediator

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using StticData.Vo;
 
 public class EnhanceView : UnityEngine.MonoBehaviour, ICardPageObserver
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MyGUITypes.Protocal;
 
 public class EquipmentTable : MonoBehaviour {
 	public UILabel labelAddition;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Data;
+using PrideRo;
 
 public class EventCenterIcon : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using PrivetorLab.Core;
-using PrivetorLab.Patterns;
 using PrideRo;
 
 public class EventCenterPanel : MonoBehaviour, IRefreshView

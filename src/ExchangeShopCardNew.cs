@@ -1,6 +1,4 @@
 using DeckCard = Card;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 
 public class ExchangeShopCardNew : MonoBehaviour

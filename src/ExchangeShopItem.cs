@@ -1,8 +1,5 @@
-using PRIVETOR.Rewards;
-using PRIVETOR.Fortune;
 using PrideRo;
 using System;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 
 public class ExchangeShopItem : ShopItem

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using PureMVC.Interfaces;
 using PrivetorLab.GATA;
 using PrideRo;
-using Payment;
 
 public class GATAMediator : GameModuleMediator
 {

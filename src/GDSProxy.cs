@@ -624,7 +624,7 @@ public class GDSProxy : Proxy
         }
 	}
 
-	public int GetOTAResVersion (string id, string type)
+	public int GetOTAResVersion (string id, string type = "0")
 	{
 		KeyValuePair<string, string> key = new KeyValuePair<string, string>(id, type);
 		if (otaVersion.ContainsKey (key))

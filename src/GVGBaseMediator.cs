@@ -6,10 +6,7 @@ using PureMVC.Interfaces;
 using PureMVC.Patterns;
 
 using PrideRo;
-using PrideRo.Lang;
-using PrideRo.Events;
 using PrideRo.Utils;
-using PrideRo.Extensions.Unity;
 
 public class GvGBaseMediator: ModuleMediator
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using PrideRo;
-using PrideRo.Enum;
 
 public class GvGBaseUpgrade : DropDownItem
 {

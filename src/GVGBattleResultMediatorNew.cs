@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using PureMVC.Interfaces;
-using ValnoVia.Core;
 using UnityEngine;
 
 public class GVGBattleResultMediatorNew : GameModuleMediator {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ValnoVia.Core;
 
 public class GVGBattleResultViewNew : MonoBehaviour {
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using PrideRo;
-using PrideRo.Enum;
 
 public class GVGBattleTopBar : MonoBehaviour
 {

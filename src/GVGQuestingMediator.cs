@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using PureMVC.Interfaces;
-using ValnoVia.Core;
 
 public class GVGQuestingMediator : GameModuleMediator
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using DG.Tweening;
 using System;
-using Fabric.Core;
 
 public class GVGQuestingView : MonoBehaviour
 {

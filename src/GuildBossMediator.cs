@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using PureMVC.Interfaces;
-using Com.Privetor.Gok.Gokutil.Thread;
 using PrivetorLab.Core;
 
 public class GuildBossMediator : GameModuleMediator {

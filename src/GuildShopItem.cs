@@ -1,4 +1,3 @@
-using strange.extensions.mediation.impl;
 using UnityEngine;
 
 public class GuildShopItem : ExchangeShopItem

@@ -562,7 +562,7 @@ public class HomePanelMediator : GameModuleMediator
     void UpdateVIPHighlight()
     {
 
-        if (PlayerInfoProxy.Instance().data == null || GDSProxy.Instance.GetVipState(PlayerInfoProxy.Instance().data) == VIPState.NONE)
+        if (PlayerInfoProxy.Instance().data == null || GDSProxy.Instance.GetVipState(PlayerInfoProxy.Instance().data) == GDSProxy.VIPState.Disabled)
         {
             return;
         }

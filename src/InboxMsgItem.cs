@@ -1,8 +1,4 @@
 using UnityEngine;
-using ValnoVia.UI;
-using ValnoVia.Core;
-using ValnoVia.UI.Util;
-using ValnoVia.Model.Data.General;
 
 // inbox message item
 public class InboxMsgItem : MonoBehaviour 

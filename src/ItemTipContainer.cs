@@ -1,13 +1,5 @@
 using UnityEngine;
-using Privetor.BoD.Mc.UI.Custom;
-using Privetor.BoD.Mc.Commons.Config;
-using Privetor.BoD.Mc.Commons.BMUI.UI.GUI;
-using Privetor.BoD.Mc.Commons.BMUI.Brokers;
-using Privetor.BoD.Mc.P3.Tutorials.BMUI;
-using Privetor.BoD.Mc.BMUI.Brokers.P3.Dialogs.CardBrowser;
-using Privetor.BoD.Host.UI.Commons.Data.Services.Rpc;
 using PrideRo;
-using PrideRo.Dispatch;
 
 public class ItemTipContainer : MonoBehaviour {
 
@@ -33,8 +25,8 @@ public class ItemTipContainer : MonoBehaviour {
        
         icon.setTexturePath(TextureManager.Instance.GetItemPath(item.itemId.ToString()));
 
-        Privetor.BoD.Mc.BMUI.Brokers.UIEventListener.Get(closeObj).onClick = OnClose;
-        Privetor.BoD.Mc.BMUI.Brokers.UIEventListener.Get(UseButton).onClick = OnClose;
+        UIEventListener.Get(closeObj).onClick = OnClose;
+        UIEventListener.Get(UseButton).onClick = OnClose;
         MainContainer.ShowScreenMask(true);
         
     }

@@ -1,4 +1,3 @@
-using strange.extensions.mediation.impl;
 using UnityEngine;
 /// <summary>
 /// 格子类型的商店界面

@@ -1,8 +1,3 @@
-using Privetor.BoD.Host.UI.Commons.Data.Vo;
-using Privetor.BoD.Mc.BMUI.Brokers;
-using Privetor.BoD.Mc.BMUI.Brokers.P3.Dialogs.CardBrowser;
-using Privetor.BoD.Mc.Commons.BMUI.UI.GUI;
-using Privetor.BoD.Mc.UI.Custom;
 using PrideRo;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Fenverix.DynamicData;
-using Fenverix.FGUI;
 using CommonlyVO;
 
 /// <summary> 获取邮件列表，返回数据</summary>

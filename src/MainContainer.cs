@@ -21,8 +21,11 @@ public class MainContainer : MonoBehaviour
 	public GameObject touchMask;
 	public GameObject connecting;
 	public GameObject apBp;
+	public GameObject dailyQuestPanel;
+	GameObject gvgPrefabs;
 	public UILabel loadPercentLabel;
 	public UILabel hintLabel;
+	public UILabel tooltipLabel;
 
 	public IActionHandler actionHandler;
 
@@ -32,6 +35,8 @@ public class MainContainer : MonoBehaviour
 
 	static int connectingCount;
 	static HashSet<object> maskOwners = new HashSet<object>();
+	static TimeoutDelegate maskTap;
+	static bool fixedBackground;
 
 	void Awake()
 	{
@@ -78,6 +83,15 @@ public class MainContainer : MonoBehaviour
 		panel.transform.parent = RootPanel.transform;
 		panel.name = name;
 		panel.gameObject.SetActive(active);
+	}
+
+	/** The GvG screens come in their own prefab, loaded under the root panel on first use. */
+	public void loadGvGPrefabs()
+	{
+		if (gvgPrefabs == null)
+		{
+			gvgPrefabs = NGUITools.AddChild(RootPanel.gameObject, Resources.Load("Prefabs/GvG/GvGPrefabs") as GameObject);
+		}
 	}
 
 	public void setLoadPercent(int percent)
@@ -128,17 +142,20 @@ public class MainContainer : MonoBehaviour
 		return DServerConnection.connectionEnabled;
 	}
 
-	public static void ShowScreenMask(bool show, bool a = false, bool b = false, object c = null, object d = null, float alpha = 0.6f)
+	public delegate void TimeoutDelegate();
+
+	public static void ShowScreenMask(bool showmask = true, bool modal = false, bool grey = false, object dic = null, object tw = null, float opacity = 0.6f)
 	{
-		ShowScreeMaskWhitCounter(_instance, show, a, 0f, alpha);
+		ShowScreeMaskWhitCounter(_instance, showmask, modal, 0f, opacity);
 	}
 
-	/** The mask stays while any owner still asks for it. */
-	public static void ShowScreeMaskWhitCounter(object owner, bool show, bool a, float delay, float alpha, object e = null)
+	/** The mask stays while any owner still asks for it; a tap on it calls the last owner's handler. */
+	public static void ShowScreeMaskWhitCounter(object owner, bool show, bool modal = false, float delay = 0f, float alpha = 0.7f, TimeoutDelegate onTap = null)
 	{
 		if (show)
 		{
 			maskOwners.Add(owner);
+			maskTap = onTap;
 		}
 		else
 		{
@@ -147,6 +164,13 @@ public class MainContainer : MonoBehaviour
 		if (_instance != null)
 		{
 			_instance.screenMask.SetActive(maskOwners.Count > 0);
+			UIEventListener.Get(_instance.screenMask).onClick = go =>
+			{
+				if (maskTap != null)
+				{
+					maskTap();
+				}
+			};
 		}
 	}
 
@@ -174,16 +198,127 @@ public class MainContainer : MonoBehaviour
 		DisableTouch(false);
 	}
 
-	public static void SetBackground(string path)
+	public const string DEFAULT_BACKGROUND = "Bg/bg_deck";
+
+	public static void SetBackground(string path = null)
 	{
+		if (fixedBackground)
+		{
+			return;
+		}
 		lastBGPath = path;
 		_instance.background.mainTexture = path == null ? null : Resources.Load(path, typeof(Texture2D)) as Texture2D;
 	}
 
-	public static void SetOTABackground(string name, bool show)
+	public static void SetDefaultBackGround()
+	{
+		SetBackground(DEFAULT_BACKGROUND);
+	}
+
+	/** A fixed background stays while modules change theirs. */
+	public static void SetFixedBackground(bool fix)
+	{
+		fixedBackground = fix;
+	}
+
+	public static void ClearFixedBackground()
+	{
+		fixedBackground = false;
+		SetBackground(null);
+	}
+
+	public static void SetCameraClearFlags(CameraClearFlags flags)
+	{
+		_instance.mCamera.clearFlags = flags;
+	}
+
+	public void Shake(float time)
+	{
+		iTween.ShakePosition(RootPanel.gameObject, iTween.Hash("amount", new Vector3(0.02f, 0.02f, 0f), "time", time));
+	}
+
+	public static void ShowTooltip(string text, Transform at, Vector3 offset)
+	{
+		_instance.tooltipLabel.text = text;
+		_instance.tooltipLabel.transform.position = at.position;
+		_instance.tooltipLabel.transform.localPosition += offset;
+		_instance.tooltipLabel.gameObject.SetActive(true);
+	}
+
+	public static void HideTooltip()
+	{
+		_instance.tooltipLabel.gameObject.SetActive(false);
+	}
+
+	public static PlayerInfo GetPlayerInfo()
+	{
+		return PlayerInfoProxy.Instance().data;
+	}
+
+	public static void JNativeQuitGame()
+	{
+		Application.Quit();
+	}
+
+	public static void SetOTABackground(string name, bool show = true)
 	{
 		lastBGPath = name;
 		_instance.background.gameObject.SetActive(show);
+	}
+
+	public static void HideSideBar(bool now = false, UIEventListener.VoidDelegate cb = null)
+	{
+		HideSideBarParam param = new HideSideBarParam();
+		param.bNow = now;
+		param.bHideBuyMore = true;
+		param.cb = cb;
+		ApplicationFacade.Instance.SendNotification("hideSideToolBar", param);
+	}
+
+	public static void MoveDownSidebar(UIEventListener.VoidDelegate cb = null)
+	{
+		HideSideBar(false, cb);
+	}
+
+	public static void MoveUpSideBar(string menu)
+	{
+		ApplicationFacade.Instance.SendNotification("showSideToolBar", menu);
+	}
+
+	public static void SetCameraBackGround(Color color)
+	{
+		_instance.mCamera.backgroundColor = color;
+	}
+
+	public void ShowDailyQuest(DailyQuestVO vo)
+	{
+		dailyQuestPanel.SetActive(true);
+		dailyQuestPanel.SendMessage("SetContent", vo, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/** The city event's grade reward that the score reached: shown, then onClosed goes on. */
+	public static void ShowCityEventScoreReward(QuestRewardNewVO reward, int score, int itemId, Transform parent, Action onClosed)
+	{
+		ConfirmationVO vo = new ConfirmationVO(DataStr.getString("cityEvent.score.reward", score), string.Empty, ConfirmationVO.BUTTON_OK,
+			yes =>
+			{
+				if (onClosed != null)
+				{
+					onClosed();
+				}
+			});
+		ApplicationFacade.Instance.SendNotification("showConfirmation", vo);
+	}
+
+	public static void ShowCastleStory()
+	{
+		ApplicationFacade.Instance.SendNotification(NameHelper.module_castle_story);
+	}
+
+	/** Back from a battle on the castle map: the map takes the focus again. */
+	public void MapFocusIn()
+	{
+		ApplicationFacade.Instance.SendNotification(NameHelper.focus_city_on_map);
 	}
 
 	public static void ActiveApBp(bool active)

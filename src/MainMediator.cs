@@ -9,11 +9,6 @@ using System.Collections;
 using PrivetorLab.Util;
 using PureMVC;
 using PureMVC.Interfaces;
-using PrivetorLab.ASSET;
-using PrivetorLab.Log;
-using PrivetorLab.Logic;
-using PrivetorLab.Tools;
-using PrivetorLab.TEST;
 
 public class MainMediator : GameModuleMediator, IActionHandler
 {

@@ -1,4 +1,3 @@
-using Privetor.BoD.Mc.BMUI.Brokers;
 using UnityEngine;
 using PrideRo;
 

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Privetor.BoD.Host.UI.Commons.Data.Proxies;
-using Privetor.BoD.Mc.BMUI.Brokers;
-using Privetor.BoD.Mc.Commons.BMUI.UI.GUI;
 
 public class MergeConfirmDialog : MonoBehaviour
 {

@@ -1,17 +1,6 @@
 using PureMVC.Interfaces;
-using Privetor.BoD.Host.UI.Commons.Data.Vo;
-using Privetor.BoD.Mc.Commons.Config;
-using Privetor.BoD.Mc.Commons.BMUI.UI.GUI;
-using Privetor.BoD.Host.UI.Commons.Data.Services.Remote;
-using Privetor.BoD.Host.UI.Commons.Data.Services.Rpc;
-using Privetor.BoD.Mc.P3.Sound.Core;
-using Privetor.BoD.Mc.P3.Tutorials.BMUI;
-using Privetor.BoD.Mc.BMUI.Brokers.P3.Dialogs.CardBrowser;
-using PrideRo.Cron;
-using Privetor.BoD.Host.UI.Commons.Data.Proxies;
 using System.Collections.Generic;
 using UnityEngine;
-using Privetor.BoD.Host.UI.Commons.Message.Data;
 
 /// <summary>
 /// 少侠的合成屏canvas上的显示与逻辑

@@ -1,14 +1,7 @@
-using Privetor.BoD.Host.UI.Commons.Data.GDS;
-using Privetor.BoD.Host.UI.Commons.Data.Proxies;
-using Privetor.BoD.Host.UI.Commons.Data.Vo;
-using Privetor.BoD.Host.UI.Commons.Message.Data;
-using Privetor.BoD.Mc.BMUI.Brokers.P3.CommonAssets;
-using Privetor.BoD.Mc.BMUI.Brokers.P3.Dialogs.CardBrowser;
 using PrideRo;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Privetor.BoD.Mc.Commons.BMUI.UI.GUI;
 
 /// <summary>
 /// 少侠的合成屏canvas

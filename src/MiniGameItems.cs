@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using PrideRo;
-using PrivetorServices;
 using PureMVC.Patterns;
 
 public class MiniGameItems: MonoBehaviour

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using PrivetorLab.Core;
-using Fabric.Events;
-using Fabric.Core;
 
 public class MiniGameView : MonoBehaviour {
     public const string ACTION_CLOSE = "close";

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using PureMVC.Interfaces;
 using UnityEngine;
+using Fenverix;
 
 public class NewDeckEditPanelMediator : ModuleMediator
 {

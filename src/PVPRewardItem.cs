@@ -3,7 +3,6 @@ using PrivetorLab.Core;
 using PrideRo;
 using System;
 using System.Collections.Generic;
-using Privetor.DataCenter;
 
 public class PVPRewardItem : PVPBaseItem
 {

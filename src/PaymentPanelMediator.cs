@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.privetor.dragonfire.eventmanager;
 using PrivetorLab.Core;
 using PrivetorLab.KPay;
-using Messages;
-using protocol.iap;
 using PureMVC.Interfaces;
 using System.Security.Cryptography;
 using PrideRo;

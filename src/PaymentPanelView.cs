@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using com.privetor.dragonfire.signals;
 using PrivetorLab.Core;
 using PrivetorLab.KPay;
 using PrideRo;

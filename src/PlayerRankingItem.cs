@@ -1,4 +1,3 @@
-using Privetor.DataCenter;
 using PrivetorLab.Core;
 using UnityEngine;
 

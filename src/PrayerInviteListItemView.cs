@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SimpleLib;
 
 class PrayerInviteListItemView : MonoBehaviour {
 

@@ -1,4 +1,3 @@
-using Privetor.GameData;
 using PrivetorLab.Core;
 using PureMVC.Interfaces;
 using UnityEngine;

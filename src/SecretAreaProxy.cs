@@ -49,7 +49,7 @@ public class SecretAreaProxy : PureMVC.Patterns.Proxy
 		SendNotification("module_secret_area_map", vo);
 	}
 
-	public void GetVSInfo(object[] args)
+	public void GetVSInfo(params object[] args)
 	{
 		/*
 		 * args

@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
-using com.privetor.rad.constants;
 using System.Collections.Generic;
-using Fabric.Answers;
 
 public class SettingMediator : GameModuleMediator
 {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PrideRo;
 using System;
 
 public class SettingSignUpView : MonoBehaviour {

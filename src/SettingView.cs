@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using PrivetorLab.Core;
-using PrivetorLab.Dispatcher;
-using PrivetorLab.Social.Data;
 using PrideRo;
 
 using PrivetorLab.Social;

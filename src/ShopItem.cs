@@ -1,7 +1,5 @@
-using strange.extensions.dispatcher.eventdispatcher.api;
 using System;
 using PrideRo;
-using strange.extensions.mediation.impl;
 using UnityEngine;
 
 /// <summary>

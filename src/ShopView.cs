@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using Privetor.Rotmg.UIComponents.SkinUtil;
 using PrideRo;
 using DG.Tweening;
 using Fabric;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Elbelio.Framework;
 
 public class SlotMachineView : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Privetor.BoD.Host.UI.Commons.Data.Vo;
 using System.Collections.Generic;
-using Privetor.BoD.Mc.Commons.BMUI.UI.GUI;
 
 public class StorageFollower : StorageTable
 {

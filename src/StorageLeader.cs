@@ -1,7 +1,4 @@
 using UnityEngine;
-using Privetor.BoD.Host.UI.Commons.Data.Vo;
-using Privetor.BoD.Mc.BMUI.Brokers.P3.CommonAssets;
-using Privetor.BoD.Mc.BMUI.Brokers.P3.Dialogs.CardBrowser;
 using PrideRo;
 
 public class StorageLeader : StorageTable {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Fenverix.MXGames;
 using System.Collections.Generic;
  
 public class StoreKitListener : MonoBehaviour, PrivetorLab.KPay.IKPayObserver

@@ -1,10 +1,5 @@
 using PrideRo;
 using UnityEngine;
-using Privetor.BoD.Host.UI.Commons.Data.Proxies;
-using Privetor.BoD.Host.UI.Commons.Data.Vo;
-using Privetor.BoD.Mc.BMUI.Brokers;
-using Privetor.BoD.Mc.BMUI.Brokers.P3.Dialogs.CardBrowser;
-using Privetor.BoD.Mc.Commons.BMUI.UI.GUI;
 
 public class TrashCard : UIClicker
 {

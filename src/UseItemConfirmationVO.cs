@@ -27,7 +27,7 @@ public class UseItemConfirmationVO
 
     public string description;
 	public int itemID =-1;
-	public ConfirmCallback confirmCallBack;
+	public ConfirmationVO.ConfirmCallback confirmCallBack;
 	public int costCount;
 	public bool bItemCanUse;
     public string buttonText;
@@ -38,7 +38,7 @@ public class UseItemConfirmationVO
 
     public UseItemType itemType;
 
-	public UseItemConfirmationVO (string description, int itemID, int costCount, bool bItemCanUse, ConfirmCallback callBack = null, UseItemType tp = UseItemType.NormalType)
+	public UseItemConfirmationVO (string description, int itemID, int costCount, bool bItemCanUse, ConfirmationVO.ConfirmCallback callBack = null, UseItemType tp = UseItemType.NormalType)
 	{
 		this.description = description;
 		confirmCallBack = callBack;
@@ -48,7 +48,7 @@ public class UseItemConfirmationVO
 		this.itemType = tp;
 	}
 
-    public UseItemConfirmationVO(string description, int itemID, int costCount, bool bItemCanUse, string btnText,ConfirmCallback callBack = null, UseItemType tp = UseItemType.NormalType)
+    public UseItemConfirmationVO(string description, int itemID, int costCount, bool bItemCanUse, string btnText,ConfirmationVO.ConfirmCallback callBack = null, UseItemType tp = UseItemType.NormalType)
     {
         this.description = description;
         confirmCallBack = callBack;

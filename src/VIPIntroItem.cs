@@ -6,6 +6,7 @@ public class VIPIntroItem : MonoBehaviour
 		Type_LVItem,
 		Type_Benefit,
 		Type_Rule,
+		Type_VIP,
 	}
 	public UISprite					Icon;
 	public UISprite					Edge;

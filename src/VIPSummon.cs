@@ -1,4 +1,3 @@
-using com.privetor.dragonfable.allGameScripts;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;

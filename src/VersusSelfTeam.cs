@@ -1,5 +1,4 @@
 using UnityEngine;
-using KampfLogik;
 
 public class VersusSelfTeam : MonoBehaviour
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ReportAsset;
-using SuperProtocol.Product.Msg;
 
 namespace GuessCards
 {

@@ -1,4 +1,3 @@
-using Elbelio.Framework;
 using System.Collections.Generic;
 using PureMVC.Interfaces;
 

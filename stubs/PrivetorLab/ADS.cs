@@ -5,6 +5,19 @@ namespace PrivetorLab.ADS
 {
 	public static class KADS
 	{
+		public static void InitMAT(bool firstLaunch)
+		{
+		}
+
+		public static void InitFacebook()
+		{
+		}
+
+		// Chartboost interstitial: no ad is shown.
+		public static void Chartboost()
+		{
+		}
+
 		public static void TrackNanigansEvent(string userId, string type, string name, Dictionary<string, string> extra)
 		{
 		}

@@ -394,7 +394,7 @@ namespace PrideRo {
             }
             return string.Format("{0}h {1:00}m", h, m);
         }
-        public static string ts2DHM(long ts) {
+        public static string ts2DHM(this long ts) {
             long h = ts / secondsPerHour;
             long d = h / 24;
             h = h % 24;

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Fenverix.DynamicData;
-using Fenverix.FGUI;
-using Fenverix.Sound;
 using UnityEngine;
 
 namespace Fenverix.MagicForest
@@ -150,7 +147,7 @@ namespace Fenverix.MagicForest
 				{
 					if (m_baseItemVOs == null)
 					{
-						m_baseItemVOs = FGUI.ItemHelper.GetBaseItemVos(rewards);
+						m_baseItemVOs = ItemHelper.GetBaseItemVos(rewards);
 					}
 					return m_baseItemVOs;
 				}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Fenverix.Chat;
 using UnityEngine;
 
 namespace Fenverix.Migration

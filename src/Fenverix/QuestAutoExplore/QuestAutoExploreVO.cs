@@ -1,4 +1,3 @@
-using Fenverix.Resource;
 using UnityEngine;
 
 namespace Fenverix.QuestAutoExplore

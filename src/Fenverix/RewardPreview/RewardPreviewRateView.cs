@@ -1,5 +1,4 @@
 using System;
-using Fenverix.RandomReward;
 using UnityEngine;
 
 namespace Fenverix.RewardPreview
