@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PureMVC.Interfaces;
+using PureMVC.Patterns;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/** The program started once, as the player starts it, against the server stand-in's data. */
+	public class StartFixture : IDisposable
+	{
+		public readonly Player.Host host;
+		public readonly List<string> requests = new List<string>();
+		public readonly RecordingMediator errors = new RecordingMediator();
+
+		public StartFixture()
+		{
+			string data = Directory.CreateTempSubdirectory("game-data").FullName;
+			foreach (string f in Directory.GetFiles(Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data")))
+			{
+				File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
+			}
+			File.WriteAllText(Path.Combine(data, "Test.pop.json"), "{\"success\":false,\"code\":20001,\"action\":\"Test.pop\"}");
+			string prefs = Directory.CreateTempSubdirectory("game-prefs").FullName;
+			File.WriteAllText(Path.Combine(prefs, "PlayerPrefs.json"), "{\"strings\":{\"naid\":\"n-1001\",\"accessToken\":\"t-1001\"}}");
+			host = new Player.Host(data, prefs);
+			Action<string> print = WWW.OnRequest;
+			WWW.OnRequest = s => { requests.Add(s); print(s); };
+			host.Start();
+			ApplicationFacade.Instance.RegisterMediator(errors);
+		}
+
+		public void Dispose()
+		{
+			host.Dispose();
+		}
+	}
+
+	public class RecordingMediator : Mediator
+	{
+		public readonly List<INotification> seen = new List<INotification>();
+
+		public RecordingMediator() : base("RecordingMediator")
+		{
+		}
+
+		public override IList<string> ListNotificationInterests()
+		{
+			return new List<string> { "result_error", "result_error_pop" };
+		}
+
+		public override void HandleNotification(INotification notification)
+		{
+			seen.Add(notification);
+		}
+	}
+
+	public class StartTests : IClassFixture<StartFixture>
+	{
+		readonly StartFixture start;
+
+		public StartTests(StartFixture start)
+		{
+			this.start = start;
+			start.errors.seen.Clear();
+		}
+
+		[Fact]
+		public void StartRegistersTheModelAndSignsInThroughTheLoading()
+		{
+			foreach (string proxy in new[] { "ApplicationProxy", "ServerProxy", "ItemProxy", "PlayerPrefsProxy", "ModuleStackProxy", "DeckProxy", "HomeProxy" })
+			{
+				Assert.NotNull(ApplicationFacade.Instance.RetrieveProxy(proxy));
+			}
+			Assert.NotNull(ApplicationFacade.Instance.RetrieveMediator(MainMediator.NAME));
+			Assert.Contains(start.requests, r => r.Contains("action=UserService.signin") && r.Contains("naid=n-1001"));
+			Assert.Equal("1001", ApplicationVO.uid);
+			Assert.Equal("1", ApplicationVO.world);
+			Assert.NotNull(GDSProxy.Instance.gdsVO);
+			Assert.Equal("OK", DataStr.getString("common.ok"));
+			Assert.Equal("70%", MainContainer._instance.loadPercentLabel.text);
+		}
+
+		[Fact]
+		public void RequestCarriesItsFieldsAndTheAnswerReachesTheCallback()
+		{
+			TimeVO answer = null;
+			Dictionary<string, string> fields = new Dictionary<string, string> { { "action", "GameService.getTime" } };
+			DServerConnection.instance.Post<TimeVO>("gateway.php", fields, vo => answer = vo);
+			start.host.Wait(0.2f);
+			Assert.NotNull(answer);
+			Assert.Equal(1765411200L, answer.time);
+			string sent = start.requests[start.requests.Count - 1];
+			Assert.Contains("action=GameService.getTime", sent);
+			Assert.Contains("uid=1001", sent);
+			Assert.Contains("loginToken=token-1001", sent);
+		}
+
+		[Fact]
+		public void FailuresTakeTheErrorPathByLevel()
+		{
+			bool completed = false;
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "No.such" } }, vo => completed = true);
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.pop" } }, vo => completed = true);
+			start.host.Wait(0.2f);
+			Assert.False(completed);
+			Assert.Contains(start.errors.seen, n => n.Name == "result_error" && ((BaseVO)n.Body).code == GameServer.Server.NoSuchActionCode);
+			Assert.Contains(start.errors.seen, n => n.Name == "result_error_pop" && ((BaseVO)n.Body).code == 20001);
+		}
+
+		[Fact]
+		public void ErrorLevelsFollowTheCodeRanges()
+		{
+			Assert.Equal(ErrorLevel.Fatal, ServerErrorCode.GetErrorLevel(ServerErrorCode.FATAL_MAX));
+			Assert.Equal(ErrorLevel.Normal, ServerErrorCode.GetErrorLevel(ServerErrorCode.FATAL_MAX + 1));
+			Assert.Equal(ErrorLevel.BackHome, ServerErrorCode.GetErrorLevel(ServerErrorCode.BACK_HOME_MIN));
+		}
+	}
+}
