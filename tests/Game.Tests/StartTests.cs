@@ -23,6 +23,8 @@ namespace Game.Tests
 				File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
 			}
 			File.WriteAllText(Path.Combine(data, "Test.pop.json"), "{\"success\":false,\"code\":20001,\"action\":\"Test.pop\"}");
+			File.WriteAllText(Path.Combine(data, "Test.newItems.json"), "{\"success\":true,\"action\":\"Test.newItems\",\"items_new\":[{\"itemId\":7,\"itemCount\":3}]}");
+			File.WriteAllText(Path.Combine(data, "Test.changedItems.json"), "{\"success\":true,\"action\":\"Test.changedItems\",\"items_changed\":[{\"itemId\":7,\"itemCount\":5},{\"itemId\":8,\"itemCount\":1}]}");
 			string prefs = Directory.CreateTempSubdirectory("game-prefs").FullName;
 			File.WriteAllText(Path.Combine(prefs, "PlayerPrefs.json"), "{\"strings\":{\"naid\":\"n-1001\",\"accessToken\":\"t-1001\"}}");
 			host = new Player.Host(data, prefs);
@@ -108,6 +110,38 @@ namespace Game.Tests
 			Assert.False(completed);
 			Assert.Contains(start.errors.seen, n => n.Name == "result_error" && ((BaseVO)n.Body).code == GameServer.Server.NoSuchActionCode);
 			Assert.Contains(start.errors.seen, n => n.Name == "result_error_pop" && ((BaseVO)n.Body).code == 20001);
+		}
+
+		[Fact]
+		public void AnswersUpdateTheItemsTheyCarry()
+		{
+			ItemProxy items = ApplicationFacade.Instance.RetrieveProxy("ItemProxy") as ItemProxy;
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.newItems" } }, vo => { });
+			start.host.Wait(0.2f);
+			Assert.Equal(3, items.GetItemCount(7));
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.changedItems" } }, vo => { });
+			start.host.Wait(0.2f);
+			Assert.Equal(5, items.GetItemCount(7));
+			Assert.Equal(1, items.GetItemCount(8));
+			Assert.Equal(0, items.GetItemCount(9));
+		}
+
+		[Fact]
+		public void ModuleStackPushesAndPops()
+		{
+			ModuleStackProxy stack = ApplicationFacade.Instance.RetrieveProxy(ModuleStackProxy.NAME) as ModuleStackProxy;
+			stack.ClearModule(true);
+			stack.PushModule("module_a");
+			stack.PushModule("module_b");
+			Assert.Equal(2, stack.StackModuleCount);
+			Assert.Equal("module_b", stack.PeekModule());
+			Assert.Equal("module_a", stack.PeekModule(1));
+			Assert.Equal("module_b", stack.PopModule());
+			Assert.Equal("module_b", stack.LastPopedModule());
+			Assert.Equal("module_a", stack.PeekModule());
+			stack.ClearModule(true);
+			Assert.Equal(0, stack.StackModuleCount);
+			Assert.Equal(string.Empty, stack.PopModule());
 		}
 
 		[Fact]
