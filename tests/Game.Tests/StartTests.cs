@@ -23,6 +23,7 @@ namespace Game.Tests
 				File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
 			}
 			File.WriteAllText(Path.Combine(data, "Test.pop.json"), "{\"success\":false,\"code\":20001,\"action\":\"Test.pop\"}");
+			File.WriteAllText(Path.Combine(data, "UserService.changeName.json"), "{\"success\":false,\"code\":20001,\"action\":\"UserService.changeName\"}");
 			File.WriteAllText(Path.Combine(data, "Test.newItems.json"), "{\"success\":true,\"action\":\"Test.newItems\",\"items_new\":[{\"itemId\":7,\"itemCount\":3}]}");
 			File.WriteAllText(Path.Combine(data, "Test.changedItems.json"), "{\"success\":true,\"action\":\"Test.changedItems\",\"items_changed\":[{\"itemId\":7,\"itemCount\":5},{\"itemId\":8,\"itemCount\":1}]}");
 			string prefs = Directory.CreateTempSubdirectory("game-prefs").FullName;
@@ -110,6 +111,25 @@ namespace Game.Tests
 			Assert.False(completed);
 			Assert.Contains(start.errors.seen, n => n.Name == "result_error" && ((BaseVO)n.Body).code == GameServer.Server.NoSuchActionCode);
 			Assert.Contains(start.errors.seen, n => n.Name == "result_error_pop" && ((BaseVO)n.Body).code == 20001);
+
+			start.errors.seen.Clear();
+			BaseVO filtered = null;
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "UserService.changeName" } }, vo => filtered = vo);
+			start.host.Wait(0.2f);
+			Assert.False(filtered.success);
+			Assert.Empty(start.errors.seen);
+		}
+
+		[Fact]
+		public void PlayerPrefsProxyKeepsItsValuesUnderItsKeys()
+		{
+			PlayerPrefsProxy prefs = ApplicationFacade.Instance.RetrieveProxy("PlayerPrefsProxy") as PlayerPrefsProxy;
+			prefs.Email = "a@b.c";
+			prefs.FTEStatus = 1;
+			Assert.Equal("a@b.c", PlayerPrefs.GetString(PlayerPrefsProxy.EMAIL));
+			Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsProxy.FTE_STATUS));
+			Assert.Equal("n-1001", PlayerPrefs.GetString(PlayerPrefsProxy.NAID));
+			Assert.True(prefs.useNaidLogin());
 		}
 
 		[Fact]
