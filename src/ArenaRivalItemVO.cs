@@ -20,7 +20,8 @@ public class ArenaRivalItemVO
 	public int status;
 	/** tournament rank, -1 when not shown */
 	public int rank;
-	public int deckRank;
+	/** deck rank name (GDS_DeckRank.name) */
+	public string deckRank;
 	public string[] defDeckRanks;
 	/** set by the client when no battle is left for today */
 	public bool useUpBattleTimes;

@@ -96,6 +96,9 @@ public class BigArenaVO : BaseVO
 	public string bigDesc;
 
 	public SmallArenaVO[] children;
+	public SmallArenaVO[] childArenas;
+	public int refreshed;
+	public bool displayItem;
 
 	public int specialItemCountdown = -1;
 	public int specialItemId;
@@ -215,6 +218,8 @@ public class ArenaRankingListVO : BaseVO
 	
 	public int eventType = (int)RankListTypeEnum.All;
 	public bool isGlobal = false;
+	public bool isDummy;
+	public int bigArena;
 	public int scoreId = -1;
 
 	public int globalRankLimitation = -1;

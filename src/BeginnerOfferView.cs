@@ -114,7 +114,7 @@ public class BeginnerOfferView : UIPanel {
 				if (index < count) {
 					rewardlist [index] = new QuestRewardNewVO ();
 					rewardlist [index].extra = new RewardItemVO ();
-					rewardlist [index].extra.type = (int)RewardItemVO.Type.ITEM;
+					rewardlist [index].extra.type = (int)RewardItemType.ITEM;
 					rewardlist [index].extra.subtype = bvo.reward_new.item [i].itemId;
 					rewardlist [index].count = bvo.reward_new.item [i].count;
 				} else {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using PrivetorLab.Core;
 
-public class BigArenaView : MonoBehaviour
+public partial class BigArenaView : MonoBehaviour
 {   
-	public IActionHandler actionHandler;
-
 	public ArenaListItem listItemPrefab;
 
 	public GameObject   go_list;
@@ -28,10 +26,6 @@ public class BigArenaView : MonoBehaviour
 	public DummyRankingDialog dummyDlgPrefab;
 	
 	private DummyRankingDialog dummyDlg;
-
-	public ArenaTopInfo headerInfoPrefab;
-
-	private ArenaTopInfo headerInfo;
 
 	
 	void Awake ()
@@ -62,30 +56,6 @@ public class BigArenaView : MonoBehaviour
 		headerInfo.transform.localScale = Vector3.one;
 	}
 
-	void Start ()
-	{
-	
-	}
-
-	public void SetContent (BigArenaVO vo)
-	{
-		_destroyAll ();
-		var idx = 0;
-		foreach (var item in vo.children) {
-			var e = Instantiate (listItemPrefab) as ArenaListItem;
-			e.transform.parent = go_list.transform;
-			e.transform.localPosition = new Vector3 (0f, -210 * idx, -1f);
-			e.transform.localScale = Vector3.one;
-			e.SetContent (item);
-			e.rewardClickHandler += OnReward;
-			e.enterClickHandler += OnEnter;
-			e.ladderClickHandler += OnLadder;
-			idx++;
-		}
-
-		headerInfo.SetContent (true, true);
-	}
-
 	void _destroyAll ()
 	{
 		var root = go_list.transform;
@@ -95,17 +65,6 @@ public class BigArenaView : MonoBehaviour
 		}
 	}
 
-
-	public void ShowLadder (ArenaRankingListVO vo)
-	{
-
-		rankingDlg.setList (vo, string.Empty);
-	}
-
-	public void ShowLadder_dummy (ArenaRankingListVO vo)
-	{
-		dummyDlg.setList (vo);
-	}
 
 	public void ShowDummyReards (ArenaRankingListVO vo)
 	{

@@ -1,7 +1,8 @@
+using PrivetorLab.Core;
 using UnityEngine;
 
 // 大乱斗主界面
-public class BigArenaView : MonoBehaviour {
+public partial class BigArenaView : MonoBehaviour {
 
 	public ArenaTopInfo headerInfoPrefab;
 	private ArenaTopInfo headerInfo;
@@ -24,13 +25,6 @@ public class BigArenaView : MonoBehaviour {
 
     public AudioClip buttonClickSound;
 	
-	void Awake()
-	{
-		headerInfo = gameObject.AddChild<ArenaTopInfo>(headerInfoPrefab);
-		headerInfo.transform.localPosition = new Vector3(0, 0, -1);
-        headerInfo.transform.localScale = Vector3.one;
-	}
-
     void Start()
     {
         PrideRo.Utils.BindButtonClickEvent(btn_hallofValor, "OnClickHallOfValor", gameObject);
@@ -43,7 +37,8 @@ public class BigArenaView : MonoBehaviour {
         {
             PrideRo.Utils.SetLabel(headerInfo.lb_tickets, dungeonProxy.getRegenResetCount().ToString());
         }
-        GameObject ticketAdd = PrideRo.Utils.FindChild(headerInfo.gameObject, "ticketAdd");
+        Transform ticketAddTf = headerInfo.transform.FindChild("ticketAdd");
+        GameObject ticketAdd = ticketAddTf != null ? ticketAddTf.gameObject : null;
         if (ticketAdd != null)
         {
             ticketAdd.SetActive(false);

@@ -126,7 +126,7 @@ public class BuyMultiItemView : MonoBehaviour {
         PlayerInfoProxy infoProxy = ApplicationFacade.Instance.RetrieveProxy(PlayerInfoProxy.NAME) as PlayerInfoProxy;
         int cost = infoProxy.GetResourceByName(itemData.GetCostType());
         if (cost < totalPrice) {
-            Payment.PaymentProxy paymentProxy = ApplicationFacade.Instance.RetrieveProxy(Payment.PaymentProxy.NAME) as Payment.PaymentProxy;
+            PaymentProxy paymentProxy = ApplicationFacade.Instance.RetrieveProxy(PaymentProxy.NAME) as PaymentProxy;
             paymentProxy.Payouts(null);
             return;
         }

@@ -104,7 +104,7 @@ public class CommonReward : CommonListItem
     /// <param name="bHasDesc">If set to <c>true</c> b has desc.</param>
     /// <param name="bHasLevel">If set to <c>true</c> b has level.</param>
     public void SetContentCustomly(int type, int id, int count
-									, bool bHasNumber, bool bHasName, bool bHasBackground
+									, bool bHasNumber = true, bool bHasName = false, bool bHasBackground = true
 									, bool bHasDesc = false, bool bHasLevel = false){
         //设置默认的无稀有度
         if(border != null){

@@ -12,8 +12,13 @@ public class ConfirmationVO
 	public const int BUTTON_OK = 1;
 	public const int BUTTON_CANCEL = 2;
 	public const int BUTTON_OK_CANCEL = 3;
-	public const int TYPE_OK = BUTTON_OK, CONFIRM_TYPE_OK_ONLY = BUTTON_OK, TYPE_OKCANCEL = BUTTON_OK_CANCEL;
+	public const int TYPE_OK = BUTTON_OK, CONFIRM_TYPE_OK_ONLY = BUTTON_OK, TYPE_OKCANCEL = BUTTON_OK_CANCEL, CONFIRM_TYPE_YES_OR_NO = BUTTON_OK_CANCEL;
 	public static class ConfirmationStyle { public const int YES_NO = BUTTON_OK_CANCEL; }
+	public static class ConfirmType { public const int OK = BUTTON_OK, OK_CANCEL = BUTTON_OK_CANCEL, CLOSE = BUTTON_CANCEL; }
+	public static class ButtonOption { public const int OK = BUTTON_OK; }
+	public static class Type { public const int OK = BUTTON_OK, OKCANCEL = BUTTON_OK_CANCEL, Close = BUTTON_CANCEL; }
+	public static class BTN_LAYOUT { public const int CONFIRM_ONLY = BUTTON_OK; }
+	public const int LEVEL_INFO = BUTTON_OK; // an information: OK button only
 	public string title;
 	public string description;
 	public string bottomtips; // 底部的提示信息

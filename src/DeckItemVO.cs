@@ -4,9 +4,9 @@ using UnityEngine;
 /**
  * A card: one the player owns (gid > 0, as the server sends it) or one made from the card data
  * (GDS_CardVO.ToDeckItemVO, gid 0). id is the card-data id (with the evolve suffix), baseId the id
- * of its first evolve level, imgID its picture.
+ * of its first evolve level, imgID (PlayerCardVO) its picture.
  */
-public class DeckItemVO : StorageItemVO
+public class DeckItemVO : PlayerCardVO
 {
 	/** share of HP / ATK a card passes on when it is evolved into another: more at max level */
 	private const float EVOLVE_BONUS_RATE = 0.05f;
@@ -17,7 +17,6 @@ public class DeckItemVO : StorageItemVO
 
 	public int id;
 	public int baseId;
-	public int imgID;
 	public string name;
 	/** 0: a normal picture, 1: a picture of its own kind (shown by another card view) */
 	public int resType;

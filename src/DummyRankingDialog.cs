@@ -130,7 +130,7 @@ public class DummyRankingDialog : MonoBehaviour
 
     public void OnRewardsClick()
     {
-        var root = NGUITools.FindInParents<ArenaLobby>(gameObject);
+        var root = NGUITools.FindInParents<BigArenaView>(gameObject);
         if (root != null)
         {
             gameObject.SetActive(false);

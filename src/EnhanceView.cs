@@ -456,7 +456,7 @@ public class EnhanceView : UnityEngine.MonoBehaviour, ICardPageObserver
     {
         if (value == 0)
         {
-            num.SetInstantly("-");
+            num.SetInstantly("-", 0);
             num.SetColor(UnityEngine.Color.white);
         }
         else

@@ -21,6 +21,9 @@ public class EquipmentData : RewardItemVO
 	public Part part;
 	/** whether it is worn */
 	public bool fitted;
+	/** refining materials (common / rare) already put into the current level; both 0 right after a level up */
+	public int CommonProgress;
+	public int RareProgress;
 
 	/**
 	 * Whether the player wears it while playing the given class.

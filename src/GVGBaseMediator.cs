@@ -6,7 +6,6 @@ using PureMVC.Interfaces;
 using PureMVC.Patterns;
 
 using PrideRo;
-using PrideRo.Utils;
 
 public class GvGBaseMediator: ModuleMediator
 {

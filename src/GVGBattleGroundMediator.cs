@@ -151,7 +151,7 @@ public class GVGBattleGroundMediator : GameModuleMediator
             }
             break;
 
-        case "module_gvgBattleBuildingInfo":
+        case "module_gvgBattleBuildingInfo": {
             var dropDownView = innerView.getDropDownView("module_gvgBattleBuildingInfo");
             if (dropDownView != null)
             {
@@ -162,9 +162,9 @@ public class GVGBattleGroundMediator : GameModuleMediator
             {
                 innerView.ShowDropDownView("module_gvgBattleBuildingInfo", notification.Body);
             }
-            break;
+            break; }
 
-        case "notification_gvgUseHealthPack":
+        case "notification_gvgUseHealthPack": {
             var vo = notification.Body as GvGUseHealthPackVO;
             if (vo == null)
             {
@@ -179,7 +179,7 @@ public class GVGBattleGroundMediator : GameModuleMediator
             }
             innerView.TopBar.SetLP(innerView.TopBar.MaxLP, innerView.TopBar.MaxLP);
             innerView.TopBar.RefreshHospitalBloodBottle(vo.healthPack.healthPackNum, vo.healthPack.healthPackMaxNum, vo.healthPack.healthPackTimeInterval, vo.healthPack.timeBucket);
-            break;
+            break; }
 
         case "fte_ping_hint_object":
             ProcessHintObject(notification.Body as string);

@@ -119,7 +119,7 @@ public class GVGBattleGroundSide : MonoBehaviour
 		}
 	}
 
-	public void SetBuildingLifePoint(GvGBuildingData data, int lp, bool checkInFog)
+	public void SetBuildingLifePoint(GvGBuildingData data, int lp, bool checkInFog = false)
 	{
 		int index = GetIndex(data);
 		Buildings[index].SetLifePoint(lp);

@@ -8,6 +8,8 @@ public class GVGBattleInfoVO : BaseVO
 	public GvGBuildingDetail buildInfo;
 	/** true: the battle ground's battle is over */
 	public bool finalResult;
+	/** the player's action points left after the battle */
+	public int curActionPoint;
 }
 
 /**

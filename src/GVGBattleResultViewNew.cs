@@ -1,3 +1,4 @@
+using PrivetorLab.Core;
 using UnityEngine;
 
 public class GVGBattleResultViewNew : MonoBehaviour {
@@ -13,7 +14,7 @@ public class GVGBattleResultViewNew : MonoBehaviour {
 
     public GVGBattleResultItemView mItemPrefab;
 
-    public IActionHandler mActionHandler;
+    public PrivetorLab.Core.IActionHandler mActionHandler;
 
     public void SetContent(NewGVGRewardVO reward) {
         UIEventListener.Get(mHomeBtn).onClick = OnClickHomeBtn;

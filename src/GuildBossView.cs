@@ -1,3 +1,4 @@
+using PrivetorLab.Core;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -12,6 +12,8 @@ public class GuildInfo
 	public int mights;
 	public int members;
 	public int maxMember;
+	public int officers;
+	public int maxOfficer;
 
 	public int level;
 	public int maxLevel;
@@ -20,6 +22,20 @@ public class GuildInfo
 	public int maxMights;
 
 	public int memberType;
+
+	/** 1: anyone may join, 2: players ask to join */
+	public int joinType;
+	public string desc;
+	/** 1: active; otherwise being disbanded, leftTimeSec seconds before it is gone */
+	public int guildStatus;
+	public int leftTimeSec;
+	/** how long disbanding takes, shown in the leader's confirmation */
+	public int disbandExpireTime;
+
+	/** the gift level, gift points gathered in it, and the points the next level needs (0 at the top) */
+	public int giftLevel;
+	public int curGiftPoints;
+	public int nextGiftLevelPoints;
 
 	public int crestStyleId;
 	public int crestEmblem;

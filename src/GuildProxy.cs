@@ -11,6 +11,9 @@ public class GuildProxy : Proxy {
 
     public new const string NAME = "GuildProxy";
 
+    /** the leaderboard getGuildLeaderboard asks for (searchType) */
+    public enum GuildRankType { TOTAL_RANKS = 1, WEEKLY_RANKS = 2, DAILY_RANKS = 3 }
+
     public static GDS_CrestStyle[] CrestStyle = null;
     public static GDS_CrestEmblem[] CrestEmblem = null;
     public static GDS_CrestColor[] CrestColor = null;

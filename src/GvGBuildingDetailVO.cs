@@ -36,6 +36,8 @@ public enum GvGBuildingDetailState
 	BattleOpponent,
 	CombatFriend,
 	CombatEnemy,
+	BATTLE_END_CONQUERED,
+	BATTLE_END_ATTACK_FAIL,
 }
 
 /** A player in a building slot. */

@@ -5,6 +5,8 @@ public class GvGEditMembersVO : BaseVO
 {
 	/** the slot asked for */
 	public BuildStatusVO buildStatus;
+	/** the guild members who can be put on the slot */
+	public GuildMemberVO[] members;
 
 	public class BuildStatusVO
 	{

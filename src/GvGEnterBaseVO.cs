@@ -10,4 +10,8 @@ public class GvGEnterBaseVO : BaseVO
 	/** seconds until the war starts */
 	public int leftTimeSec;
 	public bool isWarStart;
+	/** the player's rank in the guild: 1 is the leader, who manages the buildings */
+	public int identity;
+	/** the base's buildings and where they stand */
+	public GvGBuildingData[] buildings;
 }

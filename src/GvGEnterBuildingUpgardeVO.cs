@@ -12,4 +12,6 @@ public class GvGUpgradeItemInfo
 {
 	/** true: donations are open for it */
 	public bool enabledonatetag;
+	/** the upgrade's id (the donateId of DonateService) */
+	public int id;
 }

@@ -11,9 +11,9 @@ public class GvGInfo
 	public string rivalGuild;
 	/** unix seconds the battle starts */
 	public long battleTime;
-	/** the chosen battle time, and the time zone it was chosen in */
+	/** the chosen battle time (GVGEntryTime.timeID), and the times the guild may choose from */
 	public int timeID;
-	public int battleTimeZone;
+	public GVGEntryTime[] battleTimeZone;
 
 	public string stageName;
 	/** the texture behind the guild crest for this league */

@@ -3,4 +3,13 @@
  */
 public class GvGMoveBuildingVO
 {
+	public int index;
+	public int xPosition;
+	public int yPosition;
+
+	/** "index:x:y" */
+	public override string ToString()
+	{
+		return index + ":" + xPosition + ":" + yPosition;
+	}
 }

@@ -7,6 +7,9 @@ public class GvGProxy : Proxy
 {
 	public new const string NAME = "GvGProxy";
 
+    /** what GetBattleGroundData asks for: the whole battleground to show it (0 only refreshes it) */
+    public enum BattleGroundFiledShowType { FIELD_VIEWER = 1 }
+
     private string VersusRivalUID = string.Empty;
     private bool bFakeData = false;
 
@@ -387,7 +390,7 @@ public class GvGProxy : Proxy
     }
 
     /*******Battle part information********/
-    public void GvGEnterVersusPlayer (object[] args)
+    public void GvGEnterVersusPlayer (params object[] args)
     {
         VersusAnimMediator.RequestAction = GvGEnterVersusPlayer;
         VersusAnimMediator.args = args;
@@ -476,7 +479,7 @@ public class GvGProxy : Proxy
         }
     }
 
-    public void GetBattleGroundData(int CompletedData)
+    public void GetBattleGroundData(int CompletedData = 0)
     {
         Dictionary<string, string> fields = new Dictionary<string, string>();
         fields.Add("action", "GuildBaseService.getWarGuildBaseInfo");

@@ -1,3 +1,4 @@
+using PrivetorLab.Core;
 using UnityEngine;
 
 // inbox message item

@@ -995,7 +995,7 @@ public class InventoryView : MonoBehaviour
 		}
 	}
 	
-	public static void PlayInventorySFX(int operation, int item)
+	public static void PlayInventorySFX(int operation, int item = 0)
 	{
 		string sfxstr = string.Empty;
 		if(operation == 0) // use

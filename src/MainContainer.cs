@@ -38,9 +38,19 @@ public class MainContainer : MonoBehaviour
 	static TimeoutDelegate maskTap;
 	static bool fixedBackground;
 
+	/** Every message of the engine's log. */
+	public static event Application.LogCallback UnityLogHandler;
+
 	void Awake()
 	{
 		_instance = this;
+		Application.logMessageReceived += (condition, stackTrace, type) =>
+		{
+			if (UnityLogHandler != null)
+			{
+				UnityLogHandler(condition, stackTrace, type);
+			}
+		};
 		DServerConnection.container = this;
 		string server = PlayerPrefs.GetString(SERVER_SETTING, string.Empty);
 		if (!string.IsNullOrEmpty(server))
@@ -186,6 +196,23 @@ public class MainContainer : MonoBehaviour
 		}
 	}
 
+	/** Sets the touch state after the delay, or at once when there is none. */
+	public static void DisableTouch(bool disable, float delay)
+	{
+		if (delay <= 0f)
+		{
+			DisableTouch(disable);
+			return;
+		}
+		_instance.StartCoroutine(DisableTouchLater(disable, delay));
+	}
+
+	static System.Collections.IEnumerator DisableTouchLater(bool disable, float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		DisableTouch(disable);
+	}
+
 	public static void DisableTouchForAWhile(float seconds)
 	{
 		DisableTouch(true);
@@ -319,6 +346,26 @@ public class MainContainer : MonoBehaviour
 	public void MapFocusIn()
 	{
 		ApplicationFacade.Instance.SendNotification(NameHelper.focus_city_on_map);
+	}
+
+	public static void EnableSideButtonByTag(string tag, bool enable)
+	{
+		ApplicationFacade.Instance.SendNotification("enable_side_bar", new SideButtonActionVO(tag, enable));
+	}
+
+	/** Takes the screen into screenCapture, then calls back. */
+	public static void CaptureCamera(Action finishCallback)
+	{
+		screenCapture = new Texture2D(Screen.width, Screen.height);
+		if (finishCallback != null)
+		{
+			finishCallback();
+		}
+	}
+
+	public static void ShowTransition(bool show)
+	{
+		ModuleTransitionView.Show(show);
 	}
 
 	public static void ActiveApBp(bool active)

@@ -40,7 +40,7 @@ public class MiniGameProxy : Proxy
         this.Facade.SendNotification("module_minigame", vo);
     }
 
-    public void  PlayMiniGame(int sel, int batch)
+    public void  PlayMiniGame(int sel, int batch = 0)
     {
         if (miniGameID <= 0)
         { return; }

@@ -341,7 +341,7 @@ public class MiniGameView : MonoBehaviour {
         }
         else {
             sel = (int)UIEventListener.Get(obj).parameter;
-            actionHandler.handleAction(ACTION_SELECT, sel);
+            actionHandler.handleAction(ACTION_SELECT, sel, this);
             SoundHelper.PlaySFX("UI/Minigame/ChestOpen");
             MainContainer.DisableTouch(true);
         }
@@ -349,7 +349,7 @@ public class MiniGameView : MonoBehaviour {
 
     public void AutoOpenEgg() {
         optionState[sel - 1]++;
-        actionHandler.handleAction(ACTION_SELECT, sel);
+        actionHandler.handleAction(ACTION_SELECT, sel, this);
     }
 
     public void OnPressPumpkin(GameObject obj, bool pressed) {
@@ -379,7 +379,7 @@ public class MiniGameView : MonoBehaviour {
     }
 
     public void OnClose() {
-        tenDrawsView.TenDrawClose(() => { actionHandler.handleAction(ACTION_CLOSE); });
+        tenDrawsView.TenDrawClose(() => { actionHandler.handleAction(ACTION_CLOSE, null, this); });
     }
 
     public void OnCloseConfirm() {
@@ -413,11 +413,11 @@ public class MiniGameView : MonoBehaviour {
     }
 
     public void OnKeep() {
-        actionHandler.handleAction(ACTION_KEEP);
+        actionHandler.handleAction(ACTION_KEEP, null, this);
     }
 
     public void OnDiscard() {
-        actionHandler.handleAction(ACTION_DISCARD);
+        actionHandler.handleAction(ACTION_DISCARD, null, this);
     }
 
     public void StartAnim_select() {

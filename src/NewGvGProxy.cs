@@ -203,7 +203,7 @@ public class NewGvGProxy : Proxy
 
     #region GvG战斗
 
-    public void GvGEnterVersusPlayer(object[] args)
+    public void GvGEnterVersusPlayer(params object[] args)
     {
         VersusAnimMediator.RequestAction = GvGEnterVersusPlayer;
         VersusAnimMediator.args = args;

@@ -3,4 +3,5 @@
  */
 public class PlayerBattleMatchInfoVo : BaseVO
 {
+	public PlayerBattleSigleMatchInfoVo[] games;
 }

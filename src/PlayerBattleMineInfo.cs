@@ -5,4 +5,7 @@ public class PlayerBattleMineInfo : BaseVO
 {
 	/** the player's duel info, when sent */
 	public PlayerBattleSiglePlayerInfoVo userinfo;
+	public PlayerBattleSigleMatchInfoVo[] games;
+	/** challenges the player received */
+	public PlayerBattleSigleChallengeInfoVo[] challenges;
 }

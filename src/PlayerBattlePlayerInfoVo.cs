@@ -4,4 +4,6 @@
 public class PlayerBattlePlayerInfoVo : BaseVO
 {
 	public PlayerBattleSiglePlayerInfoVo userinfo;
+	/** the players of the knight list */
+	public PlayerBattleSiglePlayerInfoVo[] knights;
 }

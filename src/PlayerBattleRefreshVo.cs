@@ -3,4 +3,8 @@
  */
 public class PlayerBattleRefreshVo : BaseVO
 {
+	/** the changed entry, by the tab it belongs to */
+	public PlayerBattleSigleMatchInfoVo match;
+	public PlayerBattleSiglePlayerInfoVo player;
+	public PlayerBattleSigleChallengeInfoVo challenge;
 }

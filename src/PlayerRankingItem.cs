@@ -1,4 +1,5 @@
 using PrivetorLab.Core;
+using PrideRo;
 using UnityEngine;
 
 public class PlayerRankingItem : MonoBehaviour

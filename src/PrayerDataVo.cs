@@ -29,4 +29,12 @@ public class InviteInfoVo
 	public int inviteId;
 	/** 0 once the player prayed for it */
 	public int inviteState;
+	public string playerName;
+	public int relationship;
+	/** flag id of the player's country */
+	public int playerCountry;
+	/** card id shown as the player's head */
+	public int avatar;
+	/** the card the player prays for */
+	public int baseCardId;
 }

@@ -45,7 +45,7 @@ public class RankRewardMediator : ModuleMediator
 		{
 			RankRewardConfig viewConfig = notification.Body as RankRewardConfig;
 			ShowView(viewConfig);
-			Push(popPrevious: true);
+			Push(true);
 			break;
 		}
 		case "set_content":
@@ -96,7 +96,7 @@ public class RankRewardMediator : ModuleMediator
 
 	private void ViewClose()
 	{
-		Pop(popPrevious: true);
+		Pop(true);
 	}
 
 	public RankRewardConfig WorldBossConfig()

@@ -37,7 +37,7 @@ public class ResetPwdMediator:GameModuleMediator
 			case "module_reset_pwd":
 				mInnerView.SetContent();
 				if (!isActive) {
-					Push(fade:true);
+					Push(true);
 				}
 				break;
 			case "module_reset_pwd_rep":

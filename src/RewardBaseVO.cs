@@ -171,6 +171,14 @@ public class OTAItemData
 
 public class RewardBaseVO : StorageItemVO
 {
+    public static class TYPE
+    {
+        public const int ITEM = ItemType.IT_ITEM;
+        public const int CARD = ItemType.IT_FELLOW;
+        public const int VITEM = ItemType.IT_PLAYER;
+        public const int FRAGMENT = 5;
+    }
+
     public int type;
     public int subtype;
     public int count;

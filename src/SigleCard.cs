@@ -70,7 +70,7 @@ public class SigleCard : MonoBehaviour {
 
 			if (this.mRemainTime > 0) {
                 this.mBoxCollider.enabled = false;
-				this.lab_time.text = Utils.FormatDowncountByHour(this.mRemainTime);
+				this.lab_time.text = PrideRo.Utils.FormatDowncountByHour(this.mRemainTime);
 			} else  {
                 this.mBoxCollider.enabled = true;
                 this.lab_time.text = DataStr.getString("MagicShip.window.02");      // get

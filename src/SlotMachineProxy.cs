@@ -180,4 +180,13 @@ public class SlotMachinConfig
 public class SlotMachineConfigEntity
 {
 	public string type;
+
+	public SlotMachineConfigEntity()
+	{
+	}
+
+	public SlotMachineConfigEntity(string type)
+	{
+		this.type = type;
+	}
 }

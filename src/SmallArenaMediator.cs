@@ -150,7 +150,7 @@ public class SmallArenaMediator : ModuleMediator , IActionHandler
                 break;
             case "ac_use_item_1day":
                 UseItemConfirmationVO info = new UseItemConfirmationVO(string.Empty, 9, 1, true
-                    , new ConfirmCallback((ok)=>
+                    , new ConfirmationVO.ConfirmCallback((ok)=>
                                             {
                                                 if(ok)
                                                 {

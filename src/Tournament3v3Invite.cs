@@ -9,7 +9,7 @@ public class Tournament3v3Invite : MonoBehaviour {
 	public void SetContent(Tournament3v3MemberVO vo)
 	{
 		data = vo;
-		guildItem.SetContent(vo);
+		guildItem.SetContent(vo, new GuildInfo(), 0);
 		buttonInvite.isEnabled = !(vo.invite == 0 || vo.invite == 4);
 		switch (vo.invite) {
 		case 2:

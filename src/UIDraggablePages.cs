@@ -62,8 +62,8 @@ public class UIDraggablePages : MonoBehaviour
 
     public void InitPage(int pageNum, Vector2 pageSizeInMySpace, int pagesNumInScreen,
         UIDraggablePages.NewPageViewDelegate newPageDelegate, 
-        UIDraggablePages.SetPageContentDelegate setContentDelegate,
-		UIDraggablePages.SwitchPageDelegate switchPageDelegate,
+        UIDraggablePages.SetPageContentDelegate setContentDelegate = null,
+		UIDraggablePages.SwitchPageDelegate switchPageDelegate = null,
 		int pagesIndicatorCountCalmp = 8, bool showScrool = true)
     {
         PagesNumInScreen = pagesNumInScreen;

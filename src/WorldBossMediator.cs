@@ -24,8 +24,8 @@ public class WorldBossMediator : GameModuleMediator
 
     public override void OnModuleSwitchedIn()
     {
-        this.MainContainer.SetBackground("Bg/bg_boss");
-        this.MainContainer.SetOTABackground("bg_battle", true);
+        MainContainer.SetBackground("Bg/bg_boss");
+        MainContainer.SetOTABackground("bg_battle", true);
         this.mInnerView.releaseView.gameObject.SetActive(false);
         this.mInnerView.searchView.gameObject.SetActive(false);
         this.mInnerView.rewardView.gameObject.SetActive(false);

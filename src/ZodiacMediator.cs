@@ -22,7 +22,7 @@ public class ZodiacMediator : GameModuleMediator
 
     public override void OnModuleSwitchedIn()
     {
-        this.MainContainer.SetOTABackground("zodiac_bg", true);
+        MainContainer.SetOTABackground("zodiac_bg", true);
         this.mInnerView.SetContent(this.mCurZodiac);
         this.UpdateSideToolBar();
     }

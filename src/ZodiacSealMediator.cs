@@ -20,7 +20,7 @@ public class ZodiacSealMediator : GameModuleMediator
 
     public override void OnModuleSwitchedIn()
     {
-        this.MainContainer.SetOTABackground("zodiac_bg", true);
+        MainContainer.SetOTABackground("zodiac_bg", true);
         this.mInnerView.SetContent(this.mInnerData);
     }
 

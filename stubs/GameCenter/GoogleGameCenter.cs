@@ -25,4 +25,20 @@ public class GoogleGameCenter : MonoBehaviour
 	{
 		return Authenticated;
 	}
+
+	/** Starts the Google Play Games service; with no account here the player stays signed out. */
+	public void StartGPGS()
+	{
+	}
+
+	/** Sign-in asked for by the player; there is no Google account here, so the player stays signed out. */
+	public void ManualAuthenticate()
+	{
+	}
+
+	/** The signed-in account's name; there is no account here, so it is empty. */
+	public string GetAccountName()
+	{
+		return string.Empty;
+	}
 }

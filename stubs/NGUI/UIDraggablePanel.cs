@@ -25,6 +25,8 @@ public class UIDraggablePanel : MonoBehaviour
 	public OnDragFinished onDragFinished;
 	/** Set to have the position reset at the end of the frame (after tables and grids are laid out). */
 	public bool resetPosition;
+	/** Whether the clipping follows a repositioned content; nothing is clipped here. */
+	public bool repositionClipping;
 	/** Whether presses and drags move the panel. */
 	public bool enableDrag = true;
 	public Vector3 currentMomentum = Vector3.zero;

@@ -18,6 +18,10 @@ namespace PrivetorLab.ADS
 		{
 		}
 
+		public static void MatLogPurchase(string price, string currencyCode, int quantity)
+		{
+		}
+
 		public static void TrackNanigansEvent(string userId, string type, string name, Dictionary<string, string> extra)
 		{
 		}

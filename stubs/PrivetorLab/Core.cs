@@ -8,7 +8,7 @@ namespace PrivetorLab.Core
 	/** A view or mediator that reacts to named actions sent by its widgets. */
 	public interface IActionHandler
 	{
-		void handleAction(string type, object data, object sender);
+		void handleAction(string type, object data = null, object sender = null);
 	}
 
 	public static class Coroutines
@@ -35,6 +35,15 @@ namespace PrivetorLab.Core
 					After(frame, action);
 				}
 			});
+		}
+	}
+
+	/** The platform the game runs on, as analytics name it. */
+	public static class KPlat
+	{
+		public static string curPlatStr
+		{
+			get { return Environment.OSVersion.Platform.ToString(); }
 		}
 	}
 

@@ -7,5 +7,30 @@ namespace PrivetorLab.GATA
 		public static void InitGCM()
 		{
 		}
+
+		public static void GATALogin(string accountId)
+		{
+		}
+
+		public static void RoleCreate(string roleId, string server)
+		{
+		}
+
+		public static void RoleLogin(string roleId, string server, int level)
+		{
+		}
+
+		public static void SetLevel(string roleId, int level)
+		{
+		}
+
+		public static void RoleLogout(string roleId)
+		{
+		}
+
+		/** A purchase's outcome (0 paid, 1 failed). */
+		public static void OnRecharge(string transactionId, string productId, string price, string currencyCode, string platform, int state)
+		{
+		}
 	}
 }

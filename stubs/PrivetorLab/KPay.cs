@@ -6,12 +6,40 @@ namespace PrivetorLab.KPay
 	public class KPayProduct
 	{
 		public string productIdentifier;
+		/** Price as the store shows it, with the currency sign. */
+		public string formattedPrice;
+		/** Price as a plain number. */
+		public string price;
+		public string localPrice;
+		/** Price in the local currency's cents. */
+		public string localCents;
+		public string currencyCode;
+	}
+
+	/** A purchase the store reports on. */
+	public class KPayTransaction
+	{
+		public string transactionIdentifier;
+		public string productIdentifier;
+		public string biTransactionId;
+		public string purchaseData;
+		public string dataSignature;
+		public string externalTrkid;
+		public string payoutid;
+		public int quantity;
+		public int error_code;
+
+		public override string ToString()
+		{
+			return string.Format("[KPayTransaction {0} {1} error {2}]", transactionIdentifier, productIdentifier, error_code);
+		}
 	}
 
 	/** Receives the store's answers. */
 	public interface IKPayObserver
 	{
 		void productListReceived(KPayProduct[] products);
+		void purchaseFailedError(string error);
 	}
 
 	public static class KPayMgr
@@ -24,6 +52,31 @@ namespace PrivetorLab.KPay
 		public static void InitWithObserver(IKPayObserver storeObserver, bool debug)
 		{
 			observer = storeObserver;
+		}
+
+		/** Starts listening to purchases the store reports; none arrive here. */
+		public static void AddNativePaymentObserver()
+		{
+		}
+
+		/** Forgets the observer. */
+		public static void DestoryAll()
+		{
+			observer = null;
+		}
+
+		/** Asks the store to buy a product: the store sells nothing, so the observer hears the purchase failed. */
+		public static void AddPayment(string productId, int quantity, string externalTrkid, string payoutid, string naid)
+		{
+			if (observer != null)
+			{
+				observer.purchaseFailedError("The store has no product " + productId);
+			}
+		}
+
+		/** Closes a transaction; none is ever open here. */
+		public static void FinishTransaction(string transactionIdentifier)
+		{
 		}
 
 		/** Asks the store for these products: the observer receives those it offers (none by default). */

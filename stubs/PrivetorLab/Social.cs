@@ -10,6 +10,17 @@ namespace PrivetorLab.Social
 			return instance;
 		}
 
+		/** The signed-in player's OAuth token; signed out, there is none. */
+		public string GetAccessToken()
+		{
+			return string.Empty;
+		}
+
+		/** Opens the Google Play Games quest list; signed out, nothing opens. */
+		public void LookUpQuest()
+		{
+		}
+
 		/** Adds to a Google Play Games event; signed out, nothing is sent. */
 		public void SubmitEvent(string eventId, long count)
 		{

@@ -605,7 +605,7 @@ namespace PrideRo {
         public static long getUnixTime_UTC_NOW() {
             return (long) (DateTime.UtcNow - DateTime.Parse("1970.1.1")).TotalSeconds;
         }
-        public static DateTime fromUnixTime_UTC(int d) {
+        public static DateTime fromUnixTime_UTC(this int d) {
             DateTime _minDate = DateTime.MinValue;
             DateTime epoch = new DateTime(1970, 1, 1);
             _minDate = epoch.AddSeconds(d);

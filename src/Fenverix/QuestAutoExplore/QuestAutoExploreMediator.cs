@@ -21,13 +21,13 @@ namespace Fenverix.QuestAutoExplore
 		{
 			get
 			{
-				return base.Facade.RetrieveProxy(base.GetModuleName()) as QuestAutoExploreProxy;
+				return base.Facade.RetrieveProxy(GetModuleName()) as QuestAutoExploreProxy;
 			}
 		}
 
 		public QuestAutoExploreMediator()
 		{
-			base.Facade.RegisterProxy(new QuestAutoExploreProxy(base.GetModuleName()));
+			base.Facade.RegisterProxy(new QuestAutoExploreProxy(GetModuleName()));
 		}
 
 		public override string GetModuleName()

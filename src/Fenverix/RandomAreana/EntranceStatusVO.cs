@@ -24,7 +24,7 @@ namespace Fenverix.RandomAreana
 		/** gids of the cards in the party */
 		public int[] deck;
 		public RA_RewardsVO[] rewards;
-		public BattlefieldVO battlefield;
+		public BattleFiedlVO battlefield;
 	}
 
 	/**
@@ -39,9 +39,13 @@ namespace Fenverix.RandomAreana
 	 * The random arena's tournament: a tournament arena plus the losses, and the settlement the
 	 * server adds (quit) once the run is over.
 	 */
-	public class BattlefieldVO : TournamentArenaVO
+	public class BattleFiedlVO : TournamentArenaVO
 	{
 		public int lose;
+		public int winLimit;
+		public int loseLimit;
+		/** reward tier reached (sprite "level_<n>") */
+		public int rewardLevel;
 		public SimpleRewardsWithBaseVO quit;
 
 		/** the run is over and ended with a loss */

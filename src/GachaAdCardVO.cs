@@ -1,0 +1,5 @@
+/** The card a GachaAdCard advertises. */
+public class GachaAdCardVO
+{
+	public DeckItemVO card;
+}
