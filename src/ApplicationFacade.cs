@@ -31,6 +31,12 @@ public class ApplicationFacade : Facade
 		RegisterCommand(STARTUP, typeof(StartupCommand));
 	}
 
+	/** A notification whose type is an object (MediatorManager's popups: the mediator's Type, then its data): both travel in the body. */
+	public void SendNotification(string notificationName, object body, object type)
+	{
+		SendNotification(notificationName, new object[] { body, type });
+	}
+
 	public void Startup(MainContainer container)
 	{
 		SendNotification(STARTUP, container);
