@@ -26,7 +26,7 @@ public class CardBrowserMediator : ModuleMediator
 
 	public override string GetModuleName()
 	{
-		return NAME;
+		return NameHelper.module_card_browser;
 	}
 
 	public override IList<string> ListNotificationInterests()

@@ -43,6 +43,9 @@ public class HomePanelMediator : GameModuleMediator
 
         homePanelView.bossClickHandler += this.OnBossClick;
         homePanelView.playerInfoHandler += OnPlayerInfoClick;
+        InboxButtonResponsor.InboxClickHandler += OnInboxClick;
+        GiftBoxButtonResponsor.GiftBoxClickHandler += OnGiftBoxClick;
+        PlayerInfoButtonResponsor.PlayerInfoHandler += OnPlayerInfoClick;
 
     }
 
@@ -57,6 +60,8 @@ public class HomePanelMediator : GameModuleMediator
         notificationList.Add("fte_hint_msg_showed");
         notificationList.Add("home_panel_lock");
         notificationList.Add("menu_option_go_home");
+        notificationList.Add("msg_sysmsg_reply");
+        notificationList.Add("command_update_inbox_unread");
 
         notificationList.Add("fte_begin_step");
 

@@ -27,7 +27,111 @@ public class MainContainer : MonoBehaviour
 	public UILabel hintLabel;
 	public UILabel tooltipLabel;
 
+	public LoadingScene loadingScene;
+	/** the scene's animated background behind the home screen (reached through its static api) */
+	public AniBackground aniBackground;
+	/** the scene's cursor layer (KbUICursor.Instance) */
+	public KbUICursor cursor;
+	/** the scene's frame counter, which also runs the timeouts (FPSDisplay.SetTimeout) */
+	public FPSDisplay fpsDisplay;
+
 	public IActionHandler actionHandler;
+
+	#region the screens' panels (InitViewCommand hands them to their mediators)
+	public HomePanelView homePanel;
+	public BoxGachaDialog boxGachaDialog;
+	public PVPResultViewNew pvpResultView;
+	public QuestingView questingPanel;
+	public BossListPanelView bossListPanel;
+	public WorldBossView worldBossPanel;
+	public ToolBarPanelView toolBarPanel;
+	public ShopView shopPanel;
+	public SettingView settingView;
+	public BossFightingPanelView bossFightingPanel;
+	public CardBrowser cardBrowserPanel;
+	public ClassView classView;
+	public DeckEditPanelView deckEditPanel;
+	public NewDeckEditPanelView newDeckEditPanelView;
+	public CardMergeResultView cardMergeResultPanel;
+	public GachaAniView gachaAniPanel;
+	public FTEContextView ftePanel;
+	public FactionView factionPanel;
+	public FactionDescView factionDescPanel;
+	public StoryBoardView storyBoardPanel;
+	public UseItemPromptView useItemPromptPanel;
+	public ConfirmDialogView confirmDialogPanel;
+	public GiftBoxView giftBoxPanel;
+	public PvEResult pvEResultPanel;
+	public SellCardView sellCardView;
+	public CardEmbedView cardEmbedView;
+	public CardFoilView CardFoilView;
+	public EvolveResultView evolveResultView;
+	public EvolveResultView foilResultView;
+	public EmbedResultView embedResultView;
+	public PlayerFightingPanelView playerFightingPanel;
+	public UpgradeCardAnimView upgradeCardAnimPanel;
+	public FoilCardAnimView foilCardAnimPanel;
+	public VersusAnimView versusAnimPanel;
+	public OTADownloadingView otaDownloadingPanel;
+	public SmallArenaView smallArenaView;
+	public SettingSignUpView settingSignUpView;
+	public ResetPwdView resetPwdView;
+	public SettingLangView settingLangView;
+	public LoginRewardView loginRewardView;
+	public MiniGameView miniGameView;
+	public GuildGateView guildGateView;
+	public GuildJoinView guildJoinView;
+	public GuildMainView guildMainView;
+	public GuildEditCrestView guildEditCrestView;
+	public GuildBossView guildBossView;
+	public GuildBossResultView guildBossResultView;
+	public GuildChestGiftView chestGiftView;
+	public CastleEnterStateView castleEnterStateView;
+	public CastleSelectDifficultView castleSelectDifficultView;
+	public FriendRewardsView FriendRewardsViewObj;
+	public InventoryView InventoryViewObj;
+	public InventoryGlobalView InventoryGlobalViewObj;
+	public SubscriptionRewardView SubscriptionRewardViewObj;
+	public OTATextureDialogView OTATextureDialogViewObj;
+	public TargetGachaView targetGachaViewObj;
+	public VIPMainPage vipObj;
+	public VIPLevelUpAnimView vipLevelupObj;
+	public VIPGetNewCardView vipGetNewCardPanel;
+	public VipSummonDial vipSummonDialPanel;
+	public TowerMapView towerMapViewObj;
+	public BossTowerMapView bossTowerViewMap;
+	public GVGBattleResultView GVGBattleResultViewObj;
+	public GVGAttackResultView GVGAttackResultViewObj;
+	public GuildDetailInfo guildDetailInfoView;
+	public ArenaModeSelectionView arenaModeSelectionViewObj;
+	public TournamentSelectionView tournamentSelectionViewObj;
+	public TournamentArenaView tournamentArenaViewObj;
+	public Tournament3v3View tournament3v3Obj;
+	public EquipmentFitView equipmentViewObj;
+	public EquipmentUpgradeView equipmentUpgradeViewObj;
+	public VerifyCodeView verifyCodeViewObj;
+	public EquipmentSacrifyView equipSacrifyViewObj;
+	public EquipmentCleanUpView equipCleanUpViewObj;
+	public GVGBattleResultViewNew gvgBattleResultViewNewObj;
+	public GVGQuestingView gvgQuestingViewObj;
+	public GuildBattleEntryView guildBattleEntryViewObj;
+	public HalloweenView halloweenPrefabObj;
+	public ChristmasView christmasPrefabObj;
+	public ServerMigrationView serverMigrationObj;
+	public SecretAreaEntranceView secretAreaEntranceViewObj;
+	public SecretAreaMapView secretAreaMapViewObj;
+	public ZodiacView zodiacViewObj;
+	public ZodiacSealView zodiacSealViewObj;
+	public QuestionnaireView questionView;
+	public PlayerBattleView playerBattleView;
+	public BattleReplayView battleReplayView;
+	public WheelWarArchiveView wheelWarArchiveView;
+	public PlayerBattleRewardView rankRewardPrefab;
+	public MazeModuleView mazeView;
+	public DonateCardsModule donateView;
+	public ScratchCardsModule scratchCardsModule;
+	public CardsBingoModule cardsBingoView;
+	#endregion
 
 	public static bool ignoreConnecting;
 	public static string lastBGPath;
@@ -44,6 +148,12 @@ public class MainContainer : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
+		foreach (MonoBehaviour panel in Panels())
+		{
+			initPanel(panel, panel.name, false);
+		}
+		OTAFabricSoundsManager.Init();
+		OTAFabricSoundsManager.MarkPredesignedSoundInstances();
 		Application.logMessageReceived += (condition, stackTrace, type) =>
 		{
 			if (UnityLogHandler != null)
@@ -57,6 +167,30 @@ public class MainContainer : MonoBehaviour
 		{
 			ApplicationVO.serverDict[ApplicationVO.serverSelected] = server;
 		}
+	}
+
+	/** The screens' panels: under RootPanel, each inactive until its screen opens. */
+	MonoBehaviour[] Panels()
+	{
+		return new MonoBehaviour[]
+		{
+			homePanel, boxGachaDialog, pvpResultView, questingPanel, bossListPanel, worldBossPanel,
+			toolBarPanel, shopPanel, settingView, bossFightingPanel, cardBrowserPanel, classView,
+			deckEditPanel, newDeckEditPanelView, cardMergeResultPanel, gachaAniPanel, ftePanel, factionPanel,
+			factionDescPanel, storyBoardPanel, useItemPromptPanel, confirmDialogPanel, giftBoxPanel, pvEResultPanel,
+			sellCardView, cardEmbedView, CardFoilView, evolveResultView, foilResultView, embedResultView,
+			playerFightingPanel, upgradeCardAnimPanel, foilCardAnimPanel, versusAnimPanel, otaDownloadingPanel, smallArenaView,
+			settingSignUpView, resetPwdView, settingLangView, loginRewardView, miniGameView, guildGateView,
+			guildJoinView, guildMainView, guildEditCrestView, guildBossView, guildBossResultView, chestGiftView,
+			castleEnterStateView, castleSelectDifficultView, FriendRewardsViewObj, InventoryViewObj, InventoryGlobalViewObj, SubscriptionRewardViewObj,
+			OTATextureDialogViewObj, targetGachaViewObj, vipObj, vipLevelupObj, vipGetNewCardPanel, vipSummonDialPanel,
+			towerMapViewObj, bossTowerViewMap, GVGBattleResultViewObj, GVGAttackResultViewObj, guildDetailInfoView, arenaModeSelectionViewObj,
+			tournamentSelectionViewObj, tournamentArenaViewObj, tournament3v3Obj, equipmentViewObj, equipmentUpgradeViewObj, verifyCodeViewObj,
+			equipSacrifyViewObj, equipCleanUpViewObj, gvgBattleResultViewNewObj, gvgQuestingViewObj, guildBattleEntryViewObj, halloweenPrefabObj,
+			christmasPrefabObj, serverMigrationObj, secretAreaEntranceViewObj, secretAreaMapViewObj, zodiacViewObj, zodiacSealViewObj,
+			questionView, playerBattleView, battleReplayView, wheelWarArchiveView, rankRewardPrefab, mazeView,
+			donateView, scratchCardsModule, cardsBingoView,
+		};
 	}
 
 	void Start()
@@ -104,9 +238,15 @@ public class MainContainer : MonoBehaviour
 		}
 	}
 
+	/** Past 100 the loading bar is full: the loading screen closes and the preloading is over. */
 	public void setLoadPercent(int percent)
 	{
 		loadPercentLabel.text = Mathf.Min(percent, 100) + "%";
+		if (percent > 100)
+		{
+			LoadingScene.SetActive(false);
+			ApplicationFacade.Instance.SendNotification("pre_loading_finished");
+		}
 	}
 
 	public void ShowHintMsg(ServerTipMsg msg)

@@ -1,5 +1,5 @@
 /** Module names as the module stack knows them. */
 public class ModuleDefinition
 {
-	public const string MODULE_SHOP = MenuHelper.module_menu_shop;
+	public const string MODULE_SHOP = NameHelper.module_shop;
 }

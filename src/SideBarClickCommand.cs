@@ -2,8 +2,9 @@ using PureMVC.Patterns;
 using PureMVC.Interfaces;
 
 /// <summary>
-/// switches to the module named by the body: "module_pop_stack" goes back one module,
-/// any other name clears the module stack and opens that module.
+/// a side bar button: "module_pop_stack" goes back one module, "module_home" goes home,
+/// a module of the menu map clears the module stack and opens that module,
+/// any other name (an option of the open screen) is sent as it is.
 /// </summary>
 public class SideBarClickCommand : SimpleCommand
 {
@@ -19,7 +20,15 @@ public class SideBarClickCommand : SimpleCommand
 			SendNotification("popModuleStack", true);
 			return;
 		}
-		SendNotification("clearModuleStack", true);
+		if (moduleName == NameHelper.module_home)
+		{
+			SendNotification("menu_option_go_home");
+			return;
+		}
+		if (ModuleSwitchedCommad.menuMap.ContainsKey(moduleName))
+		{
+			SendNotification("clearModuleStack", true);
+		}
 		SendNotification(moduleName);
 	}
 }

@@ -49,7 +49,9 @@ namespace Player
 		{
 			Type start = Type.GetType(START_COMPONENT, true);
 			root = GameObject.Placeholder(start.Name, true);
+			root.SetActive(false);
 			root.AddComponent(start);
+			root.SetActive(true);
 			Wait(0f);
 		}
 

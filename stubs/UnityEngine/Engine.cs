@@ -9,7 +9,9 @@ namespace UnityEngine
 	public static class Engine
 	{
 		/** How deep a placeholder fills serialized fields with blank children. */
-		public const int PlaceholderDepth = 3;
+		public const int PlaceholderDepth = 5;
+		/** How many blank elements a placeholder's array of objects gets, as a prefab's list of items would hold. */
+		public const int PlaceholderArrayLength = 4;
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -211,36 +213,57 @@ namespace UnityEngine
 			}
 		}
 
-		/** Gives a placeholder's component what its prefab would: a blank child for each serialized object field, empty arrays and lists. */
+		/** Gives a placeholder's component what its prefab would: a blank child for each serialized object field, empty arrays and lists, and each [Serializable] class filled alike. */
 		internal static void FillPlaceholder(Component c, int depth)
 		{
-			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+			Fill(c, c.GetType(), c.transform, c.gameObject.isAsset, depth);
+		}
+
+		static void Fill(object target, Type type, Transform parent, bool isAsset, int depth)
+		{
+			for (Type t = type; t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null)
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(target) != null)
 					{
 						continue;
 					}
 					Type ft = f.FieldType;
 					if (ft == typeof(string))
 					{
-						f.SetValue(c, "");
+						f.SetValue(target, "");
 					}
 					else if (ft.IsArray)
 					{
-						f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+						Type et = ft.GetElementType();
+						bool objects = depth < PlaceholderDepth && (et == typeof(GameObject) || (typeof(Component).IsAssignableFrom(et) && !et.IsAbstract));
+						Array items = Array.CreateInstance(et, objects ? PlaceholderArrayLength : 0);
+						for (int i = 0; i < items.Length; i++)
+						{
+							GameObject child = GameObject.Placeholder(f.Name + i, false, depth + 1);
+							child.isAsset = isAsset;
+							child.transform.SetParentQuiet(parent);
+							items.SetValue(et == typeof(GameObject) ? (object)child : child.GetComponent(et), i);
+						}
+						f.SetValue(target, items);
 					}
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
 					{
-						f.SetValue(c, Activator.CreateInstance(ft));
+						f.SetValue(target, Activator.CreateInstance(ft));
 					}
 					else if (depth < PlaceholderDepth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
 					{
 						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
-						child.isAsset = c.gameObject.isAsset;
-						child.transform.SetParentQuiet(c.transform);
-						f.SetValue(c, ft == typeof(GameObject) ? (object)child : child.GetComponent(ft));
+						child.isAsset = isAsset;
+						child.transform.SetParentQuiet(parent);
+						f.SetValue(target, ft == typeof(GameObject) ? (object)child : child.GetComponent(ft));
+					}
+					else if (depth < PlaceholderDepth && ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						object value = Activator.CreateInstance(ft);
+						f.SetValue(target, value);
+						Fill(value, ft, parent, isAsset, depth + 1);
 					}
 				}
 			}

@@ -196,7 +196,7 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type, bool includeInactive = false)
 		{
 			Component[] all = GetComponentsInChildren(type, includeInactive);
-			return all.Length > 0 ? all[0] : null;
+			return all.Length > 0 ? all[0] : GetComponent(type);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -354,7 +354,14 @@ namespace UnityEngine
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
+			if (all.Length == 0)
+			{
+				// no scene or prefab tagged it: a blank one stands for it
+				GameObject blank = Placeholder(tag, false);
+				blank.tag = tag;
+				return blank;
+			}
+			return all[0];
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -154,6 +154,14 @@ namespace UnityEngine
 						break;
 					}
 				}
+				if (next == null && t.gameObject.placeholderDepth >= 0 && t.gameObject.placeholderDepth < Engine.PlaceholderDepth)
+				{
+					// a placeholder stands for a prefab: the child it would hold is a blank one
+					GameObject blank = GameObject.Placeholder(part, false, t.gameObject.placeholderDepth + 1);
+					blank.isAsset = t.gameObject.isAsset;
+					blank.transform.SetParentQuiet(t);
+					next = blank.transform;
+				}
 				if (next == null)
 				{
 					return null;

@@ -83,7 +83,7 @@ namespace Game.Tests
 			Assert.Equal("1", ApplicationVO.world);
 			Assert.NotNull(GDSProxy.Instance.gdsVO);
 			Assert.Equal("OK", DataStr.getString("common.ok"));
-			Assert.Equal("70%", MainContainer._instance.loadPercentLabel.text);
+			Assert.Equal("100%", MainContainer._instance.loadPercentLabel.text);
 		}
 
 		[Fact]
