@@ -1,4 +1,10 @@
-/** One achievement of the list that AchievementService.getAchievements returns (nothing in the client reads its fields yet). */
+/** One achievement of the list that AchievementService.getAchievements returns. */
 public class AchievementItemVO
 {
+	public int ID;
+	public string name;
+	public string desc;
+	/** how far the player got, of total */
+	public int count;
+	public int total;
 }

@@ -13,6 +13,8 @@ public class AreaListVO : BaseVO
 	public BossItemVO[] bossList;
 	/** the world boss event's details */
 	public ExtraCityDetailsVO extraCityDetails;
+	/** 1: every area is done and the map's full-completion reward can be claimed */
+	public int fullReward;
 
 	public class ExtraCityDetailsVO
 	{
@@ -24,5 +26,8 @@ public class AreaListVO : BaseVO
 		public int rank;
 		public int guildScore;
 		public int guildRank;
+		/** city events: the score of the next grade and its reward */
+		public int nextRewardScore;
+		public QuestRewardNewVO nextReward;
 	}
 }

@@ -42,6 +42,16 @@ public class AttachmentItemView : MonoBehaviour
 		go_received.SetActive(true);
 	}
 
+	/** opens the attachment (through the inbox panel's action handler) */
+	void OnClick()
+	{
+		InboxPanelView boxView = NGUITools.FindInParents<InboxPanelView>(gameObject);
+		if (boxView != null && boxView.actionHandler != null)
+		{
+			boxView.actionHandler.handleAction("ac_attachment_read", data, this);
+		}
+	}
+
 	void Update()
 	{
 		if (isActive && data != null)

@@ -7,4 +7,6 @@ public class CastleSiegeVO : CastleBaseVO
 	/** set with a new castleGDS */
 	public int newEventId;
 	public CastleGDS castleGDS;
+	/** seconds until the event ends */
+	public int eventLeftSecs;
 }

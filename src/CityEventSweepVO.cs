@@ -2,19 +2,21 @@
  * The answers of the city event sweeping (CityEventService.enterSweepingInfo, startSweeping,
  * getSweepingInfo, stopSweeping, getSweepingRewards), passed on to the sweeping views.
  */
-public class CityEventSweepEnterInfoVO : BaseVO
+public class CityEventSweepEnterInfoVO : CityEventSweepStateVO
+{
+	/** the sweep plans to pick from, while no sweep runs */
+	public CityEventSweepPlanVO[] plans;
+}
+
+public class CityEventSweepStartInfoVO : CityEventSweepStateVO
 {
 }
 
-public class CityEventSweepStartInfoVO : BaseVO
+public class CityEventSweepingInfoVO : CityEventSweepStateVO
 {
 }
 
-public class CityEventSweepingInfoVO : BaseVO
-{
-}
-
-public class CityEventSweepInterruptVO : BaseVO
+public class CityEventSweepInterruptVO : CityEventSweepStateVO
 {
 }
 

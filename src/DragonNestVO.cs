@@ -3,6 +3,9 @@
  */
 public class DragonNestVO : BaseVO
 {
+	public DragonNestItemVO[] dragons;
+	/** most dragons killed in a row */
+	public int highCnt;
 }
 
 /**
@@ -11,4 +14,5 @@ public class DragonNestVO : BaseVO
 public class DragonNestItemVO
 {
 	public int battleId;
+	public int bossId;
 }

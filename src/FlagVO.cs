@@ -11,5 +11,6 @@ public class FlagVO
 /** Whose flag FlagVO is. */
 public enum FlagType
 {
-	GUILD
+	GUILD,
+	PLAYER
 }

@@ -11,6 +11,8 @@ public class GachaItemVO
 	public bool canDoGacha;
 	public int leftCardCount;
 	public QuestRewardNewVO[] finalReward;
+	/** box gacha: the box's cards (collected == 1 once drawn); null for other gachas */
+	public DeckItemVO[] finalDeck;
 
 	public bool targetable;
 	public DeckItemVO targetCardVO;

@@ -2,10 +2,11 @@ using System.Collections.Generic;
 
 /**
  * The answer to the pirate boat shop (PirateboatService.getPirateInfo / refreshPirateInfo / buy):
- * the cards a purchase gave (results), shown as new cards.
+ * the shop's stock (items), and the cards a purchase gave (results), shown as new cards.
  */
 public class GamblingShopVO : BaseVO
 {
+	public GamblingShopItemVO[] items;
 	public DeckItemVO[] results;
 
 	/**

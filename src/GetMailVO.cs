@@ -3,4 +3,7 @@
  */
 public class GetMailVO : BaseVO
 {
+	public string body;
+	/** the action the mail's link asks of the server (InboxProxy.postUserAction), if any */
+	public ActionsVO actions;
 }

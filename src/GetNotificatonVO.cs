@@ -13,6 +13,10 @@ public class GetNotificatonVO : BaseVO
  */
 public class NotificationItemVO
 {
+	public int noticeId;
 	/** 0: unread */
 	public int status;
+	public string title;
+	public string body;
+	public string sendTime;
 }

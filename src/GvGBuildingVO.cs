@@ -38,6 +38,9 @@ public class GvGBuildingEditVO : BaseVO
 	public class DefenderVO
 	{
 		public int buildingId;
+		/** the defending member */
+		public string memUid;
+		public string memName;
 		/** client side: the name of the building (set by NewGvGProxy) */
 		public string buildingName;
 	}

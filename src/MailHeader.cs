@@ -30,6 +30,8 @@ public class MailHeader : MonoBehaviour
 
 	public void SetNotificationItems(NotificationItemVO vo)
 	{
+		lab_title.text = vo.title;
+		lab_time.text = vo.sendTime;
 		go_unread.SetActive(vo.status == 0);
 		go_attachment.SetActive(false);
 	}

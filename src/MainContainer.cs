@@ -21,7 +21,6 @@ public class MainContainer : MonoBehaviour
 	public GameObject touchMask;
 	public GameObject connecting;
 	public GameObject apBp;
-	public GameObject dailyQuestPanel;
 	GameObject gvgPrefabs;
 	public UILabel loadPercentLabel;
 	public UILabel hintLabel;
@@ -39,12 +38,17 @@ public class MainContainer : MonoBehaviour
 
 	#region the screens' panels (InitViewCommand hands them to their mediators)
 	public HomePanelView homePanel;
+	public GachaPanelView gachaPanel;
 	public BoxGachaDialog boxGachaDialog;
 	public PVPResultViewNew pvpResultView;
+	public QuestPanelView questPanel;
 	public QuestingView questingPanel;
+	public GachaSummaryView gachaSummary;
 	public BossListPanelView bossListPanel;
 	public WorldBossView worldBossPanel;
+	public DeckManagerPanelView deckManagerPanel;
 	public ToolBarPanelView toolBarPanel;
+	public EnhanceView EnhanceViewObj;
 	public ShopView shopPanel;
 	public SettingView settingView;
 	public BossFightingPanelView bossFightingPanel;
@@ -53,6 +57,7 @@ public class MainContainer : MonoBehaviour
 	public DeckEditPanelView deckEditPanel;
 	public NewDeckEditPanelView newDeckEditPanelView;
 	public CardMergeResultView cardMergeResultPanel;
+	public GetNewCardView getNewCardPanel;
 	public GachaAniView gachaAniPanel;
 	public FTEContextView ftePanel;
 	public FactionView factionPanel;
@@ -60,10 +65,21 @@ public class MainContainer : MonoBehaviour
 	public StoryBoardView storyBoardPanel;
 	public UseItemPromptView useItemPromptPanel;
 	public ConfirmDialogView confirmDialogPanel;
+	public WarningDialogView warningDialogPanel;
+	public PlayerInfoView playerInfoPanel;
+	public SingleInputView singleInputPanel;
+	public CardDetailView cardDetailPanel;
+	public LevelUpAnimView levelUpAnimPanel;
+	public PointDispatchView pointDispatchPanel;
+	public PointDispatchPopUpView pointDispatchPopUpPanel;
 	public GiftBoxView giftBoxPanel;
 	public PvEResult pvEResultPanel;
+	public KBChatView chatPanel;
+	public EvolveSellView evolveSellView;
 	public SellCardView sellCardView;
+	public EvolveActionView CardEvolveView;
 	public CardEmbedView cardEmbedView;
+	public CardDecomposeView cardDecomposeView;
 	public CardFoilView CardFoilView;
 	public EvolveResultView evolveResultView;
 	public EvolveResultView foilResultView;
@@ -73,33 +89,54 @@ public class MainContainer : MonoBehaviour
 	public FoilCardAnimView foilCardAnimPanel;
 	public VersusAnimView versusAnimPanel;
 	public OTADownloadingView otaDownloadingPanel;
+	public ArenaLobbyView arenaLobby;
 	public SmallArenaView smallArenaView;
+	public KIDView kidView;
 	public SettingSignUpView settingSignUpView;
+	public Relogin kidRelogin;
 	public ResetPwdView resetPwdView;
+	public HelpView helpView;
 	public SettingLangView settingLangView;
+	public AppIRaterView appIRaterView;
 	public LoginRewardView loginRewardView;
+	public UserBanDialogView userBanDialog;
 	public MiniGameView miniGameView;
+	public InboxPanelView inboxPanelView;
+	public ComposeMailView composeMailView;
+	public ReadMailView readMailView;
+	public ReadAttachMent readAttachMent;
 	public GuildGateView guildGateView;
 	public GuildJoinView guildJoinView;
+	public GuildCreateView guildCreateView;
 	public GuildMainView guildMainView;
 	public GuildEditCrestView guildEditCrestView;
 	public GuildBossView guildBossView;
 	public GuildBossResultView guildBossResultView;
 	public GuildChestGiftView chestGiftView;
+	public CommonInfoView commonInfoView;
+	public CastleWorldMapView castleWorldMapView;
+	public CastleMarchingView castleMarchingView;
 	public CastleEnterStateView castleEnterStateView;
+	public CastleBossView castleBossView;
 	public CastleSelectDifficultView castleSelectDifficultView;
+	public CastleStoryView CastleStoryViewObj;
+	public BuyMultiItemView buyMultiItemPanel;
 	public FriendRewardsView FriendRewardsViewObj;
+	public FriendRewardsIntroduceView FriendRewardsIntroduceViewObj;
 	public InventoryView InventoryViewObj;
 	public InventoryGlobalView InventoryGlobalViewObj;
 	public SubscriptionRewardView SubscriptionRewardViewObj;
+	public InterstitialAdsView InterstitialAdsViewObj;
 	public OTATextureDialogView OTATextureDialogViewObj;
 	public TargetGachaView targetGachaViewObj;
+	public DailyQuestView DailyQuestViewObj;
 	public VIPMainPage vipObj;
 	public VIPLevelUpAnimView vipLevelupObj;
 	public VIPGetNewCardView vipGetNewCardPanel;
 	public VipSummonDial vipSummonDialPanel;
 	public TowerMapView towerMapViewObj;
 	public BossTowerMapView bossTowerViewMap;
+	public TowerMapHelp towerMapHelpView;
 	public GVGBattleResultView GVGBattleResultViewObj;
 	public GVGAttackResultView GVGAttackResultViewObj;
 	public GuildDetailInfo guildDetailInfoView;
@@ -109,25 +146,42 @@ public class MainContainer : MonoBehaviour
 	public Tournament3v3View tournament3v3Obj;
 	public EquipmentFitView equipmentViewObj;
 	public EquipmentUpgradeView equipmentUpgradeViewObj;
+	public MonthlyCardView monthlyCardViewObj;
+	public DailyRewardView dailyRewardViewObj;
 	public VerifyCodeView verifyCodeViewObj;
 	public EquipmentSacrifyView equipSacrifyViewObj;
 	public EquipmentCleanUpView equipCleanUpViewObj;
+	public SwitchClassView switchClassViewObj;
 	public GVGBattleResultViewNew gvgBattleResultViewNewObj;
+	public BuildingOwnView buildingOwnViewObj;
+	public BuildingOppView buildingOppViewObj;
+	public BuildingEditView buildingEditViewObj;
 	public GVGQuestingView gvgQuestingViewObj;
 	public GuildBattleEntryView guildBattleEntryViewObj;
 	public HalloweenView halloweenPrefabObj;
 	public ChristmasView christmasPrefabObj;
 	public ServerMigrationView serverMigrationObj;
+	public GamblingShopView gamblingShopObj;
+	public PhotosView photosObj;
+	public FlagView flagObj;
+	public CityEventSweepView cityEventSweepViewObj;
+	public CityEventSweepStopView cityEventSweepStopViewObj;
 	public SecretAreaEntranceView secretAreaEntranceViewObj;
 	public SecretAreaMapView secretAreaMapViewObj;
 	public ZodiacView zodiacViewObj;
 	public ZodiacSealView zodiacSealViewObj;
+	public DragonNestView dragonNestViewObj;
+	public DragonNestResultView dragonNestResultViewObj;
 	public QuestionnaireView questionView;
 	public PlayerBattleView playerBattleView;
+	public AuctionView auctionView;
 	public BattleReplayView battleReplayView;
 	public WheelWarArchiveView wheelWarArchiveView;
+	public CardPrayerView prayerView;
+	public BillBoardView billBoardView;
 	public PlayerBattleRewardView rankRewardPrefab;
 	public MazeModuleView mazeView;
+	public DailyChestView dailyChestView;
 	public DonateCardsModule donateView;
 	public ScratchCardsModule scratchCardsModule;
 	public CardsBingoModule cardsBingoView;
@@ -152,6 +206,7 @@ public class MainContainer : MonoBehaviour
 		{
 			initPanel(panel, panel.name, false);
 		}
+		initPanel(toolBarPanel, toolBarPanel.name, true);
 		OTAFabricSoundsManager.Init();
 		OTAFabricSoundsManager.MarkPredesignedSoundInstances();
 		Application.logMessageReceived += (condition, stackTrace, type) =>
@@ -174,21 +229,30 @@ public class MainContainer : MonoBehaviour
 	{
 		return new MonoBehaviour[]
 		{
-			homePanel, boxGachaDialog, pvpResultView, questingPanel, bossListPanel, worldBossPanel,
-			toolBarPanel, shopPanel, settingView, bossFightingPanel, cardBrowserPanel, classView,
-			deckEditPanel, newDeckEditPanelView, cardMergeResultPanel, gachaAniPanel, ftePanel, factionPanel,
-			factionDescPanel, storyBoardPanel, useItemPromptPanel, confirmDialogPanel, giftBoxPanel, pvEResultPanel,
-			sellCardView, cardEmbedView, CardFoilView, evolveResultView, foilResultView, embedResultView,
-			playerFightingPanel, upgradeCardAnimPanel, foilCardAnimPanel, versusAnimPanel, otaDownloadingPanel, smallArenaView,
-			settingSignUpView, resetPwdView, settingLangView, loginRewardView, miniGameView, guildGateView,
-			guildJoinView, guildMainView, guildEditCrestView, guildBossView, guildBossResultView, chestGiftView,
-			castleEnterStateView, castleSelectDifficultView, FriendRewardsViewObj, InventoryViewObj, InventoryGlobalViewObj, SubscriptionRewardViewObj,
-			OTATextureDialogViewObj, targetGachaViewObj, vipObj, vipLevelupObj, vipGetNewCardPanel, vipSummonDialPanel,
-			towerMapViewObj, bossTowerViewMap, GVGBattleResultViewObj, GVGAttackResultViewObj, guildDetailInfoView, arenaModeSelectionViewObj,
-			tournamentSelectionViewObj, tournamentArenaViewObj, tournament3v3Obj, equipmentViewObj, equipmentUpgradeViewObj, verifyCodeViewObj,
-			equipSacrifyViewObj, equipCleanUpViewObj, gvgBattleResultViewNewObj, gvgQuestingViewObj, guildBattleEntryViewObj, halloweenPrefabObj,
-			christmasPrefabObj, serverMigrationObj, secretAreaEntranceViewObj, secretAreaMapViewObj, zodiacViewObj, zodiacSealViewObj,
-			questionView, playerBattleView, battleReplayView, wheelWarArchiveView, rankRewardPrefab, mazeView,
+			homePanel, gachaPanel, boxGachaDialog, pvpResultView, questPanel, questingPanel,
+			gachaSummary, bossListPanel, worldBossPanel, deckManagerPanel, EnhanceViewObj, shopPanel,
+			settingView, bossFightingPanel, cardBrowserPanel, classView, deckEditPanel, newDeckEditPanelView,
+			cardMergeResultPanel, getNewCardPanel, gachaAniPanel, ftePanel, factionPanel, factionDescPanel,
+			storyBoardPanel, useItemPromptPanel, confirmDialogPanel, warningDialogPanel, playerInfoPanel, singleInputPanel,
+			cardDetailPanel, levelUpAnimPanel, pointDispatchPanel, pointDispatchPopUpPanel, giftBoxPanel, pvEResultPanel,
+			chatPanel, evolveSellView, sellCardView, CardEvolveView, cardEmbedView, cardDecomposeView,
+			CardFoilView, evolveResultView, foilResultView, embedResultView, playerFightingPanel, upgradeCardAnimPanel,
+			foilCardAnimPanel, versusAnimPanel, otaDownloadingPanel, arenaLobby, smallArenaView, kidView,
+			settingSignUpView, kidRelogin, resetPwdView, helpView, settingLangView, appIRaterView,
+			loginRewardView, userBanDialog, miniGameView, inboxPanelView, composeMailView, readMailView,
+			readAttachMent, guildGateView, guildJoinView, guildCreateView, guildMainView, guildEditCrestView,
+			guildBossView, guildBossResultView, chestGiftView, commonInfoView, castleWorldMapView, castleMarchingView,
+			castleEnterStateView, castleBossView, castleSelectDifficultView, CastleStoryViewObj, buyMultiItemPanel, FriendRewardsViewObj,
+			FriendRewardsIntroduceViewObj, InventoryViewObj, InventoryGlobalViewObj, SubscriptionRewardViewObj, InterstitialAdsViewObj, OTATextureDialogViewObj,
+			targetGachaViewObj, DailyQuestViewObj, vipObj, vipLevelupObj, vipGetNewCardPanel, vipSummonDialPanel,
+			towerMapViewObj, bossTowerViewMap, towerMapHelpView, GVGBattleResultViewObj, GVGAttackResultViewObj, guildDetailInfoView,
+			arenaModeSelectionViewObj, tournamentSelectionViewObj, tournamentArenaViewObj, tournament3v3Obj, equipmentViewObj, equipmentUpgradeViewObj,
+			monthlyCardViewObj, dailyRewardViewObj, verifyCodeViewObj, equipSacrifyViewObj, equipCleanUpViewObj, switchClassViewObj,
+			gvgBattleResultViewNewObj, buildingOwnViewObj, buildingOppViewObj, buildingEditViewObj, gvgQuestingViewObj, guildBattleEntryViewObj,
+			halloweenPrefabObj, christmasPrefabObj, serverMigrationObj, gamblingShopObj, photosObj, flagObj,
+			cityEventSweepViewObj, cityEventSweepStopViewObj, secretAreaEntranceViewObj, secretAreaMapViewObj, zodiacViewObj, zodiacSealViewObj,
+			dragonNestViewObj, dragonNestResultViewObj, questionView, playerBattleView, auctionView, battleReplayView,
+			wheelWarArchiveView, prayerView, billBoardView, rankRewardPrefab, mazeView, dailyChestView,
 			donateView, scratchCardsModule, cardsBingoView,
 		};
 	}
@@ -459,8 +523,8 @@ public class MainContainer : MonoBehaviour
 
 	public void ShowDailyQuest(DailyQuestVO vo)
 	{
-		dailyQuestPanel.SetActive(true);
-		dailyQuestPanel.SendMessage("SetContent", vo, SendMessageOptions.DontRequireReceiver);
+		DailyQuestViewObj.gameObject.SetActive(true);
+		DailyQuestViewObj.SendMessage("SetContent", vo, SendMessageOptions.DontRequireReceiver);
 	}
 
 	/** The city event's grade reward that the score reached: shown, then onClosed goes on. */

@@ -6,6 +6,8 @@ public class MapListVO : BaseVO
 {
 	/** 1: the quest modes are locked for the player */
 	public int QuestModeLockedFlag;
+	/** the maps of the quest mode asked for */
+	public QuestMapVO[] maps;
 	public BossItemVO[] bossList;
 	public SweepVO sweep;
 

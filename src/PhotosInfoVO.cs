@@ -7,9 +7,11 @@ public class PhotosInfoVO : BaseVO
 }
 
 /**
- * One avatar picture; status is true once it is unlocked.
+ * One avatar picture (a card's picture); status is true once it is unlocked.
  */
 public class PhotoInfo
 {
+	/** the avatar's card id, sent to AvatarService.setAvatarCard */
+	public int id;
 	public bool status;
 }

@@ -22,6 +22,7 @@ public class ReadAttachMent : MonoBehaviour {
 	
 	public void SetBody( string body ){
 		lb_body.supportEncoding = supportEncoding;
+		lb_body.text = body;
 		
 		btn_delete.gameObject.SetActive(true);
 

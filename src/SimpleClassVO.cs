@@ -4,4 +4,6 @@
  */
 public class SimpleClassVO : BaseVO
 {
+	/** the player's current class, 1 up (as ClassInfo.selectedClass) */
+	public int selectedClass;
 }

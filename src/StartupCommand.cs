@@ -12,6 +12,7 @@ public class StartupCommand : SimpleCommand
 
 		new InitControllerCommand().Execute(notification);
 		new InitModelCommand().Execute(notification);
+		new InitViewCommand().Execute(notification);
 
 		// no login screen is among the game's views: a new player signs in by the device's id
 		Facade.RegisterCommand("module_new_login", typeof(SignInCommand));

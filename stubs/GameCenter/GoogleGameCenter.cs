@@ -8,6 +8,11 @@ public class GoogleGameCenter : MonoBehaviour
 	/** Whether the player is signed in; false, only a test would set it. */
 	public static bool Authenticated;
 
+	/** Action told to actionHandler when the player has signed in; the data is the player's id. */
+	public const string AC_LOGIN_SUCCESS = "ac_google_login_success";
+
+	public PrivetorLab.Core.IActionHandler actionHandler;
+
 	/** The service's object, made on first use. */
 	public static GoogleGameCenter Instance
 	{
@@ -40,5 +45,22 @@ public class GoogleGameCenter : MonoBehaviour
 	public string GetAccountName()
 	{
 		return string.Empty;
+	}
+
+	/** Opens the Google Play Games achievements; signed out, nothing opens. */
+	public void ShowAchievements()
+	{
+	}
+
+	/** Opens the Google Play Games leaderboards; signed out, nothing opens. */
+	public void ShowLeaderboards()
+	{
+	}
+
+	/** A sign-in, as only a test makes it: the player is signed in as playerId and the handler is told. */
+	public void OnAuthenticated(string playerId)
+	{
+		Authenticated = true;
+		actionHandler.handleAction(AC_LOGIN_SUCCESS, playerId, this);
 	}
 }

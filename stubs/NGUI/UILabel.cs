@@ -40,7 +40,15 @@ public class UILabel : UIWidget
 
 	public UIFont font
 	{
-		get { return mFont; }
+		get
+		{
+			if (mFont == null && gameObject.placeholderDepth >= 0)
+			{
+				// a prefab's label always has its font: a placeholder's gets a blank one
+				mFont = GameObject.Placeholder("font", false).AddComponent<UIFont>();
+			}
+			return mFont;
+		}
 		set { mFont = value; }
 	}
 

@@ -32,6 +32,7 @@ namespace Game.Tests
 			Action<string> print = WWW.OnRequest;
 			WWW.OnRequest = s => { requests.Add(s); print(s); };
 			host.Start();
+			host.Wait(3f);
 			ApplicationFacade.Instance.RegisterMediator(errors);
 		}
 
@@ -84,6 +85,40 @@ namespace Game.Tests
 			Assert.NotNull(GDSProxy.Instance.gdsVO);
 			Assert.Equal("OK", DataStr.getString("common.ok"));
 			Assert.Equal("100%", MainContainer._instance.loadPercentLabel.text);
+		}
+
+		[Fact]
+		public void StartRegistersEveryScreenAndReachesTheHomeScreen()
+		{
+			string views = File.ReadAllText(Path.Combine(Player.Host.SourceRoot(), "src", "InitViewCommand.cs"));
+			HashSet<string> registered = new HashSet<string>();
+			foreach (IMediator m in ((Dictionary<string, IMediator>)typeof(PureMVC.Core.View).GetField("m_mediatorMap", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(PureMVC.Core.View.Instance)).Values)
+			{
+				registered.Add(m.GetType().Name);
+			}
+			foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(views, @"RegisterMediator\w*\(new ([\w.]+\.)?(\w+)\("))
+			{
+				if (m.Groups[2].Value != "DeckEditPanelMediator" && m.Groups[2].Value != "EvolveSellMediator")
+				{
+					Assert.Contains(m.Groups[2].Value, registered);
+				}
+			}
+			Assert.Contains("ComboEditorMediator", registered);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+			Assert.Equal("1", MainContainer._instance.homePanel.userLevel.text);
+			Assert.Equal("100", start.host.Show("MainContainer/RootPanel/toolBarPanel/userGems").Split('"')[1]);
+		}
+
+		[Fact]
+		public void HomeAvatarOpensThePlayerInfoWithTheSignedInPlayer()
+		{
+			start.host.Send("MainContainer/RootPanel/homePanel", "OnLeadAvatarClick", null);
+			Assert.True(MainContainer._instance.playerInfoPanel.gameObject.activeInHierarchy);
+			Assert.Contains("userName label=\"Player\"", start.host.Show("MainContainer/RootPanel/playerInfoPanel"));
+			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_home");
+			start.host.Wait(0f);
+			Assert.False(MainContainer._instance.playerInfoPanel.gameObject.activeInHierarchy);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
 		}
 
 		[Fact]
@@ -162,6 +197,8 @@ namespace Game.Tests
 			stack.ClearModule(true);
 			Assert.Equal(0, stack.StackModuleCount);
 			Assert.Equal(string.Empty, stack.PopModule());
+			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_home");
+			start.host.Wait(0f);
 		}
 
 		[Fact]

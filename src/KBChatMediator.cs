@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using ChatFilter;
+using PrivetorLab.Core;
+using PureMVC.Interfaces;
+using PureMVC.Patterns;
+
+/**
+ * The chat bar: shown or hidden by the screens ("show_chat", "show_chat_popup", "close_chat"); keeps the
+ * day's chat allowance from the server's chat info ("chat_sign_msg_updated"); a line typed passes the chat
+ * filters (the over-allowance confirmation sends it back as "kbchatmediator_send_message") and shows in the bar.
+ */
+public class KBChatMediator : Mediator, IActionHandler
+{
+	public new const string NAME = "KBChatMediator";
+
+	public KBChatMediator(KBChatView view) : base(NAME, view)
+	{
+		view.actionHandler = this;
+	}
+
+	public KBChatView chatView
+	{
+		get
+		{
+			return ViewComponent as KBChatView;
+		}
+	}
+
+	public override IList<string> ListNotificationInterests()
+	{
+		IList<string> list = base.ListNotificationInterests();
+		list.Add(ChatConstants.SHOW_CHAT);
+		list.Add(ChatConstants.SHOW_CHAT_POPUP);
+		list.Add(ChatConstants.CLOSE_CHAT);
+		list.Add(ChatConstants.CHAT_SIGN_MSG_UPDATED);
+		list.Add("kbchatmediator_send_message");
+		return list;
+	}
+
+	public override void HandleNotification(INotification notification)
+	{
+		base.HandleNotification(notification);
+		switch (notification.Name)
+		{
+			case ChatConstants.SHOW_CHAT:
+			case ChatConstants.SHOW_CHAT_POPUP:
+				chatView.gameObject.SetActive((bool)notification.Body);
+				break;
+			case ChatConstants.CLOSE_CHAT:
+				chatView.gameObject.SetActive(false);
+				break;
+			case ChatConstants.CHAT_SIGN_MSG_UPDATED:
+				ChatInfoVO chatInfo = ApplicationVO.chatInfo;
+				LevelFilterHelper.Instance.ResetChatTimes(chatInfo.used);
+				LevelFilterHelper.Instance.SetResetTime(chatInfo.countDown);
+				break;
+			case "kbchatmediator_send_message":
+				PostMessage(notification.Body as string);
+				break;
+		}
+	}
+
+	public void handleAction(string action, object data = null, object sender = null)
+	{
+		switch (action)
+		{
+			case ChatConstants.ACTION_SEND_MESSAGE:
+				string text = data as string;
+				if (!string.IsNullOrEmpty(text) && ChatFilterManager.Instance.ChatFilter(ref text))
+				{
+					PostMessage(text);
+				}
+				break;
+		}
+	}
+
+	/** the line counts against the day's allowance and shows in the bar as the player's own */
+	private void PostMessage(string text)
+	{
+		LevelFilterHelper.Instance.PlayerChatTimes = Math.Max(0, LevelFilterHelper.Instance.PlayerChatTimes - 1);
+		ChatMessageVO message = new ChatMessageVO();
+		message.body = text;
+		message.ext = PlayerInfoProxy.GetPlayerInfo();
+		message.uid = message.ext.uid;
+		message.ts = PrideRo.Utils.getUnixTime_UTC_NOW();
+		message.fixData();
+		chatView.input.text = string.Empty;
+		chatView.chatBar.PushMessage(message);
+	}
+}
