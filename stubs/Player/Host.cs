@@ -1,5 +1,6 @@
 // Stand-in for the Unity player's host part: starts the game server's stand-in, points the game at it, creates the start object and runs frames.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -75,14 +76,51 @@ namespace Player
 			}
 		}
 
+		/** The active object at the path; a name may end in [N] for the N-th active child of that name (from 0), as the side bar's buttons share one. */
 		public static GameObject Find(string path)
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = path.Contains("[") ? FindIndexed(path) : GameObject.Find(path);
 			if (go == null)
 			{
 				throw new ArgumentException("no active object at " + path);
 			}
 			return go;
+		}
+
+		static GameObject FindIndexed(string path)
+		{
+			Transform at = null;
+			foreach (string part in path.Split('/'))
+			{
+				int open = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+				string name = open < 0 ? part : part.Substring(0, open);
+				int index = open < 0 ? 0 : int.Parse(part.Substring(open + 1, part.Length - open - 2));
+				Transform next = null;
+				foreach (Transform t in at == null ? Array.ConvertAll(new List<GameObject>(Engine.Roots()).ToArray(), g => g.transform) : Children(at))
+				{
+					if (t.name == name && t.gameObject.activeInHierarchy && index-- == 0)
+					{
+						next = t;
+						break;
+					}
+				}
+				if (next == null)
+				{
+					return null;
+				}
+				at = next;
+			}
+			return at == null ? null : at.gameObject;
+		}
+
+		static Transform[] Children(Transform t)
+		{
+			Transform[] children = new Transform[t.childCount];
+			for (int i = 0; i < children.Length; i++)
+			{
+				children[i] = t.GetChild(i);
+			}
+			return children;
 		}
 
 		public void Click(string path)
