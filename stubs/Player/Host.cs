@@ -54,6 +54,27 @@ namespace Player
 			root.AddComponent(start);
 			root.SetActive(true);
 			Wait(0f);
+			PureMVC.Patterns.Facade.Instance.RegisterMediator(new ErrorEcho());
+		}
+
+		/** Shows on standard error each notification the game raises for a failed request, with the answer's code and action. */
+		class ErrorEcho : PureMVC.Patterns.Mediator
+		{
+			public ErrorEcho() : base("PlayerErrorEcho")
+			{
+			}
+
+			public override IList<string> ListNotificationInterests()
+			{
+				return new List<string> { "result_error", "result_error_pop", "result_warning" };
+			}
+
+			public override void HandleNotification(PureMVC.Interfaces.INotification notification)
+			{
+				object body = notification.Body;
+				Func<string, object> field = name => body == null || body.GetType().GetField(name) == null ? null : body.GetType().GetField(name).GetValue(body);
+				Console.Error.WriteLine("notification: " + notification.Name + " code=" + field("code") + " action=" + field("action"));
+			}
 		}
 
 		/** Runs frames for that much game time, then until no request is in flight (at most 30 s of real time). */
