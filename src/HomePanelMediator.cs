@@ -43,6 +43,7 @@ public class HomePanelMediator : GameModuleMediator
 
         homePanelView.bossClickHandler += this.OnBossClick;
         homePanelView.playerInfoHandler += OnPlayerInfoClick;
+        homePanelView.gameCenterHandler += OnGameCenterClick;
         InboxButtonResponsor.InboxClickHandler += OnInboxClick;
         GiftBoxButtonResponsor.GiftBoxClickHandler += OnGiftBoxClick;
         PlayerInfoButtonResponsor.PlayerInfoHandler += OnPlayerInfoClick;

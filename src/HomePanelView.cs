@@ -39,6 +39,7 @@ public class HomePanelView : MonoBehaviour, IActionHandler {
 	public GameObject BeginOfferRoot;
 	public event EventHandler<EventArgs> bossClickHandler;
 	public event EventHandler<EventArgs> playerInfoHandler;
+	public event EventHandler<EventArgs> gameCenterHandler;
 	
 	public NumberTip numberTipPrefab;
 	public GameObject PointParent;
@@ -388,6 +389,7 @@ public class HomePanelView : MonoBehaviour, IActionHandler {
 	public void onGameCenterClick()
 	{
 		SoundHelper.PlaySFX("UI/Button/Tap");
+		gameCenterHandler(this, new EventArgs());
 	}
 	
 	#region IActionHandler implementation
