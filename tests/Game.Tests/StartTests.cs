@@ -8,16 +8,22 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/** The program started once, as the player starts it, against the server stand-in's data. */
+	/** The program started once, as the player starts it, against the server stand-in's data; every test that runs it is in this collection. */
+	[CollectionDefinition("Start")]
+	public class StartCollection : ICollectionFixture<StartFixture>
+	{
+	}
+
 	public class StartFixture : IDisposable
 	{
 		public readonly Player.Host host;
+		public readonly string data;
 		public readonly List<string> requests = new List<string>();
 		public readonly RecordingMediator errors = new RecordingMediator();
 
 		public StartFixture()
 		{
-			string data = Directory.CreateTempSubdirectory("game-data").FullName;
+			data = Directory.CreateTempSubdirectory("game-data").FullName;
 			foreach (string f in Directory.GetFiles(Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data")))
 			{
 				File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
@@ -34,6 +40,31 @@ namespace Game.Tests
 			host.Start();
 			host.Wait(3f);
 			ApplicationFacade.Instance.RegisterMediator(errors);
+		}
+
+		/** The server stand-in answers the action with this JSON from now on. */
+		public void Answer(string action, string json)
+		{
+			File.WriteAllText(Path.Combine(data, action + ".json"), json);
+		}
+
+		/** The last request sent with the action, or null. */
+		public string Sent(string action)
+		{
+			return requests.FindLast(r => r.Contains("action=" + action + "&") || r.EndsWith("action=" + action));
+		}
+
+		/** Back to the home screen, as the side bar's home button goes. */
+		public void Home()
+		{
+			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_home");
+			host.Wait(0.2f);
+		}
+
+		/** What the object at the path shows (see Player.Host.Show). */
+		public string Show(string path)
+		{
+			return host.Show(path);
 		}
 
 		public void Dispose()
@@ -61,7 +92,8 @@ namespace Game.Tests
 		}
 	}
 
-	public class StartTests : IClassFixture<StartFixture>
+	[Collection("Start")]
+	public class StartTests
 	{
 		readonly StartFixture start;
 
@@ -115,8 +147,7 @@ namespace Game.Tests
 			start.host.Send("MainContainer/RootPanel/homePanel", "OnLeadAvatarClick", null);
 			Assert.True(MainContainer._instance.playerInfoPanel.gameObject.activeInHierarchy);
 			Assert.Contains("userName label=\"Player\"", start.host.Show("MainContainer/RootPanel/playerInfoPanel"));
-			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_home");
-			start.host.Wait(0f);
+			start.Home();
 			Assert.False(MainContainer._instance.playerInfoPanel.gameObject.activeInHierarchy);
 			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
 		}
@@ -197,8 +228,7 @@ namespace Game.Tests
 			stack.ClearModule(true);
 			Assert.Equal(0, stack.StackModuleCount);
 			Assert.Equal(string.Empty, stack.PopModule());
-			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_home");
-			start.host.Wait(0f);
+			start.Home();
 		}
 
 		[Fact]
