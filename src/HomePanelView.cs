@@ -117,6 +117,8 @@ public class HomePanelView : MonoBehaviour, IActionHandler {
 
 		ota_slotmachineIn = Go_slotMachine.transform.FindChild("Icon").GetComponent<OTA_UITexture>();
 		VIPFteShine.SetActive(false);
+		// the inbox button's responsor, which the prefab put on it: its mediator shows the unread count, a tap opens the inbox
+		inbox.gameObject.AddComponent<InboxButtonResponsor>().TipsView = inbox;
 	}
     void Start()
     {
@@ -369,7 +371,7 @@ public class HomePanelView : MonoBehaviour, IActionHandler {
 		{
 			if (SystemMessageCon.userOpenStatus)
 			{
-				onSecretaryClick();
+				msgCon.show(true);
 			}
 			else 
 			{

@@ -9,6 +9,8 @@ public class KBChatView : MonoBehaviour
 	public IActionHandler actionHandler;
 
 	public ChatBarMessagesContainer chatBar;
+	/** reads the lines that arrived, while the bar shows */
+	public ChatPanelMessagesFeeds feeds;
 	public UIInput input;
 	public GameObject btn_send;
 

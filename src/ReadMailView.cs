@@ -46,6 +46,7 @@ public class ReadMailView : MonoBehaviour
 		lb_body.text = notice.body;
 		btn_reply.SetActive(false);
 		btn_block.SetActive(false);
+		SetBlocked(false);
 		btn_action.SetActive(false);
 	}
 

@@ -15,6 +15,7 @@ namespace Player
 		public const float FRAME = 0.05f;
 
 		public readonly GameServer.Server server;
+		public readonly ChatServer.Server chat;
 		public GameObject root;
 
 		public Host(string dataDir, string prefsDir)
@@ -25,8 +26,31 @@ namespace Player
 			WWW.OnRequest = s => Console.Error.WriteLine("request: " + s);
 			server = new GameServer.Server(dataDir);
 			server.Start();
+			chat = StartChat(dataDir);
 			PlayerPrefs.SetString("serverUrl", server.Url);
 			PlayerPrefs.Save();
+		}
+
+		/** Starts the chat server's stand-in on the port that the data's sign-in answer gives the game's chat (chat.serverInfo). */
+		static ChatServer.Server StartChat(string dataDir)
+		{
+			string signin = Path.Combine(dataDir, "UserService.signin.json");
+			Newtonsoft.Json.Linq.JToken port = File.Exists(signin) ? Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(signin)).SelectToken("chat.serverInfo.port") : null;
+			if (port == null)
+			{
+				return null;
+			}
+			ChatServer.Server chat = new ChatServer.Server((int)port);
+			try
+			{
+				chat.Start();
+			}
+			catch (System.Net.Sockets.SocketException e)
+			{
+				Console.Error.WriteLine("chat server: " + e.Message);
+				return null;
+			}
+			return chat;
 		}
 
 		/** The folder that holds src/ and stubs/: found upwards from the working folder or the program. */
@@ -214,6 +238,7 @@ namespace Player
 		public void Dispose()
 		{
 			server.Stop();
+			if (chat != null) chat.Stop();
 		}
 	}
 }

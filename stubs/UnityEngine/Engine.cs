@@ -237,14 +237,15 @@ namespace UnityEngine
 					else if (ft.IsArray)
 					{
 						Type et = ft.GetElementType();
-						bool objects = depth < PlaceholderDepth && (et == typeof(GameObject) || (typeof(Component).IsAssignableFrom(et) && !et.IsAbstract));
+						Type concrete = Concrete(et);
+						bool objects = depth < PlaceholderDepth && (et == typeof(GameObject) || (typeof(Component).IsAssignableFrom(et) && concrete != null));
 						Array items = Array.CreateInstance(et, objects ? PlaceholderArrayLength : 0);
 						for (int i = 0; i < items.Length; i++)
 						{
 							GameObject child = GameObject.Placeholder(f.Name + i, false, depth + 1);
 							child.isAsset = isAsset;
 							child.transform.SetParentQuiet(parent);
-							items.SetValue(et == typeof(GameObject) ? (object)child : child.GetComponent(et), i);
+							items.SetValue(et == typeof(GameObject) ? (object)child : child.GetComponent(concrete), i);
 						}
 						f.SetValue(target, items);
 					}
@@ -252,12 +253,12 @@ namespace UnityEngine
 					{
 						f.SetValue(target, Activator.CreateInstance(ft));
 					}
-					else if (depth < PlaceholderDepth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)))
+					else if (depth < PlaceholderDepth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))
 					{
 						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
 						child.isAsset = isAsset;
 						child.transform.SetParentQuiet(parent);
-						f.SetValue(target, ft == typeof(GameObject) ? (object)child : child.GetComponent(ft));
+						f.SetValue(target, ft == typeof(GameObject) ? (object)child : child.GetComponent(Concrete(ft)));
 					}
 					else if (depth < PlaceholderDepth && ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
 					{
@@ -267,6 +268,16 @@ namespace UnityEngine
 					}
 				}
 			}
+		}
+
+		/** The type a placeholder's component takes: the type itself, or for an abstract stand-in type (an NGUI tween) its first concrete kind; none for the game's own abstract types. */
+		static Type Concrete(Type t)
+		{
+			if (!t.IsAbstract)
+			{
+				return t;
+			}
+			return t.Assembly != typeof(Engine).Assembly ? null : Array.Find(t.Assembly.GetTypes(), k => !k.IsAbstract && t.IsAssignableFrom(k));
 		}
 
 		/** SendMessage: calls the method on every MonoBehaviour of the object that has it. */

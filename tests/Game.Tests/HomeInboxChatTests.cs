@@ -1,0 +1,243 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
+using ChatFilter;
+using PureMVC.Patterns;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection("Start")]
+	public class HomeInboxChatTests
+	{
+		const string INBOX = "MainContainer/RootPanel/inboxPanelView";
+		const string READ = "MainContainer/RootPanel/readMailView";
+		const string COMPOSE = "MainContainer/RootPanel/composeMailView";
+		const string ATTACHMENTS = INBOX + "/attachmentsTemplate(Clone)";
+		const string CHAT = "MainContainer/RootPanel/chatPanel";
+
+		readonly StartFixture start;
+
+		public HomeInboxChatTests(StartFixture start)
+		{
+			this.start = start;
+			start.Home();
+		}
+
+		void OpenInbox()
+		{
+			start.host.Send("MainContainer/RootPanel/homePanel/inbox", "OnInboxButtonClick", null);
+		}
+
+		/** runs frames until the path shows the text (a chat line comes back over the socket in real time) */
+		string ShowWhen(string path, string text)
+		{
+			string shown = start.Show(path);
+			for (int i = 0; i < 40 && !shown.Contains(text); i++)
+			{
+				Thread.Sleep(25);
+				start.host.Wait(0.3f);
+				shown = start.Show(path);
+			}
+			return shown;
+		}
+
+		[Fact]
+		public void InboxButtonOpensTheInboxWithTheServersMailsAndCountsTheUnread()
+		{
+			OpenInbox();
+			string shown = start.Show(INBOX);
+			Assert.Contains("lab_title label=\"Guild war tonight\"", shown);
+			Assert.Contains("lab_name label=\"System\"", shown);
+			Assert.NotNull(start.Sent("MailService.getInbox"));
+			Assert.Equal("1", MainContainer._instance.homePanel.inbox.lb_num.text);
+		}
+
+		[Fact]
+		public void MailOpensWithItsTextAndItsLinkReachesTheServer()
+		{
+			OpenInbox();
+			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
+			Assert.Contains("mailId=12&month=12", start.Sent("MailService.getMail"));
+			Assert.Contains("lb_body label=\"Meet at the gate at eight.\"", start.Show(READ));
+			start.host.Click(READ + "/btn_action");
+			Assert.Contains("param=3", start.Sent("MailService.claimSpecialRewards"));
+			Assert.False(MainContainer._instance.readMailView.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void ReplySendsTheMailAndTheSentTabShowsIt()
+		{
+			OpenInbox();
+			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
+			start.host.Click(READ + "/btn_reply");
+			Assert.Contains("in_name label=\"Ally\"", start.Show(COMPOSE));
+			start.host.Input(COMPOSE + "/in_body", "See you there");
+			start.host.Click(COMPOSE + "/btn_send");
+			string sent = start.Sent("MailService.sendMail");
+			Assert.Contains("name=Ally&", sent);
+			Assert.Contains("body=See", sent);
+			Assert.False(MainContainer._instance.composeMailView.gameObject.activeSelf);
+			start.host.Click(INBOX + "/btn_sent");
+			Assert.Contains("lab_title label=\"Guild war tonight\"", start.Show(INBOX + "/grid"));
+		}
+
+		[Fact]
+		public void BlockSendsTheMailsSender()
+		{
+			OpenInbox();
+			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
+			start.host.Click(READ + "/btn_block");
+			Assert.Contains("uids=1002", start.Sent("MailService.block"));
+			start.host.Click(READ + "/btn_close");
+		}
+
+		[Fact]
+		public void NoticeTabShowsTheNoticesAndOneOpens()
+		{
+			OpenInbox();
+			start.host.Click(INBOX + "/btn_notice");
+			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
+			Assert.Contains("lb_body label=\"The servers rest on Friday at 02:00.\"", start.Show(READ));
+			Assert.Contains("updateIds=31", start.Sent("MailService.getNotification"));
+			start.host.Click(READ + "/btn_close");
+		}
+
+		[Fact]
+		public void DeleteSendsTheCheckedMails()
+		{
+			OpenInbox();
+			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[1]/mChecker");
+			start.host.Click(INBOX + "/btn_delete");
+			Assert.Contains("mailIds=11", start.Sent("MailService.delMail"));
+		}
+
+		[Fact]
+		public void AttachmentTabListsTheRewardsAndReceivesAll()
+		{
+			start.host.Send("MainContainer/RootPanel/homePanel/inbox", "OnInboxButtonClick", null);
+			start.host.Click(INBOX + "/btn_attachment");
+			Assert.Contains("lab_title label=\"Arena rewards\"", start.Show(ATTACHMENTS));
+			start.host.Click(ATTACHMENTS + "/ReceiveAllTrigger");
+			Assert.NotNull(start.Sent("MailService.attachmentReceiveAll"));
+			Assert.False(MainContainer._instance.inboxPanelView.GetComponentInChildren<AttachmentsListView>().ReceiveAllTrigger.isEnabled);
+		}
+
+		[Fact]
+		public void AttachmentOpensWithItsRewardsAndIsClaimed()
+		{
+			OpenInbox();
+			start.host.Click(INBOX + "/btn_attachment");
+			start.host.Click(ATTACHMENTS + "/ItemsRootObj/ItemPrefab(Clone)");
+			string shown = start.Show("MainContainer/RootPanel/readAttachMent");
+			Assert.Contains("lb_body label=\"Your arena rewards.\"", shown);
+			Assert.Contains("qnyLabel label=\"x500\"", shown);
+			start.host.Send("MainContainer/RootPanel/readAttachMent", "OnDeleteClick", null);
+			Assert.Contains("mailId=41&month=12", start.Sent("MailService.attachmentReceive"));
+			Assert.False(MainContainer._instance.readAttachMent.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void SecretaryShowsTheSystemMessageAndItsButtonFollowsTheLink()
+		{
+			start.host.Send("MainContainer/RootPanel/homePanel", "onSecretaryClick", null);
+			string msg = "MainContainer/RootPanel/homePanel/msgConPrefab(Clone)";
+			Assert.Contains("content label=\"Your arena rewards wait in the inbox.\"", ShowWhen(msg, "Your arena"));
+			start.host.Send(msg, "OnButtonClick", null);
+			Assert.Contains("ID=51", start.Sent("BIService.custom"));
+			Assert.Contains("lab_title label=\"Arena rewards\"", start.Show(ATTACHMENTS));
+		}
+
+		[Fact]
+		public void SubscriptionPackShowsItsChestAndIsClaimed()
+		{
+			string pack = "MainContainer/RootPanel/homePanel/SalePackView(Clone)";
+			start.host.Send(pack, "ShowCurrent", null);
+			Assert.Contains("lab_count label=\"@_onlinesubscription.chest.left (5)\"", start.Show(pack));
+			start.host.Send(pack, "ClaimHandler", null);
+			Assert.Contains("packId=8", start.Sent("SubscriptionPackService.claim"));
+			Assert.True(MainContainer._instance.homePanel.transform.Find("anniversaryGiftPrefab(Clone)").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void GiftBoxShowsTheGiftsAndClaimsOne()
+		{
+			string box = "MainContainer/RootPanel/giftBoxPanel";
+			start.host.Send("MainContainer/RootPanel/homePanel", "OnGiftBoxClicked", null);
+			Assert.Contains("giftsCount label=\"2/50\"", start.Show(box));
+			start.host.Click(box + "/itemTable/itemPrefab(Clone)[0]/button");
+			Assert.Contains("giftGid=61", start.Sent("GiftBoxService.receiveGift"));
+			Assert.Contains("buttonText label=\"@_giftbox.collected\"", start.Show(box + "/itemTable/itemPrefab(Clone)[0]"));
+		}
+
+		[Fact]
+		public void GiftBoxClaimAllShowsWhatTheChestsGave()
+		{
+			start.host.Send("MainContainer/RootPanel/homePanel", "OnGiftBoxClicked", null);
+			start.host.Click("MainContainer/RootPanel/toolBarPanel/train/template(Clone)[0]");
+			Assert.NotNull(start.Sent("GiftBoxService.receiveAllGifts"));
+			Assert.Contains("itemCount label=\"x 2\"", start.Show("MainContainer/RootPanel/chestGiftView"));
+		}
+
+		[Fact]
+		public void ChatLineGoesThroughTheChatServerAndShowsInTheBar()
+		{
+			Assert.True((ApplicationFacade.Instance.RetrieveProxy(KBChatProxy.NAME) as KBChatProxy).connected);
+			BaseSingleton<LevelFilterHelper>.Instance.ResetChatTimes(0);
+			start.host.Input(CHAT + "/input", "hello world");
+			start.host.Click(CHAT + "/btn_send");
+			Assert.Contains("Label label=\"Player : hello world\"", ShowWhen(CHAT, "hello world"));
+		}
+
+		[Fact]
+		public void BossFightPopupKeepsTheWorldChatOffUntilItCloses()
+		{
+			using (TcpClient other = new TcpClient("localhost", 47301))
+			{
+				StreamWriter writer = new StreamWriter(other.GetStream());
+				writer.AutoFlush = true;
+				writer.WriteLine("{\"type\":\"chat_join\",\"data\":{\"room\":\"1\",\"player_id\":\"1002\"}}");
+				start.host.Wait(0f);
+				ApplicationFacade.Instance.SendNotification("show_chat_popup", true);
+				ApplicationFacade.Instance.SendNotification("action_disable_global_chat");
+				writer.WriteLine("{\"type\":\"chat_message\",\"data\":{\"room\":\"1\",\"message\":\"hidden line\",\"player_id\":\"1002\",\"sender_name\":\"Ally\",\"sender_level\":3,\"time\":1765411200}}");
+				Assert.DoesNotContain("hidden line", ShowWhen(CHAT, "hidden line"));
+				ApplicationFacade.Instance.SendNotification("show_chat", true);
+				writer.WriteLine("{\"type\":\"chat_message\",\"data\":{\"room\":\"1\",\"message\":\"shown line\",\"player_id\":\"1002\",\"sender_name\":\"Ally\",\"sender_level\":3,\"time\":1765411200}}");
+				Assert.Contains("Label label=\"Ally : shown line\"", ShowWhen(CHAT, "shown line"));
+				ApplicationFacade.Instance.SendNotification("close_chat");
+				Assert.False(MainContainer._instance.chatPanel.gameObject.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void ChatAllowanceFollowsTheLevelAndTheLinesUsed()
+		{
+			LevelFilterHelper helper = BaseSingleton<LevelFilterHelper>.Instance;
+			Assert.Equal(10, helper.GetChatTimes());
+			helper.ResetChatTimes(3);
+			Assert.Equal(7, helper.PlayerChatTimes);
+			helper.ResetChatTimes(20);
+			Assert.Equal(0, helper.PlayerChatTimes);
+		}
+
+		[Fact]
+		public void ChatFiltersBlockALineOverTheAllowanceOrTooSoonAfterAnother()
+		{
+			LevelFilterHelper helper = BaseSingleton<LevelFilterHelper>.Instance;
+			string line = "hi";
+			helper.ResetChatTimes(20);
+			Assert.False(new LevelChatFilter().Filter(ref line));
+			Assert.True(new TimeIntervalFilter().Filter(ref line));
+			helper.ResetChatTimes(0);
+			Assert.True(new LevelChatFilter().Filter(ref line));
+			TimeIntervalFilter interval = new TimeIntervalFilter();
+			Assert.True(interval.Filter(ref line));
+			Assert.False(interval.Filter(ref line));
+			Assert.False(ChatFilterManager.Instance.ChatFilter(ref line) && ChatFilterManager.Instance.ChatFilter(ref line));
+			start.Home();
+		}
+	}
+}
