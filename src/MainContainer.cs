@@ -207,6 +207,14 @@ public class MainContainer : MonoBehaviour
 			initPanel(panel, panel.name, false);
 		}
 		initPanel(toolBarPanel, toolBarPanel.name, true);
+		// the VIP screen's tabs, in EVIPTab's order, as its prefab holds them
+		VIPSwitchTabsContainer vipTabs = vipObj.TabsContainer;
+		vipTabs.TabItems = new SwitchTabItem[] { vipTabs.transform.Find("Buy").GetComponent<VIPSwitchTabItem_Buy>(), vipTabs.transform.Find("Intro").GetComponent<VIPSwitchTabItem_Intro>(),
+			vipTabs.transform.Find("Gift").GetComponent<VIPSwitchTabItem_Gift>(), vipTabs.transform.Find("Gacha").GetComponent<VIPSwitchTabItem_Gacha>() };
+		foreach (SwitchTabItem tab in vipTabs.TabItems)
+		{
+			tab.TabsContainer = vipTabs;
+		}
 		OTAFabricSoundsManager.Init();
 		OTAFabricSoundsManager.MarkPredesignedSoundInstances();
 		Application.logMessageReceived += (condition, stackTrace, type) =>

@@ -245,8 +245,6 @@ public class VIPMediator : ModuleMediator {
   }
 
   protected void handleVipExchangeTick(long curTime) {
-    // the tabs come from the prefab: without them, no gacha tab ticks (and the game tick goes on to the chat)
-    if (VIPView.TabsContainer.TabItems.Length <= (int)VIPSwitchTabsContainer.EVIPTab.Gacha) return;
     if (VIPView.TabsContainer.CurrentTabItem != VIPView.TabsContainer.GetTab(VIPSwitchTabsContainer.EVIPTab.Gacha)) {
       return;
     }

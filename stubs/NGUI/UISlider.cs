@@ -13,13 +13,27 @@ public class UISlider : MonoBehaviour
 
 	public static UISlider current;
 
-	public Transform foreground;
+	public Transform foreground
+	{
+		get
+		{
+			if (mForeground == null && gameObject.placeholderDepth >= 0)
+			{
+				// a prefab's slider always has its foreground: a placeholder's gets a blank child
+				mForeground = GameObject.Placeholder("foreground", false, gameObject.placeholderDepth + 1).transform;
+				mForeground.parent = transform;
+			}
+			return mForeground;
+		}
+		set { mForeground = value; }
+	}
 	public Direction direction = Direction.Horizontal;
 	public GameObject eventReceiver;
 	public string functionName = "OnSliderChange";
 	public OnValueChange onValueChange;
 
 	[SerializeField] float rawValue = 1f;
+	Transform mForeground;
 	Vector2 mSize = Vector2.zero;
 	bool mSized;
 

@@ -206,6 +206,15 @@ namespace UnityEngine
 					Remap(o, map);
 				}
 			}
+			if (copy.placeholderDepth >= Engine.PlaceholderDepth)
+			{
+				// a prefab is whole where it is instantiated: a blank one from the depth limit gets its fields now
+				copy.placeholderDepth = 0;
+				foreach (Component c in copy.components.ToArray())
+				{
+					Engine.FillPlaceholder(c, 0);
+				}
+			}
 			copy.EnterScene();
 			return original is GameObject ? copy : map[original];
 		}
