@@ -58,6 +58,7 @@ public class InitModelCommand : SimpleCommand
 		Facade.RegisterProxy(new TowerMapProxy());
 		Facade.RegisterProxy(new GeneralLeaderboardProxy());
 		Facade.RegisterProxy(new BossTowerMapProxy());
+		Facade.RegisterProxy(new NewBossTower.NewBossTowerProxy());
 		Facade.RegisterProxy(new GvGProxy());
 		Facade.RegisterProxy(new NewGvGProxy());
 		Facade.RegisterProxy(new GVGQuestProxy());		

@@ -11,7 +11,7 @@ namespace UnityEngine
 		/** How deep a placeholder fills serialized fields with blank children. */
 		public const int PlaceholderDepth = 5;
 		/** How many blank elements a placeholder's array of objects gets, as a prefab's list of items would hold. */
-		public const int PlaceholderArrayLength = 4;
+		public const int PlaceholderArrayLength = 12;
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -219,6 +219,47 @@ namespace UnityEngine
 			Fill(c, c.GetType(), c.transform, c.gameObject.isAsset, depth);
 		}
 
+		/** The component type a prefab would hold for a field of this type: the type itself; for an abstract one of the game's, the subclass named most like it (a prefab holds one of them); for an abstract stand-in type (an NGUI tween), its first concrete kind. */
+		static Type Concrete(Type type)
+		{
+			if (!type.IsAbstract)
+			{
+				return type;
+			}
+			if (type.Assembly == typeof(Engine).Assembly)
+			{
+				// an abstract stand-in type (an NGUI tween): its first concrete kind
+				return Array.Find(type.Assembly.GetTypes(), k => !k.IsAbstract && type.IsAssignableFrom(k));
+			}
+			Type best;
+			if (concrete.TryGetValue(type, out best))
+			{
+				return best;
+			}
+			int bestLength = -1;
+			foreach (Type t in type.Assembly.GetTypes())
+			{
+				if (t.IsAbstract || !type.IsAssignableFrom(t))
+				{
+					continue;
+				}
+				int n = 0;
+				while (n < t.Name.Length && n < type.Name.Length && t.Name[n] == type.Name[n])
+				{
+					n++;
+				}
+				if (n > bestLength || (n == bestLength && string.CompareOrdinal(t.Name, best.Name) < 0))
+				{
+					best = t;
+					bestLength = n;
+				}
+			}
+			concrete[type] = best;
+			return best;
+		}
+
+		static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
+
 		static void Fill(object target, Type type, Transform parent, bool isAsset, int depth)
 		{
 			for (Type t = type; t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
@@ -237,15 +278,15 @@ namespace UnityEngine
 					else if (ft.IsArray)
 					{
 						Type et = ft.GetElementType();
-						Type concrete = Concrete(et);
-						bool objects = depth < PlaceholderDepth && (et == typeof(GameObject) || (typeof(Component).IsAssignableFrom(et) && concrete != null));
+						Type ct = typeof(Component).IsAssignableFrom(et) ? Concrete(et) : null;
+						bool objects = depth < PlaceholderDepth && (et == typeof(GameObject) || ct != null);
 						Array items = Array.CreateInstance(et, objects ? PlaceholderArrayLength : 0);
 						for (int i = 0; i < items.Length; i++)
 						{
 							GameObject child = GameObject.Placeholder(f.Name + i, false, depth + 1);
 							child.isAsset = isAsset;
 							child.transform.SetParentQuiet(parent);
-							items.SetValue(et == typeof(GameObject) ? (object)child : child.GetComponent(concrete), i);
+							items.SetValue(et == typeof(GameObject) ? (object)child : child.GetComponent(ct), i);
 						}
 						f.SetValue(target, items);
 					}
@@ -268,16 +309,6 @@ namespace UnityEngine
 					}
 				}
 			}
-		}
-
-		/** The type a placeholder's component takes: the type itself, or for an abstract stand-in type (an NGUI tween) its first concrete kind; none for the game's own abstract types. */
-		static Type Concrete(Type t)
-		{
-			if (!t.IsAbstract)
-			{
-				return t;
-			}
-			return t.Assembly != typeof(Engine).Assembly ? null : Array.Find(t.Assembly.GetTypes(), k => !k.IsAbstract && t.IsAssignableFrom(k));
 		}
 
 		/** SendMessage: calls the method on every MonoBehaviour of the object that has it. */
