@@ -54,6 +54,7 @@ public class ChristmasMediator : GameModuleMediator
         list.Add("module_christmas_flip_rep");
         list.Add("module_christmas_help");
         list.Add("module_christmas_back");
+        list.Add("open_festivalgame");
         return list;
     }
 
@@ -125,6 +126,10 @@ public class ChristmasMediator : GameModuleMediator
                 break;
             case "module_christmas_back":
                 SendNotification("sideBarClick", "module_home");
+                break;
+            case "open_festivalgame":
+                // the home screen's festival button
+                FestivalProxy.Instance.RequestChristmas();
                 break;
         }
     }

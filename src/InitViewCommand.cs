@@ -245,6 +245,8 @@ public class InitViewCommand : SimpleCommand
         Facade.RegisterMediator(new MazeMediator(mainContainer.mazeView));
 
         Facade.RegisterMediator(new DailyChestMediator(mainContainer.dailyChestView));
+        Facade.RegisterMediator(new EventCenterMediator(mainContainer.eventCenterPanel));
+        Facade.RegisterMediator(new SnowballFight.SnowFightMediator(mainContainer.snowballFightModule));
 
         Facade.RegisterMediator(new DonateCardsMediator(mainContainer.donateView));
 

@@ -182,6 +182,8 @@ public class MainContainer : MonoBehaviour
 	public PlayerBattleRewardView rankRewardPrefab;
 	public MazeModuleView mazeView;
 	public DailyChestView dailyChestView;
+	public EventCenterPanel eventCenterPanel;
+	public SnowballFight.SnowballFightModule snowballFightModule;
 	public DonateCardsModule donateView;
 	public ScratchCardsModule scratchCardsModule;
 	public CardsBingoModule cardsBingoView;
@@ -215,6 +217,8 @@ public class MainContainer : MonoBehaviour
 		{
 			tab.TabsContainer = vipTabs;
 		}
+		// the home screen's left button chain (daily quests, achievements, zodiac, ...)
+		homePanel.gameObject.AddComponent<HomeButtonChain>();
 		OTAFabricSoundsManager.Init();
 		OTAFabricSoundsManager.MarkPredesignedSoundInstances();
 		Application.logMessageReceived += (condition, stackTrace, type) =>
@@ -261,7 +265,7 @@ public class MainContainer : MonoBehaviour
 			cityEventSweepViewObj, cityEventSweepStopViewObj, secretAreaEntranceViewObj, secretAreaMapViewObj, zodiacViewObj, zodiacSealViewObj,
 			dragonNestViewObj, dragonNestResultViewObj, questionView, playerBattleView, auctionView, battleReplayView,
 			wheelWarArchiveView, prayerView, billBoardView, rankRewardPrefab, mazeView, dailyChestView,
-			donateView, scratchCardsModule, cardsBingoView,
+			donateView, scratchCardsModule, cardsBingoView, eventCenterPanel, snowballFightModule,
 		};
 	}
 

@@ -14,4 +14,6 @@ public class QuestMoveVO : BaseVO
 	public bool vipBonusExp;
 	/** the player's new city event standing, null outside city events */
 	public QuestEnterVO.CityEventVO extraCityEventMove;
+	/** the boss the step found, null when none */
+	public BossItemVO boss;
 }

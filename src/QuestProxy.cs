@@ -169,6 +169,7 @@ public class QuestProxy : Proxy
 
     public void GetCityEventLeadBoardComplete(ArenaRankingListVO vo)
     {
+        vo.mergeSelfData();
         SendNotification("get_city_event_leadboard_reply", vo);
     }
 

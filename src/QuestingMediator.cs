@@ -4,7 +4,7 @@ using PureMVC.Interfaces;
 
 /**
  * The questing module (quest, city event or world boss): enters the quest ("enterQuest"), shows each step's
- * answer ("moveReply") and plays the step's drops on QuestingView, then waits for the next step.
+ * answer ("moveReply") and plays the step's drops on QuestingView, then waits for the next step ("quest_beginWalk").
  */
 public class QuestingMediator : GameModuleMediator
 {
@@ -15,6 +15,7 @@ public class QuestingMediator : GameModuleMediator
 		readyExplore,
 		moving,
 		dropItem,
+		bossAppear,
 		stageComplete,
 	}
 	private QuestingState state_;
@@ -32,6 +33,7 @@ public class QuestingMediator : GameModuleMediator
 		IList<string> notifications = base.ListNotificationInterests();
 		notifications.Add("enterQuest");
 		notifications.Add("moveReply");
+		notifications.Add("quest_beginWalk");
 		notifications.Add("useItemComplete");
 
 		return notifications;
@@ -96,6 +98,18 @@ public class QuestingMediator : GameModuleMediator
 				}
 				break;
 
+			case "quest_beginWalk":
+				if (state_ != QuestingState.readyExplore || enterData == null)
+				{
+					break; // a step is under way
+				}
+				state_ = QuestingState.moving;
+				questingView.PlayAniBgShake(0);
+				MainContainer.HideSideBar(false);
+				MainContainer.DisableTouch(true);
+				(Facade.RetrieveProxy("QuestProxy") as QuestProxy).Move(enterData.id, enterData.questType);
+				break;
+
 			case "moveReply":
 				if (moveData != null)
 				{
@@ -151,6 +165,16 @@ public class QuestingMediator : GameModuleMediator
 					questingView.UpdateCityEventNewGrade();
 				}
 
+				if (moveData != null && moveData.boss != null)
+				{
+					state_ = QuestingState.bossAppear;
+					questingView.ShowBossAppear(moveData.boss);
+					break; // the boss waits in the boss list
+				}
+				OnViewEvent("EndBossAppear");
+				break;
+
+			case "EndBossAppear":
 				int progress = moveData != null ? moveData.progress : lastProgress;
 				if (lastProgress < 100 && progress >= 100)
 				{
@@ -166,6 +190,8 @@ public class QuestingMediator : GameModuleMediator
 				break;
 
 			case "EndStageComplete":
+			case "CloseNpcDialog":
+			case "OnFadeOutEnd":
 				EndOneStep();
 				break;
 		}

@@ -51,8 +51,8 @@ public class QuestionnaireMediator : GameModuleMediator
             case "questionnair_popup":
                 int qid = (int)(notification.Body);
                 view.OnCommitEvent = Commit;
-                view.SetQuestion(qid);
                 Push(true);
+                view.SetQuestion(qid);
                 break;
         }
     }

@@ -16,9 +16,17 @@ public class UISprite : UIWidget
 	[SerializeField] Type mType = Type.Simple;
 	[SerializeField] float mFillAmount = 1f;
 
+	/** A placeholder's sprite (the prefab's) has a blank atlas, without sprites. */
 	public UIAtlas atlas
 	{
-		get { return mAtlas; }
+		get
+		{
+			if (mAtlas == null && gameObject.placeholderDepth >= 0)
+			{
+				mAtlas = gameObject.AddComponent<UIAtlas>();
+			}
+			return mAtlas;
+		}
 		set { mAtlas = value; }
 	}
 

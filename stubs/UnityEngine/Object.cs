@@ -206,13 +206,21 @@ namespace UnityEngine
 					Remap(o, map);
 				}
 			}
-			if (copy.placeholderDepth >= Engine.PlaceholderDepth)
+			if (copy.placeholderDepth > 1)
 			{
-				// a prefab is whole where it is instantiated: a blank one from the depth limit gets its fields now
-				copy.placeholderDepth = 0;
-				foreach (Component c in copy.components.ToArray())
+				// a placeholder prefab held deep in another is a prefab of its own: its copy is filled anew from the top
+				int shift = copy.placeholderDepth - 1;
+				foreach (Object o in new List<Object>(map.Values))
 				{
-					Engine.FillPlaceholder(c, 0);
+					GameObject g = o as GameObject;
+					if (g != null && g.placeholderDepth >= 0)
+					{
+						g.placeholderDepth -= shift;
+						foreach (Component c in g.components.ToArray())
+						{
+							Engine.FillPlaceholder(c, g.placeholderDepth);
+						}
+					}
 				}
 			}
 			copy.EnterScene();

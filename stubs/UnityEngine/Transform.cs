@@ -31,9 +31,9 @@ namespace UnityEngine
 
 		public Transform GetChild(int index)
 		{
+			// a placeholder stands for a prefab: the children it would hold are blank ones
 			while (index >= children.Count && gameObject.placeholderDepth >= 0 && gameObject.placeholderDepth < Engine.PlaceholderDepth)
 			{
-				// a placeholder stands for a prefab: the children it would hold are blank ones
 				GameObject blank = GameObject.Placeholder(name + children.Count, false, gameObject.placeholderDepth + 1);
 				blank.isAsset = gameObject.isAsset;
 				blank.transform.SetParentQuiet(this);

@@ -49,7 +49,7 @@ namespace Game.Tests
 			start.Home();
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
 			start.host.Wait(1f);
-			start.host.Click(Panels + "questPanel/mapGrid/mapItemPrefab(Clone)[1]");
+			start.host.Click(Panels + "questPanel/mapGrid/mapItemPrefab(Clone)[3]");
 			start.host.Wait(1f);
 		}
 
@@ -164,6 +164,7 @@ namespace Game.Tests
 			start.host.Wait(1f);
 			Assert.Contains(start.requests, r => r.Contains("action=WorldBossService.getRankList&eventId=7&type=1&"));
 			Assert.Contains("lab_playerName label=\"Friend\"", start.Show(Panels + "rankRewardPrefab(Clone)"));
+			start.host.Send(Panels + "rankRewardPrefab(Clone)", "CloseView", null);
 			start.Home();
 		}
 

@@ -1,0 +1,397 @@
+using System.Collections.Generic;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+	/** The jobs of the quest, reward and event screens (areas quests_rewards and events), and the rules they rest on. */
+	[Collection("Start")]
+	public class QuestsEventsTests
+	{
+		const string R = "MainContainer/RootPanel/";
+		readonly StartFixture start;
+
+		public QuestsEventsTests(StartFixture start)
+		{
+			this.start = start;
+			start.errors.seen.Clear();
+		}
+
+		void Click(string path)
+		{
+			start.host.Click(R + path);
+			start.host.Wait(0.5f);
+		}
+
+		void Send(string path, string method)
+		{
+			start.host.Send(R + path, method, null);
+			start.host.Wait(0.5f);
+		}
+
+		string Show(string path)
+		{
+			return start.Show(R + path);
+		}
+
+		/** Runs the steps with the server answering the action so, then gives the action its answer back. */
+		void Answering(string action, string json, System.Action steps)
+		{
+			string file = Path.Combine(start.data, action + ".json");
+			string before = File.Exists(file) ? File.ReadAllText(file) : null;
+			start.Answer(action, json);
+			steps();
+			if (before == null)
+			{
+				File.Delete(file);
+			}
+			else
+			{
+				File.WriteAllText(file, before);
+			}
+		}
+
+		/** The home screen loads again with this answer, as at a returning player's next start. */
+		void LoadHome(string loadInfo)
+		{
+			Answering("UserService.loadInfo", loadInfo, () =>
+			{
+				((HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy")).loadInfo(true);
+				start.host.Wait(1.5f);
+			});
+		}
+
+		/** The event center opened from the home screen's event banner, with these events. */
+		void OpenEventCenter(string events)
+		{
+			Answering("GameService.getEventCenterInfo", "{\"success\":true,\"action\":\"GameService.getEventCenterInfo\",\"EventItems\":[" + events + "]}",
+				() => Send("homePanel", "OnEventCenterClick"));
+		}
+
+		void OpenQuestMap()
+		{
+			start.Home();
+			Click("toolBarPanel/train/template(Clone)[0]");
+		}
+
+		[Fact]
+		public void QuestMapOpensFromTheSideBarWithItsMapsAndAMapsAreas()
+		{
+			OpenQuestMap();
+			Assert.Contains("mapName label=\"@_quest.map.name.3\"", Show("questPanel/mapGrid"));
+			Click("questPanel/mapGrid/mapItemPrefab(Clone)[0]");
+			Assert.Contains("id=1", start.Sent("QuestService.getAreas"));
+			string areas = Show("questPanel/areaList");
+			Assert.Contains("percent label=\"40%\"", areas);
+			Assert.Contains("actionCost label=\"-3\"", areas);
+			start.Home();
+		}
+
+		[Fact]
+		public void NightmareModeAsksForTheNightmareMaps()
+		{
+			OpenQuestMap();
+			Click("questPanel/nightmareModeButton");
+			Assert.Contains("id=2", start.Sent("QuestService.getMaps"));
+			Assert.True(MainContainer._instance.questPanel.normalModeButton.activeSelf);
+			Click("questPanel/normalModeButton");
+			Assert.Contains("id=0", start.Sent("QuestService.getMaps"));
+			start.Home();
+		}
+
+		[Fact]
+		public void QuestStageWalksStepByStepAndShowsTheDrops()
+		{
+			OpenQuestMap();
+			Click("questPanel/mapGrid/mapItemPrefab(Clone)[0]");
+			Click("questPanel/areaList/areaListItemPrefab(Clone)[0]");
+			Assert.Contains("progress label=\"60%\"", Show("questingPanel"));
+			Click("toolBarPanel/train/template(Clone)[0]");
+			Assert.Contains("id=1_1", start.Sent("QuestService.move"));
+			Send("questingPanel", "OnAniBgEnd");
+			string shown = Show("questingPanel");
+			Assert.Contains("itemCount1 label=\"+12\"", shown);
+			Assert.Contains("progress label=\"100%\"", shown);
+			Send("questingPanel", "OnDropItemAnimEnd");
+			start.host.Wait(8f);
+			int moves = start.requests.FindAll(r => r.Contains("action=QuestService.move")).Count;
+			Click("toolBarPanel/train/template(Clone)[0]");
+			Assert.Equal(moves + 1, start.requests.FindAll(r => r.Contains("action=QuestService.move")).Count);
+			Send("questingPanel", "OnAniBgEnd");
+			Send("questingPanel", "OnDropItemAnimEnd");
+			start.host.Wait(8f);
+			start.Home();
+		}
+
+		[Fact]
+		public void FullCompletionRewardIsClaimedOnce()
+		{
+			OpenQuestMap();
+			Click("questPanel/mapGrid/mapItemPrefab(Clone)[0]");
+			Assert.True(MainContainer._instance.questPanel.claimRewardButton.activeSelf);
+			Click("questPanel/claimRewardButton");
+			Assert.Contains("id=1", start.Sent("QuestService.claimFullReward"));
+			Assert.False(MainContainer._instance.questPanel.claimRewardButton.activeSelf);
+			start.Home();
+		}
+
+		[Fact]
+		public void CityEventShowsItsStandingAndLeaderboardAndEntersAnArea()
+		{
+			OpenQuestMap();
+			Click("questPanel/mapGrid/mapItemPrefab(Clone)[2]");
+			Assert.Contains("eventId=3", start.Sent("CityEventService.getAreas"));
+			Assert.Contains("rankLabel label=\"5\"", Show("questPanel/cityEventDetails"));
+			Assert.Contains("Name label=\"Orchard\"", Show("questPanel/areaList"));
+			Click("questPanel/leaderboardButton");
+			Assert.Contains("l_name label=\"Ranger\"", Show("questPanel/rankingDialog/go_list"));
+			Click("questPanel/areaList/areaListItemPrefab(Clone)[0]");
+			Assert.Contains("id=3_1", start.Sent("CityEventService.enter"));
+			Assert.Contains("questName label=\"Harvest Festival\"", Show("questingPanel"));
+			start.Home();
+		}
+
+		[Fact]
+		public void CityEventSweepStartsStopsAndCollects()
+		{
+			OpenQuestMap();
+			Click("questPanel/mapGrid/mapItemPrefab(Clone)[2]");
+			Click("questPanel/areaList/sweepItemPrefabe(Clone)");
+			Assert.Contains("costLabel label=\"50\"", Show("cityEventSweepViewObj/planGrid"));
+			Click("cityEventSweepViewObj/planGrid/planItemPrefab(Clone)[1]");
+			Assert.Contains("plan=2", start.Sent("CityEventService.startSweeping"));
+			Assert.True(MainContainer._instance.cityEventSweepViewObj.stopButton.activeSelf);
+			Click("cityEventSweepViewObj/stopButton");
+			Click("cityEventSweepStopViewObj/okButton");
+			Assert.NotNull(start.Sent("CityEventService.stopSweeping"));
+			Assert.False(MainContainer._instance.cityEventSweepStopViewObj.gameObject.activeSelf);
+			Assert.Contains("number label=\"x15\"", Show("cityEventSweepViewObj"));
+			Click("cityEventSweepViewObj/collectButton");
+			Assert.Contains("eventId=3", start.Sent("CityEventService.getSweepingRewards"));
+			Assert.True(MainContainer._instance.questPanel.areaRoot.activeSelf);
+			start.Home();
+		}
+
+		[Fact]
+		public void DailyQuestsAreClaimedAndRefreshed()
+		{
+			start.Home();
+			Send("homePanel", "OnDailyQuestButtonClick");
+			Assert.Contains("completedLabel label=\"1/3\"", Show("DailyQuestViewObj"));
+			Click("DailyQuestViewObj/grid/itemPrefab(Clone)[0]/claimButton");
+			Assert.Contains("index=0", start.Sent("DailyService.claim"));
+			Assert.Contains("claimedMark", Show("DailyQuestViewObj/grid/itemPrefab(Clone)[0]"));
+			Click("DailyQuestViewObj/grid/itemPrefab(Clone)[1]/refreshButton");
+			Assert.Contains("index=1", start.Sent("DailyService.refresh"));
+			start.Home();
+		}
+
+		[Fact]
+		public void NewPlayerDailyRewardIsDrawn()
+		{
+			start.Home();
+			PlayerInfo before = PlayerInfoProxy.Instance().data;
+			Send("homePanel", "OnDailyRewardClicked");
+			Assert.Contains("dayLabel label=\"3\"", Show("dailyRewardViewObj"));
+			Click("dailyRewardViewObj/drawButton");
+			Assert.NotNull(start.Sent("GameService.drawNewPlayerDailyReward"));
+			Assert.True(MainContainer._instance.dailyRewardViewObj.drawnMark.activeSelf);
+			Assert.False(MainContainer._instance.dailyRewardViewObj.drawButton.activeSelf);
+			PlayerInfoProxy.Instance().data = before;
+			start.Home();
+		}
+
+		[Fact]
+		public void EventCenterListsEventsAndGoNowOpensTheDailyChest()
+		{
+			start.Home();
+			OpenEventCenter("{\"id\":1,\"name\":\"Daily Chest Week\",\"content\":\"Open a chest\",\"isAlways\":true,\"direct\":\"get_daily_chest_info\"},{\"id\":2,\"name\":\"Ended\",\"endTime\":1}");
+			Assert.Contains("eventName label=\"Daily Chest Week\"", Show("eventCenterPanel"));
+			Assert.DoesNotContain("Ended", Show("eventCenterPanel"));
+			Click("eventCenterPanel/goNow");
+			Assert.False(MainContainer._instance.eventCenterPanel.gameObject.activeSelf);
+			Assert.Contains("gemsLabel label=\"30\"", Show("dailyChestView"));
+			Click("dailyChestView/claimButton");
+			Assert.Contains("testOffset=2", start.Sent("DailyChestService.claim"));
+			Click("dailyChestView/closeButton");
+			Assert.False(MainContainer._instance.dailyChestView.gameObject.activeSelf);
+			start.Home();
+		}
+
+		[Fact]
+		public void ConsumptionEventRewardIsClaimed()
+		{
+			start.Home();
+			OpenEventCenter("{\"id\":2,\"name\":\"Gem Spender\",\"isAlways\":true,\"consumptionInfo\":{\"curConsumption\":120,\"tarConsumption\":300,\"consumptionItems\":[{\"id\":21,\"limit\":100,\"status\":1,\"rewards\":[]}]}}");
+			Assert.Contains("progress label=\"120/300\"", Show("eventCenterPanel/consumptionContent"));
+			Send("eventCenterPanel/consumptionContent/itemRoot/itemPrefab(Clone)", "OnClickClaim");
+			Assert.Contains("id=21", start.Sent("SpendGemsEventService.giveRewards"));
+			Assert.Contains("labelClaim label=\"@_dailyquest.main.claimed\"", Show("eventCenterPanel/consumptionContent"));
+			Send("eventCenterPanel", "OnCloseClick");
+			Assert.False(MainContainer._instance.eventCenterPanel.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void AchievementsShowTheirProgress()
+		{
+			start.Home();
+			Send("homePanel", "OnAchievementEntranceButtonClick");
+			string shown = Show("Achievement(Clone)");
+			Assert.Contains("lb_name label=\"Collector\"", shown);
+			Assert.Contains("lb_progress label=\"12/50\"", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void FriendRewardsInvitePageCollectsAndExplains()
+		{
+			start.Home();
+			OpenEventCenter("{\"id\":3,\"name\":\"Invite Friends\",\"isAlways\":true,\"direct\":\"module_friend_rewards_invite\"}");
+			Click("eventCenterPanel/goNow");
+			Assert.Contains("m_myCodeLb label=\"k7f3qa\"", Show("FriendRewardsViewObj"));
+			Click("FriendRewardsViewObj/inviteDragPanel/InviteReward0/collectedButton");
+			Assert.Contains("id=1", start.Sent("FriendService.collectReward"));
+			Click("FriendRewardsViewObj/introduceButton");
+			Assert.True(MainContainer._instance.FriendRewardsIntroduceViewObj.gameObject.activeSelf);
+			start.Home();
+		}
+
+		[Fact]
+		public void FriendRewardsInputPageSendsTheInvitersCode()
+		{
+			start.Home();
+			OpenEventCenter("{\"id\":4,\"name\":\"Invited?\",\"isAlways\":true,\"direct\":\"module_friend_rewards_input\"}");
+			Click("eventCenterPanel/goNow");
+			MainContainer._instance.FriendRewardsViewObj.m_inviterCodeLb.text = "K7F3QA";
+			Click("FriendRewardsViewObj/confirmButton");
+			Assert.Contains("code=k7f3qa", start.Sent("FriendService.confirmCode"));
+			start.Home();
+		}
+
+		[Fact]
+		public void LoginRewardShowsAtHomeAndItsRewardIsCollected()
+		{
+			start.Home();
+			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"loginRewards\":{\"todayGot\":0,\"bounds\":[{\"day\":3,\"countDown\":-1,\"reward\":{\"extra\":[{\"type\":1,\"subtype\":1,\"count\":300}]}},{\"day\":2,\"countDown\":0},{\"day\":4,\"countDown\":86400}]}}");
+			Assert.Contains("number label=\"x300\"", Show("loginRewardView/bounsRoot"));
+			Send("loginRewardView/bounsRoot/rewardItemPrefab(Clone)[0]", "RewardCollect");
+			Assert.NotNull(start.Sent("GameService.getReward"));
+			Assert.Contains("number label=\"x2\"", Show("loginRewardView/rewardDetial"));
+			Send("loginRewardView", "OnCloseClick");
+			start.Home();
+		}
+
+		[Fact]
+		public void SurveyShowsAtHomeAndSendsTheAnswer()
+		{
+			start.Home();
+			PlayerInfoProxy.Instance().data.isSurvey = true;
+			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"qId\":1}");
+			PlayerInfoProxy.Instance().data.isSurvey = false;
+			Assert.Contains("lab_Title label=\"@_questionnaire.ask.01\"", Show("questionView"));
+			Click("questionView/go_commitButton");
+			Assert.Contains("qId=1&ans=1", start.Sent("UserService.subSurvey"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ChestItemOpenedInTheInventoryShowsItsBonusRewards()
+		{
+			start.Home();
+			Answering("ItemService.getItemConfig", "{\"success\":true,\"action\":\"ItemService.getItemConfig\",\"items\":[{\"itemId\":7,\"itemType\":\"chest\",\"stack\":99,\"inventoryUse\":1}]}", () =>
+			Answering("ItemService.getPrivateInventoryEx", "{\"success\":true,\"action\":\"ItemService.getPrivateInventoryEx\",\"slotNum\":20,\"properties\":[{\"extra\":{\"type\":1,\"subtype\":7,\"count\":2},\"count\":2}],\"numbersOfGlobal\":[0]}", () =>
+			Answering("ItemService.useItemEx", "{\"success\":true,\"action\":\"ItemService.useItemEx\",\"added\":[{\"type\":1,\"subtype\":1,\"count\":500}]}", () =>
+			{
+				Send("homePanel", "OnInventoryButtonClick");
+				Click("InventoryViewObj/UseItemTrigger");
+			})));
+			Assert.Contains("itemId=7", start.Sent("ItemService.useItemEx"));
+			Assert.Contains("itemCount label=\"x 500\"", Show("ChestAdditionalRewardsDialogPrefab(Clone)"));
+			Click("ChestAdditionalRewardsDialogPrefab(Clone)/OKBtn");
+			start.Home();
+		}
+
+		[Fact]
+		public void AnniversaryGiftIsClaimedWhenItsCountdownEndsAndOpened()
+		{
+			start.Home();
+			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"specialGift\":{\"countDown\":0}}");
+			Assert.NotNull(start.Sent("MailService.claimSpecialGifts"));
+			Click("anniversaryGiftPrefab(Clone)");
+			start.host.Wait(4f);
+			Assert.Contains("number label=\"x1000\"", Show("anniversaryGiftPrefab(Clone)"));
+			Send("confirmDialogPanel", "OnClickOK");
+			start.Home();
+		}
+
+		[Fact]
+		public void FestivalButtonOpensTheChristmasGameAndRefreshesIt()
+		{
+			start.Home();
+			Send("homePanel", "OnFestivalActivityClicked");
+			Assert.Contains("labelTitle label=\"Winter Festival\"", Show("christmasPrefabObj"));
+			Click("toolBarPanel/train/template(Clone)[0]");
+			Assert.NotNull(start.Sent("FestivalGameService.refreshGame"));
+			Assert.Contains("labelItemCount label=\"2\"", Show("christmasPrefabObj"));
+			start.Home();
+		}
+
+		[Fact]
+		public void SnowballFightOpensFromItsEventAndShowsTheRanking()
+		{
+			start.Home();
+			OpenEventCenter("{\"id\":5,\"name\":\"Snowball Fight\",\"isAlways\":true,\"direct\":\"snowball_fight_enter\"}");
+			Click("eventCenterPanel/goNow");
+			string shown = Show("snowballFightModule");
+			Assert.Contains("lab_Hp label=\"80\"", shown);
+			Assert.Contains("lab_weapon label=\"3\"", shown);
+			Send("snowballFightModule", "OnRankClick");
+			Assert.NotNull(start.Sent("SnowFightService.getRankList"));
+			Assert.Contains("lab_playerName label=\"Ranger\"", Show("rankRewardPrefab(Clone)"));
+			start.host.Send("MainContainer/RootPanel/rankRewardPrefab(Clone)", "CloseView", null);
+			start.Home();
+		}
+
+		[Fact]
+		public void ZodiacShowsItsStarsAndASealsCards()
+		{
+			start.Home();
+			Send("homePanel", "OnZodiacClick");
+			Assert.Contains("iconTrigger sprite=icon_parchment_1", Show("zodiacViewObj/transRoot"));
+			Send("zodiacViewObj/transRoot/prefabGraphs0(Clone)/prefabNode(Clone)[1]", "OnTrigger");
+			Assert.Contains("zodiac=1&star=2", start.Sent("ZodiacService.getSeal"));
+			Assert.Contains("lb_name label=\"@_card.name.41\"", Show("zodiacSealViewObj"));
+			start.Home();
+		}
+
+		[Fact]
+		public void QuestModesUnlockByFlagAndBossesStayWithTheirMode()
+		{
+			Assert.False(PlayerInfoProxy.IsQuestModeLocked(QuestMode.EQM_Normal, 3));
+			Assert.True(PlayerInfoProxy.IsQuestModeLocked(QuestMode.EQM_Nightmare, 3));
+			Assert.False(PlayerInfoProxy.IsQuestModeLocked(QuestMode.EQM_Nightmare, 3 | 4));
+			BossItemVO[] bosses = { new BossItemVO { quest = "1_2" }, new BossItemVO { quest = "2_1" }, new BossItemVO { quest = "0_3" } };
+			QuestProxy.FixBossByQuestMode(ref bosses);
+			Assert.Equal(new[] { "1_2", "0_3" }, System.Array.ConvertAll(bosses, b => b.quest));
+		}
+
+		[Fact]
+		public void RewardsAreDueByTheirCountdowns()
+		{
+			RewardInterVO login = new RewardInterVO { bounds = new[] { new DailyBonusVO { countDown = -1, reward = new RewardVO() } } };
+			Assert.True(login.HasCollectReward());
+			login.bounds[0].countDown = 60;
+			Assert.False(login.HasCollectReward());
+			Assert.False(new RewardInterVO().HasCollectReward());
+
+			SpecialGiftsVO waiting = new SpecialGiftsVO(30);
+			Assert.True(waiting.NotYet());
+			Assert.True(waiting.HasNextGifts());
+			Assert.Equal(30, waiting.GetNextCountDown());
+
+			EventCenterVO events = new EventCenterVO { EventItems = new List<EventItemInfo> { new EventItemInfo { id = 1, endTime = 1 }, new EventItemInfo { id = 2, isAlways = true }, null } };
+			events.FixData();
+			Assert.Equal(new[] { 2 }, events.EventItems.ConvertAll(e => e.id).ToArray());
+		}
+	}
+}
