@@ -3,7 +3,7 @@ using PureMVC.Interfaces;
 
 /**
  * The game's help by topic, opened by "module_help" (the side bar's help button, module key module_help).
- * Topic n (from 1) is titled "help.topic.n" and reads "help.topic.n.desc"; the topics end at the first
+ * Topic n (from 1) is titled "help.topic.n.title" and reads "help.topic.n.desc"; the topics end at the first
  * title that the strings lack.
  */
 public class HelpMediator : GameModuleMediator
@@ -49,9 +49,9 @@ public class HelpMediator : GameModuleMediator
 	{
 		MainContainer.SetBackground("Bg/bg_deck");
 		titles.Clear();
-		for (int n = 1; !DataStr.getString("help.topic." + n).StartsWith("@"); n++)
+		for (int n = 1; !DataStr.getString("help.topic." + n + ".title").StartsWith("@"); n++)
 		{
-			titles.Add(DataStr.getString("help.topic." + n));
+			titles.Add(DataStr.getString("help.topic." + n + ".title"));
 		}
 		helpView.SetTopics(titles.ToArray());
 		if (titles.Count > 0)

@@ -211,6 +211,7 @@ public class InitViewCommand : SimpleCommand
         Facade.RegisterMediator(new HalloweenMediator(mainContainer.halloweenPrefabObj));
         Facade.RegisterMediator(new ChristmasMediator(mainContainer.christmasPrefabObj));
         Facade.RegisterMediator(new ServerMigrationMediator(mainContainer.serverMigrationObj));
+        Facade.RegisterMediator(new Fenverix.Migration.MigrationMediator(mainContainer.migrationObj));
         Facade.RegisterMediator(new GamblingShopMediator(mainContainer.gamblingShopObj));
 
         Facade.RegisterMediator(new PhotosMediator(mainContainer.photosObj));

@@ -161,6 +161,7 @@ public class MainContainer : MonoBehaviour
 	public HalloweenView halloweenPrefabObj;
 	public ChristmasView christmasPrefabObj;
 	public ServerMigrationView serverMigrationObj;
+	public Fenverix.Migration.MigrationSeasonSelectView migrationObj;
 	public GamblingShopView gamblingShopObj;
 	public PhotosView photosObj;
 	public FlagView flagObj;
@@ -217,8 +218,11 @@ public class MainContainer : MonoBehaviour
 		{
 			tab.TabsContainer = vipTabs;
 		}
-		// the home screen's left button chain (daily quests, achievements, zodiac, ...)
+		// the home screen's settings button and its left button chain (inventory, inbox, gift box, ...)
+		homePanel.gameObject.AddComponent<SettingButtonResponsor>();
 		homePanel.gameObject.AddComponent<HomeButtonChain>();
+		// the login form's forgot-password button
+		settingView.BeforeLogin.AddComponent<ForgetPwdNew>();
 		OTAFabricSoundsManager.Init();
 		OTAFabricSoundsManager.MarkPredesignedSoundInstances();
 		Application.logMessageReceived += (condition, stackTrace, type) =>
@@ -261,7 +265,7 @@ public class MainContainer : MonoBehaviour
 			arenaModeSelectionViewObj, tournamentSelectionViewObj, tournamentArenaViewObj, tournament3v3Obj, equipmentViewObj, equipmentUpgradeViewObj,
 			monthlyCardViewObj, dailyRewardViewObj, verifyCodeViewObj, equipSacrifyViewObj, equipCleanUpViewObj, switchClassViewObj,
 			gvgBattleResultViewNewObj, buildingOwnViewObj, buildingOppViewObj, buildingEditViewObj, gvgQuestingViewObj, guildBattleEntryViewObj,
-			halloweenPrefabObj, christmasPrefabObj, serverMigrationObj, gamblingShopObj, photosObj, flagObj,
+			halloweenPrefabObj, christmasPrefabObj, serverMigrationObj, migrationObj, gamblingShopObj, photosObj, flagObj,
 			cityEventSweepViewObj, cityEventSweepStopViewObj, secretAreaEntranceViewObj, secretAreaMapViewObj, zodiacViewObj, zodiacSealViewObj,
 			dragonNestViewObj, dragonNestResultViewObj, questionView, playerBattleView, auctionView, battleReplayView,
 			wheelWarArchiveView, prayerView, billBoardView, rankRewardPrefab, mazeView, dailyChestView,

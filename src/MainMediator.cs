@@ -76,6 +76,7 @@ public class MainMediator : GameModuleMediator, IActionHandler
 		list.Add("game_track");
 		
 		list.Add("restart_game");
+		list.Add("module_change_realms");
 		list.Add("fte_complete_fte");
 		list.Add("result_error");
 		list.Add("loadInfoOk");
@@ -207,6 +208,11 @@ public class MainMediator : GameModuleMediator, IActionHandler
 			case "restart_game":
 				restartGameWithTip(body as string);
 
+				break;
+
+			case "module_change_realms":
+				// the account now plays on the picked realm: sign in there again
+				restartGameWithTip(null);
 				break;
 
 			case "result_error":

@@ -1,0 +1,681 @@
+using System.Collections.Generic;
+using System.Reflection;
+using PureMVC.Patterns;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection("Start")]
+	public class AccountSettingsTests
+	{
+		const string Root = "MainContainer/RootPanel/";
+		const string SideBar = Root + "toolBarPanel/train/template(Clone)";
+
+		readonly StartFixture start;
+
+		public AccountSettingsTests(StartFixture start)
+		{
+			this.start = start;
+			start.errors.seen.Clear();
+		}
+
+		static Facade Game
+		{
+			get { return ApplicationFacade.Instance; }
+		}
+
+		static PlayerPrefsProxy Prefs
+		{
+			get { return Game.RetrieveProxy(PlayerPrefsProxy.NAME) as PlayerPrefsProxy; }
+		}
+
+		void OpenSettings()
+		{
+			start.Home();
+			start.host.Send(Root + "homePanel", "OnSettingButtonClick", null);
+			Assert.True(MainContainer._instance.settingView.gameObject.activeInHierarchy);
+		}
+
+		string Confirmation()
+		{
+			return start.Show(Root + "confirmDialogPanel/desc");
+		}
+
+		void CloseConfirmation()
+		{
+			Game.SendNotification("hideConfirmation");
+			start.host.Wait(0.1f);
+		}
+
+		/** The answer of the start's sign-in, as ApplicationProxy keeps it. */
+		static UserVO SignedIn()
+		{
+			return typeof(ApplicationProxy).GetField("signUserVO", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.RetrieveProxy("ApplicationProxy")) as UserVO;
+		}
+
+		/** A restart (its loading scene does not reload here) leaves the signed-in game as it was. */
+		void UndoRestart()
+		{
+			DServerConnection.connectionEnabled = true;
+			ApplicationVO.loginToken = "token-1001";
+			CloseConfirmation();
+			start.Home();
+		}
+
+		[Fact]
+		public void SettingsOpenFromTheHomeScreenAndKeepTheMusicChoice()
+		{
+			OpenSettings();
+			Assert.Contains("checkboxOn checked=True", start.Show(Root + "settingView/checkboxOn[0]"));
+			start.host.Click(Root + "settingView/checkboxOn[0]");
+			Assert.False(Prefs.Music);
+			start.host.Click(Root + "settingView/checkboxOn[0]");
+			Assert.True(Prefs.Music);
+			start.Home();
+		}
+
+		[Fact]
+		public void PrivetorLoginSendsTheFormAndShowsAFailedLogin()
+		{
+			OpenSettings();
+			start.Answer("UserService.loginPrivetor", "{\"success\":false,\"code\":10001,\"action\":\"UserService.loginPrivetor\"}");
+			start.host.Input(Root + "settingView/inputPrivetorId", "a@b.example");
+			start.host.Input(Root + "settingView/inputPassword", "secret12");
+			start.host.Send(Root + "settingView", "login", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("email=a%40b.example&password=secret12", start.Sent("UserService.loginPrivetor"));
+			Assert.Contains("error.login.generic", Confirmation());
+			CloseConfirmation();
+			start.Home();
+		}
+
+		[Fact]
+		public void SignUpShowsItsRewardAndAFailedSignUpShowsWhy()
+		{
+			OpenSettings();
+			start.host.Send(Root + "settingView", "signUp", null);
+			start.host.Wait(0.2f);
+			Assert.NotNull(start.Sent("GameService.getSignupPrivetorRewards"));
+			Assert.Contains("number label=\"x50\"", start.Show(Root + "settingSignUpView/rewardParent"));
+			start.Answer("UserService.signupPrivetor", "{\"success\":false,\"code\":112288,\"action\":\"UserService.signupPrivetor\"}");
+			start.host.Input(Root + "settingSignUpView/email", "a@b.example");
+			start.host.Input(Root + "settingSignUpView/password", "secret12");
+			start.host.Input(Root + "settingSignUpView/confirmPassword", "secret12");
+			start.host.Send(Root + "settingSignUpView", "OnClickSignup", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("email=a%40b.example&password=secret12", start.Sent("UserService.signupPrivetor"));
+			Assert.Contains("error.signup.exist", start.Show(Root + "settingSignUpView/tip_server_reply"));
+			start.host.Send(Root + "settingSignUpView", "OnClickClose", null);
+			// as SettingMediator has it, the next settings press after its sign-up only clears isSignUpShow
+			start.Home();
+			start.host.Send(Root + "homePanel", "OnSettingButtonClick", null);
+			start.Home();
+		}
+
+		[Fact]
+		public void ForgottenPasswordSendsTheEmailAndClosesWhenSent()
+		{
+			OpenSettings();
+			start.host.Click(Root + "settingView/BeforeLogin");
+			Assert.True(MainContainer._instance.resetPwdView.gameObject.activeInHierarchy);
+			start.host.Input(Root + "resetPwdView/inputEmail", "a@b.example");
+			start.host.Send(Root + "resetPwdView", "OnClickConfirm", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("email=a%40b.example", start.Sent("UserService.resetAccountPassword"));
+			Assert.False(MainContainer._instance.resetPwdView.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void LanguageScreenListsTheLanguagesAndAnotherOneAsksToRestart()
+		{
+			OpenSettings();
+			start.host.Click(SideBar + "[0]");
+			string shown = start.Show(Root + "settingLangView/uiTable");
+			Assert.Contains("label=\"English\"", shown);
+			Assert.Contains("label=\"Deutsch\"", shown);
+			start.host.Click(Root + "settingLangView/uiTable/itemPrefab(Clone)[1]");
+			start.host.Click(SideBar + "[0]");
+			Assert.Equal("de", Prefs.Lang);
+			Assert.Contains("restart", Confirmation());
+			Prefs.Lang = "en";
+			Prefs.switchAppLang = false;
+			UndoRestart();
+		}
+
+		[Fact]
+		public void ClearingTheCachedDataAsksFirst()
+		{
+			OpenSettings();
+			start.host.Click(SideBar + "[5]");
+			Assert.Contains("setting.reset.description", Confirmation());
+			start.host.Send(Root + "confirmDialogPanel", "OnClickCancel", null);
+			Assert.Equal("1", PlayerPrefs.GetString("GDS"));
+			start.Home();
+		}
+
+		[Fact]
+		public void PrivacyAndTermsOpenTheirPages()
+		{
+			OpenSettings();
+			start.host.Click(Root + "settingView/privacyGO");
+			start.host.Send(Root + "settingView", "OnTOSClicked", null);
+			Assert.Contains(SettingView.TRUSTeURL, Application.openedURLs);
+			Assert.Contains(SettingView.ToSURL, Application.openedURLs);
+			start.Home();
+		}
+
+		[Fact]
+		public void GooglePlayShowsTheSignedInAccountOnly()
+		{
+			OpenSettings();
+			start.host.Click(SideBar + "[3]");
+			start.host.Send(Root + "settingView", "ClickAchievment", null);
+			Assert.False(MainContainer._instance.settingView.googleUserName.gameObject.activeSelf);
+			GoogleGameCenter.Authenticated = true;
+			start.host.Wait(0.1f);
+			Assert.True(MainContainer._instance.settingView.googleUserName.gameObject.activeSelf);
+			GoogleGameCenter.Authenticated = false;
+			start.Home();
+		}
+
+		[Fact]
+		public void FacebookLinkShowsTheSignedOutAnswer()
+		{
+			OpenSettings();
+			start.host.Click(SideBar + "[2]");
+			Assert.Contains("signed out", Confirmation());
+			CloseConfirmation();
+			start.Home();
+		}
+
+		[Fact]
+		public void SignedInFacebookIdAsksToSwitchToItsAccount()
+		{
+			KBFacebook.Instance.OnLoginSuccess("{\"openId\":\"fb-1\",\"type\":\"facebook\",\"token\":\"tok\"}");
+			start.host.Wait(0.2f);
+			Assert.Contains("openid=fb-1&token=tok&type=facebook", start.Sent("UserService.getOpenIdInfo"));
+			Assert.Contains("settings.gamecenter.tip.login", Confirmation());
+			start.host.Send(Root + "confirmDialogPanel", "OnClickCancel", null);
+			Assert.Equal("n-1001", Prefs.Naid);
+			Assert.Equal(1, PlayerPrefs.GetInt("promot_times_facebook"));
+		}
+
+		[Fact]
+		public void RealmListAtSignInSwitchesToThePickedRealm()
+		{
+			start.Home();
+			UserVO user = SignedIn();
+			user.track = new TrackVO { toSelectWorld = 1 };
+			typeof(ApplicationProxy).GetMethod("NeedShowServerMigration", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game.RetrieveProxy("ApplicationProxy"), null);
+			user.track = null;
+			start.host.Wait(0.2f);
+			string realms = start.Show(Root + "RealmSelection(Clone)/TableArea");
+			Assert.Contains("Language label=\"Deutsch\"", realms);
+			Assert.Contains("PlayerName label=\"Player\"", realms);
+			start.host.Click(Root + "RealmSelection(Clone)/TableArea/ItemPrefab(Clone)[1]");
+			start.host.Send(Root + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("desiredWorld=2", start.Sent("UserService.changeLoginServer"));
+			Assert.Equal("LoadingScene", Application.loadedLevelName);
+			Object.Destroy(Player.Host.Find(Root + "RealmSelection(Clone)"));
+			UndoRestart();
+		}
+
+		[Fact]
+		public void RealmsSortByIdLanguageNameAndLastLogin()
+		{
+			Transform a = Realm(2, "de", "Zed", 50), b = Realm(1, "en", "Amy", 500), c = Realm(3, "de", "Amy", 50);
+			Assert.True(RealmSelectionManager.SortByRealmID(a, b) > 0);
+			Assert.True(RealmSelectionManager.SortByRealmLanguage(a, b) > 0);
+			Assert.True(RealmSelectionManager.SortByRealmLanguage(a, c) < 0);
+			Assert.True(RealmSelectionManager.SortByPlayerName(a, b) < 0);
+			Assert.True(RealmSelectionManager.SortByPlayerName(b, c) < 0);
+			Assert.True(RealmSelectionManager.SortByLoginTime(a, b) < 0);
+			Assert.True(RealmSelectionManager.SortByLoginTime(a, c) < 0);
+			Assert.Equal(0, RealmSelectionManager.SortByRealmID(a, new GameObject("blank").transform));
+		}
+
+		static Transform Realm(int world, string language, string name, int seconds)
+		{
+			GameObject go = new GameObject("realm" + world);
+			go.AddComponent<RealmSelectionItem>().MyInfo = new RealmInfo { WorldID = world, Language = language, PlayerName = name, SecondsSinceLastLogin = seconds };
+			return go.transform;
+		}
+
+		[Fact]
+		public void NewPlayerGoesThroughTheStoryAndFactionToHome()
+		{
+			start.Home();
+			int flag = FTEProxy.currFteFlag;
+			FTEProxy.currFteFlag = 0;
+			Prefs.FTEStatus = 0;
+			Game.SendNotification("signInOk", SignedIn());
+			start.host.Wait(0.1f);
+			for (int i = 0; i < 6 && MainContainer._instance.storyBoardPanel.gameObject.activeInHierarchy; i++)
+			{
+				start.host.Click(Root + "storyBoardPanel");
+			}
+			Assert.Contains(start.requests, r => r.Contains("action=BIService.fte&fte=0&step=30"));
+			Assert.Contains("label=\"@_common.faction1.name\"", start.Show(Root + "factionPanel/facrionName0"));
+			start.host.Click(Root + "factionPanel/factionList0");
+			Assert.Contains("lb_hp label=\"100\"", start.Show(Root + "factionDescPanel/cardRoot"));
+			start.host.Click(SideBar + "[0]");
+			start.host.Click(SideBar + "[0]");
+			start.host.Wait(0.3f);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+			FTEProxy.currFteFlag = flag;
+			Prefs.FTEStatus = 1;
+		}
+
+		void OpenInventory()
+		{
+			start.Home();
+			start.host.Send(Root + "homePanel", "OnInventoryButtonClick", null);
+			start.host.Wait(0.2f);
+			Assert.True(MainContainer._instance.InventoryViewObj.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void BackpackShowsItsItemsAndUsesAndSellsThem()
+		{
+			OpenInventory();
+			Assert.Contains("number label=\"x2\"", start.Show(Root + "InventoryViewObj/DraggablePages"));
+			start.host.Click(Root + "InventoryViewObj/SellItemTrigger");
+			start.host.Click(Root + "InventoryViewObj/sellBox(Clone)/go_confirm");
+			start.host.Wait(0.2f);
+			Assert.Contains("itemId=7&itemCount=1", start.Sent("ItemService.sellItem"));
+			Assert.Contains("number label=\"x1\"", start.Show(Root + "InventoryViewObj/DraggablePages"));
+			start.host.Send(Root + "InventoryViewObj", "UseItem", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("itemId=7&itemCount=1", start.Sent("ItemService.useItemEx"));
+			start.Home();
+		}
+
+		[Fact]
+		public void BackpackUnlocksAPageForGems()
+		{
+			OpenInventory();
+			start.host.Click(SideBar + "[1]");
+			Assert.Contains("50", start.Show(Root + "InventoryViewObj/addPromotePrefab(Clone)/lb_num"));
+			start.host.Send(Root + "InventoryViewObj/addPromotePrefab(Clone)", "OnAddClick", null);
+			start.host.Wait(0.2f);
+			Assert.NotNull(start.Sent("ItemService.unLockInventorySlots"));
+			start.Home();
+		}
+
+		[Fact]
+		public void CardVaultShowsItsCardsAndItemsAndCollectsOne()
+		{
+			OpenInventory();
+			start.host.Click(SideBar + "[0]");
+			start.host.Wait(0.2f);
+			string vault = start.Show(Root + "InventoryGlobalViewObj/DraggablePages");
+			Assert.Contains("number label=\"x1\"", vault);
+			Assert.Contains("number label=\"x3\"", vault);
+			start.host.Click(Root + "InventoryGlobalViewObj/LootTrigger");
+			start.host.Wait(0.2f);
+			Assert.NotNull(start.Sent("PackService.collectCardtoDeck"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ProfileRenameSendsTheTypedName()
+		{
+			start.Home();
+			start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
+			start.host.Input(Root + "playerInfoPanel/in_name", "Hero");
+			start.host.Click(Root + "playerInfoPanel/btn_rename");
+			start.host.Wait(0.2f);
+			Assert.Contains("name=PlayerHero", start.Sent("UserService.changeName"));
+			CloseConfirmation();
+			start.Home();
+		}
+
+		[Fact]
+		public void OtherPlayersProfileShowsTheirInfo()
+		{
+			start.Home();
+			PlayerInfoProxy.Instance().GetOtherPlayerInfo("2002");
+			start.host.Wait(0.2f);
+			Assert.Contains("other=2002", start.Sent("UserService.getOtherInfo"));
+			string shown = start.Show(Root + "playerInfoPanel");
+			Assert.Contains("label=\"2002\"", shown);
+			Assert.DoesNotContain("btn_rename", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void PointsGoToApAndBpAndAreSaved()
+		{
+			start.Home();
+			PlayerInfoProxy.GetPlayerInfo().points = 2;
+			start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
+			start.host.Click(Root + "playerInfoPanel/btn_points");
+			Assert.Contains("label=\"2\"", start.Show(Root + "pointDispatchPanel/lb_points"));
+			start.host.Click(Root + "pointDispatchPanel/btn_ap_add");
+			start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
+			start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
+			Assert.Contains("label=\"0\"", start.Show(Root + "pointDispatchPanel/lb_points"));
+			start.host.Click(Root + "pointDispatchPanel/btn_save");
+			start.host.Wait(0.2f);
+			Assert.Contains("AP=1&BP=1", start.Sent("UserService.allocatePoints"));
+			PlayerInfoProxy.GetPlayerInfo().points = 0;
+			start.Home();
+		}
+
+		[Fact]
+		public void AnswerAskingForTheCheckShowsItAndSendsThePassedCheck()
+		{
+			start.Home();
+			start.Answer("Test.verify", "{\"success\":true,\"action\":\"Test.verify\",\"limitOpInfo\":{\"canTry\":3,\"checkOp\":\"quest\",\"parameter\":\"p-7\"}}");
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.verify" } }, vo => { });
+			start.host.Wait(0.2f);
+			Assert.True(MainContainer._instance.verifyCodeViewObj.gameObject.activeInHierarchy);
+			start.host.Click(Root + "verifyCodeViewObj/mVerifyCircle");
+			start.host.Wait(0.2f);
+			Assert.Contains("checkOp=quest&param=p-7&result=1", start.Sent("VerifyCodeService.verify"));
+			Assert.False(MainContainer._instance.verifyCodeViewObj.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void HelpListsItsTopicsAndShowsTheTappedOne()
+		{
+			OpenSettings();
+			start.host.Click(SideBar + "[4]");
+			Assert.Contains("label=\"Cards\"", start.Show(Root + "helpView/title"));
+			start.host.Click(Root + "helpView/sideList/topic2");
+			Assert.Contains("Quests cost energy", start.Show(Root + "helpView/content"));
+			start.Home();
+		}
+
+		[Fact]
+		public void FeatureHelpPagesThroughItsTexts()
+		{
+			Game.SendNotification("module_feature_help", HelpPages.HELP_TYPE.MAZE);
+			start.host.Wait(0.1f);
+			Assert.Contains("Find the way out", start.Show(Root + "towerMapHelpView/content"));
+			Assert.Contains("1 / 2", start.Show(Root + "towerMapHelpView/currPage"));
+			start.host.Send(Root + "towerMapHelpView", "OnRightClick", null);
+			Assert.Contains("fight or a chest", start.Show(Root + "towerMapHelpView/content"));
+			start.host.Send(Root + "towerMapHelpView", "onClose", null);
+			Assert.False(MainContainer._instance.towerMapHelpView.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void TooLittleApAsksToUseAPotion()
+		{
+			start.Home();
+			Assert.False(PlayerInfoProxy.Instance().PreUseAP(1000));
+			start.host.Wait(0.1f);
+			Assert.True(MainContainer._instance.useItemPromptPanel.gameObject.activeInHierarchy);
+			start.host.Click(Root + "useItemPromptPanel/useButton");
+			start.host.Wait(0.2f);
+			Assert.Contains("itemId=2&itemCount=1", start.Sent("ItemService.useItem"));
+			Assert.False(MainContainer._instance.useItemPromptPanel.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void ItemThatLevelsUpShowsTheNewLevel()
+		{
+			PlayerInfo before = PlayerInfoProxy.Instance().data;
+			OpenInventory();
+			start.Answer("ItemService.useItemEx", "{\"success\":true,\"action\":\"ItemService.useItemEx\",\"playerInfo\":{\"uid\":\"1001\",\"name\":\"Player\",\"level\":2,\"gems\":100,\"maxAP\":12,\"levelup\":{}}}");
+			start.host.Send(Root + "InventoryViewObj", "UseItem", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("label=\"2\"", start.Show(Root + "levelUpAnimPanel/lb_level"));
+			Assert.Contains("label=\"12\"", start.Show(Root + "levelUpAnimPanel/lb_ap"));
+			start.host.Click(Root + "levelUpAnimPanel");
+			Assert.False(MainContainer._instance.levelUpAnimPanel.gameObject.activeInHierarchy);
+			start.Answer("ItemService.useItemEx", "{\"success\":true,\"action\":\"ItemService.useItemEx\"}");
+			PlayerInfoProxy.Instance().data = before;
+			start.Home();
+		}
+
+		[Fact]
+		public void BannedOrSuspendedAccountIsTold()
+		{
+			start.Answer("Test.ban", "{\"success\":false,\"code\":3001,\"action\":\"Test.ban\"}");
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.ban" } }, vo => { });
+			start.host.Wait(0.2f);
+			Assert.True(MainContainer._instance.userBanDialog.gameObject.activeInHierarchy);
+			Assert.Contains("3001", start.Show(Root + "userBanDialog/desc"));
+			MainContainer._instance.userBanDialog.gameObject.SetActive(false);
+			MainContainer.ShowScreenMask(false);
+		}
+
+		[Fact]
+		public void WarningShowsItsTextAndAnswersOk()
+		{
+			bool ok = false;
+			Game.SendNotification("showWarning", new ConfirmationVO("Leave the party?", "Warning", 1, yes => ok = yes));
+			start.host.Wait(0.1f);
+			Assert.Contains("Leave the party?", start.Show(Root + "warningDialogPanel/desc"));
+			start.host.Click(Root + "warningDialogPanel/buttonOk");
+			Assert.True(ok);
+			Assert.False(MainContainer._instance.warningDialogPanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void RaterAsksUntilTheAppIsRated()
+		{
+			Game.SendNotification("module_app_irater");
+			Assert.True(MainContainer._instance.appIRaterView.gameObject.activeInHierarchy);
+			start.host.Click(Root + "appIRaterView/rateButton");
+			Assert.False(MainContainer._instance.appIRaterView.gameObject.activeInHierarchy);
+			Game.SendNotification("module_app_irater");
+			Assert.False(MainContainer._instance.appIRaterView.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void ForcedMoveListsTheCharactersAndMovesThePickedOne()
+		{
+			start.Home();
+			UserVO user = SignedIn();
+			user.track = new TrackVO { tarWorldId = 2, payGemsLeft = 50, selectPlayers = new[]
+			{
+				new ServerMigrationItemVO { world = 1, name = "Player", level = 5, gems = 20, leaderCard = new DeckItemVO() },
+				new ServerMigrationItemVO { world = 2, name = "Other", level = 3, gems = 30, leaderCard = new DeckItemVO() },
+			} };
+			typeof(ApplicationProxy).GetMethod("ForceServerMigrationCallback", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game.RetrieveProxy("ApplicationProxy"), new object[] { true });
+			user.track = null;
+			string shown = start.Show(Root + "serverMigrationObj/tableRoot");
+			Assert.Contains("labelLevel label=\"Lv5\"", shown);
+			Assert.Contains("Other", shown);
+			start.host.Click(SideBar + "[0]");
+			start.host.Send(Root + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("selectWorld=1", start.Sent("UserService.askTransData2NewWorld"));
+			Assert.Contains("(20)", Confirmation());
+			CloseConfirmation();
+			start.Home();
+		}
+
+		[Fact]
+		public void PictureDialogShowsItsPictureUntilClosed()
+		{
+			Game.SendNotification("showOTATextureDialog", new OTATextureDialogVO { textureName = "vip_detail" });
+			start.host.Wait(0.1f);
+			Assert.Equal("vip_detail", MainContainer._instance.OTATextureDialogViewObj.AdPicName);
+			start.host.Click(Root + "OTATextureDialogViewObj/closeObj");
+			Assert.False(MainContainer._instance.OTATextureDialogViewObj.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void SignUpAndLoginFormsCheckTheirFields()
+		{
+			OpenSettings();
+			start.host.Send(Root + "settingView", "signUp", null);
+			start.host.Wait(0.2f);
+			int sent = start.requests.FindAll(r => r.StartsWith("POST")).Count;
+			start.host.Input(Root + "settingSignUpView/password", "short");
+			start.host.Input(Root + "settingSignUpView/confirmPassword", "other");
+			start.host.Send(Root + "settingSignUpView", "OnClickSignup", null);
+			string tips = start.Show(Root + "settingSignUpView");
+			Assert.Contains("tip_email", tips);
+			Assert.Contains("tip_passwd ", tips);
+			Assert.Contains("tip_passwd_confirm", tips);
+			Assert.Equal(sent, start.requests.FindAll(r => r.StartsWith("POST")).Count);
+			start.host.Send(Root + "settingSignUpView", "OnClickClose", null);
+			start.Home();
+			start.host.Send(Root + "homePanel", "OnSettingButtonClick", null);
+			OpenSettings();
+			start.host.Send(Root + "settingView", "login", null);
+			Assert.Contains("setting.invalidinput", Confirmation());
+			CloseConfirmation();
+			start.host.Send(Root + "settingView", "relogin", null);
+			start.host.Send(Root + "settingView/reloginWindow", "onLogin", null);
+			Assert.Contains("setting.tip.shortpasswd", start.Show(Root + "settingView/reloginWindow/l_errorTip"));
+			Assert.Equal(sent, start.requests.FindAll(r => r.StartsWith("POST")).Count);
+			start.Home();
+		}
+
+		[Fact]
+		public void PointResetAsksThenTakesThePointsBack()
+		{
+			start.Home();
+			PlayerInfoProxy.GetPlayerInfo().unlockData = new[] { new UnlockDataVO { unlockID = 2, conditions = new[] { new UnlockCondition { count = 1 } } } };
+			start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
+			start.host.Click(Root + "playerInfoPanel/btn_points");
+			start.host.Click(Root + "pointDispatchPanel/btn_reset");
+			Assert.True(MainContainer._instance.pointDispatchPopUpPanel.gameObject.activeInHierarchy);
+			start.host.Click(Root + "pointDispatchPopUpPanel/btn_ok");
+			start.host.Wait(0.2f);
+			Assert.NotNull(start.Sent("UserService.reAllocatePoints"));
+			Assert.False(MainContainer._instance.pointDispatchPopUpPanel.gameObject.activeInHierarchy);
+			PlayerInfoProxy.GetPlayerInfo().unlockData = null;
+			start.Home();
+		}
+
+		[Fact]
+		public void PointsStayWithinWhatIsLeft()
+		{
+			start.Home();
+			PlayerInfoProxy.GetPlayerInfo().points = 1;
+			start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
+			start.host.Click(Root + "playerInfoPanel/btn_points");
+			start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
+			start.host.Click(Root + "pointDispatchPanel/btn_ap_add");
+			start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
+			Assert.Contains("label=\"0\"", start.Show(Root + "pointDispatchPanel/lb_points"));
+			Assert.Contains("+1", start.Show(Root + "pointDispatchPanel/lb_ap"));
+			Assert.DoesNotContain("+", start.Show(Root + "pointDispatchPanel/lb_bp"));
+			start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
+			start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
+			Assert.Contains("label=\"1\"", start.Show(Root + "pointDispatchPanel/lb_points"));
+			int sent = start.requests.Count;
+			start.host.Click(Root + "pointDispatchPanel/btn_save");
+			Assert.Equal(sent, start.requests.Count);
+			PlayerInfoProxy.GetPlayerInfo().points = 0;
+			start.Home();
+		}
+
+		[Fact]
+		public void VerifyCheckFailsOnceItsTriesAreUsed()
+		{
+			start.Home();
+			start.Answer("Test.verify2", "{\"success\":true,\"action\":\"Test.verify2\",\"limitOpInfo\":{\"canTry\":2,\"checkOp\":\"pvp\",\"parameter\":\"p-9\"}}");
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.verify2" } }, vo => { });
+			start.host.Wait(0.2f);
+			Assert.Contains("label=\"2\"", start.Show(Root + "verifyCodeViewObj/mRemainNums"));
+			start.host.Click(Root + "verifyCodeViewObj/mBackground");
+			start.host.Click(Root + "verifyCodeViewObj/mBackground");
+			Assert.True(MainContainer._instance.verifyCodeViewObj.gameObject.activeInHierarchy);
+			start.host.Wait(2.1f);
+			start.host.Click(Root + "verifyCodeViewObj/mBackground");
+			start.host.Wait(0.2f);
+			Assert.Contains("checkOp=pvp&param=p-9&result=0", start.Sent("VerifyCodeService.verify"));
+			Assert.False(MainContainer._instance.verifyCodeViewObj.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void UnlockSaysWhenNoPageIsLeft()
+		{
+			start.Answer("ItemService.getPrivateInventoryEx", "{\"success\":true,\"action\":\"ItemService.getPrivateInventoryEx\",\"slotNum\":36,\"slotCost\":{\"20\":50},\"properties\":[]}");
+			OpenInventory();
+			start.host.Click(SideBar + "[1]");
+			Assert.Contains("unlock.feedback.failednomore", Confirmation());
+			CloseConfirmation();
+			start.Answer("ItemService.getPrivateInventoryEx", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "ItemService.getPrivateInventoryEx.json")));
+			start.Home();
+		}
+
+		[Fact]
+		public void TutorialStageStepsThroughItsTriggersAndSavesAtTheEnd()
+		{
+			Seen seen = new Seen("fte_begin_step", "fte_end_step");
+			Game.RegisterMediator(seen);
+			FTEStage stage = new FTEStage(new FTEStageVO { stageID = "7", save = true, steps = new[]
+			{
+				new FTEStepVO { stepID = "1", triggerEvents = new[] { "msg_go" }, independentUI = true },
+				new FTEStepVO { stepID = "2", triggerEvents = new[] { "fte_auto_trigger" }, independentUI = true },
+			} });
+			stage.updateActive(false);
+			stage.ProcessFTEMsg("msg_other");
+			Assert.False(FTEProxy.IsInFTEStage());
+			stage.ProcessFTEMsg("msg_go");
+			Assert.Equal("7", FTEProxy.curStageID);
+			Assert.Equal("1", stage.GetCurrentStepID());
+			stage.FinishStep("2");
+			Assert.Equal("1", stage.GetCurrentStepID());
+			stage.FinishStep("1");
+			Assert.Equal("2", stage.GetCurrentStepID());
+			stage.FinishStep("2");
+			start.host.Wait(0.2f);
+			Assert.False(FTEProxy.IsInFTEStage());
+			Assert.Equal(new[] { "fte_begin_step", "fte_end_step", "fte_begin_step", "fte_end_step" }, seen.names);
+			Assert.Contains("FTEId=7", start.Sent("UserService.completeFTE"));
+		}
+
+		class Seen : Mediator
+		{
+			readonly string[] interests;
+			public readonly List<string> names = new List<string>();
+
+			public Seen(params string[] interests) : base("AccountSettingsSeen")
+			{
+				this.interests = interests;
+			}
+
+			public override IList<string> ListNotificationInterests()
+			{
+				return interests;
+			}
+
+			public override void HandleNotification(PureMVC.Interfaces.INotification notification)
+			{
+				names.Add(notification.Name);
+			}
+		}
+
+		[Fact]
+		public void MissingArtIsDownloadedBeforeTheAnswerGoesOn()
+		{
+			bool answered = false;
+			start.Answer("Test.ota", "{\"success\":true,\"action\":\"Test.ota\",\"images\":{\"misc\":[\"event_banner\"]}}");
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.ota" } }, vo => answered = true);
+			start.host.Wait(3f);
+			Assert.Contains(start.requests, r => r.Contains("ota/misc/event_banner"));
+			Assert.True(answered);
+			Assert.False(MainContainer._instance.otaDownloadingPanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void ConfirmationAnswersItsCallback()
+		{
+			List<bool> answers = new List<bool>();
+			Game.SendNotification("showConfirmation", new ConfirmationVO("Sure?", string.Empty, 3, yes => answers.Add(yes)));
+			start.host.Wait(0.1f);
+			Assert.Contains("Sure?", Confirmation());
+			start.host.Send(Root + "confirmDialogPanel", "OnClickOK", null);
+			Game.SendNotification("showConfirmation", new ConfirmationVO("Sure?", string.Empty, 3, yes => answers.Add(yes)));
+			start.host.Wait(0.1f);
+			start.host.Send(Root + "confirmDialogPanel", "OnClickCancel", null);
+			Assert.Equal(new[] { true, false }, answers);
+		}
+	}
+}
