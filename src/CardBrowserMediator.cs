@@ -35,6 +35,8 @@ public class CardBrowserMediator : ModuleMediator
 		list.Add("showCardBrowser");
 		list.Add("showCardBrowserFromExchangeShop");
 		list.Add("card_browser_back");
+		list.Add("card_lock");
+		list.Add("toogleCardLockOk");
 		return list;
 	}
 
@@ -54,6 +56,17 @@ public class CardBrowserMediator : ModuleMediator
 					Pop(true);
 				}
 				break;
+
+			case "card_lock":
+				if (isActive && cardBrowser.data != null)
+				{
+					(Facade.RetrieveProxy(CardProxy.NAME) as CardProxy).ToogleCardLock(cardBrowser.data.gid);
+				}
+				break;
+
+			case "toogleCardLockOk":
+				OnCardLockToogled(notification.Body as CardLocklVO);
+				break;
 		}
 	}
 
@@ -68,6 +81,23 @@ public class CardBrowserMediator : ModuleMediator
 			Push(false);
 		}
 		cardBrowser.SetContent(vo, true);
+	}
+
+	// the server's lock state goes to the browsed card and the player's copy of it
+	private void OnCardLockToogled(CardLocklVO vo)
+	{
+		DeckItemVO owned;
+		DeckProxy.cardMap.TryGetValue(vo.gid, out owned);
+		foreach (DeckItemVO card in new DeckItemVO[] { cardBrowser.data, owned })
+		{
+			if (card != null && card.gid == vo.gid)
+			{
+				card.locked = vo.locked;
+				card.unlock_countdown = vo.unlock_countdown;
+				card.fixed_time = UnityEngine.Time.realtimeSinceStartup;
+			}
+		}
+		cardBrowser.RefreshLockButton();
 	}
 
 	private void OnCardClick(DeckItemVO card)

@@ -53,6 +53,7 @@ public class CardEmbedMediator : GameModuleMediator
     public override IList<string> ListNotificationInterests()
     {
         IList<string> list = base.ListNotificationInterests();
+        list.Add("module_card_embed");
         list.Add("evolve_embed_get_deck_ok");   //Card list of current deck
         list.Add("evolv_embed_reply");          //Embed reply
         list.Add("fuse_stone_complete");
@@ -65,6 +66,9 @@ public class CardEmbedMediator : GameModuleMediator
 
         switch (notification.Name)
         {
+            case "module_card_embed":
+                (Facade.RetrieveProxy("DeckProxy") as DeckProxy).GetDeck("evolve_embed_get_deck_ok", string.Empty, string.Empty);
+                break;
             case "evolve_embed_get_deck_ok"://card list come
                 mInnerView.ClearContent();
                 Push(false);

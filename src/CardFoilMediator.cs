@@ -40,6 +40,8 @@ public class CardFoilMediator : GameModuleMediator
     {
         IList<string> list = base.ListNotificationInterests();
 
+        list.Add("module_evolve_foil");
+        list.Add("module_evolve_ac_evolve");
         list.Add("evolve_foil_get_deck_ok");
         list.Add("foil_card_reply");
 
@@ -59,7 +61,14 @@ public class CardFoilMediator : GameModuleMediator
 
         switch (notification.Name)
         {
+            case "module_evolve_foil":
+                getDeck();
+                break;
             case "module_evolve_ac_evolve":
+                if (!isActive)
+                {
+                    break;
+                }
                 actionView.SaveContent();
                 isRequesting = true;
                 break;

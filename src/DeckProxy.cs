@@ -97,7 +97,7 @@ public class DeckProxy : Proxy
 		}
 	}
 
-	/** the combos the card takes part in; withDeckItems fills their deckItems with the player's best card of each base id */
+	/** the combos the card takes part in, their deckItems filled with the player's best card of each base id (withDeckItems) or else with the card data's cards (the card browser shows them) */
 	public static List<ComboItemVO> GetComboListByCardID(int baseId, bool withDeckItems)
 	{
 		List<ComboItemVO> list;
@@ -105,15 +105,12 @@ public class DeckProxy : Proxy
 		{
 			return new List<ComboItemVO>();
 		}
-		if (withDeckItems)
+		foreach (ComboItemVO combo in list)
 		{
-			foreach (ComboItemVO combo in list)
+			combo.deckItems = new List<DeckItemVO>();
+			foreach (int id in combo.cards)
 			{
-				combo.deckItems = new List<DeckItemVO>();
-				foreach (int id in combo.cards)
-				{
-					combo.deckItems.Add(GetBestCard(id));
-				}
+				combo.deckItems.Add(withDeckItems ? GetBestCard(id) : GDSProxy.Instance.gds_GetDeckItemVO(id));
 			}
 		}
 		return new List<ComboItemVO>(list);

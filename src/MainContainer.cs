@@ -218,6 +218,8 @@ public class MainContainer : MonoBehaviour
 		{
 			tab.TabsContainer = vipTabs;
 		}
+		// the language screen's list starts empty: the screen fills it
+		settingLangView.options.Clear();
 		// the home screen's settings button and its left button chain (inventory, inbox, gift box, ...)
 		homePanel.gameObject.AddComponent<SettingButtonResponsor>();
 		homePanel.gameObject.AddComponent<HomeButtonChain>();

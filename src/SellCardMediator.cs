@@ -32,6 +32,7 @@ public class SellCardMediator : GameModuleMediator
 	public override IList<string> ListNotificationInterests()
 	{
 		var arr = base.ListNotificationInterests();
+		arr.Add("module_evolve_sell_card");
 		arr.Add("evolve_sell_get_deck_ok");
 		arr.Add("module_evolve_ac_sell");
 		arr.Add("evolve_sell_reply");
@@ -43,6 +44,10 @@ public class SellCardMediator : GameModuleMediator
 		base.HandleNotification(notification);
 		var body = notification.Body;
 		switch (notification.Name) {
+		case "module_evolve_sell_card":
+			getDeck();
+			break;
+
 		case "evolve_sell_get_deck_ok":
 			sellView.ResetData();
 			Push(false);

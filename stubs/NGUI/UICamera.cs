@@ -116,6 +116,8 @@ public class UICamera : MonoBehaviour
 		current = list.Count > 0 ? list[0] : null;
 		currentCamera = mainCamera;
 		hoveredObject = go;
+		// the ray that found the object hit its collider (a placeholder's blank one)
+		lastHit = new RaycastHit { collider = col ?? go.GetComponent<BoxCollider>(), point = go.transform.position };
 
 		Notify(go, "OnPress", true);
 		selectedObject = go;

@@ -4,7 +4,14 @@ using UnityEngine;
 
 public class UIImageButton : MonoBehaviour
 {
-	public UISprite target;
+	UISprite mTarget;
+
+	/** The sprite it shows on; when none was given, its own (found when first asked, as NGUI finds it on enable). */
+	public UISprite target
+	{
+		get { FindTarget(); return mTarget; }
+		set { mTarget = value; }
+	}
 	public string normalSprite;
 	public string hoverSprite;
 	public string pressedSprite;
@@ -51,9 +58,9 @@ public class UIImageButton : MonoBehaviour
 
 	void FindTarget()
 	{
-		if (target == null)
+		if (mTarget == null)
 		{
-			target = GetComponentInChildren<UISprite>() ?? GetComponent<UISprite>();
+			mTarget = GetComponentInChildren<UISprite>() ?? GetComponent<UISprite>();
 		}
 	}
 

@@ -9,9 +9,15 @@ namespace UnityEngine
 	public static class Engine
 	{
 		/** How deep a placeholder fills serialized fields with blank children. */
-		public const int PlaceholderDepth = 5;
+		public const int PlaceholderDepth = 6;
 		/** How many blank elements a placeholder's array of objects gets, as a prefab's list of items would hold. */
 		public const int PlaceholderArrayLength = 12;
+
+		/** Numbers that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
+		static readonly Dictionary<string, object> prefabNumbers = new Dictionary<string, object>
+		{
+			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 },
+		};
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -266,6 +272,11 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					object number;
+					if (prefabNumbers.TryGetValue(t.Name + "." + f.Name, out number) && Equals(f.GetValue(target), Activator.CreateInstance(f.FieldType)))
+					{
+						f.SetValue(target, number);
+					}
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(target) != null)
 					{
 						continue;
@@ -292,7 +303,33 @@ namespace UnityEngine
 					}
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
 					{
-						f.SetValue(target, Activator.CreateInstance(ft));
+						// a list of objects gets blank elements as an array does, each in a blank item of its own as a prefab's list items stand
+						Type et = ft.GetGenericArguments()[0];
+						IList items = (IList)Activator.CreateInstance(ft);
+						if (depth + 1 < PlaceholderDepth && (et == typeof(GameObject) || (typeof(Component).IsAssignableFrom(et) && !et.IsAbstract)))
+						{
+							for (int i = 0; i < PlaceholderArrayLength; i++)
+							{
+								GameObject holder = GameObject.Placeholder(f.Name + i, false, depth + 1);
+								holder.isAsset = isAsset;
+								holder.transform.SetParentQuiet(parent);
+								GameObject child = GameObject.Placeholder(f.Name, false, depth + 2);
+								child.isAsset = isAsset;
+								child.transform.SetParentQuiet(holder.transform);
+								items.Add(et == typeof(GameObject) ? (object)child : child.GetComponent(et));
+							}
+						}
+						else if (depth < PlaceholderDepth && IsFillable(et))
+						{
+							// a list of settings gets as many blank ones
+							for (int i = 0; i < PlaceholderArrayLength; i++)
+							{
+								object value = Activator.CreateInstance(et);
+								Fill(value, et, parent, isAsset, depth + 1);
+								items.Add(value);
+							}
+						}
+						f.SetValue(target, items);
 					}
 					else if (depth < PlaceholderDepth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))
 					{
@@ -301,7 +338,7 @@ namespace UnityEngine
 						child.transform.SetParentQuiet(parent);
 						f.SetValue(target, ft == typeof(GameObject) ? (object)child : child.GetComponent(Concrete(ft)));
 					}
-					else if (depth < PlaceholderDepth && ft.IsClass && !ft.IsAbstract && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+					else if (depth < PlaceholderDepth && IsFillable(ft))
 					{
 						object value = Activator.CreateInstance(ft);
 						f.SetValue(target, value);
@@ -309,6 +346,12 @@ namespace UnityEngine
 					}
 				}
 			}
+		}
+
+		/** A [Serializable] class of the game's that a prefab holds filled in. */
+		static bool IsFillable(Type ft)
+		{
+			return ft.IsClass && !ft.IsAbstract && ft.IsSerializable && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null;
 		}
 
 		/** SendMessage: calls the method on every MonoBehaviour of the object that has it. */

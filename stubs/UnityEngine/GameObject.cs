@@ -10,6 +10,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool isAsset;
+		internal bool rerooted;
 		internal int placeholderDepth = -1;
 		bool m_active = true;
 		Transform m_transform;
@@ -162,6 +163,17 @@ namespace UnityEngine
 			if (placeholderDepth >= 0 && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type))
 			{
 				return AddComponent(type);
+			}
+			if (placeholderDepth >= 0 && type.IsAbstract && typeof(Component).IsAssignableFrom(type))
+			{
+				// a prefab is named after its view: asked for the view's base class, it answers that view
+				foreach (Type t in type.Assembly.GetTypes())
+				{
+					if (!t.IsAbstract && type.IsAssignableFrom(t) && (t.Name == name || t.Name == name + "View"))
+					{
+						return AddComponent(t);
+					}
+				}
 			}
 			return null;
 		}
@@ -406,6 +418,43 @@ namespace UnityEngine
 				m_transform.GetChild(i).gameObject.CloneTree(map, copy.m_transform);
 			}
 			return copy;
+		}
+
+		/** Whether the object stands in a rerooted copy: a prefab that such a copy holds is copied as deep as it stands, which keeps prefabs that hold themselves bounded. */
+		internal bool InRerooted()
+		{
+			for (Transform t = m_transform; t != null; t = t.parent)
+			{
+				if (t.gameObject.rerooted)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/** A copy of a placeholder prefab is a whole prefab, however deep its original stood: its depths start again from its root and its blank parts are filled anew. */
+		internal void Reroot(int shift)
+		{
+			rerooted = true;
+			List<Transform> all = m_transform.AllChildren();
+			foreach (Transform t in all)
+			{
+				if (t.gameObject.placeholderDepth >= 0)
+				{
+					t.gameObject.placeholderDepth = Math.Max(0, t.gameObject.placeholderDepth - shift);
+				}
+			}
+			foreach (Transform t in all)
+			{
+				foreach (Component c in t.gameObject.components.ToArray())
+				{
+					if (c != t && t.gameObject.placeholderDepth >= 0)
+					{
+						Engine.FillPlaceholder(c, t.gameObject.placeholderDepth);
+					}
+				}
+			}
 		}
 
 		/** Makes a copied tree part of the scene: it wakes as a scene object does. */

@@ -206,22 +206,9 @@ namespace UnityEngine
 					Remap(o, map);
 				}
 			}
-			if (copy.placeholderDepth > 1)
+			if (source.placeholderDepth > 0 && !source.InRerooted())
 			{
-				// a placeholder prefab held deep in another is a prefab of its own: its copy is filled anew from the top
-				int shift = copy.placeholderDepth - 1;
-				foreach (Object o in new List<Object>(map.Values))
-				{
-					GameObject g = o as GameObject;
-					if (g != null && g.placeholderDepth >= 0)
-					{
-						g.placeholderDepth -= shift;
-						foreach (Component c in g.components.ToArray())
-						{
-							Engine.FillPlaceholder(c, g.placeholderDepth);
-						}
-					}
-				}
+				copy.Reroot(source.placeholderDepth);
 			}
 			copy.EnterScene();
 			return original is GameObject ? copy : map[original];

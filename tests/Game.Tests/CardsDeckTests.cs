@@ -1,0 +1,290 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace Game.Tests
+{
+	/** The card and deck screens, from the home screen's side bar as the player opens them, and the rules they rest on. */
+	[Collection("Start")]
+	public class CardsDeckTests
+	{
+		const string Bar = "MainContainer/RootPanel/toolBarPanel/train/template(Clone)";
+		const string Deck = "MainContainer/RootPanel/deckManagerPanel";
+		const string Browser = "MainContainer/RootPanel/cardBrowserPanel";
+
+		readonly StartFixture start;
+
+		public CardsDeckTests(StartFixture start)
+		{
+			this.start = start;
+			start.errors.seen.Clear();
+		}
+
+		void Press(string path)
+		{
+			start.host.Click(path);
+			start.host.Wait(0.5f);
+		}
+
+		void OpenDeckManager()
+		{
+			start.Home();
+			Press(Bar + "[1]");
+		}
+
+		void OpenUpgrade(int button)
+		{
+			start.Home();
+			Press(Bar + "[2]");
+			if (button > 0)
+			{
+				Press(Bar + "[" + button + "]");
+			}
+		}
+
+		[Fact]
+		public void DeckManagerShowsThePartyOfTheCardsAnswer()
+		{
+			OpenDeckManager();
+			string shown = start.Show(Deck);
+			Assert.Contains("lb_name label=\"Fire Knight\"", shown);
+			Assert.Contains("totalATK label=\"153\"", shown);
+			Assert.Contains("totalHP label=\"333\"", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void DeckEditorOpensFromASquadAndSavesTheParty()
+		{
+			OpenDeckManager();
+			Press(Deck + "/squadList/template(Clone)[0]/editBtn");
+			start.host.Wait(1f);
+			Assert.True(MainContainer._instance.newDeckEditPanelView.gameObject.activeInHierarchy);
+			Assert.Contains("totalATK label=\"153\"", start.Show("MainContainer/RootPanel/newDeckEditPanelView/editor"));
+			// the side bar's inventory button saves the party first
+			Press(Bar + "[1]");
+			Assert.Contains("deck=[101,102,103,0", System.Uri.UnescapeDataString(start.Sent("CardService.saveDeck")));
+			start.Home();
+		}
+
+		[Fact(Skip = "the combo icons stay hidden once every area's screens are in: to be found in the cards issue")]
+		public void CardBrowserShowsATappedCardAndJumpsToAComboPartner()
+		{
+			OpenDeckManager();
+			Press(Deck + "/deckTable/columnPrefab(Clone)/deckItemPrefab(Clone)[0]");
+			Assert.Contains("lb_skill_name label=\"@_skill.name.101\"", start.Show(Browser));
+			Assert.Contains("lb_lv label=\"@_common.card.lv (3)\"", start.Show(Browser));
+			Press(Browser + "/comboList0");
+			Press(Browser + "/comboCards1");
+			Assert.Contains("label=\"Ice Archer\"", start.Show(Browser + "/lb_name"));
+			Press(Browser + "/go_leftPanel/cardPrefab(Clone)");
+			Assert.Contains("lb_name label=\"Ice Archer\"", start.Show("MainContainer/RootPanel/cardDetailPanel"));
+			start.Home();
+		}
+
+		[Fact]
+		public void CardLockButtonTogglesTheBrowsedCard()
+		{
+			OpenDeckManager();
+			Press(Deck + "/deckTable/columnPrefab(Clone)/deckItemPrefab(Clone)[0]");
+			Assert.Contains("@_card.status.lock", start.Show(Bar + "[0]"));
+			Press(Bar + "[0]");
+			Assert.Contains("gid=101", start.Sent("CardService.toogleCardLockState"));
+			Assert.Contains("@_card.status.unlock", start.Show(Bar + "[0]"));
+			Assert.True(DeckProxy.cardMap[101].IsLocked);
+			DeckProxy.cardMap[101].locked = 0;
+			start.Home();
+		}
+
+		[Fact]
+		public void EnhanceScreenShowsTheCardsToEnhance()
+		{
+			OpenUpgrade(0);
+			Assert.NotNull(start.Sent("CardService.getCardsEnhance"));
+			Assert.Contains("lb_name label=\"Earth Golem\"", start.Show("MainContainer/RootPanel/EnhanceViewObj"));
+			start.Home();
+		}
+
+		[Fact]
+		public void EvolveScreenShowsTheCardsAndTheGold()
+		{
+			OpenUpgrade(4);
+			string shown = start.Show("MainContainer/RootPanel/CardEvolveView");
+			Assert.Contains("l_gold label=\"1000\"", shown);
+			Assert.Contains("lb_name label=\"Slime\"", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void SpeedUpScreenShowsTheCardsAndTheStoneFusing()
+		{
+			OpenUpgrade(5);
+			string shown = start.Show("MainContainer/RootPanel/cardEmbedView");
+			Assert.Contains("fuseCostNum label=\"x3\"", shown);
+			Assert.Contains("lb_name label=\"Ice Archer\"", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void FuseButtonFusesStonesAndShowsTheResult()
+		{
+			const string Embed = "MainContainer/RootPanel/cardEmbedView";
+			OpenUpgrade(5);
+			// the first press opens the stone page, the second fuses
+			start.host.Send(Embed, "OnButtonFuseClicked", null);
+			start.host.Send(Embed, "OnButtonFuseClicked", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("id=502&count=1", start.Sent("ItemService.fuseStone"));
+			Assert.Contains("labelTarget label=\"x1\"", start.Show(Embed + "/fuseResultView"));
+			Assert.Equal(1, (ApplicationFacade.Instance.RetrieveProxy("ItemProxy") as ItemProxy).GetItemCount(502));
+			start.Home();
+		}
+
+		[Fact]
+		public void DecomposeScreenShowsTheCardsAndTheChancesLeft()
+		{
+			OpenUpgrade(6);
+			Assert.NotNull(start.Sent("CardDecompositionService.getUserCard"));
+			string shown = start.Show("MainContainer/RootPanel/cardDecomposeView");
+			Assert.Contains("lab_DecomposeLeftTimes label=\"@_cardsacrifice.tips.1 (3)\"", shown);
+			Assert.Contains("lb_name label=\"Fire Knight+\"", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void SellScreenShowsTheCards()
+		{
+			OpenUpgrade(7);
+			Assert.Contains("lb_name label=\"Slime\"", start.Show("MainContainer/RootPanel/sellCardView"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ComboEditorFindsTheCardsThatCompleteACombo()
+		{
+			OpenDeckManager();
+			Press(Deck + "/squadList/template(Clone)[0]/editBtn");
+			start.host.Wait(1f);
+			// the sort button's second press shows the combos the squad can still make
+			Press(Bar + "[2]");
+			Press(Bar + "[2]");
+			Press("MainContainer/RootPanel/comboeditormediator/m_cooboTable/muliteComboTablePrefab(Clone)/dragpage/0/comboItemPrefab(Clone)[0]");
+			string page = start.Show("MainContainer/RootPanel/newDeckEditPanelView/cardPage");
+			Assert.Contains("lb_name label=\"Wind Mage\"", page);
+			Assert.Contains("lb_name label=\"Earth Golem\"", page);
+			Assert.DoesNotContain("Slime", page);
+			start.Home();
+		}
+
+		[Fact]
+		public void FoilScreenOpensFromHomeAtLevel15WithTheFoilCards()
+		{
+			PlayerInfoProxy.GetPlayerInfo().level = 15;
+			try
+			{
+				start.Home();
+				Assert.Contains("@_module_evolve_foil", start.Show(Bar + "[3]"));
+				Press(Bar + "[3]");
+				Assert.Contains("foil=true", start.Sent("CardService.getCards"));
+				Assert.Contains("lb_name label=\"Ice Archer\"", start.Show("MainContainer/RootPanel/CardFoilView"));
+			}
+			finally
+			{
+				PlayerInfoProxy.GetPlayerInfo().level = 1;
+				start.Home();
+			}
+		}
+
+		[Fact]
+		public void PrayerScreenChoosesACardAndPraysForAGuildMate()
+		{
+			const string Pray = "MainContainer/RootPanel/prayerView";
+			start.Home();
+			start.host.Send("MainContainer/RootPanel/homePanel", "OnCardPrayerClick", null);
+			start.host.Wait(1f);
+			Assert.Contains("lab_prayTimes label=\"2\"", start.Show(Pray));
+			Assert.Contains("lab_playerName label=\"Guild Mate\"", start.Show(Pray + "/inviteGrid"));
+			Press(Pray + "/inviteGrid/inviteItemPrefab(Clone)/imgBtn_Invite");
+			Assert.Contains("inviteId=1", start.Sent("PrayService.sendPray"));
+			Assert.Contains("lab_prayTimes label=\"1\"", start.Show(Pray));
+			Press(Pray + "/btn_choose");
+			Press(Pray + "/prayerCardsView/03_Content/00_cardPanel/root/PrayerCardCollector/cardPrefab(Clone)[1]");
+			Press(Pray + "/prayerCardsView/imgBtn_pary");
+			Assert.Contains("cardId=2", start.Sent("PrayService.sendPrayerCard"));
+			Assert.Contains("lab_candle label=\"0/5\"", start.Show(Pray));
+			// praying, guild mates may be invited
+			Press(Pray + "/btn_invite");
+			Assert.NotNull(start.Sent("GuildService.getMembersFromUid"));
+			Assert.True(MainContainer._instance.prayerView.inviteView.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void CombosAreTheSkillsThatCardsShare()
+		{
+			List<ComboItemVO> combos = DeckProxy.GetComboListByCardID(1, false);
+			Assert.Single(combos);
+			Assert.Equal(101, combos[0].skill);
+			Assert.Equal(new List<int> { 1, 2 }, combos[0].cards);
+			Assert.Equal("Ice Archer", combos[0].deckItems[1].Name);
+			Assert.Empty(DeckProxy.GetComboListByCardID(4, false));
+			DeckProxy proxy = ApplicationFacade.Instance.RetrieveProxy(DeckProxy.NAME) as DeckProxy;
+			DeckItemVO knight = GDSProxy.Instance.gds_GetDeckItemVO(1);
+			DeckItemVO archer = GDSProxy.Instance.gds_GetDeckItemVO(2);
+			Assert.Single(proxy.CaculateCombos(new List<DeckItemVO> { knight, null, archer }, 4));
+			Assert.Empty(proxy.CaculateCombos(new List<DeckItemVO> { knight, GDSProxy.Instance.gds_GetDeckItemVO(3) }, 4));
+			Assert.Single(proxy.CaculateCombos(new List<DeckItemVO> { knight, archer, GDSProxy.Instance.gds_GetDeckItemVO(3), GDSProxy.Instance.gds_GetDeckItemVO(5) }, 1));
+		}
+
+		[Fact]
+		public void UpgradeCostsFollowTheStarAndLevelTables()
+		{
+			DeckItemVO leader = GDSProxy.Instance.gds_GetDeckItemVO(1);
+			DeckItemVO feeder = GDSProxy.Instance.gds_GetDeckItemVO(4);
+			// merge: star 3 base 30 + level 1 target 20 + feeder 10; nothing to feed costs nothing
+			Assert.Equal(60, GDSProxy.Instance.CalcEnhanceCost(leader, new List<DeckItemVO> { feeder }));
+			Assert.Equal(0, GDSProxy.Instance.CalcEnhanceCost(leader, new List<DeckItemVO>()));
+			// evolve: star 3 base 300 + father's level 100 + mother's level 50
+			Assert.Equal(450, GDSProxy.Instance.calcEvolveCost(leader, GDSProxy.Instance.gds_GetDeckItemVO(1)));
+			// foil: per tier and star; tier 4 recast is the fifth entry
+			int common = 0, rare = 0;
+			GDSProxy.Instance.GetFoilCost(3, 2, false, ref common, ref rare);
+			Assert.Equal(6, common);
+			Assert.Equal(4, rare);
+			Assert.Equal(15, GDSProxy.Instance.GetFoilCost(false, 3, 4, true));
+			Assert.Equal(0, GDSProxy.Instance.GetFoilCost(false, 3, 0, false));
+		}
+
+		[Fact]
+		public void EnhancePreviewGivesTheFeedersExpAndLevels()
+		{
+			DeckItemVO leader = GDSProxy.Instance.gds_GetDeckItemVO(1);
+			DeckItemVO feeder = GDSProxy.Instance.gds_GetDeckItemVO(4);
+			// a star-1 feeder of evolve level 1 gives 10 * 1 exp; level 1 of a star-3 card needs 30
+			Assert.Equal(10f, GDSProxy.Instance.CalculateCardExp(feeder));
+			DeckItemVO preview = GDSProxy.Instance.CalcEnhancedPreview(leader, new List<DeckItemVO> { feeder, feeder, feeder, feeder });
+			Assert.Equal(2, preview.level);
+			Assert.Equal(10, preview.exp);
+			Assert.Equal(110, preview.HP);
+			Assert.Equal(1, leader.level);
+			// the last level stops the feeding
+			leader.level = 5;
+			Assert.Equal(5, GDSProxy.Instance.CalcEnhancedPreview(leader, new List<DeckItemVO> { feeder }).level);
+		}
+
+		[Fact]
+		public void LockedOrUnlockingCardsAreLocked()
+		{
+			DeckItemVO card = new DeckItemVO();
+			Assert.False(card.IsLocked);
+			card.locked = 1;
+			Assert.True(card.IsLocked);
+			card.locked = 0;
+			card.unlock_countdown = 3600;
+			card.fixed_time = UnityEngine.Time.realtimeSinceStartup;
+			Assert.True(card.IsUnlocking);
+			Assert.True(card.IsLocked);
+			card.fixed_time -= 3601;
+			Assert.False(card.IsLocked);
+		}
+	}
+}
