@@ -34,6 +34,12 @@ public class ApplicationFacade : Facade
 	/** A notification whose type is an object (MediatorManager's popups: the mediator's Type, then its data): both travel in the body. */
 	public void SendNotification(string notificationName, object body, object type)
 	{
+		if (type is string)
+		{
+			// a plain notification type (C# picks this overload for any three arguments)
+			base.SendNotification(notificationName, body, (string)type);
+			return;
+		}
 		SendNotification(notificationName, new object[] { body, type });
 	}
 

@@ -74,7 +74,7 @@ public partial class BigArenaView : MonoBehaviour {
         {
             vo.bigArena = 1;
             vo.isGlobal = true;
-            actionHandler.handleAction(ArenaEvents.AC_GET_RANK, vo, null);
+            rankingDlg.setList(vo, string.Empty);
         }
 	}
 

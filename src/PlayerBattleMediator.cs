@@ -72,7 +72,7 @@ public class PlayerBattleMediator : ModuleMediator
         notificationInterests.Add("module_player_battle_check_challenge");
         notificationInterests.Add("module_player_battle_refresh_top_status");
         notificationInterests.Add("game_tick");
-        
+        notificationInterests.Add(RankRewardMediator.SET_CONTENT);
 
         return notificationInterests;
     }
@@ -85,8 +85,8 @@ public class PlayerBattleMediator : ModuleMediator
         {
             case "module_player_battle":
                 this.GetMatchInfo(true);
-                view.CleanCache(true);
                 this.Push(false);
+                view.CleanCache(true);
                 bool show = HomePorxy.loadInfoVO.duelNew;
                 SendNotification("set_side_bar_tip", new SideButtonTipVO("module_player_battle", show ? -1 : 0));
                 break;
@@ -161,6 +161,13 @@ public class PlayerBattleMediator : ModuleMediator
                 break;
             case "module_player_battle_refresh_top_status":
                 view.UpdateTopStatus();
+                break;
+            case RankRewardMediator.SET_CONTENT:
+                // the duel ranking rewards (PlayerBattleProxy.RewardGetDuelList) fill the reward popup
+                if (view.rewardView.gameObject.activeInHierarchy)
+                {
+                    view.rewardView.SetContent(body as RankeRewardVo);
+                }
                 break;
 
         }

@@ -54,6 +54,8 @@ public class PlayerBattleView : MonoBehaviour
 				RewardToggleSelected((int)page);
 			}
 		};
+		// the reward popup stays closed until the side bar asks for it
+		rewardView.gameObject.SetActive(false);
 	}
 
 	void Start()
@@ -204,6 +206,12 @@ public class PlayerBattleView : MonoBehaviour
 
 	public void ShowRewardView()
 	{
+		// the duel's own pages (PlayerBattleRewardPageType), no generic toggles
+		rewardView.SetConfig(new RankRewardConfig
+		{
+			descriptionText = new string[] { "duel.rank.desc.honor", "duel.rank.desc.wealth", "duel.rank.desc.betting", "duel.rank.desc.wise" },
+			rankPointText = new string[] { "duel.rank.points.honor", "duel.rank.points.wealth", "duel.rank.points.betting", "duel.rank.points.wise" },
+		});
 		rewardView.ShowIn(true);
 	}
 

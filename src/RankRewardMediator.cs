@@ -51,7 +51,10 @@ public class RankRewardMediator : ModuleMediator
 		case "set_content":
 		{
 			RankeRewardVo content = notification.Body as RankeRewardVo;
-			_view.SetContent(content);
+			if (_view != null && _view.gameObject.activeInHierarchy)
+			{
+				_view.SetContent(content);
+			}
 			break;
 		}
 		case "game_tick":

@@ -37,13 +37,13 @@ public class TournamentArenaMediator : ModuleMediator {
 			data = notification.Body as TournamentArenaVO;
 			canRefresh = true;
 			if (!isActive) {
-				mView.IsRankingShow = false;
 				ModuleStackProxy mProxy = Facade.RetrieveProxy("ModuleStackProxy") as ModuleStackProxy;
 				if (mProxy.PeekModule() == GetModuleName()) {
 					SendNotification("moduleStackShow", GetModuleName());
 				} else {
 					Push(false);
 				}
+				mView.IsRankingShow = false;
 			}
 			mView.SetContent(data);
 			SidebarHandler();

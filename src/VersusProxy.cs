@@ -77,7 +77,6 @@ public class VersusProxy : Proxy
 		dic["arenaId"] = arenaId;
 		dic["childArena"] = args[2].ToString();
 		dic["rivalServerId"] = args[3].ToString();
-		dic["isTournament"] = "1";
 		DServerConnection.instance.Post<VersusVO>("gateway.php", dic, delegate(VersusVO vo)
 		{
 			vo.isGlobal = isGlobal;

@@ -175,6 +175,19 @@ namespace UnityEngine
 					}
 				}
 			}
+			if (placeholderDepth >= 0 && type.IsAbstract && type.Assembly == typeof(GameObject).Assembly && typeof(Component).IsAssignableFrom(type))
+			{
+				// an abstract stand-in kind (UITweener) answers a blank one of its first concrete kind by name
+				Type kind = null;
+				foreach (Type t in type.Assembly.GetTypes())
+				{
+					if (!t.IsAbstract && type.IsAssignableFrom(t) && (kind == null || string.CompareOrdinal(t.Name, kind.Name) < 0))
+					{
+						kind = t;
+					}
+				}
+				return kind != null ? AddComponent(kind) : null;
+			}
 			return null;
 		}
 

@@ -15,6 +15,8 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+			// the default versus answer, a boss's
+			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
 		}
 
 		const string Panels = "MainContainer/RootPanel/";

@@ -1,0 +1,508 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace Game.Tests
+{
+	/** The jobs of the arena, tournament, duel and replay screens, run as the player starts them; then the rules they rest on. */
+	[Collection("Start")]
+	public class ArenaTournamentTests
+	{
+		const string ROOT = "MainContainer/RootPanel/";
+		const string BAR = ROOT + "toolBarPanel/train/template(Clone)";
+		readonly StartFixture start;
+
+		public ArenaTournamentTests(StartFixture start)
+		{
+			this.start = start;
+			start.errors.seen.Clear();
+			// an arena battle's versus answer: a rival, no boss
+			start.Answer("VSService.getVSInfo", "{\"success\":true,\"action\":\"VSService.getVSInfo\",\"name\":\"Player\",\"newSelf\":[{\"uid\":\"1001\",\"rivalServerId\":1,\"deckId\":0,\"name\":\"Deck 1\",\"totalCost\":10,\"hero\":{\"id\":1,\"baseId\":81,\"name\":\"Leader\",\"imgID\":81,\"level\":1}}],\"rival\":{\"uid\":\"2001\",\"rivalServerId\":1,\"deckId\":0,\"name\":\"Rival One\",\"totalCost\":12,\"hero\":{\"id\":2,\"baseId\":82,\"name\":\"Rival Leader\",\"imgID\":82,\"level\":1}}}");
+		}
+
+		/** home -> the side bar's arena button -> the PvP mode selection */
+		void OpenModeSelection()
+		{
+			start.Home();
+			start.host.Click(BAR + "[3]");
+			start.host.Wait(0.5f);
+		}
+
+		void OpenSmallArena()
+		{
+			OpenModeSelection();
+			start.host.Send(ROOT + "arenaModeSelectionViewObj", "OnSelectArena", null);
+			start.host.Wait(0.5f);
+			start.host.Click(ROOT + "arenaLobby/enterButton");
+			start.host.Wait(0.5f);
+		}
+
+		void OpenTournament()
+		{
+			OpenModeSelection();
+			start.host.Send(ROOT + "arenaModeSelectionViewObj", "OnSelectTournament", null);
+			start.host.Wait(0.5f);
+			start.host.Send(ROOT + "tournamentSelectionViewObj/listTable/itemTemplate(Clone)", "OnClickEnter", null);
+			start.host.Wait(0.5f);
+		}
+
+		[Fact]
+		public void ArenaButtonOpensTheModeSelection()
+		{
+			OpenModeSelection();
+			Assert.True(MainContainer._instance.arenaModeSelectionViewObj.gameObject.activeInHierarchy);
+			Assert.Contains("lb_bp label=\"10/10\"", start.Show(ROOT + "arenaModeSelectionViewObj"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ArenaLobbyShowsTheRoomsOfTheBigArena()
+		{
+			OpenModeSelection();
+			start.host.Send(ROOT + "arenaModeSelectionViewObj", "OnSelectArena", null);
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("ArenaService.getBigArena"));
+			string shown = start.Show(ROOT + "arenaLobby/grid");
+			Assert.Contains("lb_name label=\"Bronze Arena\"", shown);
+			Assert.Contains("lb_playerCount label=\"8\"", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void SmallArenaShowsTheRoomAndItsRivals()
+		{
+			OpenSmallArena();
+			Assert.Contains("bigArena=1&childArena=11", start.Sent("ArenaService.enterSmallArena"));
+			string shown = start.Show(ROOT + "smallArenaView");
+			Assert.Contains("lb_points label=\"120\"", shown);
+			Assert.Contains("lb_name label=\"Rival Two\"", shown);
+			Assert.Contains("lb_cost label=\"-5\"", shown);
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(0.5f);
+			Assert.Contains("bigArena=1&childArena=11&", start.Sent("ArenaService.refreshSmallArena"));
+			Assert.Contains("lb_name label=\"New Rival\"", start.Show(ROOT + "smallArenaView/go_list"));
+			start.Home();
+		}
+
+		[Fact]
+		public void RivalBattleGoesThroughTheVersusScreenToTheFightAndItsResult()
+		{
+			OpenSmallArena();
+			start.host.Send(ROOT + "smallArenaView/go_list/rivalPrefab(Clone)", "OnClickBattle", null);
+			start.host.Wait(2f);
+			Assert.Contains("player=2001&bigArena=1&childArena=11&rivalServerId=1&", start.Sent("VSService.getVSInfo"));
+			Assert.True(MainContainer._instance.versusAnimPanel.gameObject.activeInHierarchy);
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(15f);
+			Assert.Contains("rival=2001&rivalServerId=1&bigArena=1&childArena=11&", start.Sent("ArenaService.battle"));
+			start.host.Click(ROOT + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
+			start.host.Wait(2f);
+			string shown = start.Show(ROOT + "pvpResultView");
+			Assert.Contains("lb_totalMight label=\"18\"", shown);
+			Assert.Contains("lb_streakBonus label=\"(+10%)\"", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void TournamentListShowsTheLeaguesAndTheirPeriods()
+		{
+			OpenModeSelection();
+			start.host.Send(ROOT + "arenaModeSelectionViewObj", "OnSelectTournament", null);
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("ArenaService.getTournamentArena"));
+			string shown = start.Show(ROOT + "tournamentSelectionViewObj/listTable");
+			Assert.Contains("nameLabel label=\"Bronze League\"", shown);
+			Assert.Contains("label3v3 label=\"Season 1: @_teamleague.status.enroll\"", shown);
+			start.host.Send(ROOT + "tournamentSelectionViewObj/listTable/itemTemplate(Clone)", "OnClickShowRequirement", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("@_ga.require.level (10)", start.Show(ROOT + "tournamentSelectionViewObj/listTable/itemTemplate(Clone)"));
+			start.Home();
+		}
+
+		[Fact]
+		public void TournamentLeagueShowsThePlayerAndTheRivals()
+		{
+			OpenTournament();
+			Assert.Contains("arenaId=league_1&", start.Sent("ArenaService.enterTournamentArena"));
+			string shown = start.Show(ROOT + "tournamentArenaViewObj");
+			Assert.Contains("labelFightCount label=\"3/5\"", shown);
+			Assert.Contains("lb_name label=\"League Rival\"", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void DuelScreenShowsTheComingMatchesAndTheRankingRewards()
+		{
+			start.Home();
+			start.host.Click(BAR + "[4]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("DuelService.notStartGame"));
+			Assert.Contains("lab_leftName label=\"Duelist A\"", start.Show(ROOT + "playerBattleView"));
+			start.host.Click(BAR + "[2]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("DuelService.getDuelList"));
+			Assert.Contains("lab_playerName label=\"Duelist B\"", start.Show(ROOT + "playerBattleView/rewardView"));
+			start.Home();
+		}
+
+		[Fact]
+		public void SmallArenaRankingMightPoolAndRewardsShow()
+		{
+			OpenSmallArena();
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(0.5f);
+			Assert.Contains("bigArena=1&childArena=11&", start.Sent("ArenaService.getRankList"));
+			string shown = start.Show(ROOT + "smallArenaView/rankingPrefab(Clone)");
+			Assert.Contains("l_name label=\"Top Player\"", shown);
+			Assert.Contains("l_point label=\"120\"", shown);
+			start.host.Click(BAR + "[3]");
+			start.host.Wait(0.5f);
+			Assert.Contains("lb_value label=\"300/1000\"", start.Show(ROOT + "smallArenaView/mightPoolPrefab(Clone)"));
+			start.host.Click(BAR + "[2]");
+			start.host.Wait(0.2f);
+			Assert.StartsWith("rewardPrefab(Clone)", start.Show(ROOT + "smallArenaView/rewardPrefab(Clone)"));
+			start.Home();
+		}
+
+		[Fact]
+		public void TournamentHistoryListsPastSeasonsAndTheirFinalRanking()
+		{
+			OpenModeSelection();
+			start.host.Send(ROOT + "arenaModeSelectionViewObj", "OnSelectTournament", null);
+			start.host.Wait(0.5f);
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("ArenaService.getAllGolbalArena"));
+			Assert.Contains("l_name label=\"Season 0 Bronze\"", start.Show(ROOT + "tournamentSelectionViewObj/historyPrefab(Clone)"));
+			start.host.Send(ROOT + "tournamentSelectionViewObj/historyPrefab(Clone)/go_list/itemPrefab(Clone)", "onViewClick", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("arenaId=91&", start.Sent("ArenaService.getGlobalArenaRankList"));
+			Assert.Contains("l_name label=\"League Champion\"", start.Show(ROOT + "tournamentSelectionViewObj/rankingPrefab(Clone)"));
+			start.Home();
+		}
+
+		[Fact]
+		public void TournamentEnrolSendsTheLeagueAndShowsItsRivals()
+		{
+			string file = System.IO.Path.Combine(start.data, "ArenaService.enterTournamentArena.json");
+			string kept = System.IO.File.ReadAllText(file);
+			start.Answer("ArenaService.enterTournamentArena", "{\"success\":true,\"action\":\"ArenaService.enterTournamentArena\",\"id\":\"league_1\",\"name\":\"Bronze League\",\"remainTime\":86400,\"isInLeague\":false,\"rivals\":[],\"rewards\":{\"daily\":[],\"season\":[]}}");
+			OpenTournament();
+			start.Answer("ArenaService.enterTournamentArena", kept);
+			start.host.Send(ROOT + "tournamentArenaViewObj", "OnClickEnroll", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("arenaId=league_1&", start.Sent("ArenaService.enrollParty"));
+			Assert.Contains("labelFightCount label=\"5/5\"", start.Show(ROOT + "tournamentArenaViewObj"));
+			start.Home();
+		}
+
+		[Fact]
+		public void TournamentRivalsAreRefreshedFoughtAndTheBattlesBoughtBack()
+		{
+			OpenTournament();
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(0.5f);
+			Assert.Contains("arenaId=league_1&", start.Sent("ArenaService.refreshGlobalArena"));
+			Assert.Contains("lb_name label=\"Fresh Rival\"", start.Show(ROOT + "tournamentArenaViewObj/rivalParent"));
+			start.host.Send(ROOT + "tournamentArenaViewObj", "OnResetBattle", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("arenaId=league_1&", start.Sent("ArenaService.clearCountTime"));
+			Assert.Contains("labelFightCount label=\"5/5\"", start.Show(ROOT + "tournamentArenaViewObj"));
+			start.host.Send(ROOT + "tournamentArenaViewObj/rivalParent/rivalPrefab(Clone)", "OnClickBattle", null);
+			start.host.Wait(3f);
+			Assert.Contains("player=3002&arenaId=league_1&childArena=0&rivalServerId=2&", start.Sent("VSService.getVSInfo"));
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(3f);
+			Assert.Contains("isTournament=1&arenaId=league_1&", start.Sent("ArenaService.battleTournamentArena"));
+			start.Home();
+		}
+
+		[Fact]
+		public void TournamentRankingAndRewardsShow()
+		{
+			OpenTournament();
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(0.5f);
+			Assert.Contains("arenaId=league_1&", start.Sent("ArenaService.getGlobalArenaRankList"));
+			Assert.Contains("l_name label=\"League Champion\"", start.Show(ROOT + "tournamentArenaViewObj"));
+			start.host.Click(BAR + "[2]");
+			start.host.Wait(0.2f);
+			Assert.StartsWith("rewardPrefab(Clone)", start.Show(ROOT + "tournamentArenaViewObj/rewardPrefab(Clone)"));
+			start.Home();
+		}
+
+		void OpenTeamLeague()
+		{
+			OpenModeSelection();
+			start.host.Send(ROOT + "arenaModeSelectionViewObj", "OnSelectTournament", null);
+			start.host.Wait(0.5f);
+			start.host.Send(ROOT + "tournamentSelectionViewObj/listTable/itemTemplate(Clone)[1]", "OnClickEnter", null);
+			start.host.Wait(0.5f);
+		}
+
+		[Fact]
+		public void TeamLeagueEnrolsWithTheTeamNameAndInvitesGuildMembers()
+		{
+			OpenTeamLeague();
+			Assert.NotNull(start.Sent("PvpFightingService.getEnrollInfo"));
+			Assert.Contains("nameLabel label=\"Guild Mate\"", start.Show(ROOT + "tournament3v3Obj/enrollView"));
+			start.host.Input(ROOT + "tournament3v3Obj/enrollView/inputName", "Team Blue");
+			start.host.Send(ROOT + "tournament3v3Obj/enrollView", "OnClickSubEnroll", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("name=Team%20Blue&", start.Sent("PvpFightingService.enroll"));
+			start.host.Send(ROOT + "tournament3v3Obj/enrollView/grid/itemPrefab(Clone)[1]", "OnClickInvite", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("inviteUid=4002&", start.Sent("PvpFightingService.invite"));
+			Assert.Contains("labelInvite label=\"@_teamleague.button.invited\"", start.Show(ROOT + "tournament3v3Obj/enrollView/grid/itemPrefab(Clone)[1]"));
+			start.Home();
+		}
+
+		[Fact]
+		public void TeamLeaguePartyAndRewardsShowInTheDeployPeriod()
+		{
+			string file = System.IO.Path.Combine(start.data, "ArenaService.getTournamentArena.json");
+			string kept = System.IO.File.ReadAllText(file);
+			start.Answer("ArenaService.getTournamentArena", kept.Replace("\"arena3v3\":1", "\"arena3v3\":2"));
+			OpenTeamLeague();
+			start.Answer("ArenaService.getTournamentArena", kept);
+			Assert.NotNull(start.Sent("PvpFightingService.getParty"));
+			Assert.True(MainContainer._instance.tournament3v3Obj.gameObject.activeInHierarchy);
+			Assert.Contains("squadIndex label=\"1\"", start.Show(ROOT + "tournament3v3Obj/partyView"));
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("PvpFightingService.getRewards"));
+			start.Home();
+		}
+
+		void OpenDuel()
+		{
+			start.Home();
+			start.host.Click(BAR + "[4]");
+			start.host.Wait(0.5f);
+		}
+
+		[Fact]
+		public void DuelShowsMyChallengesReportsAndAPlayersHistory()
+		{
+			OpenDuel();
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("DuelService.myGame"));
+			Assert.Contains("lab_name label=\"Bold Challenger\"", start.Show(ROOT + "playerBattleView/collect"));
+			start.host.Click(ROOT + "playerBattleView/tab_mine2");
+			start.host.Wait(0.5f);
+			Assert.Contains("playerId=1001&", start.Sent("DuelService.myWarReport"));
+			Assert.Contains("lab_rightName label=\"Player\"", start.Show(ROOT + "playerBattleView/collect"));
+			start.host.Click(ROOT + "playerBattleView/collect/matchInfoPrefab(Clone)/btn_leftHead");
+			start.host.Wait(0.5f);
+			Assert.Contains("playerId=2001&", start.Sent("DuelService.myWarReport"));
+			Assert.True(MainContainer._instance.playerBattleView.historyView.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void DuelReportReplaysTheBattle()
+		{
+			OpenDuel();
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(0.5f);
+			start.host.Click(ROOT + "playerBattleView/tab_mine2");
+			start.host.Wait(0.5f);
+			start.host.Click(ROOT + "playerBattleView/collect/matchInfoPrefab(Clone)/btn_record");
+			start.host.Wait(1f);
+			Assert.Contains("matchId=502&", start.Sent("DuelService.warReport"));
+			Assert.True(MainContainer._instance.playerFightingPanel.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void DuelKnightListOpensTheCheckedChallenge()
+		{
+			OpenDuel();
+			start.host.Click(ROOT + "playerBattleView/tab_knight");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("DuelService.duelList"));
+			Assert.Contains("lab_name label=\"Knight Errant\"", start.Show(ROOT + "playerBattleView/collect"));
+			start.host.Click(ROOT + "playerBattleView/collect/playerInfoPrefab(Clone)/btn_challenge");
+			start.host.Wait(0.5f);
+			Assert.Contains("userId=1001&rivalId=2005&", start.Sent("DuelService.getUserRanking"));
+			Assert.True(MainContainer._instance.playerBattleView.challengeView.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void LeaderboardErrorOpensTheWeeklyLeaderboard()
+		{
+			start.Home();
+			start.Answer("Test.leaderboard", "{\"success\":false,\"code\":10328,\"action\":\"Test.leaderboard\"}");
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.leaderboard" } }, vo => { });
+			start.host.Wait(0.5f);
+			start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(1f);
+			Assert.NotNull(start.Sent("LeaderboardService.getdefaultleaderboard"));
+			Assert.Contains("nameLabel label=\"Mighty One\"", start.Show(ROOT + "GeneralLeaderboard(Clone)"));
+			start.Home();
+		}
+
+		[Fact]
+		public void FoughtBattleIsSavedInAReplaySlot()
+		{
+			OpenSmallArena();
+			start.host.Send(ROOT + "smallArenaView/go_list/rivalPrefab(Clone)", "OnClickBattle", null);
+			start.host.Wait(2f);
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(15f);
+			start.host.Click(ROOT + "playerFightingPanel/go_result/resultPrefab(Clone)/go_save");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("ReplayService.getReplays"));
+			Assert.Contains("lb_name label=\"Arena win\"", start.Show(ROOT + "battleReplayView"));
+			start.host.Click(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[1]");
+			start.host.Send(ROOT + "battleReplayView", "OnClickSave", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("index=1&", start.Sent("ReplayService.save"));
+			Assert.True(MainContainer._instance.playerFightingPanel.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		// the rules the jobs rest on
+
+		[Fact]
+		public void ArenaRewardsAreCollectedByPointsAndRankedByRange()
+		{
+			SmallArenaVO arena = new SmallArenaVO
+			{
+				points = 300,
+				rank = 5,
+				limit = new ArenaReqVO[] { new ArenaReqVO { type = "level" } },
+				rewards = new AllRewardsVO
+				{
+					might = new ArenaRewardVO[] { new ArenaRewardVO { points = 100, ratingName = "C" }, new ArenaRewardVO { points = 200, ratingName = "B" }, new ArenaRewardVO { points = 500, ratingName = "A" } },
+					rank = new ArenaRewardVO[] { new ArenaRewardVO { lowRank = 1, highRank = 3 }, new ArenaRewardVO { lowRank = 4, highRank = 10 } },
+				},
+			};
+			arena.FixData();
+			Assert.Equal(2, arena.GetCollectedNum());
+			Assert.Equal(3, arena.GetTotalNum());
+			Assert.Equal("C", arena.rewardStatus);
+			Assert.False(arena.rewards.rank[0].bRankHere);
+			Assert.True(arena.rewards.rank[1].bRankHere);
+			Assert.True(ArenaDetail.checkMeetsRequirement(arena));
+			arena.limit[0].locked = true;
+			Assert.False(ArenaDetail.checkMeetsRequirement(arena));
+			Assert.True(arena.isForbidden());
+		}
+
+		[Fact]
+		public void TeamLeaguePeriodsAndPartyLocks()
+		{
+			TournamentLeagueItemVO league = new TournamentLeagueItemVO { arena3v3 = Tournament3v3Period.Deploy };
+			Assert.True(league.isArena3v3);
+			league.arena3v3 = Tournament3v3Period.Settle;
+			Assert.False(league.isArena3v3);
+			Assert.Equal(string.Empty, league.arena3v3Period);
+
+			// a squad in edit (2) locks the others; else the free ones (0) are open and the first is edited
+			Tournament3v3PartyVO party = new Tournament3v3PartyVO { states = new[] { 1, 0, 0 } };
+			party.FixData();
+			Assert.Equal(new[] { true, false, false }, party.locked);
+			Assert.Equal(1, party.editIndex);
+			party = new Tournament3v3PartyVO { states = new[] { 0, 1, 2 } };
+			party.FixData();
+			Assert.Equal(new[] { true, true, false }, party.locked);
+			Assert.Equal(2, party.editIndex);
+		}
+
+		[Fact]
+		public void DuelPlayersAndReplaySlots()
+		{
+			PlayerBattleSigleMatchInfoVo match = new PlayerBattleSigleMatchInfoVo
+			{
+				challenger = new PlayerBattleSiglePlayerInfoVo { uid = 7, knightLevel = 2 },
+				beChallenger = new PlayerBattleSiglePlayerInfoVo { uid = 8 },
+			};
+			Assert.True(PlayerBattleUtil.HasTargetPlayerInMatch(match, 8));
+			Assert.False(PlayerBattleUtil.HasTargetPlayerInMatch(match, 9));
+			Assert.Equal((KnightLevel)2, PlayerBattleUtil.GetKnightLevel(match.challenger));
+			Assert.Equal(KnightLevel.Broze, PlayerBattleUtil.GetKnightLevel(null));
+
+			GetBattleReplayListVO replays = new GetBattleReplayListVO();
+			replays.Replace(new BattleReplayItemVO { id = "a", index = 0 });
+			replays.Replace(new BattleReplayItemVO { id = "b", index = 0 });
+			Assert.Equal("b", replays.Get(0).id);
+			Assert.Single(replays.replays);
+			replays.Remove(0);
+			Assert.Null(replays.Get(0));
+		}
+
+		void OpenRandomArena()
+		{
+			OpenModeSelection();
+			start.host.Send(ROOT + "arenaModeSelectionViewObj", "OnSelectTournament", null);
+			start.host.Wait(0.5f);
+			start.host.Send(ROOT + "tournamentSelectionViewObj/listTable/itemTemplate(Clone)[2]", "OnClickEnter", null);
+			start.host.Wait(0.5f);
+		}
+
+		[Fact]
+		public void RandomArenaEnrolShowsTheEntryPrice()
+		{
+			string file = System.IO.Path.Combine(start.data, "RandomArenaService.enter.json");
+			string kept = System.IO.File.ReadAllText(file);
+			start.Answer("RandomArenaService.enter", "{\"success\":true,\"action\":\"RandomArenaService.enter\",\"status\":0,\"id\":\"RandomArena\",\"entrancePrice\":50}");
+			OpenRandomArena();
+			start.Answer("RandomArenaService.enter", kept);
+			Assert.Contains("m_gemCostLable label=\"50\"", start.Show(ROOT + "RandomArenaModule(Clone)"));
+			start.Home();
+		}
+
+		[Fact]
+		public void RandomArenaRewardsPreviewShowsTheLevels()
+		{
+			OpenRandomArena();
+			start.host.Click(BAR + "[2]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("RandomArenaService.getrewards"));
+			Assert.Contains("spr_level sprite=level_2", start.Show(ROOT + "RandomArenaRewardView(Clone)"));
+			start.Home();
+		}
+
+		[Fact]
+		public void RandomArenaRankingShowsTheTopAndThePlayer()
+		{
+			OpenRandomArena();
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("RandomArenaService.getRankList"));
+			string shown = start.Show(ROOT + "rankRewardPrefab(Clone)");
+			Assert.Contains("lab_playerName label=\"Deathmatch Foe\"", shown);
+			Assert.Contains("lab_rankCount label=\"@_deathmatch.rank.scores\"", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void RandomArenaBattlefieldFightsItsRivals()
+		{
+			OpenRandomArena();
+			Assert.NotNull(start.Sent("RandomArenaService.enter"));
+			Assert.Contains("lb_name label=\"Deathmatch Foe\"", start.Show(ROOT + "tournamentArenaViewObj/rivalParent"));
+			start.host.Send(ROOT + "tournamentArenaViewObj/rivalParent/rivalPrefab(Clone)", "OnClickBattle", null);
+			start.host.Wait(3f);
+			Assert.Contains("player=6001&arenaId=RandomArena&childArena=0&rivalServerId=3&", start.Sent("VSService.getVSInfo"));
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(3f);
+			Assert.Contains("arenaId=RandomArena&isTournament=1&", start.Sent("RandomArenaService.battle"));
+			start.Home();
+		}
+
+		[Fact]
+		public void RandomArenaQuitCollectsTheRewards()
+		{
+			OpenRandomArena();
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(0.5f);
+			start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("RandomArenaService.quit"));
+			start.Home();
+		}
+	}
+}
