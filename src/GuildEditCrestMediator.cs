@@ -64,7 +64,7 @@ public class GuildEditCrestMediator : GuildModuleMediator
                     Pop(true);
                 break;
             case "jump_guild":
-                SendNotification("sideBarClick", "jump_guild");
+                SendNotification("sideBarClick", "module_guild");
                 break;
             default:
                 break;

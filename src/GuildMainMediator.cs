@@ -52,6 +52,7 @@ public class GuildMainMediator : GameModuleMediator
 		list.Add("notification_guild_gift_check");
 		list.Add("game_tick");
         list.Add("back_to_guild_main");
+        list.Add("module_guild");
         list.Add("result_error_pop_finished");
         list.Add("module_save_guild_flag_ok");
 		return list;
@@ -201,6 +202,7 @@ public class GuildMainMediator : GameModuleMediator
 			break;
 		}
         case "back_to_guild_main":
+        case "module_guild":
         {
             GuildProxy gp = (GuildProxy)Facade.RetrieveProxy("GuildProxy") as GuildProxy;
             gp.getGuild(true);

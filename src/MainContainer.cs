@@ -225,6 +225,8 @@ public class MainContainer : MonoBehaviour
 		homePanel.gameObject.AddComponent<HomeButtonChain>();
 		// the login form's forgot-password button
 		settingView.BeforeLogin.AddComponent<ForgetPwdNew>();
+		// the guild main screen's prefab holds its main page as a GuildMainPageView
+		guildMainView.mainPageView = guildMainView.mainPageView.gameObject.AddComponent<GuildMainPageView>();
 		OTAFabricSoundsManager.Init();
 		OTAFabricSoundsManager.MarkPredesignedSoundInstances();
 		Application.logMessageReceived += (condition, stackTrace, type) =>

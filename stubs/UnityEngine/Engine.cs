@@ -277,11 +277,23 @@ namespace UnityEngine
 					{
 						f.SetValue(target, number);
 					}
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(target) != null)
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
 					{
 						continue;
 					}
 					Type ft = f.FieldType;
+					object had = f.GetValue(target);
+					if (had is Array && depth < PlaceholderDepth && (ft.GetElementType() == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft.GetElementType()) && Concrete(ft.GetElementType()) != null))
+						&& ((Array)had).Length > 0 && Array.TrueForAll((object[])had, e => e == null))
+					{
+						// an array the code declares with its length (new UIInput[3]): the prefab fills each slot
+						FillSlots((Array)had, ft.GetElementType(), f.Name, parent, isAsset, depth);
+						continue;
+					}
+					if (had != null)
+					{
+						continue;
+					}
 					if (ft == typeof(string))
 					{
 						f.SetValue(target, "");
@@ -292,13 +304,7 @@ namespace UnityEngine
 						Type ct = typeof(Component).IsAssignableFrom(et) ? Concrete(et) : null;
 						bool objects = depth < PlaceholderDepth && (et == typeof(GameObject) || ct != null);
 						Array items = Array.CreateInstance(et, objects ? PlaceholderArrayLength : 0);
-						for (int i = 0; i < items.Length; i++)
-						{
-							GameObject child = GameObject.Placeholder(f.Name + i, false, depth + 1);
-							child.isAsset = isAsset;
-							child.transform.SetParentQuiet(parent);
-							items.SetValue(et == typeof(GameObject) ? (object)child : child.GetComponent(ct), i);
-						}
+						FillSlots(items, et, f.Name, parent, isAsset, depth);
 						f.SetValue(target, items);
 					}
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
@@ -331,6 +337,11 @@ namespace UnityEngine
 						}
 						f.SetValue(target, items);
 					}
+					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly && Enclosing(parent, ft) != null)
+					{
+						// a prefab's reference back to the game's own view that holds this part
+						f.SetValue(target, Enclosing(parent, ft));
+					}
 					else if (depth < PlaceholderDepth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))
 					{
 						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
@@ -346,6 +357,32 @@ namespace UnityEngine
 					}
 				}
 			}
+		}
+
+		/** Each slot of the array gets a blank child named after the field and its index. */
+		static void FillSlots(Array items, Type et, string name, Transform parent, bool isAsset, int depth)
+		{
+			for (int i = 0; i < items.Length; i++)
+			{
+				GameObject child = GameObject.Placeholder(name + i, false, depth + 1);
+				child.isAsset = isAsset;
+				child.transform.SetParentQuiet(parent);
+				items.SetValue(et == typeof(GameObject) ? (object)child : child.GetComponent(Concrete(et)), i);
+			}
+		}
+
+		/** The component of the type on the object or one above it, without making one. */
+		static Component Enclosing(Transform t, Type type)
+		{
+			for (; t != null; t = t.parent)
+			{
+				Component c = t.gameObject.components.Find(k => type.IsInstanceOfType(k));
+				if (c != null)
+				{
+					return c;
+				}
+			}
+			return null;
 		}
 
 		/** A [Serializable] class of the game's that a prefab holds filled in. */
@@ -383,6 +420,11 @@ namespace UnityEngine
 				return null;
 			}
 			ParameterInfo[] ps = m.GetParameters();
+			if (ps.Length > 0 && value is string && ps[0].ParameterType.IsPrimitive)
+			{
+				// a typed argument (e.g. a checkbox's "true") reaches a method taking a bool or a number
+				value = Convert.ChangeType(value, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+			}
 			object[] args = ps.Length == 0 ? null : new object[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
 			try
 			{

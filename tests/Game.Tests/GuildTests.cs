@@ -1,0 +1,358 @@
+using System.IO;
+using PureMVC.Patterns;
+using Xunit;
+
+namespace Game.Tests
+{
+	[Collection("Start")]
+	public class GuildTests
+	{
+		const string ROOT = "MainContainer/RootPanel";
+		const string GATE = ROOT + "/guildGateView";
+		const string MAIN = ROOT + "/guildMainView";
+		const string MEMBERS = MAIN + "/membersPageView";
+		const string OPTIONS = MAIN + "/optionsPageView";
+		const string CREST = ROOT + "/guildEditCrestView";
+		const string CONFIRM = ROOT + "/confirmDialogPanel";
+		const string GUILDLESS = "{\"success\":true,\"action\":\"GuildService.getGuild\",\"status\":0,\"needLevel\":1,\"needGold\":5000,\"joinNeedLevel\":3,\"playerInfo\":{\"uid\":1001,\"name\":\"Player\",\"level\":1,\"gems\":100,\"gold\":1000,\"fte\":1,\"deckRank\":\"\",\"curBP\":10,\"maxBP\":10}}";
+
+		readonly StartFixture start;
+
+		public GuildTests(StartFixture start)
+		{
+			this.start = start;
+			start.Home();
+		}
+
+		/** the side bar's guild button, with the server's getGuild answer (the default data's when null) */
+		void OpenGuild(string getGuild = null)
+		{
+			start.Answer("GuildService.getGuild", getGuild ?? Data("GuildService.getGuild"));
+			start.host.Click(ROOT + "/toolBarPanel/train/template(Clone)[5]");
+			start.host.Wait(0.2f);
+		}
+
+		static string Data(string action)
+		{
+			return File.ReadAllText(Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", action + ".json"));
+		}
+
+		void Members()
+		{
+			OpenGuild();
+			start.host.Send(MAIN, "OnMembersPageClicked", "true");
+			start.host.Wait(0.2f);
+		}
+
+		void Options()
+		{
+			OpenGuild();
+			start.host.Send(MAIN, "OnOptionsPageClicked", "true");
+			start.host.Wait(0.2f);
+		}
+
+		void Confirm()
+		{
+			start.host.Send(CONFIRM, "OnClickOK", null);
+			start.host.Wait(0.2f);
+		}
+
+		[Fact]
+		public void SideBarGuildOpensTheGateWithoutAGuild()
+		{
+			OpenGuild(GUILDLESS);
+			Assert.NotNull(start.Sent("GuildService.getGuild"));
+			string shown = start.Show(GATE);
+			Assert.Contains("levelRestrLabel label=\"@_guild.new.joinlevelrestriction (1)\"", shown);
+			Assert.False(MainContainer._instance.guildGateView.joinButton.isEnabled);
+			Assert.False(MainContainer._instance.guildMainView.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void CreateSendsTheNameAndJoinTypeAndGoesOnToTheCrestEditor()
+		{
+			OpenGuild(GUILDLESS);
+			start.host.Click(GATE + "/createButton");
+			Assert.Contains("costLabel label=\"5000\"", start.Show(ROOT + "/guildCreateView"));
+			start.host.Input(ROOT + "/guildCreateView/nameInput", "Wolves");
+			start.host.Click(ROOT + "/guildCreateView/joinTypeItem/freeJoinCheckbox");
+			start.host.Click(ROOT + "/guildCreateView/createButton");
+			Assert.Contains("name=Wolves&description=&type=2", start.Sent("GuildService.createGuild"));
+			Assert.True(MainContainer._instance.guildEditCrestView.gameObject.activeSelf);
+			Assert.False(MainContainer._instance.guildCreateView.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void JoinListsTheFoundGuildsAndJoiningOneOpensTheGuild()
+		{
+			OpenGuild(GUILDLESS.Replace("\"joinNeedLevel\":3", "\"joinNeedLevel\":1"));
+			start.host.Click(GATE + "/joinButton");
+			Assert.Contains("searchType=4", start.Sent("GuildService.lookupGuild"));
+			start.host.Click(ROOT + "/guildJoinView/grid/scrollViewItemPrefab(Clone)[1]");
+			Assert.Contains("joinGuildName label=\"Red Foxes\"", start.Show(ROOT + "/guildJoinView"));
+			start.host.Click(ROOT + "/guildJoinView/detail/joinBtn");
+			Assert.Contains("guildId=9", start.Sent("GuildService.join"));
+			Assert.True(MainContainer._instance.guildMainView.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void MainPageShowsTheGuildAndTheLeaderEditsTheAnnouncement()
+		{
+			OpenGuild();
+			Assert.Contains("memberLabel label=\"2/30\"", start.Show(MAIN + "/guildMainInfo"));
+			Assert.Contains("annuLabel label=\"War at eight\"", start.Show(MAIN + "/mainPageView"));
+			start.host.Send(MAIN + "/mainPageView", "OnDescSubmit", "War at nine");
+			Assert.Contains("guildId=7&announcement=War", start.Sent("GuildService.editAnnouncement"));
+			Assert.Contains("nine", start.Sent("GuildService.editAnnouncement"));
+		}
+
+		[Fact]
+		public void CrestEditorSavesTheCrestAndReturnsToTheGuild()
+		{
+			OpenGuild();
+			start.host.Send(MAIN + "/guildMainInfo", "OnEditCrestClicked", null);
+			Assert.True(MainContainer._instance.guildEditCrestView.gameObject.activeSelf);
+			start.host.Click(CREST + "/primaryColBtn");
+			start.host.Click(CREST + "/primaryColPopupWnd/grid/tintPrefab(Clone)[1]");
+			start.host.Click(CREST + "/saveBtn");
+			start.host.Click(CREST + "/cheeckBG");
+			Assert.Contains("crestStyleId=1&crestBaseColor=1&crestPrimaryColor=3&crestEmblem=1", start.Sent("GuildService.editCrest"));
+			Assert.True(MainContainer._instance.guildMainView.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void FlagScreenSavesTheGuildFlagAndTheMainInfoShowsIt()
+		{
+			OpenGuild();
+			start.host.Send(MAIN + "/guildMainInfo", "OnFlagClicked", null);
+			Assert.True(MainContainer._instance.flagObj.gameObject.activeSelf);
+			start.host.Click(ROOT + "/flagObj/nextButton");
+			start.host.Click(ROOT + "/flagObj/saveButton");
+			Assert.Contains("id=2&", start.Sent("GuildService.setFlag"));
+			Assert.Equal(2, MainContainer._instance.guildMainView.mGetVO.guildInfo.flagId);
+		}
+
+		[Fact]
+		public void MembersTabListsTheMembersAndPromotesTheChosenOne()
+		{
+			Members();
+			Assert.Contains("nameLabel label=\"Ally\"", start.Show(MEMBERS + "/table"));
+			start.host.Click(MEMBERS + "/table/itemPrefab(Clone)[1]");
+			start.host.Click(MEMBERS + "/promoteBtn");
+			Assert.Contains("@_guild.confirm.promote (Ally)", start.Show(CONFIRM));
+			Confirm();
+			Assert.Contains("to=1002", start.Sent("GuildService.promote"));
+			Assert.Contains("titleLabel label=\"Officer\"", start.Show(MEMBERS + "/table/itemPrefab(Clone)[1]"));
+		}
+
+		[Fact]
+		public void InviteSendsTheTypedName()
+		{
+			Members();
+			start.host.Click(MEMBERS + "/inviteBtn");
+			start.host.Input(MEMBERS + "/inviteView/playerNameInput", "Rookie");
+			start.host.Click(MEMBERS + "/inviteView/sendGO");
+			Assert.Contains("name=Rookie", start.Sent("GuildService.invite"));
+		}
+
+		[Fact]
+		public void BattleAsksForTheVersusWithTheChosenMember()
+		{
+			Members();
+			start.host.Click(MEMBERS + "/table/itemPrefab(Clone)[1]");
+			start.host.Click(MEMBERS + "/battleBtn");
+			Assert.Contains("guildMember=1002", start.Sent("VSService.getVSInfo"));
+		}
+
+		[Fact]
+		public void MailOpensTheComposerToTheChosenMember()
+		{
+			Members();
+			start.host.Click(MEMBERS + "/table/itemPrefab(Clone)[1]");
+			start.host.Click(MEMBERS + "/mailBtn");
+			Assert.Contains("in_name label=\"Ally\"", start.Show(ROOT + "/composeMailView"));
+		}
+
+		[Fact]
+		public void PlayerInfoShowsTheChosenMember()
+		{
+			Members();
+			start.host.Click(MEMBERS + "/table/itemPrefab(Clone)[1]");
+			start.host.Click(MEMBERS + "/playerInfoBtn");
+			Assert.Contains("other=1002", start.Sent("UserService.getOtherInfo"));
+			Assert.Contains("lb_guild label=\"Iron Wolves\"", start.Show(ROOT + "/playerInfoPanel"));
+		}
+
+		[Fact]
+		public void OptionsSaveTheJoinTypeAndTheDescription()
+		{
+			Options();
+			Assert.Contains("descLabel label=\"We hunt together\"", start.Show(OPTIONS));
+			start.host.Send(OPTIONS, "OnDescSubmit", "Hunters");
+			Assert.Contains("guildId=7&desc=Hunters", start.Sent("GuildService.editDesc"));
+			start.host.Click(OPTIONS + "/joinTypeItem/freeJoinCheckbox");
+			start.host.Send(MAIN, "OnMainPageClicked", "true");
+			Assert.Contains("joinType=2", start.Sent("GuildService.saveOption"));
+		}
+
+		[Fact]
+		public void LeavingTheGuildGoesHome()
+		{
+			OpenGuild(Data("GuildService.getGuild").Replace("\"memberType\":1", "\"memberType\":3"));
+			start.host.Send(MAIN, "OnOptionsPageClicked", "true");
+			Assert.False(MainContainer._instance.guildMainView.optionsPageView.leaderContrl.activeSelf);
+			start.host.Click(OPTIONS + "/leaveBtn");
+			Confirm();
+			Assert.NotNull(start.Sent("GuildService.leave"));
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void DisbandShowsTheCountdownAndUndisbandTakesItBack()
+		{
+			Options();
+			start.host.Click(OPTIONS + "/disbandBtn");
+			Confirm();
+			Assert.NotNull(start.Sent("GuildService.disband"));
+			Assert.True(MainContainer._instance.guildMainView.optionsPageView.unDisandGO.activeSelf);
+			start.host.Click(OPTIONS + "/undisbandBtn");
+			Assert.NotNull(start.Sent("GuildService.undisband"));
+			Assert.True(MainContainer._instance.guildMainView.optionsPageView.disbandGO.activeSelf);
+		}
+
+		[Fact]
+		public void LeaderboardListsTheGuildsAndARowShowsItsProfile()
+		{
+			OpenGuild();
+			start.host.Send(MAIN, "OnLeaderboardPageClicked", "true");
+			Assert.Contains(start.requests, r => r.Contains("action=GuildService.lookupGuild") && r.Contains("searchType=5"));
+			Assert.Contains("nameLabel label=\"Night Owls\"", start.Show(MAIN + "/leaderboardPageView/warPage/table"));
+			start.host.Click(MAIN + "/leaderboardPageView/warPage/table/itemPrefab(Clone)[1]");
+			Assert.Contains("Red Foxes", start.Show(MAIN + "/leaderboardPageView/warPage/guildProfile"));
+		}
+
+		[Fact]
+		public void GiftTabListsTheChestsAndCollectingOneShowsWhatItGave()
+		{
+			OpenGuild();
+			start.host.Send(MAIN, "OnGiftPageClicked", "true");
+			Assert.NotNull(start.Sent("GuildService.getChests"));
+			start.host.Click(MAIN + "/giftPageView/giftGrid/itemPrefab(Clone)/collectButton");
+			Assert.Contains("id=31", start.Sent("GuildService.collectChest"));
+			Assert.Contains("x 500", start.Show(MAIN + "/giftPageView/chestGiftView"));
+		}
+
+		[Fact]
+		public void EnterInTheEnrollingPeriodEnrollsAtTheGuildsBattleTime()
+		{
+			OpenGuild(Data("GuildService.getGuild").Replace("\"gvgInfo\":{\"period\":0,\"remainTime\":0}", "\"gvgInfo\":{\"period\":1,\"remainTime\":3600,\"timeID\":2,\"battleTimeZone\":[{\"timeID\":2,\"battleStartTime\":\"3_20_0\"}]}"));
+			Assert.Contains("mLabelState label=\"@_gvg.main.status.desc.enroll\"", start.Show(MAIN + "/mainPageView"));
+			start.host.Send(MAIN + "/mainPageView", "OnButtonEnterClick", null);
+			start.host.Click(ROOT + "/guildBattleEntryViewObj/mOkBtn");
+			Assert.Contains("timeID=2", start.Sent("GVGService.attendGVG"));
+			Assert.Contains("@_gvg.timesetting.01", start.Show(CONFIRM));
+			Confirm();
+			Assert.False(MainContainer._instance.guildBattleEntryViewObj.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void MemberActionsFollowTheRanks()
+		{
+			GuildMembersPageView page = MainContainer._instance.guildMainView.membersPageView;
+			Members();
+			start.host.Click(MEMBERS + "/table/itemPrefab(Clone)[1]");
+			Assert.True(page.promoteBtn.activeSelf && page.kickBtn.activeSelf);
+			Assert.False(page.demoteBtn.activeSelf);
+			start.host.Click(MEMBERS + "/kickBtn");
+			Assert.Contains("@_guild.confirm.kick (Ally)", start.Show(CONFIRM));
+			Confirm();
+			Assert.Contains("to=1002", start.Sent("GuildService.kick"));
+			Assert.DoesNotContain("Ally", start.Show(MEMBERS + "/table"));
+
+			start.Answer("GuildService.getMembers", Data("GuildService.promote").Replace("GuildService.promote", "GuildService.getMembers"));
+			Members();
+			start.host.Click(MEMBERS + "/table/itemPrefab(Clone)[1]");
+			Assert.True(page.demoteBtn.activeSelf);
+			start.host.Click(MEMBERS + "/demoteBtn");
+			Confirm();
+			Assert.Contains("to=1002", start.Sent("GuildService.demote"));
+			Assert.Contains("titleLabel label=\"Member\"", start.Show(MEMBERS + "/table/itemPrefab(Clone)[1]"));
+
+			start.Answer("GuildService.getMembers", Data("GuildService.getMembers").Replace("\"memberType\":1,\"joinType\"", "\"memberType\":2,\"joinType\""));
+			Members();
+			start.host.Click(MEMBERS + "/table/itemPrefab(Clone)[1]");
+			Assert.True(page.kickBtn.activeSelf);
+			Assert.False(page.promoteBtn.activeSelf || page.demoteBtn.activeSelf);
+			start.Answer("GuildService.getMembers", Data("GuildService.getMembers"));
+		}
+
+		[Fact]
+		public void CrestSettingsCompareAndCopyAllFourParts()
+		{
+			CrestSetting a = new CrestSetting(1, 2, 3, 4);
+			Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { a.crestBaseColor, a.crestPrimaryColor, a.crestEmblem, a.crestStyleId });
+			CrestSetting b = new CrestSetting();
+			Assert.False(b.IsEqual(a));
+			b.Clone(a);
+			Assert.True(b.IsEqual(a));
+			b.crestEmblem = 5;
+			Assert.False(a.IsEqual(b));
+		}
+
+		[Fact]
+		public void GiftsCanBeCollectedOnlyWhenTheirPointsAreReached()
+		{
+			start.Answer("GuildService.getChests", Data("GuildService.getChests").Replace("\"gifts\":[", "\"gifts\":[{\"id\":2,\"chestid\":1,\"state\":0,\"repeat\":false,\"giftLeftTimes\":1},{\"id\":3,\"chestid\":1,\"state\":2,\"repeat\":false,\"giftLeftTimes\":0},"));
+			OpenGuild();
+			start.host.Send(MAIN, "OnGiftPageClicked", "true");
+			GuildGiftItem[] items = MainContainer._instance.guildMainView.giftPageView.giftGrid.GetComponentsInChildren<GuildGiftItem>();
+			Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(items, i => i.collectButton.isEnabled));
+			Assert.Contains("@_guild.gift.needpoints (90)", start.Show(MAIN + "/giftPageView/giftGrid/itemPrefab(Clone)[0]"));
+			start.Answer("GuildService.getChests", Data("GuildService.getChests"));
+		}
+
+		[Fact]
+		public void MightLeaderboardAsksEachRankTypeOnce()
+		{
+			const string MIGHT = MAIN + "/leaderboardPageView/mightPage";
+			OpenGuild();
+			start.host.Send(MAIN, "OnLeaderboardPageClicked", "true");
+			start.host.Send(MAIN + "/leaderboardPageView", "OnTabMightSelect", "true");
+			Assert.Contains("searchType=1", start.Sent("GuildService.lookupGuild"));
+			int asked = start.requests.Count;
+			start.host.Send(MIGHT, "OnSelectionChange", "@_guild.leaderboard.weekly");
+			start.host.Send(MIGHT, "OnSelectionChange", "@_guild.leaderboard.weekly");
+			start.host.Send(MIGHT, "OnSelectionChange", "@_guild.leaderboard.daily");
+			string[] sent = start.requests.GetRange(asked, start.requests.Count - asked).FindAll(r => r.Contains("action=GuildService.lookupGuild")).ToArray();
+			Assert.Equal(2, sent.Length);
+			Assert.Contains("searchType=2", sent[0]);
+			Assert.Contains("searchType=3", sent[1]);
+		}
+
+		[Fact]
+		public void BossResultOffersTheRollToRankedMembersAndShowsTheRoll()
+		{
+			GuildBossResultView view = MainContainer._instance.guildBossResultView;
+			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
+			DeckItemVO leader = player.leaderCard;
+			player.leaderCard = new DeckItemVO { imgID = 121 };
+			GuildBossResult result = new GuildBossResult { battleId = 41, crest = new CrestSetting(), leftRollTime = 30, my = new GuildBossResultMember { rank = -1 }, groups = new GuildBossResultGroup[0] };
+			ApplicationFacade.Instance.SendNotification("module_guild_boss_result", result);
+			start.host.Wait(0.2f);
+			Assert.False(view.rollPanel.activeSelf);
+			Assert.Equal("-", view.myCombatRank.text);
+			result.my.rank = 2;
+			ApplicationFacade.Instance.SendNotification("module_guild_boss_result", result);
+			start.host.Wait(0.2f);
+			Assert.True(view.rollPanel.activeSelf);
+			Assert.Equal("@_guild.boss.list_roll", view.buttonTxt.text);
+			view.actionHandler.handleAction("roll", null, null);
+			start.host.Wait(0.2f);
+			Assert.Contains("battleId=41", start.Sent("GuildService.roll"));
+			Assert.Equal("57", view.rollNum.text);
+			Assert.Equal("@_guild.boss.list_viewall", view.buttonTxt.text);
+			view.actionHandler.handleAction("close", null, null);
+			player.leaderCard = leader;
+		}
+	}
+}
