@@ -328,6 +328,7 @@ public class MainContainer : MonoBehaviour
 		loadPercentLabel.text = Mathf.Min(percent, 100) + "%";
 		if (percent > 100)
 		{
+			ignoreConnecting = false;
 			LoadingScene.SetActive(false);
 			ApplicationFacade.Instance.SendNotification("pre_loading_finished");
 		}

@@ -1,4 +1,5 @@
-// Stand-in for the game's HTTP server: answers each request's `action` with the file <dataDir>/<action>.json, or a NO_SUCH_ACTION failure.
+// Stand-in for the game's HTTP server: answers each request's `action` with the file <dataDir>/<action>.json, or a NO_SUCH_ACTION failure;
+// a request with no action is the CDN's (the data's "{server}/" names this server): it gets the file at its path under <dataDir>, or 404.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -208,10 +209,16 @@ namespace GameServer
 					action = field.Value;
 				}
 			}
-			Log(action, fields);
+			Log(action ?? request.Url.AbsolutePath, fields);
 
 			byte[] answer = null;
-			string file = FileFor(action);
+			string file = action == null ? CdnFileFor(request.Url.AbsolutePath) : FileFor(action);
+			if (action == null && (file == null || !File.Exists(file)))
+			{
+				context.Response.StatusCode = 404;
+				context.Response.Close();
+				return;
+			}
 			if (file != null && File.Exists(file))
 			{
 				answer = File.ReadAllBytes(file);
@@ -227,6 +234,11 @@ namespace GameServer
 				string name = Quote(action ?? string.Empty);
 				string msg = Quote("no such action: " + (action ?? string.Empty));
 				answer = Encoding.UTF8.GetBytes("{\"success\":false,\"code\":" + NoSuchActionCode + ",\"action\":" + name + ",\"msg\":" + msg + "}");
+			}
+
+			if (action != null)
+			{
+				answer = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(answer).Replace("{server}/", Url));
 			}
 
 			HttpListenerResponse response = context.Response;
@@ -246,6 +258,13 @@ namespace GameServer
 				return null;
 			}
 			return Path.Combine(dataDir, action + ".json");
+		}
+
+		// The file of a CDN path under the data folder, or null when the path would leave it.
+		private string CdnFileFor(string path)
+		{
+			string file = Path.GetFullPath(Path.Combine(dataDir, Uri.UnescapeDataString(path).TrimStart('/')));
+			return file.StartsWith(dataDir + Path.DirectorySeparatorChar) ? file : null;
 		}
 
 		private static void ParseUrlEncoded(string text, List<KeyValuePair<string, string>> fields)

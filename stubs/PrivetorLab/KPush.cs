@@ -1,5 +1,6 @@
-// Stand-in for the maker's shared SDK, PrivetorLab.KPush: local push notifications. Nothing is scheduled or recorded.
+// Stand-in for the maker's shared SDK, PrivetorLab.KPush: local push notifications, kept in a list as the device would hold them; nothing shows.
 using System;
+using System.Collections.Generic;
 
 namespace PrivetorLab.KPush
 {
@@ -24,16 +25,21 @@ namespace PrivetorLab.KPush
 
 	public static class PushMgr
 	{
+		/** The local notifications scheduled. */
+		public static readonly List<PushVO> scheduled = new List<PushVO>();
+
 		public static void init()
 		{
 		}
 
 		public static void clearAllLocalPush()
 		{
+			scheduled.Clear();
 		}
 
 		public static void localPush(PushVO push)
 		{
+			scheduled.Add(push);
 		}
 	}
 }

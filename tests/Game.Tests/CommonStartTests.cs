@@ -1,0 +1,315 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/** The jobs of the common parts and the start, run from the started program; the start's choices come from sign-in answers that a test brings. */
+	[Collection("Start")]
+	public class CommonStartTests
+	{
+		const string CONFIRM = "MainContainer/RootPanel/confirmDialogPanel";
+
+		readonly StartFixture start;
+
+		public CommonStartTests(StartFixture start)
+		{
+			this.start = start;
+			start.errors.seen.Clear();
+		}
+
+		static void Notify(string name, object body = null)
+		{
+			ApplicationFacade.Instance.SendNotification(name, body);
+		}
+
+		static ApplicationProxy App
+		{
+			get { return ApplicationFacade.Instance.RetrieveProxy(ApplicationProxy.NAME) as ApplicationProxy; }
+		}
+
+		/** The start signs in again with the sign-in answer given (its playerInfo and chat as the default's), on the loading screen. */
+		void SignInWith(string fields)
+		{
+			string signin = File.ReadAllText(Path.Combine(start.data, "UserService.signin.json"));
+			start.Answer("UserService.signin", System.Text.RegularExpressions.Regex.Replace(signin, "\"showTOS\":\\s*false,", fields + ","));
+			LoadingScene.SetActive(true);
+			App.signIn();
+			start.host.Wait(0.5f);
+			start.Answer("UserService.signin", signin);
+		}
+
+		/** After a restart was asked: the connection back on, the dialog closed, and the start signs in again to the home screen, as the restarted game would. */
+		void Resume()
+		{
+			DServerConnection.connectionEnabled = true;
+			Notify("hideConfirmation");
+			LoadingScene.SetActive(true);
+			App.signIn();
+			start.host.Wait(1f);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+			Assert.Equal("token-1001", ApplicationVO.loginToken);
+		}
+
+		[Fact]
+		public void CloseButtonGoesBackToTheScreenBelow()
+		{
+			start.Home();
+			start.host.Send("MainContainer/RootPanel/homePanel", "onVIPClick", null);
+			start.host.Wait(1f);
+			Assert.True(MainContainer._instance.vipObj.gameObject.activeInHierarchy);
+			start.host.Click("MainContainer/RootPanel/vipObj/CloseButton");
+			start.host.Wait(0.2f);
+			Assert.False(MainContainer._instance.vipObj.gameObject.activeInHierarchy);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void LostConnectionAsksAndRetriesTheRequest()
+		{
+			start.Home();
+			string server = ApplicationVO.apiServer;
+			TimeVO answer = null;
+			ApplicationVO.apiServer = "http://127.0.0.1:1/";
+			DServerConnection.instance.Post<TimeVO>("gateway.php", new Dictionary<string, string> { { "action", "GameService.getTime" } }, vo => answer = vo);
+			Assert.True(MainContainer._instance.connecting.activeSelf);
+			start.host.Wait(0.5f);
+			ApplicationVO.apiServer = server;
+			Assert.Null(answer);
+			Assert.False(MainContainer._instance.connecting.activeSelf);
+			Assert.Contains("The network is busy", start.Show(CONFIRM));
+			start.host.Send(CONFIRM, "OnClickOK", null);
+			start.host.Wait(0.2f);
+			Assert.Equal(1765411200L, answer.time);
+			Assert.False(MainContainer._instance.connecting.activeSelf);
+		}
+
+		[Fact]
+		public void UnreadableAnswerIsReportedToTheServerAndRestarts()
+		{
+			start.Home();
+			start.Answer("Test.broken", "<html>busy</html>");
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.broken" } }, vo => { });
+			start.host.Wait(0.2f);
+			string sent = start.Sent("GameService.clientError");
+			Assert.Contains("msg=%5BTest.broken%5D", sent);
+			Assert.Contains("type=101", sent);
+			Assert.Contains("@_error.fatal.default (101)", start.Show(CONFIRM));
+			Resume();
+		}
+
+		[Fact]
+		public void HotfixFilesDownloadWithTheProgressBar()
+		{
+			start.Home();
+			string config = Path.Combine(start.data, "cdn", "ota", "hotfix", "HotFixConfig.txt");
+			Directory.CreateDirectory(Path.GetDirectoryName(config));
+			File.WriteAllText(config, "hotfix/ui.unity3d:0123abcd:1048576\n");
+			LoadingScene.SetActive(true);
+			Notify("hotfix_download_config");
+			start.host.Wait(0.5f);
+			File.Delete(config);
+			Assert.Contains(start.requests, r => r.StartsWith("GET ") && r.EndsWith("/cdn/ota/hotfix/HotFixConfig.txt"));
+			Assert.Contains("1.00 mb", start.Show(CONFIRM));
+			start.host.Send(CONFIRM, "OnClickOK", null);
+			start.host.Wait(0.5f);
+			Assert.Contains(start.requests, r => r.StartsWith("BUNDLE ") && r.Contains("/cdn/ota/hotfix/ui.unity3d"));
+			Fenverix.HotFix.HotfixDownloadView view = Object.FindObjectOfType<Fenverix.HotFix.HotfixDownloadView>();
+			Assert.Equal(1f, view.transform.Find("Process").GetComponent<UISlider>().sliderValue);
+			Assert.Equal("1", view.transform.Find("Process/Label/LabelCurSize").GetComponent<UILabel>().text);
+			LoadingScene.SetActive(false);
+		}
+
+		[Fact]
+		public void AnswerNamingMissingArtWaitsForItsDownload()
+		{
+			start.Home();
+			start.Answer("Test.ota", "{\"success\":true,\"action\":\"Test.ota\",\"images\":{\"misc\":[\"ota_test_art\"]}}");
+			bool done = false;
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.ota" } }, vo => done = true);
+			start.host.Wait(1f);
+			Assert.Contains(start.requests, r => r.StartsWith("BUNDLE ") && r.Contains("/cdn/ota/misc/ota_test_art.unity3d"));
+			Assert.True(done);
+			Assert.False(OTADownloadingMediator.IsDownloading);
+			Assert.False(MainContainer._instance.otaDownloadingPanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void HomeShowsApAndBpWithTheTimeToTheNextPoint()
+		{
+			start.Home();
+			ABP abp = MainContainer._instance.homePanel.aBP;
+			abp.RefreshABP();
+			Assert.Equal("20/30", abp.lb_ap.text);
+			Assert.Equal("10/10", abp.lb_bp.text);
+			Assert.Equal("01:40", abp.lb_apTime.text);
+			Assert.False(abp.lb_bpTime.gameObject.activeSelf);
+			start.host.Wait(10f);
+			Assert.Equal("01:30", abp.lb_apTime.text);
+		}
+
+		[Fact]
+		public void TermsOfServiceAreAgreedBeforeTheLoadingGoesOn()
+		{
+			start.Home();
+			SignInWith("\"showTOS\":true");
+			Assert.Contains("@_tos.content", start.Show(CONFIRM));
+			Assert.True(LoadingScene.IsInLoadingScreen);
+			start.host.Send(CONFIRM, "OnClickOK", null);
+			start.host.Wait(1f);
+			Assert.False(LoadingScene.IsInLoadingScreen);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void OfferedServerMigrationAsksTheServerToMoveTheData()
+		{
+			start.Home();
+			SignInWith("\"showTOS\":false,\"track\":{\"tarWorldId\":2}");
+			Assert.Contains("@_datamigration.window.01", start.Show(CONFIRM));
+			start.host.Send(CONFIRM, "OnClickOK", null);
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("UserService.askTransData2NewWorld"));
+			Assert.False(DServerConnection.connectionEnabled);
+			Assert.Equal("LoadingScene", Application.loadedLevelName);
+			Resume();
+		}
+
+		[Fact]
+		public void ForcedServerMigrationLetsThePlayerChooseTheCharacterToKeep()
+		{
+			start.Home();
+			SignInWith("\"showTOS\":false,\"track\":{\"tarWorldId\":2,\"payGemsLeft\":100,\"selectPlayers\":[{\"world\":1,\"name\":\"Ann\",\"gems\":50,\"leaderCard\":{\"imgID\":21}},{\"world\":2,\"name\":\"Bob\",\"gems\":20,\"leaderCard\":{\"imgID\":22}}]}");
+			start.host.Send(CONFIRM, "OnClickOK", null);
+			start.host.Wait(0.5f);
+			string choice = start.Show("MainContainer/RootPanel/serverMigrationObj");
+			Assert.Contains("Ann", choice);
+			Assert.Contains("Bob", choice);
+			start.host.Click("MainContainer/RootPanel/toolBarPanel/train/template(Clone)[0]");
+			Assert.Contains("@_datamigration.window.04 (ann, 20)", start.Show(CONFIRM).ToLower());
+			start.host.Send(CONFIRM, "OnClickOK", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("selectWorld=1", start.Sent("UserService.askTransData2NewWorld"));
+			Assert.Contains("@_datamigration.window.06 (20)", start.Show(CONFIRM));
+			start.host.Send(CONFIRM, "OnClickOK", null);
+			Assert.False(DServerConnection.connectionEnabled);
+			Resume();
+		}
+
+		[Fact]
+		public void RefusedMigrationGoesOnWithTheLoading()
+		{
+			start.Home();
+			SignInWith("\"showTOS\":false,\"track\":{\"tarWorldId\":2}");
+			start.host.Send(CONFIRM, "OnClickCancel", null);
+			start.host.Wait(1f);
+			Assert.False(LoadingScene.IsInLoadingScreen);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void NewerVersionIsOfferedAndTheStartGoesOnWithout()
+		{
+			start.Home();
+			GameTrackCommand.optionalUpgraded = false;
+			SignInWith("\"showTOS\":false,\"track\":{\"upgrade\":2,\"releaseLogs\":\"new cards\"}");
+			Assert.Contains("Restart the game to update?", start.Show(CONFIRM));
+			Assert.Contains("new cards", start.Show(CONFIRM));
+			start.host.Send(CONFIRM, "OnClickCancel", null);
+			start.host.Wait(1f);
+			Assert.False(LoadingScene.IsInLoadingScreen);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void FatalErrorStopsTheRequestsAndAsksToRestart()
+		{
+			start.Home();
+			start.Answer("Test.fatal", "{\"success\":false,\"code\":1001,\"action\":\"Test.fatal\"}");
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.fatal" } }, vo => { });
+			start.host.Wait(0.2f);
+			Assert.Contains("@_error.fatal.default (1001)", start.Show(CONFIRM));
+			Assert.False(DServerConnection.connectionEnabled);
+			int sent = start.requests.Count;
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "GameService.getTime" } }, vo => { });
+			start.host.Wait(0.2f);
+			Assert.Equal(sent, start.requests.Count);
+			Resume();
+		}
+
+		[Fact]
+		public void MaintenanceCountsDownTheTimeLeft()
+		{
+			start.Home();
+			start.Answer("Test.maintenance", "{\"success\":false,\"code\":2002,\"action\":\"Test.maintenance\",\"extra\":{\"maintainanceRemain\":600}}");
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.maintenance" } }, vo => { });
+			start.host.Wait(0.2f);
+			Assert.Contains("@_game.maintainance (0:", start.Show(CONFIRM));
+			start.host.Wait(2f);
+			Assert.Contains("@_game.maintainance (0:09:5", start.Show(CONFIRM));
+			// the maintenance is over as the test leaves
+			typeof(MainMediator).GetField("isMaintainance", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.SetValue(ApplicationFacade.Instance.RetrieveMediator(MainMediator.NAME), false);
+			Resume();
+		}
+
+		[Fact]
+		public void ServerWarningIsConfirmedBackAndTipsShowOnTheHint()
+		{
+			start.Home();
+			start.Answer("Test.warn", "{\"success\":true,\"action\":\"Test.warn\",\"warnings\":[{\"msg\":\"Slow down\"}],\"tip\":[{\"msg\":\"common.ok\"}]}");
+			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.warn" } }, vo => { });
+			start.host.Wait(0.2f);
+			Assert.Equal("OK", MainContainer._instance.hintLabel.text);
+			Assert.Contains("Slow down", start.Show(CONFIRM));
+			start.host.Send(CONFIRM, "OnClickOK", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("Slow", start.Sent("WarningConfirmService.confirmWarning"));
+		}
+
+		[Fact]
+		public void LeavingTheGameSchedulesTheRecoveryNotices()
+		{
+			start.Home();
+			MainContainer._instance.SendMessage("OnApplicationPause", true);
+			start.host.Wait(0f);
+			List<PrivetorLab.KPush.PushVO> pushes = PrivetorLab.KPush.PushMgr.scheduled;
+			PrivetorLab.KPush.PushVO ap = pushes.Find(p => p.message == "@_push.restore.stamina");
+			Assert.NotNull(ap);
+			Assert.InRange((ap.date - System.DateTime.Now).TotalSeconds, 9 * 180, 9 * 180 + 100);
+			Assert.DoesNotContain(pushes, p => p.message == "@_push.restore.mana");
+			MainContainer._instance.SendMessage("OnApplicationPause", false);
+		}
+
+		[Fact]
+		public void ReloginSendsTheAccountsPassword()
+		{
+			start.Home();
+			PlayerPrefsProxy prefs = ApplicationFacade.Instance.RetrieveProxy(PlayerPrefsProxy.NAME) as PlayerPrefsProxy;
+			string naid = prefs.Naid, token = prefs.AccessToken;
+			prefs.Email = "ann@example.com";
+			Notify("sideBarClick", "module_setting");
+			start.host.Wait(0.2f);
+			const string SETTING = "MainContainer/RootPanel/settingView";
+			start.host.Send(SETTING, "relogin", null);
+			Assert.Contains("l_email label=\"ann@example.com\"", start.Show(SETTING + "/reloginWindow"));
+			start.host.Input(SETTING + "/reloginWindow/l_pwd", "secret");
+			start.host.Send(SETTING + "/reloginWindow", "onLogin", null);
+			start.host.Wait(0.2f);
+			string sent = start.Sent("UserService.loginPrivetor");
+			Assert.Contains("email=ann%40example.com", sent);
+			Assert.Contains("password=secret", sent);
+			Assert.Contains("@_game.restart.privetoridloginok", start.Show(CONFIRM));
+			Resume();
+			// the account and the settings' forms as they were before the login
+			prefs.unbindPrivetorId();
+			prefs.Naid = naid;
+			prefs.AccessToken = token;
+			SettingView view = MainContainer._instance.settingView;
+			view.reloginWindow.l_pwd.text = string.Empty;
+			view.reloginWindow.gameObject.SetActive(false);
+			view.BeforeLogin.SetActive(true);
+		}
+	}
+}
