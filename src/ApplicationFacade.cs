@@ -43,6 +43,12 @@ public class ApplicationFacade : Facade
 		SendNotification(notificationName, new object[] { body, type });
 	}
 
+	/** A notification whose type is a string goes as PureMVC sends it (the one above would take it otherwise). */
+	public new void SendNotification(string notificationName, object body, string type)
+	{
+		base.SendNotification(notificationName, body, type);
+	}
+
 	public void Startup(MainContainer container)
 	{
 		SendNotification(STARTUP, container);

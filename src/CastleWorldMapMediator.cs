@@ -48,6 +48,8 @@ public class CastleWorldMapMediator : GameModuleMediator
 	public override void OnModuleSwitchedIn()
 	{
 		SoundHelper.PlayBG("MUS/Siege/Map", true, 1);
+		// the march and enter buttons that CastleMarcher shows by tag
+		MainContainer.MoveUpSideBar("castle_worldmap");
 	}
 
 	public override void HandleNotification(INotification notification)

@@ -34,8 +34,10 @@ public enum GvGBuildingDetailState
 	BATTLE,
 	BattleSelf,
 	BattleOpponent,
-	CombatFriend,
-	CombatEnemy,
+	/** the battleground's own building (GvGBuildingInfo's name for BattleSelf) */
+	CombatFriend = BattleSelf,
+	/** the battleground's enemy building (GvGBuildingInfo's name for BattleOpponent) */
+	CombatEnemy = BattleOpponent,
 	BATTLE_END_CONQUERED,
 	BATTLE_END_ATTACK_FAIL,
 }

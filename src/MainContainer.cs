@@ -210,6 +210,30 @@ public class MainContainer : MonoBehaviour
 			initPanel(panel, panel.name, false);
 		}
 		initPanel(toolBarPanel, toolBarPanel.name, true);
+		// screens filled before they open (CastleEnterStateMediator, GVGAttackResultMediator): their parts are made at load, as in the scene
+		foreach (MonoBehaviour panel in new MonoBehaviour[] { castleEnterStateView, GVGAttackResultViewObj })
+		{
+			panel.gameObject.SetActive(true);
+			panel.gameObject.SetActive(false);
+		}
+		// the GvG result's reward table sits in its reward panel, as its prefab holds it
+		Transform rewardPanel = new GameObject("rewardPanel").transform;
+		rewardPanel.parent = GVGBattleResultViewObj.transform;
+		GVGBattleResultViewObj.bottomTable.parent = rewardPanel;
+		// the castle boss's gift boxes, each in its holder, as its prefab holds them
+		foreach (EXT_UITexture box in castleBossView.giftBox)
+		{
+			Transform holder = new GameObject(box.name + "Holder").transform;
+			holder.parent = castleBossView.transform;
+			box.transform.parent = holder;
+		}
+		// the castle screen's PvP points start at 0 and its defence items come in DefenseItemType's order (wall, gate, troops, lord), as its prefab holds them
+		castleEnterStateView.pvpNumLabel.text = "0";
+		CastleDefenseItemView[] defenseItems = castleEnterStateView.upgradeCombatView.defenseItems;
+		for (int i = 0; i < defenseItems.Length; i++)
+		{
+			defenseItems[i].type = (CastleDefenseItemView.DefenseItemType)(i + 1);
+		}
 		// the VIP screen's tabs, in EVIPTab's order, as its prefab holds them
 		VIPSwitchTabsContainer vipTabs = vipObj.TabsContainer;
 		vipTabs.TabItems = new SwitchTabItem[] { vipTabs.transform.Find("Buy").GetComponent<VIPSwitchTabItem_Buy>(), vipTabs.transform.Find("Intro").GetComponent<VIPSwitchTabItem_Intro>(),
@@ -319,6 +343,10 @@ public class MainContainer : MonoBehaviour
 		if (gvgPrefabs == null)
 		{
 			gvgPrefabs = NGUITools.AddChild(RootPanel.gameObject, Resources.Load("Prefabs/GvG/GvGPrefabs") as GameObject);
+			// the prefab holds the guild base screen, heard by its mediator
+			GvGBaseView baseView = gvgPrefabs.GetComponent<GvGBaseView>();
+			initPanel(baseView, "gvgBaseView", false);
+			ApplicationFacade.Instance.RegisterMediator(new GvGBaseMediator(baseView));
 		}
 	}
 

@@ -76,6 +76,23 @@ public class PlayerFightingPanelMediator : ModuleMediator
 				else
 					innerView.SetContent(pvpInfoVO);
                 break;
+            case "getGvGBattleInfoOk":
+                // a battleground fight (GvGProxy.GvGBattle): the versus gives way to it
+                VersusAnimMediator versus = ApplicationFacade.Instance.RetrieveMediator("VersusAnimMediator") as VersusAnimMediator;
+                if ((ApplicationFacade.Instance.RetrieveProxy("ModuleStackProxy") as ModuleStackProxy).PeekModule() == versus.GetModuleName())
+                {
+                    Pop(false);
+                }
+                gvgInfoVO = notification.Body as GVGBattleInfoVO;
+                if (gvgInfoVO.battle != null)
+                {
+                    gvgInfoVO.battle.gvgBattle = gvgInfoVO.battle.classInfo;
+                }
+                if (!isActive)
+                    Push(false);
+                innerView.SetGvGContent(gvgInfoVO.battle);
+                innerView.PVPMODE = PVPMode.PVP_GVG;
+                break;
             case "gvg_quest_battle_info":
                 ModuleStackProxy moduleProxy = ApplicationFacade.Instance.RetrieveProxy("ModuleStackProxy") as ModuleStackProxy;
                 string curMediatorName = moduleProxy.PeekModule();

@@ -440,6 +440,12 @@ public class VersusAnimMediator : ModuleMediator
             NewGvGProxy ngproxy = ApplicationFacade.Instance.RetrieveProxy(NewGvGProxy.NAME) as NewGvGProxy;
             ngproxy.BattleGvG(data_.buildingId, currentDeckId);
         }
+        else if (data_.gvgVSInfo == 1)
+        {
+            // a battleground player (GvGProxy.GvGEnterVersusPlayer)
+            GvGProxy gvgProxy = Facade.RetrieveProxy(GvGProxy.NAME) as GvGProxy;
+            gvgProxy.GvGBattle(data_.rival.uid, currentDeckId);
+        }
         else if (data_.isZodiacSeal && data_.boss != null)
         {
             Pop();

@@ -303,8 +303,13 @@ namespace UnityEngine
 						Type et = ft.GetElementType();
 						Type ct = typeof(Component).IsAssignableFrom(et) ? Concrete(et) : null;
 						bool objects = depth < PlaceholderDepth && (et == typeof(GameObject) || ct != null);
-						Array items = Array.CreateInstance(et, objects ? PlaceholderArrayLength : 0);
-						FillSlots(items, et, f.Name, parent, isAsset, depth);
+						// the engine's values (colours, vectors) come as many as objects do
+						bool values = et.IsValueType && et.Assembly == typeof(Engine).Assembly;
+						Array items = Array.CreateInstance(et, objects || values ? PlaceholderArrayLength : 0);
+						if (objects)
+						{
+							FillSlots(items, et, f.Name, parent, isAsset, depth);
+						}
 						f.SetValue(target, items);
 					}
 					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))

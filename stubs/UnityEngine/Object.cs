@@ -222,7 +222,12 @@ namespace UnityEngine
 				{
 					object v = f.GetValue(target);
 					Object o = v as Object;
-					if (o != null && map.ContainsKey(o))
+					if (v is Delegate)
+					{
+						// events and callbacks are not serialized: the copy starts without them
+						f.SetValue(target, null);
+					}
+					else if (o != null && map.ContainsKey(o))
 					{
 						f.SetValue(target, map[o]);
 					}
