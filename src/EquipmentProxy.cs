@@ -185,9 +185,9 @@ public class EquipmentProxy : Proxy
                 Debug.LogError("the classAttr is null from server");
             }
 
-            SendNotification("sideBarClick", string.IsNullOrEmpty(RequestModule) ? "module_equipment_fit" : RequestModule);
-
+            string module = RequestModule;
             RequestModule = null;
+            SendNotification("sideBarClick", string.IsNullOrEmpty(module) ? "module_equipment_fit" : module);
         }
     }
 

@@ -1,7 +1,7 @@
 /** Module names (ModuleMediator.GetModuleName) used by the equipment screens. */
 public static class ModuleID
 {
-	public const string EQUIP_MAIN = NotiConst.MODULE_EQUIPMENT_FIT;
+	public const string EQUIP_MAIN = NotiConst.MODULE_EQUIPMENT;
 	public const string EQUIPMENTCLEANUP = NotiConst.MODULE_EQUPMENT_CLEANUP;
 	public const string EQUIPMENT_CLEANUP = NotiConst.MODULE_EQUPMENT_CLEANUP;
 	public const string EQUIPMENT_SACRIFY = NotiConst.MODULE_EQUIPMENT_SACRIFY;

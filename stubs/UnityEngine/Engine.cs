@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -18,6 +19,14 @@ namespace UnityEngine
 		{
 			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 },
 		};
+
+		/** Arrays of objects that the game's prefabs hold a fixed number of and that its code fills from as many values (type.field): a placeholder of the type gets that many. */
+		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
+		{
+			{ "MagicForestDetailView.m_rewardsItem", 4 },
+		};
+		/** Fields by which the game's prefabs point at an object above (type.field): a placeholder points at that one when it stands under one, not at a blank one that builds its items again. */
+		static readonly HashSet<string> prefabUp = new HashSet<string> { "StorageItem.storage" };
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -219,52 +228,62 @@ namespace UnityEngine
 			}
 		}
 
-		/** Gives a placeholder's component what its prefab would: a blank child for each serialized object field, empty arrays and lists, and each [Serializable] class filled alike. */
+		/** Gives a placeholder's component what its prefab would: a blank child for each serialized object field, blank elements in arrays of objects and of the engine's structs, other arrays and lists empty, and each [Serializable] class filled alike. */
 		internal static void FillPlaceholder(Component c, int depth)
 		{
 			Fill(c, c.GetType(), c.transform, c.gameObject.isAsset, depth);
 		}
 
-		/** The component type a prefab would hold for a field of this type: the type itself; for an abstract one of the game's, the subclass named most like it (a prefab holds one of them); for an abstract stand-in type (an NGUI tween), its first concrete kind. */
-		static Type Concrete(Type type)
+		/** The component type a prefab would hold for a field (or object) of this type: the type itself; for an abstract one, the subclass named like the field, else (with any) for a stand-in type (an NGUI tween) its first concrete kind by name, for one of the game's the subclass named most like the type; null when none. */
+		internal static Type Concrete(Type type, string field = null, bool any = true)
 		{
-			if (!type.IsAbstract)
+			if (!type.IsAbstract || !typeof(Component).IsAssignableFrom(type))
+			{
+				return type;
+			}
+			Type[] subs;
+			if (!concretes.TryGetValue(type, out subs))
+			{
+				subs = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
+					.Where(x => !x.IsAbstract && !x.IsGenericTypeDefinition && type.IsAssignableFrom(x)).OrderBy(x => x.Name, StringComparer.Ordinal).ToArray();
+				concretes[type] = subs;
+			}
+			if (field != null)
+			{
+				string name = field.TrimStart('_').ToLowerInvariant();
+				Type named = subs.FirstOrDefault(x => x.Name.ToLowerInvariant().Contains(name));
+				if (named != null)
+				{
+					return named;
+				}
+			}
+			if (!any)
 			{
 				return type;
 			}
 			if (type.Assembly == typeof(Engine).Assembly)
 			{
-				// an abstract stand-in type (an NGUI tween): its first concrete kind
-				return Array.Find(type.Assembly.GetTypes(), k => !k.IsAbstract && type.IsAssignableFrom(k));
+				return subs.FirstOrDefault();
 			}
-			Type best;
-			if (concrete.TryGetValue(type, out best))
-			{
-				return best;
-			}
+			Type best = null;
 			int bestLength = -1;
-			foreach (Type t in type.Assembly.GetTypes())
+			foreach (Type t in subs)
 			{
-				if (t.IsAbstract || !type.IsAssignableFrom(t))
-				{
-					continue;
-				}
 				int n = 0;
 				while (n < t.Name.Length && n < type.Name.Length && t.Name[n] == type.Name[n])
 				{
 					n++;
 				}
-				if (n > bestLength || (n == bestLength && string.CompareOrdinal(t.Name, best.Name) < 0))
+				if (n > bestLength)
 				{
 					best = t;
 					bestLength = n;
 				}
 			}
-			concrete[type] = best;
 			return best;
 		}
 
-		static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
+		static readonly Dictionary<Type, Type[]> concretes = new Dictionary<Type, Type[]>();
 
 		static void Fill(object target, Type type, Transform parent, bool isAsset, int depth)
 		{
@@ -281,7 +300,7 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					Type ft = f.FieldType;
+					Type ft = Concrete(f.FieldType, f.Name) ?? f.FieldType;
 					if (ft == typeof(string))
 					{
 						f.SetValue(target, "");
@@ -289,10 +308,17 @@ namespace UnityEngine
 					else if (ft.IsArray)
 					{
 						Type et = ft.GetElementType();
-						Type ct = typeof(Component).IsAssignableFrom(et) ? Concrete(et) : null;
+						Type ct = typeof(Component).IsAssignableFrom(et) ? Concrete(et, f.Name) : null;
 						bool objects = depth < PlaceholderDepth && (et == typeof(GameObject) || ct != null);
-						Array items = Array.CreateInstance(et, objects ? PlaceholderArrayLength : 0);
-						for (int i = 0; i < items.Length; i++)
+						// the engine's own structs (a layout of Vector2s) get blank elements too
+						bool structs = et.IsValueType && et.Namespace == "UnityEngine";
+						int length;
+						if (!prefabLengths.TryGetValue(t.Name + "." + f.Name, out length))
+						{
+							length = PlaceholderArrayLength;
+						}
+						Array items = Array.CreateInstance(et, objects || structs ? length : 0);
+						for (int i = 0; i < items.Length && objects; i++)
 						{
 							GameObject child = GameObject.Placeholder(f.Name + i, false, depth + 1);
 							child.isAsset = isAsset;
@@ -331,6 +357,10 @@ namespace UnityEngine
 						}
 						f.SetValue(target, items);
 					}
+					else if (prefabUp.Contains(t.Name + "." + f.Name) && Above(parent, ft, target) != null)
+					{
+						f.SetValue(target, Above(parent, ft, target));
+					}
 					else if (depth < PlaceholderDepth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))
 					{
 						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
@@ -346,6 +376,22 @@ namespace UnityEngine
 					}
 				}
 			}
+		}
+
+		/** The component of the type on the object or one above it, other than the one filled; null when none. */
+		static Component Above(Transform t, Type type, object self)
+		{
+			for (; t != null; t = t.parent)
+			{
+				foreach (Component c in t.gameObject.components)
+				{
+					if (c != self && type.IsInstanceOfType(c))
+					{
+						return c;
+					}
+				}
+			}
+			return null;
 		}
 
 		/** A [Serializable] class of the game's that a prefab holds filled in. */

@@ -160,6 +160,10 @@ namespace UnityEngine
 					return c;
 				}
 			}
+			if (placeholderDepth >= 0 && type.IsAbstract && typeof(Component).IsAssignableFrom(type))
+			{
+				type = Engine.Concrete(type, name, false);
+			}
 			if (placeholderDepth >= 0 && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type))
 			{
 				return AddComponent(type);

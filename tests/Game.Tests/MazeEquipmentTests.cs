@@ -1,0 +1,488 @@
+using System.Collections.Generic;
+using Fenverix.MagicForest;
+using Xunit;
+
+namespace Game.Tests
+{
+	/** The maze, secret area and magic forest, and the equipment and class screens. */
+	[Collection("Start")]
+	public class MazeEquipmentTests
+	{
+		const string Root = "MainContainer/RootPanel/";
+		const string Bar = Root + "toolBarPanel/train/template(Clone)";
+		const string Maze = Root + "mazeView/";
+		const string Map = Root + "secretAreaMapViewObj/";
+		const string Fit = Root + "equipmentViewObj/";
+
+		readonly StartFixture start;
+
+		public MazeEquipmentTests(StartFixture start)
+		{
+			this.start = start;
+			start.errors.seen.Clear();
+			// the player's items as the server has them (other tests' answers replace them)
+			((ItemProxy)ApplicationFacade.Instance.RetrieveProxy("ItemProxy")).GetItemsManifest(null, null);
+			start.host.Wait(0.1f);
+		}
+
+		/** A side bar button or a server link (event centre, system message) sends its name as a side bar click. */
+		void Link(string name)
+		{
+			ApplicationFacade.Instance.SendNotification("sideBarClick", name);
+			start.host.Wait(0.5f);
+		}
+
+		void Ok()
+		{
+			start.host.Send(Root + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.5f);
+		}
+
+		bool Shown(string path)
+		{
+			try
+			{
+				return Player.Host.Find(path) != null;
+			}
+			catch (System.ArgumentException)
+			{
+				return false;
+			}
+		}
+
+		void EnterMazeRoom()
+		{
+			start.Home();
+			Link("maze_module_entrance");
+			start.host.Click(Maze + "entrancePrefab(Clone)/go_goldenRoom");
+			start.host.Wait(0.5f);
+		}
+
+		void EnterSecretMap()
+		{
+			start.Home();
+			// the map's return asks for the entrance (SecretAreaEntranceMediator.OnModuleReturned); nothing else opens it
+			((SecretAreaProxy)ApplicationFacade.Instance.RetrieveProxy("SecretAreaProxy")).RequestEntrance();
+			start.host.Wait(0.5f);
+			start.host.Send(Root + "secretAreaEntranceViewObj", "OnEnterClick", null);
+			start.host.Send(Root + "secretAreaEntranceViewObj/costPrompt", "OnButtonEnterClick", null);
+			// no ticket left: the ticket is bought first
+			start.host.Click(Root + "useItemPromptPanel/useButton");
+			start.host.Wait(0.5f);
+		}
+
+		void EnterForest()
+		{
+			start.Home();
+			Link("magicforest_enter");
+			start.host.Wait(1f);
+			start.host.Click(Bar + "[0]");
+			Ok();
+			start.host.Wait(1f);
+		}
+
+		void OpenEquipment()
+		{
+			start.Home();
+			start.host.Click(Bar + "[6]");
+			start.host.Wait(0.5f);
+		}
+
+		[Fact]
+		public void MazeEntranceEntersTheGoldMazeAndAMoveCollectsTheRoomReward()
+		{
+			EnterMazeRoom();
+			Assert.Contains("action=MazeService.enter&type=1&", start.Sent("MazeService.enter"));
+			Assert.Contains("lab_goldenItem label=\"2\"", start.Show(Maze + "topbar"));
+			start.host.Click(Maze + "roomPrefab(Clone)/arr_directions0");
+			start.host.Wait(1f);
+			Assert.Contains("direct=1&", start.Sent("MazeService.move"));
+			Assert.True(MainContainer._instance.gachaSummary.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void MazeRefreshAsksFirstAndGoesBackToTheEntrance()
+		{
+			EnterMazeRoom();
+			start.host.Click(Bar + "[1]");
+			Ok();
+			Assert.NotNull(start.Sent("MazeService.refresh"));
+			Assert.True(Shown(Maze + "entrancePrefab(Clone)"));
+			Assert.False(Shown(Maze + "roomPrefab(Clone)"));
+			start.Home();
+		}
+
+		[Fact]
+		public void MazeBossListShowsTheMazeBosses()
+		{
+			EnterMazeRoom();
+			start.host.Click(Bar + "[0]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("MazeService.getBossList"));
+			Assert.Contains("bossLv label=\"12\"", start.Show(Root + "bossListPanel"));
+			start.Home();
+		}
+
+		[Fact]
+		public void SecretAreaEntranceShowsTheTicketsAndEntersTheMap()
+		{
+			EnterSecretMap();
+			Assert.Contains("itemId=10205&itemCount=1&", start.Sent("ItemService.buyItem"));
+			Assert.NotNull(start.Sent("MysteriesService.enter"));
+			string map = start.Show(Root + "secretAreaMapViewObj");
+			Assert.Contains("labelItemNum label=\"1\"", map);
+			Assert.Contains("itemsLabel0 label=\"4\"", map);
+			start.Home();
+		}
+
+		[Fact]
+		public void SecretAreaWalkingOntoATreasureOpensIt()
+		{
+			EnterSecretMap();
+			start.host.Click(Map + "mapBuilder/origin/prefabCell(Clone)[2]");
+			start.host.Wait(1.5f);
+			Assert.NotNull(start.Sent("MysteriesService.openTreasure"));
+			Assert.Contains("itemsLabel0 label=\"2\"", start.Show(Map + "popupView"));
+			start.Home();
+		}
+
+		[Fact]
+		public void SecretAreaSettlementClaimsTheRewardsAndGoesBackToTheEntrance()
+		{
+			EnterSecretMap();
+			start.host.Click(Bar + "[1]");
+			start.host.Send(Map + "popupView", "OnClickButtonConfirm", null);
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("MysteriesService.drawAllRewards"));
+			Assert.True(MainContainer._instance.secretAreaEntranceViewObj.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void SecretAreaBackSavesThePlaceAndReturnsToTheEntrance()
+		{
+			EnterSecretMap();
+			int asked = start.requests.FindAll(r => r.Contains("action=MysteriesService.getStatus")).Count;
+			start.host.Click(Bar + "[3]");
+			start.host.Wait(0.5f);
+			Assert.Contains("target=0&", start.Sent("MysteriesService.move"));
+			Assert.True(MainContainer._instance.secretAreaEntranceViewObj.gameObject.activeInHierarchy);
+			Assert.Equal(asked + 1, start.requests.FindAll(r => r.Contains("action=MysteriesService.getStatus")).Count);
+			start.Home();
+		}
+
+		[Fact]
+		public void ForestEntranceShowsTheForestsAndStartsAnExploration()
+		{
+			start.Home();
+			Link("magicforest_enter");
+			start.host.Wait(1f);
+			Assert.Contains("name label=\"Forest herb\"", start.Show("MainContainer/RootPanel"));
+			start.host.Click(Bar + "[0]");
+			Ok();
+			start.host.Wait(1f);
+			Assert.Contains("forestType=forestOne&", start.Sent("ForestCollectService.setCollectInfo"));
+			Assert.Contains("@_item.name.10208, 3", start.Show("MainContainer/RootPanel"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ForestWithoutASavedPartySavesTheDeckManagersParty()
+		{
+			string info = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "ForestCollectService.getcollectInfo.json"));
+			start.Answer("ForestCollectService.getcollectInfo", info.Replace("\"isPartyNotSaved\":0", "\"isPartyNotSaved\":1"));
+			string cards = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "CardService.getCards.json"));
+			start.Answer("CardService.getCards", "{\"success\":true,\"action\":\"CardService.getCards\",\"cards\":[],\"deck\":[]}");
+			start.Home();
+			Link("magicforest_enter");
+			start.host.Wait(1f);
+			start.host.Click(Bar + "[0]");
+			Assert.True(MainContainer._instance.deckManagerPanel.gameObject.activeInHierarchy);
+			start.host.Send(Root + "deckManagerPanel", "OnSave", "");
+			start.host.Wait(0.5f);
+			Assert.Contains("action=ForestCollectService.editParty&deck=", start.Sent("ForestCollectService.editParty"));
+			start.Answer("ForestCollectService.getcollectInfo", info);
+			start.Answer("CardService.getCards", cards);
+			start.Home();
+		}
+
+		[Fact]
+		public void ForestClaimOfAFinishedExplorationGivesTheRewardsAndShowsTheEntrance()
+		{
+			EnterForest();
+			start.host.Click(Bar + "[0]");
+			start.host.Wait(1f);
+			Assert.Contains("forestType=forestOne&", start.Sent("ForestCollectService.claimReward"));
+			Assert.Contains("m_labTitle", start.Show("MainContainer/RootPanel"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ForestRaidFindsTheExplorersAndAttacksThePickedOne()
+		{
+			string set = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "ForestCollectService.setCollectInfo.json"));
+			// an exploration that started when the game's clock did runs six hours
+			start.Answer("ForestCollectService.setCollectInfo", set.Replace("\"updateStatuesTime\":1000", "\"updateStatuesTime\":1765411200"));
+			EnterForest();
+			start.host.Click(Bar + "[1]");
+			start.host.Wait(1f);
+			Assert.NotNull(start.Sent("ForestCollectService.enterBattle"));
+			string battle = start.Show(Root + "magicforestbattlemediator");
+			Assert.Contains("m_PredatorTimesLabel label=\"@_enchanted_forest.description.23 : 2 / 3\"", battle);
+			start.host.Click(Root + "magicforestbattlemediator/m_Enemys0");
+			start.host.Send(Root + "magicforestbattlemediator", "OnFightClick", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("rivalUid=1002&selfUid=1001&forestType=forestOne", start.Sent("ForestCollectService.battle"));
+			start.Answer("ForestCollectService.setCollectInfo", set);
+			start.Home();
+		}
+
+		[Fact]
+		public void EquipmentOpensWithTheFittedSetAndSavesItOnLeaving()
+		{
+			OpenEquipment();
+			Assert.NotNull(start.Sent("EquipmentService.getEquips"));
+			Assert.Contains("lb_number label=\"+10\"", start.Show(Fit + "torchResistance"));
+			start.host.Click(Bar + "[6]");
+			start.host.Wait(0.5f);
+			Assert.Contains("gid=11%2C12%2C13%2C14%2C&", start.Sent("EquipmentService.upPartyEquip"));
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void EquipmentUpgradeOpensFromTheFitWithTheMaterials()
+		{
+			OpenEquipment();
+			start.host.Click(Bar + "[1]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("EquipmentService.upPartyEquip"));
+			Assert.True(MainContainer._instance.equipmentUpgradeViewObj.gameObject.activeInHierarchy);
+			Assert.Contains("\"@_eq.main.title.enchant\"", start.Show(Root + "equipmentUpgradeViewObj"));
+			start.Home();
+		}
+
+		[Fact]
+		public void EquipmentResolveOpensFromTheFit()
+		{
+			OpenEquipment();
+			start.host.Click(Bar + "[2]");
+			start.host.Wait(0.5f);
+			Assert.Contains("lb_RawMaterialA label=\"50\"", start.Show(Root + "EquipResolve(Clone)"));
+			start.Home();
+		}
+
+		[Fact]
+		public void EquipmentSacrificeLightsATorchWithTheFittedSet()
+		{
+			OpenEquipment();
+			start.host.Click(Fit + "mSacrifyBtn");
+			Assert.Contains("mNextResistanceValue label=\"17\"", start.Show(Root + "equipSacrifyViewObj"));
+			start.host.Click(Root + "equipSacrifyViewObj/mSacrifyBtn");
+			start.host.Wait(0.5f);
+			Assert.Contains("gid=11%2C12%2C13%2C14%2C&", start.Sent("EquipmentService.strengthenEquip"));
+			start.host.Click(Root + "EquipmentSacrifyResultView(Clone)/mOkBtn");
+			Assert.False(MainContainer._instance.equipSacrifyViewObj.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void EquipmentCleanUpReturnsTheShards()
+		{
+			OpenEquipment();
+			start.host.Click(Fit + "mCleanUpBtn");
+			Assert.Contains("(20)", start.Show(Root + "equipCleanUpViewObj"));
+			start.host.Click(Root + "equipCleanUpViewObj/mCleanUpBtn");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("EquipmentService.decomposeEquip"));
+			Ok();
+			Assert.False(MainContainer._instance.equipCleanUpViewObj.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void SwitchClassShowsTheCurrentClassAndSetsThePickedOne()
+		{
+			start.Home();
+			// what a click on an equipment table (versus screen) sends
+			ApplicationFacade.Instance.SendNotification("menu_option_switch_class");
+			start.host.Wait(0.5f);
+			Assert.Contains("@_class.name.warrior", start.Show(Root + "switchClassViewObj"));
+			start.host.Click(Root + "switchClassViewObj/btn_ranger");
+			start.host.Wait(0.5f);
+			Assert.Contains("classId=3&", start.Sent("UserClassService.setCurrentClass"));
+			Assert.False(MainContainer._instance.switchClassViewObj.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void ClassViewOpensFromTheFitAndSelectsTheNextClass()
+		{
+			OpenEquipment();
+			start.host.Click(Bar + "[3]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("UserClassService.getClassInfo"));
+			string view = start.Show(Root + "classView");
+			Assert.Contains("classesCoinLabel label=\"500\"", view);
+			Assert.Contains("currLvLabel label=\"@_class.classlevel.text.level (2)\"", view);
+			// the class carousel centred on the second class (a drag; the prefab's centring is not in the stand-in)
+			Player.Host.Find(Root + "classView").SendMessage("OnMoved", new UICenterOnChild.CenterInfo { index = 1 });
+			start.host.Click(Root + "classView/selectBtn");
+			start.host.Wait(0.5f);
+			Assert.Contains("classId=2&", start.Sent("UserClassService.switchToClass"));
+			Assert.Contains("\"@_class.name.mage\"", start.Show(Root + "classView"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ClassTalentUpgradeAsksAndStartsTheUpgrade()
+		{
+			OpenEquipment();
+			start.host.Click(Bar + "[3]");
+			start.host.Wait(0.5f);
+			start.host.Click(Root + "classView/itemGrid/item0011/btnEvent");
+			Ok();
+			Assert.Contains("classId=1&talentId=11&", start.Sent("UserClassService.upgradeClassTalent"));
+			Assert.Contains("classesCoinLabel label=\"470\"", start.Show(Root + "classView"));
+			start.Home();
+		}
+
+		[Fact]
+		public void MazeDoorsFollowTheRoomAndALockedMazeIsNotEntered()
+		{
+			EnterMazeRoom();
+			string room = start.Show(Maze + "roomPrefab(Clone)");
+			Assert.Contains("arr_directions0", room);
+			Assert.Contains("arr_directions2", room);
+			Assert.DoesNotContain("arr_directions1", room);
+			Assert.DoesNotContain("arr_directions3", room);
+
+			string init = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "MazeService.init.json"));
+			start.Answer("MazeService.init", init.Replace("\"gold\":{\"access\":1", "\"gold\":{\"access\":0"));
+			start.Home();
+			Link("maze_module_entrance");
+			Assert.True(Shown(Maze + "entrancePrefab(Clone)/go_goldLocker"));
+			int entered = start.requests.FindAll(r => r.Contains("action=MazeService.enter")).Count;
+			start.host.Click(Maze + "entrancePrefab(Clone)/go_goldenRoom");
+			Assert.Equal(entered, start.requests.FindAll(r => r.Contains("action=MazeService.enter")).Count);
+			start.Answer("MazeService.init", init);
+			start.Home();
+		}
+
+		[Fact]
+		public void SecretAreaTooManyLossesKickOutWithHalfTheDrops()
+		{
+			string map = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "MysteriesService.enter.json"));
+			// three losses of three: kicked out with half of each drop, rounded up
+			start.Answer("MysteriesService.enter", map.Replace("\"lose_times\":0", "\"lose_times\":3").Replace("\"10206\":4", "\"10206\":5"));
+			EnterSecretMap();
+			Assert.Contains("itemsLabel0 label=\"3\"", start.Show(Map + "popupView"));
+			start.Answer("MysteriesService.enter", map);
+			start.Home();
+		}
+
+		[Fact]
+		public void ForestExplorationEndsAfterItsCollectAndSafeTimeAndThenRefusesRaids()
+		{
+			EnterForest();
+			MagicForestProxy forest = (MagicForestProxy)ApplicationFacade.Instance.RetrieveProxy(typeof(MagicForestProxy).Name);
+			Assert.Equal(1000 + (360 + 5) * 60, forest.CurForest.FinishedTime);
+			Assert.True(forest.IsExlporeFinished());
+			start.host.Click(Bar + "[1]");
+			Assert.Contains("@_error.10966", start.Show(Root + "confirmDialogPanel"));
+			Ok();
+			start.Home();
+		}
+
+		[Fact]
+		public void EquipmentSacrificeAddsHalfTheFittedResistanceRoundedAndNeedsAFullSet()
+		{
+			OpenEquipment();
+			EquipmentProxy proxy = (EquipmentProxy)ApplicationFacade.Instance.RetrieveProxy(EquipmentProxy.NAME);
+			// fitted resist 3 + 3 + 5 + 3 and suppress 2 + 2 + 4 + 2, at half: 10 + 7 and 8 + 5
+			Assert.Equal(17, proxy.EquipNextSacrifydata.vo.resist);
+			Assert.Equal(13, proxy.EquipNextSacrifydata.vo.suppress);
+			Assert.True(proxy.EquipSacrifydata.mEnable);
+			proxy.PlayersEquipments.equips[2].level = 3;
+			// resist 3 + 3 + 8 + 3 = 17, half 8.5 rounds up
+			Assert.Equal(19, proxy.EquipNextSacrifydata.vo.resist);
+			proxy.PlayersEquipments.equips[0].fitted = false;
+			Assert.False(proxy.EquipSacrifydata.mEnable);
+			proxy.PlayersEquipments.classAttr.torch = 9;
+			Assert.Equal(10, proxy.EquipNextSacrifydata.vo.resist);
+			Assert.True(proxy.EquipCleanUpdata.mEnable);
+			proxy.PlayersEquipments.classAttr.torch = 0;
+			Assert.False(proxy.EquipCleanUpdata.mEnable);
+			start.Home();
+		}
+
+		[Fact]
+		public void EquipmentUpgradeSendsTheMaterialsUsedAndResolveCountsTheMaterialsGot()
+		{
+			OpenEquipment();
+			start.host.Click(Bar + "[1]");
+			start.host.Wait(0.5f);
+			EquipmentProxy proxy = (EquipmentProxy)ApplicationFacade.Instance.RetrieveProxy(EquipmentProxy.NAME);
+			int sent = start.requests.Count;
+			proxy.RequestUpgradeEquipment(15, 0, 0);
+			Assert.Equal(sent, start.requests.Count);
+			proxy.RequestUpgradeEquipment(15, 10, 0);
+			start.host.Wait(0.5f);
+			Assert.Contains("gid=15&deltaCommonProgress=10&deltaRareProgress=0&", start.Sent("EquipmentService.upgradeEquip"));
+			// the answer's progress back at 0: a level up, shown as the result
+			Assert.True(MainContainer._instance.equipmentUpgradeViewObj.upgradeResultDialog.gameObject.activeInHierarchy);
+
+			start.Home();
+
+			// resolving (what dragging equipment into the resolve table and resolving sends): 50 and 5 materials before, 62 and 6 after
+			OpenEquipment();
+			start.host.Click(Bar + "[2]");
+			start.host.Wait(0.5f);
+			ApplicationFacade.Instance.SendNotification("notification_equipment_resolve", new[] { 15 });
+			start.host.Wait(0.5f);
+			Assert.Contains("gid=15%2C&", start.Sent("EquipmentService.resolveEquip"));
+			Assert.Contains("ResultPageContent label=\"@_eq.disenchant.result.text (12, 1)\"", start.Show(Root + "EquipResolve(Clone)"));
+			Assert.Equal(4, proxy.PlayersEquipments.equips.Length);
+			start.host.Send(Root + "EquipResolve(Clone)", "OnResultPageClicked", null);
+			start.Home();
+		}
+
+		[Fact]
+		public void ClassesSwapMageAndRangerInTheCarouselAndTalentsLevelUpToTheNextCost()
+		{
+			Assert.Equal(1, ClassesMediator.GetClassIndex(1));
+			Assert.Equal(3, ClassesMediator.GetClassIndex(2));
+			Assert.Equal(2, ClassesMediator.GetClassIndex(3));
+			Assert.Equal("class_02_mage_big", ClassesMediator.GetBigClassSpriteName(3));
+
+			ClassInfo info = Newtonsoft.Json.JsonConvert.DeserializeObject<ClassInfo>(System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "UserClassService.getClassInfo.json")));
+			info.FixData();
+			Assert.True(info.sharedTalent["1"].isShared);
+			Assert.False(info.classes["1"].talent["11"].isCombat);
+			Assert.True(info.combatClasses["1"].talent["21"].isCombat);
+			TalentVO talent = info.classes["1"].talent["11"];
+			talent.Upgrade(new List<TalentVO> { talent });
+			Assert.Equal(1, talent.level);
+			Assert.Equal(30, talent.classCoinCost);
+			Assert.Equal(60f, talent.timeRequire);
+			talent.level = 3;
+			talent.Upgrade(new List<TalentVO> { talent });
+			Assert.Equal(3, talent.level);
+			Assert.Equal(0, talent.classCoinCost);
+		}
+
+		[Fact]
+		public void SwitchingToTheCurrentClassOnlyCloses()
+		{
+			start.Home();
+			ApplicationFacade.Instance.SendNotification("menu_option_switch_class");
+			start.host.Wait(0.5f);
+			// back home the home screen loads its bundles: only a switch's request counts
+			int sent = start.requests.FindAll(r => r.Contains("action=UserClassService.setCurrentClass")).Count;
+			start.host.Click(Root + "switchClassViewObj/btn_warrior");
+			Assert.Equal(sent, start.requests.FindAll(r => r.Contains("action=UserClassService.setCurrentClass")).Count);
+			Assert.False(MainContainer._instance.switchClassViewObj.gameObject.activeInHierarchy);
+			start.Home();
+		}
+	}
+}
