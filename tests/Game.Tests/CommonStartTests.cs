@@ -244,14 +244,23 @@ namespace Game.Tests
 			start.Home();
 			start.Answer("Test.maintenance", "{\"success\":false,\"code\":2002,\"action\":\"Test.maintenance\",\"extra\":{\"maintainanceRemain\":600}}");
 			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.maintenance" } }, vo => { });
-			start.host.Wait(0.2f);
-			Assert.Contains("@_game.maintainance (0:", start.Show(CONFIRM));
-			start.host.Wait(2f);
-			Assert.Contains("@_game.maintainance (0:09:5", start.Show(CONFIRM));
-			// the maintenance is over as the test leaves
-			typeof(MainMediator).GetField("isMaintainance", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.SetValue(ApplicationFacade.Instance.RetrieveMediator(MainMediator.NAME), false);
-			Resume();
+			try
+			{
+				start.host.Wait(0.2f);
+				string first = start.Show(CONFIRM);
+				Assert.Contains("@_game.maintainance (0:", first);
+				start.host.Wait(2f);
+				string later = start.Show(CONFIRM);
+				Assert.Contains("@_game.maintainance (0:09:", later);
+				Assert.NotEqual(first, later);
+			}
+			finally
+			{
+				// the maintenance is over as the test leaves
+				typeof(MainMediator).GetField("isMaintainance", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+					.SetValue(ApplicationFacade.Instance.RetrieveMediator(MainMediator.NAME), false);
+				Resume();
+			}
 		}
 
 		[Fact]
