@@ -194,7 +194,7 @@ namespace Game.Tests
 		[Fact]
 		public void BossFightPopupKeepsTheWorldChatOffUntilItCloses()
 		{
-			using (TcpClient other = new TcpClient("localhost", 47301))
+			using (TcpClient other = new TcpClient("localhost", start.host.chat.Port))
 			{
 				StreamWriter writer = new StreamWriter(other.GetStream());
 				writer.AutoFlush = true;

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using PureMVC.Interfaces;
 using PureMVC.Patterns;
 using UnityEngine;
@@ -28,6 +30,12 @@ namespace Game.Tests
 			{
 				File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
 			}
+			// The chat stand-in on a free port, so that another run at the same time leaves this one's chat connected
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			string signin = Path.Combine(data, "UserService.signin.json");
+			File.WriteAllText(signin, File.ReadAllText(signin).Replace("\"port\": 47301", "\"port\": " + ((IPEndPoint)free.LocalEndpoint).Port));
+			free.Stop();
 			File.WriteAllText(Path.Combine(data, "Test.pop.json"), "{\"success\":false,\"code\":20001,\"action\":\"Test.pop\"}");
 			File.WriteAllText(Path.Combine(data, "UserService.changeName.json"), "{\"success\":false,\"code\":20001,\"action\":\"UserService.changeName\"}");
 			File.WriteAllText(Path.Combine(data, "Test.newItems.json"), "{\"success\":true,\"action\":\"Test.newItems\",\"items_new\":[{\"itemId\":7,\"itemCount\":3}]}");
