@@ -251,6 +251,12 @@ public class MainContainer : MonoBehaviour
 		settingView.BeforeLogin.AddComponent<ForgetPwdNew>();
 		// the guild main screen's prefab holds its main page as a GuildMainPageView
 		guildMainView.mainPageView = guildMainView.mainPageView.gameObject.AddComponent<GuildMainPageView>();
+		// the deck manager's prefab holds a top bar for each edit mode, in DeckEditMode's order; the guild war's saves a stronghold's party
+		System.Array.Resize(ref deckManagerPanel.tops, System.Enum.GetValues(typeof(DeckEditMode)).Length);
+		for (int i = 0; i < deckManagerPanel.tops.Length; i++)
+		{
+			deckManagerPanel.tops[i] = deckManagerPanel.tops[i] ?? (DeckTopBaseInfo)deckManagerPanel.transform.Find("tops" + i).gameObject.AddComponent(i == (int)DeckEditMode.GvG ? typeof(DeckTopGvGInfo) : typeof(DeckTopBaseInfo));
+		}
 		OTAFabricSoundsManager.Init();
 		OTAFabricSoundsManager.MarkPredesignedSoundInstances();
 		Application.logMessageReceived += (condition, stackTrace, type) =>

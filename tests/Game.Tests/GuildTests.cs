@@ -156,12 +156,41 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BattleAsksForTheVersusWithTheChosenMember()
+		public void BattleFightsTheChosenMemberAndComesBackToTheMembers()
 		{
+			start.Answer("VSService.getVSInfo", File.ReadAllText(Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "overlays", "guildpk", "VSService.getVSInfo.json")));
 			Members();
 			start.host.Click(MEMBERS + "/table/itemPrefab(Clone)[1]");
 			start.host.Click(MEMBERS + "/battleBtn");
+			start.host.Wait(2f);
 			Assert.Contains("guildMember=1002", start.Sent("VSService.getVSInfo"));
+			start.Answer("VSService.getVSInfo", Data("VSService.getVSInfo"));
+			// the versus' fight button
+			start.host.Click(ROOT + "/toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(3f);
+			Assert.Contains("to=1002&deckId=", start.Sent("GuildService.memberPK"));
+			Assert.True(MainContainer._instance.playerFightingPanel.gameObject.activeInHierarchy);
+			start.host.Wait(5f);
+			start.host.Click(ROOT + "/playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
+			start.host.Wait(1f);
+			Assert.True(MainContainer._instance.guildMainView.membersPageView.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void MainPageShopButtonOpensTheGuildShopAndBuysAnItem()
+		{
+			const string ITEM = ROOT + "/shopPanel/dragPanel_2/guildItemPrefab(Clone)";
+			OpenGuild();
+			start.host.Send(MAIN + "/mainPageView", "OnButtonShopClick", null);
+			start.host.Wait(1f);
+			Assert.Contains("from=1", start.Sent("ItemService.getItems"));
+			Assert.Contains("lb_price label=\"200\"", start.Show(ITEM));
+			// the item's buy button, as its button message sends it
+			start.host.Send(ITEM, "Buy", null);
+			Confirm();
+			Assert.Contains("itemId=41&itemCount=1&shopIndex=2", start.Sent("ItemService.buyItem"));
+			Assert.Contains("@_item.buysuccess", start.Show(CONFIRM));
+			Confirm();
 		}
 
 		[Fact]

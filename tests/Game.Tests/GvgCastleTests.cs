@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/** The guild-war (GvG) and castle siege screens. The GvG screens open from the guild screens (GuildNewMain, GuildMainPageView): a test calls the proxy request that their buttons call. */
+	/** The guild-war (GvG) and castle siege screens. The strongholds open from the guild main page's enter button; the guild base and battleground only from GuildNewMain, an earlier version's main page that the guild screen no longer holds: a test calls the proxy request that its buttons call. */
 	[Collection("Start")]
 	public class GvgCastleTests
 	{
@@ -411,13 +411,29 @@ namespace Game.Tests
 			start.Home();
 		}
 
+		/** The guild main page's enter button in a guild war period (3: preparing, 5: the battle), as overlays/gvg_prepare and gvg_battle answer. */
+		void EnterGuildWar(string overlay)
+		{
+			start.Home();
+			start.Answer("GuildService.getGuild", Overlay(overlay, "GuildService.getGuild"));
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[5]");
+			start.host.Wait(1f);
+			start.Answer("GuildService.getGuild", Overlay(null, "GuildService.getGuild"));
+			start.host.Send(Panels + "guildMainView/mainPageView", "OnButtonEnterClick", null);
+			start.host.Wait(1f);
+		}
+
+		/** An answer of the default data, or of an overlay. */
+		static string Overlay(string overlay, string action)
+		{
+			string root = System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer");
+			return System.IO.File.ReadAllText(System.IO.Path.Combine(root, overlay == null ? "data" : System.IO.Path.Combine("overlays", overlay), action + ".json"));
+		}
+
 		[Fact]
 		public void OwnStrongholdsListAndTheirDefendersAreRemoved()
 		{
-			start.Home();
-			// the guild main page's enter button while the guild prepares (period 3)
-			NewGvGProxy.Instance.RequestOwnBuildingInfo();
-			start.host.Wait(1f);
+			EnterGuildWar("gvg_prepare");
 			Assert.NotNull(start.Sent("GVGService.getMyBuildingInfo"));
 			Assert.Contains("nameLabel label=\"gvg.stronghold.tower 1\"", start.Show(Panels + "buildingOwnViewObj/grid"));
 			start.host.Click(Panels + "buildingOwnViewObj/defendersButton");
@@ -431,12 +447,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EnemyStrongholdIsPickedAndExplored()
+		public void StrongholdDefencePartyShowsTheDeployedCardsAndSavesAChange()
 		{
-			start.Home();
-			// the guild main page's enter button during the battle (period 5)
-			NewGvGProxy.Instance.RequestOppBuildingInfo();
+			EnterGuildWar("gvg_prepare");
+			start.host.Click(Panels + "buildingOwnViewObj/grid/building_201/button");
 			start.host.Wait(1f);
+			Assert.Contains("buildingId=201&", start.Sent("GVGService.getMyDeployedParty"));
+			Assert.Contains("totalHP label=\"121\"", start.Show(Panels + "deckManagerPanel/tops15"));
+			Assert.Contains("lb_name label=\"Fire Knight\"", start.Show(Panels + "deckManagerPanel/deckTable"));
+			// the party as the deck editor leaves it, saved by the guild war top bar's button
+			DeckProxy.cardSlots[0] = DeckProxy.cardMap[102];
+			start.host.Send(Panels + "deckManagerPanel/tops15", "HandleBackHome", null);
+			start.host.Wait(1f);
+			Assert.Contains("buildingId=201&deckInfoStr=%5B102%5D&", start.Sent("GVGService.deployBuildingParty"));
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void EnemyStrongholdIsPickedExploredAndItsGuardFoughtForTheReward()
+		{
+			start.Answer("GVGService.getVSInfo", Overlay("gvg_battle", "GVGService.getVSInfo"));
+			EnterGuildWar("gvg_battle");
 			Assert.NotNull(start.Sent("GVGService.getTarBuildingInfo"));
 			start.host.Click(Panels + "buildingOppViewObj/defenceButton");
 			start.host.Wait(1f);
@@ -450,7 +481,24 @@ namespace Game.Tests
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
 			start.host.Wait(3f);
 			Assert.Contains("tarBuilding=301&ignoreRetry=true&action=GVGService.move", start.Sent("GVGService.move"));
-
+			// the walk's and the drop's animations end: the guard appears
+			start.host.Send(Panels + "gvgQuestingViewObj", "OnAniBgEnd", null);
+			start.host.Wait(1f);
+			start.host.Send(Panels + "gvgQuestingViewObj", "OnDropItemAnimEnd", null);
+			start.host.Wait(5f);
+			Assert.Contains("buildingId=301&", start.Sent("GVGService.getVSInfo"));
+			start.Answer("GVGService.getVSInfo", Overlay(null, "GVGService.getVSInfo"));
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(5f);
+			Assert.Contains("buildingId=301&deckId=", start.Sent("GVGService.battle"));
+			start.host.Wait(5f);
+			start.host.Click(Panels + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
+			start.host.Wait(1f);
+			Assert.Contains("mScore label=\"20\"", start.Show(Panels + "gvgBattleResultViewNewObj/mItemsRoot"));
+			// the side bar's OK: back to the stronghold
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(1f);
+			Assert.True(MainContainer._instance.gvgQuestingViewObj.gameObject.activeInHierarchy);
 			start.Home();
 		}
 

@@ -25,10 +25,16 @@ namespace Game.Tests
 			start.host.Wait(0.1f);
 		}
 
-		/** A side bar button or a server link (event centre, system message) sends its name as a side bar click. */
+		/** A server link: the home screen's event centre with one event whose "go now" leads to the name (the maze and forest have no other opener). */
 		void Link(string name)
 		{
-			ApplicationFacade.Instance.SendNotification("sideBarClick", name);
+			string file = System.IO.Path.Combine(start.data, "GameService.getEventCenterInfo.json");
+			string before = System.IO.File.ReadAllText(file);
+			start.Answer("GameService.getEventCenterInfo", "{\"success\":true,\"action\":\"GameService.getEventCenterInfo\",\"EventItems\":[{\"id\":6,\"name\":\"Link\",\"isAlways\":true,\"direct\":\"" + name + "\"}]}");
+			start.host.Send(Root + "homePanel", "OnEventCenterClick", null);
+			start.host.Wait(0.5f);
+			start.Answer("GameService.getEventCenterInfo", before);
+			start.host.Click(Root + "eventCenterPanel/goNow");
 			start.host.Wait(0.5f);
 		}
 
