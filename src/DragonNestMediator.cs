@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using PureMVC.Interfaces;
 
 /// <summary>
-/// The dragon nest (module_dragon_nest, DragonNestProxy.RequestDragonNest's answer): shows the dragons; a dragon's fight
-/// button asks DragonNestProxy for the versus screen. Back from a battle's result, the nest is asked again.
+/// The dragon nest (module_dragon_nest, DragonNestProxy.RequestDragonNest's answer, or a link that asks for it): shows
+/// the dragons; a dragon's fight button asks DragonNestProxy for the versus screen. Back from a battle's result, the nest is asked again.
 /// </summary>
 public class DragonNestMediator : GameModuleMediator
 {
@@ -36,6 +36,12 @@ public class DragonNestMediator : GameModuleMediator
         switch (notification.Name)
         {
             case NameHelper.module_dragon_nest:
+                if (notification.Body == null)
+                {
+                    // a link (side bar, event centre) opens the nest: ask for it first
+                    dragonNestProxy.RequestDragonNest();
+                    break;
+                }
                 mInnerData = notification.Body as DragonNestVO;
                 if (isActive)
                 {

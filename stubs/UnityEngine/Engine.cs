@@ -20,10 +20,16 @@ namespace UnityEngine
 			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 },
 		};
 
-		/** Arrays of objects that the game's prefabs hold a fixed number of and that its code fills from as many values (type.field): a placeholder of the type gets that many. */
+		/** Arrays that the game's prefabs hold a fixed number of and that its code fills from (or reads by) as many values (type.field): a placeholder of the type gets that many. */
 		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
 		{
-			{ "MagicForestDetailView.m_rewardsItem", 4 },
+			{ "MagicForestDetailView.m_rewardsItem", 4 }, { "DataForm.ColumnsWidths", 5 },
+		};
+
+		/** Abstract component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field): that kind. */
+		static readonly Dictionary<string, string> prefabKinds = new Dictionary<string, string>
+		{
+			{ "tables6/itemPrefab", "AbyssBossItem" },
 		};
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -299,6 +305,11 @@ namespace UnityEngine
 						continue;
 					}
 					Type ft = Concrete(f.FieldType, f.Name) ?? f.FieldType;
+					string kind;
+					if (f.FieldType.IsAbstract && prefabKinds.TryGetValue(parent.name + "/" + f.Name, out kind))
+					{
+						ft = Concrete(f.FieldType, kind) ?? ft;
+					}
 					object had = f.GetValue(target);
 					if (had is Array && depth < PlaceholderDepth && (ft.GetElementType() == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft.GetElementType()) && Concrete(ft.GetElementType()) != null))
 						&& ((Array)had).Length > 0 && Array.TrueForAll((object[])had, e => e == null))
@@ -323,11 +334,12 @@ namespace UnityEngine
 						// the engine's values (colours, vectors) come as many as objects do
 						bool values = et.IsValueType && et.Assembly == typeof(Engine).Assembly;
 						int length;
-						if (!prefabLengths.TryGetValue(t.Name + "." + f.Name, out length))
+						bool fixedLength = prefabLengths.TryGetValue(t.Name + "." + f.Name, out length);
+						if (!fixedLength)
 						{
 							length = PlaceholderArrayLength;
 						}
-						Array items = Array.CreateInstance(et, objects || values ? length : 0);
+						Array items = Array.CreateInstance(et, objects || values || fixedLength ? length : 0);
 						if (objects)
 						{
 							FillSlots(items, et, f.Name, parent, isAsset, depth);

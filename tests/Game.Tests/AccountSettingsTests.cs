@@ -505,6 +505,49 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GuildFlagStepsToAnotherFlagAndSavesIt()
+		{
+			start.Home();
+			start.Answer("GuildService.getGuild", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "GuildService.getGuild.json")));
+			start.host.Click(SideBar + "[5]");
+			start.host.Wait(1f);
+			start.host.Click(Root + "guildMainView/guildMainInfo/guildFlag");
+			Assert.Contains("flagLabel label=\"1 / 20\"", start.Show(Root + "flagObj"));
+			start.host.Click(Root + "flagObj/nextButton");
+			start.host.Click(Root + "flagObj/saveButton");
+			start.host.Wait(1f);
+			Assert.Contains("id=2&", start.Sent("GuildService.setFlag"));
+			Assert.False(MainContainer._instance.flagObj.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void SeasonMigrationLinkAppliesWithTheCardsKept()
+		{
+			start.Home();
+			string file = System.IO.Path.Combine(start.data, "GameService.getEventCenterInfo.json");
+			string events = System.IO.File.ReadAllText(file);
+			start.Answer("GameService.getEventCenterInfo", "{\"success\":true,\"action\":\"GameService.getEventCenterInfo\",\"EventItems\":[{\"id\":7,\"name\":\"Season Migration\",\"isAlways\":true,\"direct\":\"migrationmediator_enter\"}]}");
+			start.host.Send(Root + "homePanel", "OnEventCenterClick", null);
+			start.host.Wait(1f);
+			System.IO.File.WriteAllText(file, events);
+			start.host.Click(Root + "eventCenterPanel/goNow");
+			start.host.Wait(1f);
+			Assert.NotNull(start.Sent("MigrationService.getInfo"));
+			start.host.Send(Root + "migrationObj", "OnSeasonS_Click", null);
+			Assert.Contains("@_migrationmediator_apply", start.Show(Root + "toolBarPanel/train"));
+			start.host.Click(SideBar + "[0]");
+			start.host.Click(Root + "migrationObj/cardView/grid/cardPrefab(Clone)[1]");
+			Assert.Contains("countLabel label=\"1 / 2\"", start.Show(Root + "migrationObj/cardView"));
+			start.host.Click(Root + "migrationObj/cardView/confirmButton");
+			start.host.Wait(1f);
+			Assert.Contains("target=3&saveList=[22]&", System.Uri.UnescapeDataString(start.Sent("MigrationService.apply")));
+			Assert.Contains("teamleague.button.enrolled", Confirmation());
+			CloseConfirmation();
+			start.Home();
+		}
+
+		[Fact]
 		public void SignUpAndLoginFormsCheckTheirFields()
 		{
 			OpenSettings();

@@ -159,6 +159,42 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WorldBossEventMapWalkShowsTheStepsGains()
+		{
+			OpenWorldBossMap();
+			start.host.Click(Panels + "questPanel/areaList/areaListItemPrefab(Clone)");
+			start.host.Wait(1f);
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(1f);
+			Assert.Contains("id=7_1&", start.Sent("WorldBossService.move"));
+			start.host.Send(Panels + "questingPanel", "OnAniBgEnd", null);
+			string shown = start.Show(Panels + "questingPanel");
+			Assert.Contains("itemCount1 label=\"+8\"", shown);
+			Assert.Contains("progress label=\"40%\"", shown);
+			start.host.Send(Panels + "questingPanel", "OnDropItemAnimEnd", null);
+			start.host.Wait(4f);
+			start.Home();
+		}
+
+		[Fact]
+		public void WorldBossAbyssBossIsChallengedWithItsTicket()
+		{
+			OpenWorldBoss();
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[2]");
+			start.host.Wait(1f);
+			string item = WorldBoss + "tables6/grid/itemPrefab(Clone)";
+			Assert.Contains("labelTimes label=\"@_dragonnest.window.06:2/3\"", start.Show(item));
+			start.host.Send(item, "OnBattleClick", null);
+			start.host.Wait(3f);
+			Assert.Contains("worldBossId=801&", start.Sent("WorldBossService.abyssChallenge"));
+			Assert.Contains("boss=801&source=world_boss", start.Sent("VSService.getVSInfo"));
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(5f);
+			Assert.NotNull(start.Sent("WorldBossService.battle"));
+			start.Home();
+		}
+
+		[Fact]
 		public void WorldBossEventRankingListsTheRanksOfTheEvent()
 		{
 			OpenWorldBossMap();
@@ -286,6 +322,34 @@ namespace Game.Tests
 			Assert.Contains("floorId=1&", start.Sent("TowerService.exitFloor"));
 			Assert.Contains("bossTowerMapRewardDialogPrefab(Clone)", start.Show(Panels + "bossTowerViewMap"));
 			start.Answer("TowerService.interact", chest);
+			start.Home();
+		}
+
+		[Fact]
+		public void DragonNestEventLinkOpensTheNestAndALostRunShowsItsResult()
+		{
+			start.Home();
+			string file = Path.Combine(start.data, "GameService.getEventCenterInfo.json");
+			string events = File.ReadAllText(file);
+			start.Answer("GameService.getEventCenterInfo", "{\"success\":true,\"action\":\"GameService.getEventCenterInfo\",\"EventItems\":[{\"id\":6,\"name\":\"Dragon Nest\",\"isAlways\":true,\"direct\":\"module_dragon_nest\"}]}");
+			start.host.Send(Panels + "homePanel", "OnEventCenterClick", null);
+			start.host.Wait(1f);
+			File.WriteAllText(file, events);
+			start.host.Click(Panels + "eventCenterPanel/goNow");
+			start.host.Wait(1f);
+			Assert.NotNull(start.Sent("DragonService.enter"));
+			Assert.Contains("highCountLabel label=\"@_dragonnest.window.05:3\"", start.Show(Panels + "dragonNestViewObj"));
+			start.host.Click(Panels + "dragonNestViewObj/grid/itemPrefab(Clone)/fightButton");
+			start.host.Wait(3f);
+			Assert.Contains("boss=901&", start.Sent("VSService.getVSInfo"));
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(5f);
+			Assert.Contains("source=dragon.1&", start.Sent("DragonService.battle"));
+			start.host.Click(Panels + "bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");
+			start.host.Wait(1f);
+			string result = start.Show(Panels + "dragonNestResultViewObj");
+			Assert.Contains("killCountLabel label=\"@_dragonnest.window.08:2\"", result);
+			Assert.Contains("expLabel label=\"15\"", result);
 			start.Home();
 		}
 
