@@ -8,7 +8,20 @@ public class UICheckbox : MonoBehaviour
 	/** The checkbox whose change is being told. */
 	public static UICheckbox current;
 
-	public UISprite checkSprite;
+	public UISprite checkSprite
+	{
+		get
+		{
+			if (mCheckSprite == null && gameObject.placeholderDepth >= 0)
+			{
+				// a prefab's checkbox always has its check sprite: a placeholder's gets a blank child
+				mCheckSprite = GameObject.Placeholder("checkSprite", false, gameObject.placeholderDepth + 1).AddComponent<UISprite>();
+				mCheckSprite.transform.parent = transform;
+			}
+			return mCheckSprite;
+		}
+		set { mCheckSprite = value; }
+	}
 	public UILabel text;
 	public bool startsChecked = true;
 	public Transform radioButtonRoot;
@@ -18,6 +31,7 @@ public class UICheckbox : MonoBehaviour
 	public OnStateChange onStateChange;
 
 	bool mChecked = true;
+	UISprite mCheckSprite;
 	bool mStarted;
 
 	public bool isChecked

@@ -24,6 +24,10 @@ namespace UnityEngine
 		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
 		{
 			{ "MagicForestDetailView.m_rewardsItem", 4 },
+			// a party top for each DeckEditMode
+			{ "DeckManagerPanelView.tops", 18 },
+			// the wheel-war preview's 36 cards, 4 a grid
+			{ "DeckWheelWarPreview.cardGrids", 9 },
 		};
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -232,19 +236,30 @@ namespace UnityEngine
 			Fill(c, c.GetType(), c.transform, c.gameObject.isAsset, depth);
 		}
 
-		/** The component type a prefab would hold for a field (or object) of this type: the type itself; for an abstract one, the subclass named like the field, else (with any) for a stand-in type (an NGUI tween) its first concrete kind by name, for one of the game's the subclass named most like the type; null when none. */
-		internal static Type Concrete(Type type, string field = null, bool any = true)
+		/** The component type a prefab would hold for a field (or object) of this type: the type itself, or for a game's base kind held by a screen its kind named after the screen; for an abstract one, the subclass named like the field, else (with any) for a stand-in type (an NGUI tween) its first concrete kind by name, for one of the game's the subclass named most like the type; null when none. */
+		internal static Type Concrete(Type type, string field = null, bool any = true, Type holder = null)
 		{
-			if (!type.IsAbstract || !typeof(Component).IsAssignableFrom(type))
+			if (!typeof(Component).IsAssignableFrom(type) || (!type.IsAbstract && (holder == null || type.Assembly == typeof(Engine).Assembly)))
 			{
 				return type;
 			}
 			Type[] subs;
 			if (!concretes.TryGetValue(type, out subs))
 			{
-				subs = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-					.Where(x => !x.IsAbstract && !x.IsGenericTypeDefinition && type.IsAssignableFrom(x)).OrderBy(x => x.Name, StringComparer.Ordinal).ToArray();
+				allTypes = allTypes ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } }).ToArray();
+				subs = allTypes.Where(x => !x.IsAbstract && !x.IsGenericTypeDefinition && type.IsAssignableFrom(x)).OrderBy(x => x.Name, StringComparer.Ordinal).ToArray();
 				concretes[type] = subs;
+			}
+			if (!type.IsAbstract)
+			{
+				// a game's base kind held by a screen: its prefab is the kind of its family named after the screen (PVPRewardDialog's PVPBaseItem, a PVPRewardItem)
+				int k = holder.Name.Length - 1;
+				while (k > 0 && !char.IsUpper(holder.Name[k]))
+				{
+					k--;
+				}
+				string stem = holder.Name.Substring(0, k);
+				return subs.FirstOrDefault(x => k > 0 && !type.Name.StartsWith(stem, StringComparison.Ordinal) && x.Name.StartsWith(stem, StringComparison.Ordinal) && Shared(x.Name, type.Name) > 0) ?? type;
 			}
 			if (field != null)
 			{
@@ -267,11 +282,7 @@ namespace UnityEngine
 			int bestLength = -1;
 			foreach (Type t in subs)
 			{
-				int n = 0;
-				while (n < t.Name.Length && n < type.Name.Length && t.Name[n] == type.Name[n])
-				{
-					n++;
-				}
+				int n = Shared(t.Name, type.Name);
 				if (n > bestLength)
 				{
 					best = t;
@@ -281,7 +292,18 @@ namespace UnityEngine
 			return best;
 		}
 
+		static int Shared(string a, string b)
+		{
+			int n = 0;
+			while (n < a.Length && n < b.Length && a[n] == b[n])
+			{
+				n++;
+			}
+			return n;
+		}
+
 		static readonly Dictionary<Type, Type[]> concretes = new Dictionary<Type, Type[]>();
+		static Type[] allTypes;
 
 		static void Fill(object target, Type type, Transform parent, bool isAsset, int depth)
 		{
@@ -298,7 +320,7 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					Type ft = Concrete(f.FieldType, f.Name) ?? f.FieldType;
+					Type ft = Concrete(f.FieldType, f.Name, true, t) ?? f.FieldType;
 					object had = f.GetValue(target);
 					if (had is Array && depth < PlaceholderDepth && (ft.GetElementType() == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft.GetElementType()) && Concrete(ft.GetElementType()) != null))
 						&& ((Array)had).Length > 0 && Array.TrueForAll((object[])had, e => e == null))

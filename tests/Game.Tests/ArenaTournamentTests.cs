@@ -159,7 +159,9 @@ namespace Game.Tests
 			Assert.Contains("lb_value label=\"300/1000\"", start.Show(ROOT + "smallArenaView/mightPoolPrefab(Clone)"));
 			start.host.Click(BAR + "[2]");
 			start.host.Wait(0.2f);
-			Assert.StartsWith("rewardPrefab(Clone)", start.Show(ROOT + "smallArenaView/rewardPrefab(Clone)"));
+			shown = start.Show(ROOT + "smallArenaView/rewardPrefab(Clone)/rewardRoot");
+			Assert.Contains("lb_might_name label=\"Silver Tier\"", shown);
+			Assert.Contains("lb_might_num label=\"200\"", shown);
 			start.Home();
 		}
 
@@ -270,6 +272,11 @@ namespace Game.Tests
 			start.host.Click(BAR + "[1]");
 			start.host.Wait(0.5f);
 			Assert.NotNull(start.Sent("PvpFightingService.getRewards"));
+			start.host.Send(ROOT + "tournament3v3Obj/rewardPrefab(Clone)", "onCloseClick", null);
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(1f);
+			Assert.NotNull(start.Sent("PvpFightingService.editParty"));
+			Assert.True(MainContainer._instance.newDeckEditPanelView.gameObject.activeInHierarchy);
 			start.Home();
 		}
 
@@ -300,6 +307,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DuelChallengeReceivedIsFoughtWithTheParty()
+		{
+			OpenDuel();
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(0.5f);
+			start.host.Click(ROOT + "playerBattleView/collect/challengePrefab(Clone)/btn_battle");
+			start.host.Wait(1f);
+			Assert.NotNull(start.Sent("CardService.getCards"));
+			Assert.Equal(DeckEditMode.DuelFight, MainContainer._instance.deckManagerPanel.editMode);
+			Assert.True(MainContainer._instance.deckManagerPanel.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
 		public void DuelReportReplaysTheBattle()
 		{
 			OpenDuel();
@@ -326,6 +347,67 @@ namespace Game.Tests
 			start.host.Wait(0.5f);
 			Assert.Contains("userId=1001&rivalId=2005&", start.Sent("DuelService.getUserRanking"));
 			Assert.True(MainContainer._instance.playerBattleView.challengeView.gameObject.activeInHierarchy);
+			start.host.Click(ROOT + "playerBattleView/challengeView/numberBatGem/PlusButton");
+			start.host.Click(ROOT + "playerBattleView/challengeView/go_confirm");
+			start.host.Wait(1f);
+			Assert.NotNull(start.Sent("CardService.getCards"));
+			Assert.Equal(DeckEditMode.DuelChallenge, MainContainer._instance.deckManagerPanel.editMode);
+			Assert.True(MainContainer._instance.deckManagerPanel.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
+		public void DuelBetSendsTheStakeOnTheChosenDuelist()
+		{
+			OpenDuel();
+			start.host.Click(ROOT + "playerBattleView/collect/matchInfoPrefab(Clone)/btn_bat");
+			start.host.Wait(0.5f);
+			Assert.Contains("lab_leftPlayerGem", start.Show(ROOT + "playerBattleView/batView"));
+			start.host.Click(ROOT + "playerBattleView/batView/batGemNumAdjust/PlusButton");
+			start.host.Click(ROOT + "playerBattleView/batView/go_ConfirmButton");
+			start.host.Wait(0.5f);
+			Assert.Contains("rivalId=2001&matchId=501&batGemCount=1&batGoldCount=0&", start.Sent("DuelService.betting"));
+			start.Home();
+		}
+
+		[Fact]
+		public void WheelWarPartyTakesAPresetAndIsSaved()
+		{
+			OpenTournament();
+			start.host.Send(ROOT + "tournamentArenaViewObj", "OnClickEdit", null);
+			start.host.Wait(2f);
+			Assert.Contains("arenaId=league_1&", start.Sent("ArenaService.getRoundParty"));
+			Assert.True(MainContainer._instance.newDeckEditPanelView.gameObject.activeInHierarchy);
+			start.host.Click(BAR + "[3]");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("ArenaService.getRoundPartyArchives"));
+			Assert.True(MainContainer._instance.wheelWarArchiveView.gameObject.activeInHierarchy);
+			start.host.Send(ROOT + "wheelWarArchiveView", "OnClickLoad", null);
+			start.host.Wait(1f);
+			start.host.Click(BAR + "[2]");
+			start.host.Wait(0.5f);
+			Assert.Contains("%22attackDepend%22%3A0%2C", start.Sent("ArenaService.editRoundParty"));
+			start.Home();
+		}
+
+		[Fact]
+		public void SavedReplaysArePlayedAndDeleted()
+		{
+			start.Home();
+			// a system message's button opens its module by the side bar's click
+			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_battle_replay");
+			start.host.Wait(0.5f);
+			Assert.Contains("lb_name label=\"Arena win\"", start.Show(ROOT + "battleReplayView"));
+			start.host.Click(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[0]");
+			start.host.Send(ROOT + "battleReplayView", "OnClickRemove", null);
+			start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("index=0&", start.Sent("ReplayService.delete"));
+			Assert.Contains("lb_name label=\"@_common.button.playback (1)\"", start.Show(ROOT + "battleReplayView/dragPanel"));
+			start.host.Send(ROOT + "battleReplayView", "OnClickReplay", null);
+			start.host.Wait(1f);
+			Assert.Contains("index=0&", start.Sent("ReplayService.load"));
+			Assert.True(MainContainer._instance.playerFightingPanel.gameObject.activeInHierarchy);
 			start.Home();
 		}
 
@@ -433,6 +515,26 @@ namespace Game.Tests
 			Assert.Null(replays.Get(0));
 		}
 
+		[Fact]
+		public void WheelWarPartiesNeedLeadersAndChangeWithAPreset()
+		{
+			MirrorDeckItemVO[][] Party(int gid) { return new[] { new[] { new MirrorDeckItemVO { gid = gid } }, new[] { new MirrorDeckItemVO { gid = gid } }, new[] { new MirrorDeckItemVO { gid = gid } } }; }
+			WheelWarDeckEditVO edit = new WheelWarDeckEditVO();
+			edit.EditAtkParty(Party(101));
+			string error = null;
+			Assert.True(edit.IsLeadersEmpty(ref error));
+			edit.EditDefParty(Party(102));
+			Assert.False(edit.IsLeadersEmpty(ref error));
+			// unchanged parties save nothing; a preset loaded (its index) changes them
+			edit.ParseResult();
+			Assert.True(edit.origin.IsEqual(edit.result));
+			Assert.Equal(-1, edit.result.attack[0][0]);
+			edit.EditAtkParty(new WheelWarArchivesVO().Get(1), 1);
+			edit.ParseResult();
+			Assert.False(edit.origin.IsEqual(edit.result));
+			Assert.Equal(0, edit.result.attack[0][0]);
+		}
+
 		void OpenRandomArena()
 		{
 			OpenModeSelection();
@@ -451,6 +553,38 @@ namespace Game.Tests
 			OpenRandomArena();
 			start.Answer("RandomArenaService.enter", kept);
 			Assert.Contains("m_gemCostLable label=\"50\"", start.Show(ROOT + "RandomArenaModule(Clone)"));
+			start.host.Send(ROOT + "RandomArenaModule(Clone)/m_enrollView", "OnEnrollWhitGemsClick", null);
+			start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("useGems=1&", start.Sent("RandomArenaService.enroll"));
+			Assert.StartsWith("ClanSelector", start.Show(ROOT + "RandomArenaModule(Clone)/MainView/ClanSelector"));
+			start.Home();
+		}
+
+		[Fact]
+		public void RandomArenaDraftChoosesAClanAComboAndSavesTheParty()
+		{
+			string kept = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "RandomArenaService.enter.json"));
+			string choose = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "RandomArenaService.choose.json"));
+			start.Answer("RandomArenaService.enter", "{\"success\":true,\"action\":\"RandomArenaService.enter\",\"status\":1,\"id\":\"RandomArena\",\"options\":[{\"id\":1},{\"id\":2},{\"id\":3}]}");
+			OpenRandomArena();
+			start.Answer("RandomArenaService.enter", kept);
+			string module = ROOT + "RandomArenaModule(Clone)/MainView/";
+			start.host.Click(module + "ClanSelector/clans1");
+			start.host.Wait(1.5f);
+			Assert.Contains("type=1&targetId=2&", start.Sent("RandomArenaService.choose"));
+			Assert.StartsWith("ComboSelector", start.Show(module + "ComboSelector"));
+			// the last pick brings the drafted cards
+			start.Answer("RandomArenaService.choose", "{\"success\":true,\"action\":\"RandomArenaService.choose\",\"status\":4,\"id\":\"RandomArena\",\"cards\":[{\"gid\":101,\"id\":1,\"baseId\":1,\"imgID\":1,\"clan\":1,\"star\":3,\"cost\":5,\"level\":1,\"exp\":5,\"EXP\":30,\"HP\":121,\"ATK\":60}],\"deck\":[101,0,0,0,0,0,0,0,0,0,0,0]}");
+			start.host.Click(module + "ComboSelector/clans0");
+			start.host.Wait(1.5f);
+			start.Answer("RandomArenaService.choose", choose);
+			Assert.Contains("type=3&targetId=10001&", start.Sent("RandomArenaService.choose"));
+			Assert.True(MainContainer._instance.newDeckEditPanelView.gameObject.activeInHierarchy);
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(1f);
+			Assert.Contains("deck=%5B101%2C0%2C", start.Sent("RandomArenaService.editParty"));
+			Assert.Contains("lb_name label=\"Deathmatch Foe\"", start.Show(ROOT + "tournamentArenaViewObj/rivalParent"));
 			start.Home();
 		}
 
