@@ -566,6 +566,7 @@ namespace Game.Tests
 			start.Home();
 			start.host.Send(Root + "homePanel", "OnSettingButtonClick", null);
 			OpenSettings();
+			sent = start.requests.FindAll(r => r.StartsWith("POST")).Count;
 			start.host.Send(Root + "settingView", "login", null);
 			Assert.Contains("setting.invalidinput", Confirmation());
 			CloseConfirmation();
