@@ -4,7 +4,7 @@ using PureMVC.Interfaces;
 /**
  * The gacha screen (module_gacha: bodiless from the side bar, it loads the gachas; with the GachaListVO
  * of GachaProxy.GetGacha, it shows them): a box gacha's
- * summon opens its box (BoxGachaMediator), a targetable gacha's target button opens the target
+ * summon opens its box (BoxGachaMediator), another's draws (GachaProxy.DoGacha), a targetable gacha's target button opens the target
  * gacha screen, whose choice comes back with notification_confirm_target_gacha_card.
  */
 public class GachaPanelMediator : GameModuleMediator
@@ -84,6 +84,10 @@ public class GachaPanelMediator : GameModuleMediator
 					reward.finalDeck = item.finalDeck;
 					reward.gachaItem = item;
 					SendNotification(Notifications.SHOW_BOXGACHA_DIALOG, reward);
+				}
+				else
+				{
+					(Facade.RetrieveProxy(GachaProxy.NAME) as GachaProxy).DoGacha(item);
 				}
 				break;
 			case "gacha_target":

@@ -74,6 +74,36 @@ public class GachaProxy : Proxy
 		});
 	}
 
+	/** draws from a gacha (its target card raised): the summary shows the draw, a single card's reveal plays over it */
+	public void DoGacha(GachaItemVO item)
+	{
+		Dictionary<string, string> dic = new Dictionary<string, string>();
+		dic["action"] = "GachaService.doGacha";
+		dic["UDID"] = ApplicationVO.UDID;
+		dic["gachaId"] = item.gachaId;
+		if (item.targetCardVO != null)
+		{
+			dic["targetId"] = item.targetCardVO.id.ToString();
+		}
+		DServerConnection.instance.Post<GachaResultVO>("api/gacha/dogacha.php", dic, delegate(GachaResultVO vo)
+		{
+			if (!vo.success)
+			{
+				return;
+			}
+			DeckItemVO[] cards = vo.drop != null ? vo.drop.cardList : null;
+			isSingleGacha = cards != null && cards.Length == 1;
+			gachaCanRetry = vo.retryInfo != null ? vo.retryInfo.gachaCanRetry : vo.gachaCanRetry;
+			gachaRetryCount = vo.retryInfo != null ? vo.retryInfo.gachaRetryCount : vo.gachaRetryCount;
+			SendNotification("module_gacha_summary", vo);
+			if (isSingleGacha)
+			{
+				lastGachaId = cards[0].id;
+				SendNotification(Notifications.MODULE_GACHA_ANI, lastGachaId.ToString());
+			}
+		});
+	}
+
 	/** draws one card from a box gacha and shows it in the gacha summary */
 	public void DoBoxGacha(string gachaId)
 	{

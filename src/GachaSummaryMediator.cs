@@ -35,6 +35,11 @@ public class GachaSummaryMediator : ModuleMediator
 		return list;
 	}
 
+	public override void OnModuleSwitchedOut()
+	{
+		SendNotification("home_panel_lock", false);
+	}
+
 	public override void OnModuleSwitchedIn()
 	{
 		if (result != null && !string.IsNullOrEmpty(result.gachaBG))
@@ -61,6 +66,8 @@ public class GachaSummaryMediator : ModuleMediator
 				gachaSummaryView.SetContent(result);
 				if (result.loadInfo)
 				{
+					// the home screen takes the new info without taking over the summary
+					SendNotification("home_panel_lock", true);
 					HomeProxy homeProxy = Facade.RetrieveProxy(HomeProxy.NAME) as HomeProxy;
 					homeProxy.loadInfo();
 				}

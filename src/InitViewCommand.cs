@@ -253,6 +253,7 @@ public class InitViewCommand : SimpleCommand
 
         Facade.RegisterMediator(new ScratchCardsMediator(mainContainer.scratchCardsModule));
         Facade.RegisterMediator(new CardsBingoMediator(mainContainer.cardsBingoView));
+        Facade.RegisterMediator(new PaymentPanelMediator(mainContainer.paymentPanel));
         #endregion
 		//Fenverix RandomArena
 		Facade.RegisterMediator(new Fenverix.RandomAreana.RandomArenaMediator());

@@ -188,6 +188,10 @@ public class MainContainer : MonoBehaviour
 	public DonateCardsModule donateView;
 	public ScratchCardsModule scratchCardsModule;
 	public CardsBingoModule cardsBingoView;
+	public PaymentPanelView paymentPanel;
+	public SlotMachineView slotMachineView;
+	public MagicBoatView magicBoatView;
+	public GuessCards.GuessCardsModule guessCardsModule;
 	#endregion
 
 	public static bool ignoreConnecting;
@@ -247,6 +251,24 @@ public class MainContainer : MonoBehaviour
 		// the home screen's settings button and its left button chain (inventory, inbox, gift box, ...)
 		homePanel.gameObject.AddComponent<SettingButtonResponsor>();
 		homePanel.gameObject.AddComponent<HomeButtonChain>();
+		// the slot machine's three reels and its prizes, as its prefab holds them
+		for (int i = 0; i < 3; i++)
+		{
+			slotMachineView.transform.Find("boxItem" + i).GetComponent<BoxItem>();
+		}
+		slotMachineView.transform.Find("prize").GetComponent<PrizeController>();
+		// the magic boat's cards of 2 to 5 stars, as its prefab holds them
+		for (int i = 0; i < 4; i++)
+		{
+			magicBoatView.transTargetView.Find("sigleCard" + i).GetComponent<SigleCard>();
+		}
+		// the guess-cards module's nine cards, as its prefab holds them
+		for (int i = 0; i < 9; i++)
+		{
+			guessCardsModule.transform.Find("card" + i).GetComponent<GuessCards.GuessCardsItem>();
+		}
+		// the store's observer (KPay), as the scene holds it
+		gameObject.AddComponent<StoreKitListener>();
 		// the login form's forgot-password button
 		settingView.BeforeLogin.AddComponent<ForgetPwdNew>();
 		// the guild main screen's prefab holds its main page as a GuildMainPageView
@@ -297,13 +319,20 @@ public class MainContainer : MonoBehaviour
 			cityEventSweepViewObj, cityEventSweepStopViewObj, secretAreaEntranceViewObj, secretAreaMapViewObj, zodiacViewObj, zodiacSealViewObj,
 			dragonNestViewObj, dragonNestResultViewObj, questionView, playerBattleView, auctionView, battleReplayView,
 			wheelWarArchiveView, prayerView, billBoardView, rankRewardPrefab, mazeView, dailyChestView,
-			donateView, scratchCardsModule, cardsBingoView, eventCenterPanel, snowballFightModule,
+			donateView, scratchCardsModule, cardsBingoView, eventCenterPanel, snowballFightModule, paymentPanel,
+			slotMachineView, magicBoatView, guessCardsModule,
 		};
 	}
 
 	void Start()
 	{
 		ApplicationFacade.Instance.Startup(this);
+		// the slot machine and the magic boat register their own mediators when they wake, as the scene's objects do
+		foreach (MonoBehaviour panel in new MonoBehaviour[] { slotMachineView, magicBoatView })
+		{
+			panel.gameObject.SetActive(true);
+			panel.gameObject.SetActive(false);
+		}
 	}
 
 	void onSecondTick()

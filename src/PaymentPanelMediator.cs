@@ -24,6 +24,7 @@ public class PaymentPanelMediator : ModuleMediator,IActionHandler
 	{
 		IList<string> list = base.ListNotificationInterests();
 		list.Add("module_payment");
+		list.Add("payment_manifest");
 		list.Add("payment_update_gems");
 		list.Add(ModuleDefineMsg.PAYMENT_SHOW_CARD);
 		list.Add("paymentShowCouponRewards");
@@ -43,6 +44,11 @@ public class PaymentPanelMediator : ModuleMediator,IActionHandler
 			{
 				innerView.UpdatePrice(list);
 			}
+			break;
+		case "payment_manifest":
+			pvo = notification.Body as PayoutVO;
+			Push();
+			innerView.SetContent(pvo);
 			break;
 		case "payment_update_gems":
 			SoundHelper.PlaySFX("UI/BuyGem1", 1);

@@ -14,16 +14,18 @@ namespace UnityEngine
 		/** How many blank elements a placeholder's array of objects gets, as a prefab's list of items would hold. */
 		public const int PlaceholderArrayLength = 12;
 
-		/** Numbers that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
+		/** Numbers (and flags) that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
 		static readonly Dictionary<string, object> prefabNumbers = new Dictionary<string, object>
 		{
-			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 },
+			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 }, { "UICardPage.enableClickAndDrag", true },
 		};
 
 		/** Arrays of objects that the game's prefabs hold a fixed number of and that its code fills from as many values (type.field): a placeholder of the type gets that many. */
 		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
 		{
 			{ "MagicForestDetailView.m_rewardsItem", 4 },
+			{ "VIPSummon.ItemIcons", 3 }, { "VIPSummon.ItemIcons_Ota", 3 }, { "VIPSummon.ItemIconsLeft", 3 }, { "VIPSummon.ItemIconsLefts_Ota", 3 },
+			{ "VIPSummon.ItemIconsRight", 3 }, { "VIPSummon.ItemIconsRight_Ota", 3 },
 		};
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -440,7 +442,7 @@ namespace UnityEngine
 
 		internal static object Invoke(Component c, string method, object value)
 		{
-			MethodInfo m = Find(c.GetType(), method);
+			MethodInfo m = Find(c.GetType(), method, value != null);
 			if (m == null)
 			{
 				Debug.LogError("No method " + method + " on " + c.GetType().Name);
@@ -464,9 +466,10 @@ namespace UnityEngine
 			}
 		}
 
-		static MethodInfo Find(Type type, string method)
+		/** The method of that name taking at most one argument; of two overloads, the one that takes an argument only when there is one (as Invoke calls the one without). */
+		static MethodInfo Find(Type type, string method, bool withValue = false)
 		{
-			string key = type.FullName + ":" + method;
+			string key = type.FullName + ":" + method + ":" + withValue;
 			MethodInfo m;
 			if (!methods.TryGetValue(key, out m))
 			{
@@ -476,8 +479,12 @@ namespace UnityEngine
 					{
 						if (mi.Name == method && mi.GetParameters().Length <= 1 && !mi.IsGenericMethod)
 						{
-							m = mi;
-							break;
+							m = m ?? mi;
+							if ((mi.GetParameters().Length == 1) == withValue)
+							{
+								m = mi;
+								break;
+							}
 						}
 					}
 				}

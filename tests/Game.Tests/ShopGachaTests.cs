@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 namespace Game.Tests
@@ -6,7 +8,9 @@ namespace Game.Tests
 	[Collection("Start")]
 	public class ShopGachaTests
 	{
+		const string R = "MainContainer/RootPanel/";
 		const string VIP = "MainContainer/RootPanel/vipObj";
+		const string SideBar = "MainContainer/RootPanel/toolBarPanel/train/template(Clone)";
 
 		readonly StartFixture start;
 
@@ -14,6 +18,330 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** Runs the steps while the server stand-in answers the action with this JSON, then puts the answer back. */
+		void Answering(string action, string json, Action steps)
+		{
+			string file = Path.Combine(start.data, action + ".json");
+			string before = File.ReadAllText(file);
+			start.Answer(action, json);
+			try
+			{
+				steps();
+			}
+			finally
+			{
+				File.WriteAllText(file, before);
+			}
+		}
+
+		/** Follows an event centre's link (its "direct"), as a server's event takes the player there. */
+		void FollowEventLink(string direct)
+		{
+			Answering("GameService.getEventCenterInfo", "{\"success\":true,\"action\":\"GameService.getEventCenterInfo\",\"EventItems\":[{\"id\":11,\"name\":\"Go\",\"isAlways\":true,\"direct\":\"" + direct + "\"}]}", () =>
+			{
+				start.host.Send(R + "homePanel", "OnEventCenterClick", null);
+				start.host.Wait(0.5f);
+				start.host.Click(R + "eventCenterPanel/table/eventItemPrefab(Clone)");
+				start.host.Click(R + "eventCenterPanel/goNow");
+				start.host.Wait(1f);
+			});
+		}
+
+		void OpenShop()
+		{
+			start.Home();
+			start.host.Click(SideBar + "[8]");
+			start.host.Wait(4f);
+		}
+
+		[Fact]
+		public void ShopListsItsItemsWithPriceAndLimitAndBuysOne()
+		{
+			OpenShop();
+			Assert.Contains("from=1", start.Sent("ItemService.getItems"));
+			string items = start.Show(R + "shopPanel/dragPanel_0");
+			Assert.Contains("lb_price label=\"10\"", items);
+			Assert.Contains("lab_purchaselimit label=\"@_item.purchase.restriction (4)\"", items);
+			start.host.Send(R + "shopPanel/dragPanel_0/itemPrefab(Clone)[0]", "Buy", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("itemId=11&itemCount=1&shopIndex=0", start.Sent("ItemService.buyItem"));
+			Assert.Contains("desc label=\"@_item.buysuccess\"", start.Show(R + "confirmDialogPanel"));
+			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+			start.Home();
+		}
+
+		[Fact]
+		public void ShopExchangeTabsShowTheTokenPricesAndTheCards()
+		{
+			OpenShop();
+			start.host.Send(R + "shopPanel", "OnTabExchangeCheck", "true");
+			start.host.Wait(1f);
+			Assert.Contains("lb_price label=\"2\"", start.Show(R + "shopPanel/dragPanel_1"));
+			start.host.Send(R + "shopPanel", "OnTabCardCheck", "true");
+			start.host.Wait(1f);
+			Assert.Contains("lab_price label=\"5 / 3\"", start.Show(R + "shopPanel/exchangeShopTable"));
+			start.Home();
+		}
+
+		[Fact]
+		public void TooFewGemsOpenThePaymentScreenAndTheStoreRefusesThePurchase()
+		{
+			PrivetorLab.KPay.KPayProduct product = new PrivetorLab.KPay.KPayProduct { productIdentifier = "com.privetor.cncardgame.tier5", formattedPrice = "$4.99" };
+			PrivetorLab.KPay.KPayMgr.StoreProducts.Add(product);
+			try
+			{
+				OpenShop();
+				start.host.Send(R + "shopPanel/dragPanel_0/itemPrefab(Clone)[1]", "Buy", null);
+				start.host.Wait(0.5f);
+				Assert.Contains("source=module_shop", start.Sent("PayService.payouts"));
+				string shown = start.Show(R + "paymentPanel");
+				Assert.Contains("gems label=\"1100\"", shown);
+				Assert.Contains("cost label=\"$4.99\"", shown);
+				start.host.Send(R + "paymentPanel", "OnBuyClick", null);
+				start.host.Wait(0.5f);
+				Assert.False(MainContainer._instance.connecting.activeSelf);
+				Assert.Equal(100, PlayerInfoProxy.GetPlayerInfo().gems);
+			}
+			finally
+			{
+				PrivetorLab.KPay.KPayMgr.StoreProducts.Remove(product);
+				start.Home();
+			}
+		}
+
+		[Fact]
+		public void GachaDrawShowsTheCardsAndRevealsASingleOne()
+		{
+			start.Home();
+			start.host.Click(SideBar + "[7]");
+			start.host.Wait(0.5f);
+			start.host.Click(R + "gachaPanel/nextButton");
+			start.host.Click(R + "gachaPanel/summonButton");
+			start.host.Wait(0.5f);
+			Assert.Contains("gachaId=102", start.Sent("GachaService.doGacha"));
+			Assert.True(MainContainer._instance.gachaAniPanel.gameObject.activeInHierarchy);
+			start.host.Click(R + "gachaAniPanel");
+			Assert.Contains("nameLabel label=\"@_card.name.21\"", start.Show(R + "gachaSummary"));
+			start.Home();
+		}
+
+		[Fact]
+		public void BoxGachaShowsItsCardsAndDrawsOne()
+		{
+			start.Home();
+			start.host.Click(SideBar + "[7]");
+			start.host.Wait(0.5f);
+			start.host.Click(R + "gachaPanel/summonButton");
+			start.host.Wait(0.5f);
+			string box = start.Show(R + "boxGachaDialog");
+			Assert.Contains("leftCardLabel label=\"@_boxgacha.gacha.remaining (2)\"", box);
+			Assert.Contains("lb_name label=\"@_card.name.21\"", box);
+			start.host.Click(R + "boxGachaDialog/btnSummon");
+			start.host.Wait(0.5f);
+			Assert.Contains("gachaId=101", start.Sent("GachaService.doBoxGacha"));
+			Assert.Contains("titleLabel label=\"Box gacha\"", start.Show(R + "gachaSummary"));
+			start.Home();
+		}
+
+		[Fact]
+		public void BoxGachaRefillIsConfirmedAndShowsTheFullBox()
+		{
+			start.Home();
+			start.host.Click(SideBar + "[7]");
+			start.host.Wait(0.5f);
+			start.host.Click(R + "gachaPanel/summonButton");
+			start.host.Wait(0.5f);
+			start.host.Click(SideBar + "[0]");
+			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("gachaId=101", start.Sent("GachaService.resetBoxGacha"));
+			Assert.Contains("@_card.name.22", start.Show(R + "boxGachaDialog"));
+			start.Home();
+		}
+
+		[Fact]
+		public void AuctionShowsItsCardsAndABidComesBackOnTheCard()
+		{
+			start.Home();
+			start.host.Send(R + "homePanel", "OnAuctionClick", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("lb_name label=\"@_card.name.22\"", start.Show(R + "auctionView"));
+			start.host.Click(R + "auctionView/prefabCardPage(Clone)/dragPage/New Game Object/itemPrefab(Clone)[0]");
+			start.host.Wait(1f);
+			Assert.Contains("id=1", start.Sent("AuctionService.getAuctionCard"));
+			start.host.Input(R + "auctionView/bidView/inputGems", "70");
+			start.host.Click(R + "auctionView/bidView/buttonBid");
+			start.host.Wait(0.5f);
+			Assert.Contains("id=1&gems=70", start.Sent("AuctionService.bid"));
+			Assert.Contains("labelMyBids label=\"70\"", start.Show(R + "auctionView/bidView"));
+			start.Home();
+		}
+
+		[Fact]
+		public void AuctionTotalBidsRewardIsClaimed()
+		{
+			start.Home();
+			start.host.Send(R + "homePanel", "OnAuctionClick", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("labelProgress label=\"@_auction.totalbids1/5\"", start.Show(R + "auctionView"));
+			start.host.Send(R + "auctionView", "OnClickClaim", null);
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("AuctionService.claimReward"));
+			Assert.Contains("labelClaim label=\"@_dailyquest.main.claimed\"", start.Show(R + "auctionView"));
+			start.Home();
+		}
+
+		[Fact]
+		public void SlotMachineSpinStopsOnThePrizeAndShowsTheWin()
+		{
+			start.Home();
+			LoadInfoVO info = ((HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy")).loadInfoVO;
+			info.slotMachineCountDown = 86400;
+			try
+			{
+				start.host.Send(R + "homePanel", "OnSlotMachineClick", null);
+				start.host.Wait(0.5f);
+				Assert.Contains("lab_normalJeton label=\"20\"", start.Show(R + "slotMachineView"));
+				start.host.Click(R + "slotMachineView/rocker");
+				start.host.Wait(3f);
+				Assert.Contains("cost=1", start.Sent("SlotMachineService.getLottery"));
+				string shown = start.Show(R + "slotMachineView");
+				Assert.Contains("lab_lastWinCount label=\"3\"", shown);
+				Assert.Contains("cells0 sprite=gem", shown);
+			}
+			finally
+			{
+				info.slotMachineCountDown = 0;
+				start.Home();
+			}
+		}
+
+		[Fact]
+		public void MagicBoatFromAnEventLinkCollectsAFinishedFusion()
+		{
+			start.Home();
+			FollowEventLink("module_magicboat");
+			Assert.NotNull(start.Sent("CardService.enterFuseCards"));
+			start.host.Click(R + "magicBoatView/transTargetView/sigleCard2");
+			start.host.Wait(0.5f);
+			Assert.Contains("star=4", start.Sent("CardService.getFuseCard"));
+			Assert.Contains("nameLabel label=\"@_card.name.22\"", start.Show(R + "gachaSummary"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ScratchCardFromAnEventLinkScratchesACellForItsDrop()
+		{
+			start.Home();
+			FollowEventLink("sctch_cards__get_info");
+			Assert.Contains("lab_cardsCount label=\"@_cardscratch.hint.cardsleft (2)\"", start.Show(R + "scratchCardsModule"));
+			start.host.Click(R + "scratchCardsModule/go_cellContainer/go_cellPrefab(Clone)[0]");
+			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("target=0", start.Sent("ScratchCardsService.scratch"));
+			Assert.Contains("number label=\"x2\"", start.Show(R + "scratchCardsModule"));
+			start.Home();
+		}
+
+		[Fact]
+		public void AlchemyFromAnEventLinkComposesAFormulaAndShowsTheReward()
+		{
+			start.Home();
+			FollowEventLink("module_alchemy_enter");
+			Assert.NotNull(start.Sent("MagicCabinService.magicCabinInfo"));
+			start.host.Send(R + "alchemymediator/FormulaList/Content/Container/formularPrefab(Clone)", "OnClickCompose", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("magicCabinId=1", start.Sent("MagicCabinService.magicCabinItem"));
+			Assert.Contains("anniversaryGiftPrefab(Clone)", start.Show("MainContainer/RootPanel"));
+			start.Home();
+		}
+
+		[Fact]
+		public void GamblingShopFromAnEventLinkSellsALotForItsCard()
+		{
+			start.Home();
+			FollowEventLink("module_gambling_shop");
+			Assert.Contains("priceLabel label=\"60 gems\"", start.Show(R + "gamblingShopObj"));
+			start.host.Click(R + "gamblingShopObj/grid/itemPrefab(Clone)[0]/buyButton");
+			start.host.Wait(0.5f);
+			Assert.Contains("id=1", start.Sent("PirateboatService.buy"));
+			Assert.Contains("lb_name label=\"@_card.name.21\"", start.Show(R + "getNewCardPanel"));
+			start.Home();
+		}
+
+		[Fact]
+		public void GuessCardsFromAnEventLinkFlipsTheGuessedCard()
+		{
+			start.Home();
+			FollowEventLink("guesscardsmediatorenter");
+			Assert.Contains("lab_cost label=\"@_logingame.hint.summonstone (1)\"", start.Show(R + "guessCardsModule"));
+			start.host.Click(R + "guessCardsModule/card4");
+			start.host.Wait(1f);
+			Assert.Contains("target=4", start.Sent("GuessCardsService.claim"));
+			Assert.Contains("lab_count label=\"2\"", start.Show(R + "guessCardsModule/card4"));
+			start.Home();
+		}
+
+		[Fact]
+		public void VIPPrivilegeButtonShowsThePrivilegesOfEachLevel()
+		{
+			start.Home();
+			start.host.Send(R + "homePanel", "onVIPClick", null);
+			start.host.Click(VIP + "/PrivilegeButton");
+			start.host.Wait(0.5f);
+			string table = start.Show(R + "VIPPrivileges(Clone)/table");
+			Assert.Contains("cellLabelTemplate(Clone) label=\"@_vip.privilege.weeklygift\"", table);
+			Assert.Contains("cellSpriteTemplate(Clone) sprite=vip_yes", table);
+			start.Home();
+		}
+
+		[Fact]
+		public void VIPSummonDialRevealsTheDrawnCard()
+		{
+			start.Home();
+			start.host.Send(R + "homePanel", "onVIPClick", null);
+			start.host.Click(VIP + "/TabsContainer/Gacha");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("GachaService.enterVipSummon"));
+			start.host.Click(VIP + "/TabsContainer/Gacha/summonView/SummonBtn");
+			start.host.Click(R + "vipSummonDialPanel");
+			start.host.Wait(12f);
+			Assert.Contains("gachaId=201", start.Sent("GachaService.doVipSummon"));
+			Assert.Contains("lb_name label=\"@_card.name.21\"", start.Show(R + "vipSummonDialPanel/cardHolder"));
+			start.Home();
+		}
+
+		[Fact]
+		public void VIPExchangeGivesItsCard()
+		{
+			start.Home();
+			start.host.Send(R + "homePanel", "onVIPClick", null);
+			start.host.Click(VIP + "/TabsContainer/Gacha");
+			start.host.Wait(0.5f);
+			Assert.Contains("qnyLabel label=\"[00FF00]2/2\"", start.Show(VIP + "/TabsContainer/Gacha/exchangeView"));
+			start.host.Click(VIP + "/TabsContainer/Gacha/exchangeView/ExchangeBtn");
+			start.host.Wait(0.5f);
+			Assert.Contains("exchangeId=3", start.Sent("GachaService.vipExchange"));
+			Assert.Contains("lb_name label=\"@_card.name.22\"", start.Show(R + "vipGetNewCardPanel/cardHolder"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ShopPricesReadTheCostStringAndTakeOffARunningDiscount()
+		{
+			ItemCost gems = ItemCost.Parse("gems:100");
+			Assert.True(gems.IsCostTagPayment());
+			Assert.Equal(100, gems.costCount);
+			ItemCost token = ItemCost.Parse("item:10037:3");
+			Assert.Equal(ItemCostType.Item, token.type);
+			Assert.Equal("item:10037", token.GetResourceName());
+			Assert.Null(ItemCost.Parse(""));
+			ItemVO item = new ItemVO { normalCost = "gems:100", discount = 30, discountEnd = ApplicationProxy.GameTime + 60 };
+			Assert.Equal(70, item.GetPriceSale());
+			item.discountEnd = ApplicationProxy.GameTime - 1;
+			Assert.Equal(100, item.GetPriceSale());
 		}
 
 		[Fact]
