@@ -14,10 +14,10 @@ namespace UnityEngine
 		/** How many blank elements a placeholder's array of objects gets, as a prefab's list of items would hold. */
 		public const int PlaceholderArrayLength = 12;
 
-		/** Numbers that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
+		/** Numbers (and flags) that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
 		static readonly Dictionary<string, object> prefabNumbers = new Dictionary<string, object>
 		{
-			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 },
+			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 }, { "UICardPage.enableClickAndDrag", true },
 		};
 
 		/** Arrays that the game's prefabs hold a fixed number of and that its code fills from (or reads by) as many values (type.field): a placeholder of the type gets that many. */
@@ -26,6 +26,8 @@ namespace UnityEngine
 			{ "MagicForestDetailView.m_rewardsItem", 4 }, { "DataForm.ColumnsWidths", 5 },
 			// the wheel-war preview's 36 cards, 4 a grid
 			{ "DeckWheelWarPreview.cardGrids", 9 },
+			{ "VIPSummon.ItemIcons", 3 }, { "VIPSummon.ItemIcons_Ota", 3 }, { "VIPSummon.ItemIconsLeft", 3 }, { "VIPSummon.ItemIconsLefts_Ota", 3 },
+			{ "VIPSummon.ItemIconsRight", 3 }, { "VIPSummon.ItemIconsRight_Ota", 3 },
 		};
 
 		/** Abstract component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field): that kind. */
@@ -472,7 +474,7 @@ namespace UnityEngine
 
 		internal static object Invoke(Component c, string method, object value)
 		{
-			MethodInfo m = Find(c.GetType(), method);
+			MethodInfo m = Find(c.GetType(), method, value != null);
 			if (m == null)
 			{
 				Debug.LogError("No method " + method + " on " + c.GetType().Name);
@@ -496,9 +498,10 @@ namespace UnityEngine
 			}
 		}
 
-		static MethodInfo Find(Type type, string method)
+		/** The method of that name taking at most one argument; of two overloads, the one that takes an argument only when there is one (as Invoke calls the one without). */
+		static MethodInfo Find(Type type, string method, bool withValue = false)
 		{
-			string key = type.FullName + ":" + method;
+			string key = type.FullName + ":" + method + ":" + withValue;
 			MethodInfo m;
 			if (!methods.TryGetValue(key, out m))
 			{
@@ -508,8 +511,12 @@ namespace UnityEngine
 					{
 						if (mi.Name == method && mi.GetParameters().Length <= 1 && !mi.IsGenericMethod)
 						{
-							m = mi;
-							break;
+							m = m ?? mi;
+							if ((mi.GetParameters().Length == 1) == withValue)
+							{
+								m = mi;
+								break;
+							}
 						}
 					}
 				}
