@@ -111,8 +111,9 @@ public class CardsBingoModule : MonoBehaviour
 		{
 			return;
 		}
-		captureView.SetContent(curCell.CellData.id, captureVO);
+		// shown first: its card page fills only while active
 		ShowView(ViewType.Capture);
+		captureView.SetContent(curCell.CellData.id, captureVO);
 	}
 
 	public void SetRewardView(CardsBingoVO.CardsBingoRewardsInfoVO rewardsVO)

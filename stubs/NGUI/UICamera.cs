@@ -132,6 +132,79 @@ public class UICamera : MonoBehaviour
 		currentTouchID = -100;
 	}
 
+	/** The camera that touches are seen through: the first event system's, or (a placeholder scene has none) a blank orthographic one. */
+	static Camera TouchCamera()
+	{
+		if (mainCamera != null)
+		{
+			return mainCamera;
+		}
+		if (blankCamera == null)
+		{
+			// pixel-perfect, as NGUI's UIRoot makes it: a world unit is a pixel
+			blankCamera = new GameObject("UICamera").AddComponent<Camera>();
+			blankCamera.orthographicSize = Screen.height / 2f;
+		}
+		return blankCamera;
+	}
+
+	static Camera blankCamera;
+
+	/** Drags an object onto a target as a touch would: press, moves (OnDrag) of a slow drag that carry it from its place on screen to the target's, release, then OnDrop(the object) on the target; step runs a frame after the press and after the moves. A move shorter than a drag goes out and back. */
+	public static void Drag(GameObject go, GameObject target, System.Action step)
+	{
+		if (go == null || !go.activeInHierarchy)
+		{
+			return;
+		}
+		MouseOrTouch touch = GetTouch(-1);
+		currentTouchID = -1;
+		currentTouch = touch;
+		current = list.Count > 0 ? list[0] : null;
+		currentCamera = TouchCamera();
+		touch.current = go;
+		touch.pressed = go;
+		touch.clickNotification = ClickNotification.None;
+		hoveredObject = go;
+		Notify(go, "OnPress", true);
+		selectedObject = go;
+		step();
+
+		Vector3 from = currentCamera.WorldToScreenPoint(go.transform.position);
+		Vector3 to = currentCamera.WorldToScreenPoint(target.transform.position);
+		Vector2 way = new Vector2(to.x - from.x, to.y - from.y);
+		List<Vector2> moves = new List<Vector2>();
+		if (way.magnitude < 40f)
+		{
+			moves.Add(new Vector2(-40f, 0f));
+			way += new Vector2(40f, 0f);
+		}
+		int count = Mathf.Max(1, Mathf.CeilToInt(way.magnitude / 20f));
+		for (int i = 0; i < count; i++)
+		{
+			moves.Add(way / count);
+		}
+		foreach (Vector2 move in moves)
+		{
+			touch.delta = move;
+			touch.pos += move;
+			Notify(go, "OnDrag", move);
+		}
+		step();
+
+		touch.current = target;
+		hoveredObject = target;
+		currentTouch = touch;
+		Notify(go, "OnPress", false);
+		if (target != go)
+		{
+			Notify(target, "OnDrop", go);
+		}
+		touch.pressed = null;
+		currentTouch = null;
+		currentTouchID = -100;
+	}
+
 	void OnEnable()
 	{
 		list.Add(this);

@@ -174,9 +174,18 @@ namespace Player
 			Wait(0f);
 		}
 
+		/** Drags the object at the path onto the target's, as NGUI delivers a drag and drop (see UICamera.Drag), frames running as the touch moves. */
+		public void Drag(string path, string target)
+		{
+			UICamera.Drag(Find(path), Find(target), () => Engine.Step(FRAME));
+			Wait(0f);
+		}
+
+		/** SendMessage with the argument; an argument that is the path of an active object passes that object, as a UIButtonMessage passes its own. */
 		public void Send(string path, string method, string arg)
 		{
-			Find(path).SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
+			object value = arg != null && arg.Contains("/") && GameObject.Find(arg) != null ? (object)GameObject.Find(arg) : arg;
+			Find(path).SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
 			Wait(0f);
 		}
 

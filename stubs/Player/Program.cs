@@ -30,11 +30,12 @@ namespace Player
 					{
 						switch (words[0])
 						{
-							case "click": host.Click(words[1]); break;
+							case "click": host.Click(words.Length > 2 ? words[1] + " " + words[2] : words[1]); break;
 							case "send": host.Send(words[1], words[2].Split(' ')[0], words[2].Contains(" ") ? words[2].Substring(words[2].IndexOf(' ') + 1) : null); break;
+							case "drag": host.Drag((words[1] + " " + words[2].Substring(0, words[2].LastIndexOf(' ') + 1)).Trim(), words[2].Substring(words[2].LastIndexOf(' ') + 1)); break;
 							case "input": host.Input(words[1], words.Length > 2 ? words[2] : ""); break;
 							case "wait": host.Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-							case "show": Console.Write(host.Show(words.Length > 1 ? words[1] : null)); break;
+							case "show": Console.Write(host.Show(words.Length > 2 ? words[1] + " " + words[2] : words.Length > 1 ? words[1] : null)); break;
 							case "quit": return 0;
 							default: Console.Error.WriteLine("unknown command: " + words[0]); break;
 						}

@@ -66,7 +66,7 @@ namespace Game.Tests
 			start.Home();
 		}
 
-		[Fact(Skip = "the combo icons stay hidden once every area's screens are in: to be found in the cards issue")]
+		[Fact]
 		public void CardBrowserShowsATappedCardAndJumpsToAComboPartner()
 		{
 			OpenDeckManager();
@@ -76,6 +76,8 @@ namespace Game.Tests
 			Press(Browser + "/comboList0");
 			Press(Browser + "/comboCards1");
 			Assert.Contains("label=\"Ice Archer\"", start.Show(Browser + "/lb_name"));
+			// the card takes a tap once the combo icons have flown in
+			start.host.Wait(3f);
 			Press(Browser + "/go_leftPanel/cardPrefab(Clone)");
 			Assert.Contains("lb_name label=\"Ice Archer\"", start.Show("MainContainer/RootPanel/cardDetailPanel"));
 			start.Home();
@@ -155,6 +157,141 @@ namespace Game.Tests
 		{
 			OpenUpgrade(7);
 			Assert.Contains("lb_name label=\"Slime\"", start.Show("MainContainer/RootPanel/sellCardView"));
+			start.Home();
+		}
+
+		/** The cards of a screen's card page (UICardPage). */
+		static string Cards(string page)
+		{
+			return "MainContainer/RootPanel/" + page + "/dragPage/New Game Object/itemPrefab(Clone)";
+		}
+
+		[Fact]
+		public void EnhanceFeedsTheTappedCardsToTheCardDraggedIn()
+		{
+			const string Enhance = "MainContainer/RootPanel/EnhanceViewObj";
+			OpenUpgrade(0);
+			// the first card dragged in is the one to enhance; a card tapped then feeds it
+			start.host.Drag(Cards("EnhanceViewObj/picker") + "[3]", Enhance + "/BaseCard");
+			Press(Cards("EnhanceViewObj/picker") + "[3]");
+			Press(Enhance + "/EnhanceTrigger");
+			Assert.Contains("enhanced=103&enhancer=105", start.Sent("CardService.enhanceCard"));
+			Assert.Contains("lb_level label=\"4\"", start.Show("MainContainer/RootPanel/cardMergeResultPanel"));
+			start.Home();
+		}
+
+		[Fact]
+		public void EvolveSendsTheTwoCardsDraggedInAndAnimatesTheNewCard()
+		{
+			const string Evolve = "MainContainer/RootPanel/CardEvolveView";
+			OpenUpgrade(4);
+			start.host.Drag(Evolve + "/cardPickerPrefab(Clone)/grid/0002", Evolve + "/ec_far");
+			start.host.Drag(Evolve + "/cardPickerPrefab(Clone)/grid/0001", Evolve + "/ec_mom");
+			Assert.Contains("label=\"250\"", start.Show(Evolve + "/l_cost"));
+			Press(Bar + "[0]");
+			Assert.Contains("father=105&mother=106", start.Sent("CardService.evolve"));
+			Assert.Contains("lb_name label=\"Fire Knight+\"", start.Show("MainContainer/RootPanel/upgradeCardAnimPanel/cardHolder2"));
+			start.Home();
+		}
+
+		[Fact]
+		public void SpeedUpSendsTheCardDraggedIn()
+		{
+			const string Embed = "MainContainer/RootPanel/cardEmbedView";
+			OpenUpgrade(5);
+			start.host.Drag(Cards("cardEmbedView/prefabCardPage(Clone)") + "[1]", Embed + "/colliderDetect");
+			start.host.Send(Embed, "OnButtonEmbedClicked", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("tarCardGid=102", start.Sent("CardService.speedUpCard"));
+			Assert.Contains("lb_hp label=\"121\"", start.Show("MainContainer/RootPanel/upgradeCardAnimPanel/cardHolder2"));
+			start.Home();
+		}
+
+		[Fact]
+		public void DecomposeShowsTheDropsOfTheCardDraggedInAndSacrificesIt()
+		{
+			const string Decompose = "MainContainer/RootPanel/cardDecomposeView";
+			OpenUpgrade(6);
+			start.host.Drag(Cards("cardDecomposeView/prefabCardPage(Clone)") + "[1]", Decompose + "/colliderDetect");
+			Assert.Contains("labelDecomposeCount label=\"501\"", start.Show(Decompose));
+			// the decompose tab's button, then the warning's OK
+			start.host.Send(Decompose, "OnClickDecompose", Decompose + "/buttonDecompose");
+			start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("tarCardGid=104", start.Sent("CardDecompositionService.sacrifice"));
+			Assert.Contains("lab_DecomposeLeftTimes label=\"@_cardsacrifice.tips.1 (2)\"", start.Show(Decompose));
+			start.Home();
+		}
+
+		[Fact]
+		public void SellSendsTheCardsDraggedIn()
+		{
+			OpenUpgrade(7);
+			start.host.Drag(Cards("sellCardView/cardPagePrefab(Clone)") + "[0]", "MainContainer/RootPanel/sellCardView/detectionAreaCollider");
+			Press(Bar + "[0]");
+			Assert.Contains("cards=105", start.Sent("CardService.sellCards"));
+			Assert.Contains("@_upgrade.sell.succeed", start.Show("MainContainer/RootPanel/confirmDialogPanel/desc"));
+			start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);
+			start.Home();
+		}
+
+		/** The event centre, opened by the home screen's banner with the events of the album overlay, goes to the event at the index. */
+		void GoToAlbumEvent(int index)
+		{
+			string file = System.IO.Path.Combine(start.data, "GameService.getEventCenterInfo.json");
+			string before = System.IO.File.ReadAllText(file);
+			start.Answer("GameService.getEventCenterInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "overlays", "album", "GameService.getEventCenterInfo.json")));
+			try
+			{
+				start.Home();
+				start.host.Send("MainContainer/RootPanel/homePanel", "OnEventCenterClick", null);
+				start.host.Wait(0.5f);
+			}
+			finally
+			{
+				System.IO.File.WriteAllText(file, before);
+			}
+			Press("MainContainer/RootPanel/eventCenterPanel/table/eventItemPrefab(Clone)[" + index + "]");
+			Press("MainContainer/RootPanel/eventCenterPanel/goNow");
+		}
+
+		[Fact]
+		public void DonationOpensFromItsEventAndDonatesToAStartedCard()
+		{
+			const string Donate = "MainContainer/RootPanel/donateView/cardItems0";
+			GoToAlbumEvent(0);
+			Assert.Contains("lab_nonateTimes label=\"1 / 3\"", start.Show(Donate));
+			Press(Donate + "/go_donateBtn");
+			Assert.Contains("cardId=1", start.Sent("DonateCardsService.donate"));
+			Assert.Contains("lab_nonateTimes label=\"2 / 3\"", start.Show(Donate));
+			start.Home();
+		}
+
+		[Fact]
+		public void BingoGivesTheCardDraggedInToTheTappedCell()
+		{
+			const string Bingo = "MainContainer/RootPanel/cardsBingoView";
+			GoToAlbumEvent(1);
+			Press(Bingo + "/cellItems0");
+			Assert.NotNull(start.Sent("CardsBingoService.getCaptureInfo"));
+			start.host.Drag(Cards("cardsBingoView/captureView/cardPagePrefab(Clone)"), Bingo + "/captureView/chooseBox");
+			start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);
+			Assert.Contains("pos=0&gid=102", start.Sent("CardsBingoService.capture"));
+			// the capture made a reward to claim
+			Assert.Contains("@_cards_bingo_mediator_claim_reward", start.Show(Bar + "[1]"));
+			start.Home();
+		}
+
+		[Fact]
+		public void GvgStrongholdPartyOpensInTheDeckManager()
+		{
+			start.Home();
+			// the stronghold list, as the guild page's enter button opens it while the guild prepares
+			NewGvGProxy.Instance.RequestOwnBuildingInfo();
+			start.host.Wait(1f);
+			Press("MainContainer/RootPanel/buildingOwnViewObj/grid/building_201/button");
+			Assert.Contains("buildingId=201", start.Sent("GVGService.getMyDeployedParty"));
+			Assert.True(MainContainer._instance.deckManagerPanel.gameObject.activeInHierarchy);
 			start.Home();
 		}
 
