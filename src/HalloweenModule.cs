@@ -3,7 +3,7 @@ using HalloweenData;
 
 /**
  * The Halloween pumpkin on the home panel. SetContent(null) asks HalloweenProxy for the next pumpkin,
- * which the proxy hands back through SetContent.
+ * which the proxy hands back through SetContent; a tap claims the pumpkin's reward.
  */
 public class HalloweenModule : MonoBehaviour
 {
@@ -20,6 +20,15 @@ public class HalloweenModule : MonoBehaviour
 				proxy.View = this;
 				proxy.GetNextItem();
 			}
+		}
+	}
+
+	/** A tap on the pumpkin claims its reward. */
+	void OnClick()
+	{
+		if (item != null)
+		{
+			(ApplicationFacade.Instance.RetrieveProxy(HalloweenProxy.NAME) as HalloweenProxy).ClaimReward(item.id);
 		}
 	}
 }

@@ -90,6 +90,12 @@ public class UICamera : MonoBehaviour
 	{
 		if (go != null && go.activeInHierarchy)
 		{
+			if (funcName == "OnInput" && go.placeholderDepth >= 0 && go.GetComponents<UIInput>().Length == 0 && go.GetComponents<UILabel>().Length > 0)
+			{
+				// a placeholder's label shows what the prefab's input holds: typed text goes to that input
+				go.AddComponent<UIInput>();
+				go.SendMessage("OnSelect", selected == go, SendMessageOptions.DontRequireReceiver);
+			}
 			go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 		}
 	}

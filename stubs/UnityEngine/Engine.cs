@@ -14,16 +14,20 @@ namespace UnityEngine
 		/** How many blank elements a placeholder's array of objects gets, as a prefab's list of items would hold. */
 		public const int PlaceholderArrayLength = 12;
 
-		/** Numbers that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
+		/** Numbers (and names) that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
 		static readonly Dictionary<string, object> prefabNumbers = new Dictionary<string, object>
 		{
 			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 },
+			{ "FestivalGroup.count", 3 }, { "FestivalItem.notification", "module_christmas_flip_req" },
 		};
+
+		/** Components that the game's prefabs hold on a child of the object that looks for them in its children (and that a blank one on the object itself would stand in for wrongly). */
+		internal static readonly HashSet<string> prefabChildren = new HashSet<string> { "QuestAutoExploreRewardManager" };
 
 		/** Arrays of objects that the game's prefabs hold a fixed number of and that its code fills from as many values (type.field): a placeholder of the type gets that many. */
 		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
 		{
-			{ "MagicForestDetailView.m_rewardsItem", 4 },
+			{ "MagicForestDetailView.m_rewardsItem", 4 }, { "QuestAutoExploreModule.roundButtons", 3 },
 		};
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -232,10 +236,10 @@ namespace UnityEngine
 			Fill(c, c.GetType(), c.transform, c.gameObject.isAsset, depth);
 		}
 
-		/** The component type a prefab would hold for a field (or object) of this type: the type itself; for an abstract one, the subclass named like the field, else (with any) for a stand-in type (an NGUI tween) its first concrete kind by name, for one of the game's the subclass named most like the type; null when none. */
-		internal static Type Concrete(Type type, string field = null, bool any = true)
+		/** The component type a prefab would hold for a field (or object) of this type: the type itself, or for a base class of the game's named so (…Base…) in a field of its family's class, the subclass named more like that class (PVPRewardDialog's PVPBaseItem a PVPRewardItem); for an abstract one, the subclass named like the field, else (with any) for a stand-in type (an NGUI tween) its first concrete kind by name, for one of the game's the subclass named most like the type; null when none. */
+		internal static Type Concrete(Type type, string field = null, bool any = true, Type owner = null)
 		{
-			if (!type.IsAbstract || !typeof(Component).IsAssignableFrom(type))
+			if (!typeof(Component).IsAssignableFrom(type) || (!type.IsAbstract && (owner == null || !type.Name.Contains("Base") || type.Name[0] != owner.Name[0] || type.Assembly == typeof(Engine).Assembly)))
 			{
 				return type;
 			}
@@ -245,6 +249,10 @@ namespace UnityEngine
 				subs = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
 					.Where(x => !x.IsAbstract && !x.IsGenericTypeDefinition && type.IsAssignableFrom(x)).OrderBy(x => x.Name, StringComparer.Ordinal).ToArray();
 				concretes[type] = subs;
+			}
+			if (!type.IsAbstract)
+			{
+				return subs.OrderByDescending(x => x.Name.TakeWhile((ch, i) => i < owner.Name.Length && owner.Name[i] == ch).Count()).ThenBy(x => x != type).First();
 			}
 			if (field != null)
 			{
@@ -290,7 +298,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					object number;
-					if (prefabNumbers.TryGetValue(t.Name + "." + f.Name, out number) && Equals(f.GetValue(target), Activator.CreateInstance(f.FieldType)))
+					if (prefabNumbers.TryGetValue(t.Name + "." + f.Name, out number) && Equals(f.GetValue(target), f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null))
 					{
 						f.SetValue(target, number);
 					}
@@ -298,7 +306,7 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					Type ft = Concrete(f.FieldType, f.Name) ?? f.FieldType;
+					Type ft = Concrete(f.FieldType, f.Name, true, t) ?? f.FieldType;
 					object had = f.GetValue(target);
 					if (had is Array && depth < PlaceholderDepth && (ft.GetElementType() == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft.GetElementType()) && Concrete(ft.GetElementType()) != null))
 						&& ((Array)had).Length > 0 && Array.TrueForAll((object[])had, e => e == null))

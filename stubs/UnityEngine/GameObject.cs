@@ -12,6 +12,8 @@ namespace UnityEngine
 		internal bool isAsset;
 		internal bool rerooted;
 		internal int placeholderDepth = -1;
+		/** A placeholder that the game instantiated: it stands for a prefab asset, which no scene search finds. */
+		internal bool copied;
 		bool m_active = true;
 		Transform m_transform;
 
@@ -225,6 +227,15 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type, bool includeInactive = false)
 		{
 			Component[] all = GetComponentsInChildren(type, includeInactive);
+			if (all.Length == 0 && placeholderDepth >= 0 && Engine.prefabChildren.Contains(type.Name))
+			{
+				// a prefab holds it on a child of its own
+				Transform child = transform.Find(type.Name);
+				if (child != null)
+				{
+					return child.gameObject.GetComponent(type);
+				}
+			}
 			return all.Length > 0 ? all[0] : GetComponent(type);
 		}
 

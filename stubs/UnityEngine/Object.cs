@@ -131,7 +131,15 @@ namespace UnityEngine
 				}
 				foreach (Component c in root.GetComponentsInChildren(type, false))
 				{
-					found.Add(c);
+					Transform t = c.transform;
+					while (t != null && !t.gameObject.copied)
+					{
+						t = t.parent;
+					}
+					if (t == null)
+					{
+						found.Add(c);
+					}
 				}
 				if (type == typeof(GameObject))
 				{
@@ -197,6 +205,7 @@ namespace UnityEngine
 				return plain;
 			}
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+			source.copied = source.placeholderDepth >= 0;
 			GameObject copy = source.CloneTree(map, parent);
 			copy.name = source.name + "(Clone)";
 			foreach (Object o in map.Values)

@@ -173,6 +173,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CityEventRankRewardsListTheirTiers()
+		{
+			OpenQuestMap();
+			Click("questPanel/mapGrid/mapItemPrefab(Clone)[2]");
+			Click("questPanel/rankRewardsButton");
+			Assert.Contains("eventId=3", start.Sent("CityEventService.getRankRewards"));
+			string shown = Show("questPanel/rewardDialog");
+			Assert.Contains("lb_rankTip label=\"@_arena.rankreq (4, 10)\"", shown);
+			Assert.Contains("l_num label=\"x2000\"", shown);
+			Send("questPanel/rewardDialog", "onCloseClick");
+			start.Home();
+		}
+
+		[Fact]
+		public void AutoExploreRunsAPlanPreviewsItsRewardsAndStops()
+		{
+			const string M = "QuestAutoExploreModule(Clone)/";
+			OpenQuestMap();
+			Click("toolBarPanel/train/template(Clone)[0]");
+			Assert.Contains("lb_name label=\"Deck 1\"", Show(M + "deckOption"));
+			Click(M + "itemList0");
+			Click(M + "planItems1");
+			Send("confirmDialogPanel", "OnClickOK");
+			Assert.Contains("duration=7200&map=0_1", start.Sent("QuestService.startAuto"));
+			Click(M + "roundButtons2");
+			Assert.Contains("number label=\"x4\"", Show(M + "rewardsList0"));
+			Click(M + "roundButtons1");
+			Send("confirmDialogPanel", "OnClickOK");
+			Assert.NotNull(start.Sent("QuestService.stopAuto"));
+			Assert.Contains("number label=\"x10\"", Show(M + "rewardsView"));
+			start.Home();
+		}
+
+		[Fact]
 		public void DailyQuestsAreClaimedAndRefreshed()
 		{
 			start.Home();
@@ -262,7 +296,7 @@ namespace Game.Tests
 			start.Home();
 			OpenEventCenter("{\"id\":4,\"name\":\"Invited?\",\"isAlways\":true,\"direct\":\"module_friend_rewards_input\"}");
 			Click("eventCenterPanel/goNow");
-			MainContainer._instance.FriendRewardsViewObj.m_inviterCodeLb.text = "K7F3QA";
+			start.host.Input(R + "FriendRewardsViewObj/m_inviterCodeLb", "K7F3QA");
 			Click("FriendRewardsViewObj/confirmButton");
 			Assert.Contains("code=k7f3qa", start.Sent("FriendService.confirmCode"));
 			start.Home();
@@ -325,7 +359,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FestivalButtonOpensTheChristmasGameAndRefreshesIt()
+		public void FestivalButtonOpensTheChristmasGameRefreshesAndFlipsACard()
 		{
 			start.Home();
 			Send("homePanel", "OnFestivalActivityClicked");
@@ -333,11 +367,38 @@ namespace Game.Tests
 			Click("toolBarPanel/train/template(Clone)[0]");
 			Assert.NotNull(start.Sent("FestivalGameService.refreshGame"));
 			Assert.Contains("labelItemCount label=\"2\"", Show("christmasPrefabObj"));
+			Send("christmasPrefabObj/drawGroup/groupPrefab(Clone)[1]/itemPrefab(Clone)[1]", "OnItemClick");
+			Assert.Contains("select=2", start.Sent("FestivalGameService.playGame"));
 			start.Home();
 		}
 
 		[Fact]
-		public void SnowballFightOpensFromItsEventAndShowsTheRanking()
+		public void HalloweenPumpkinOnHomeIsTappedForItsReward()
+		{
+			start.Home();
+			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"halloweenEvent\":{\"costItem\":7,\"countDown\":3600}}");
+			Assert.NotNull(start.Sent("HalloweenEventService.getAvailable"));
+			Click("homePanel/halloweenModulePrefab(Clone)");
+			Assert.Contains("pumpkinId=1&pumpkinVersion=1", start.Sent("HalloweenEventService.claim"));
+			Assert.Contains("number label=\"x800\"", Show("anniversaryGiftPrefab(Clone)"));
+			Click("anniversaryGiftPrefab(Clone)");
+			start.host.Wait(4f);
+			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\"}");
+			start.Home();
+		}
+
+		[Fact]
+		public void HomeEventIconShowsItsCountdown()
+		{
+			start.Home();
+			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"eventInfo\":[{\"eventType\":1,\"subtype\":2,\"countDown\":3600}]}");
+			Assert.Contains("lab_text label=\"359", Show("homePanel/homeEventManager/homeEventPrefab(Clone)"));
+			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\"}");
+			start.Home();
+		}
+
+		[Fact]
+		public void SnowballFightOpensFromItsEventAttacksAndShowsTheRanking()
 		{
 			start.Home();
 			OpenEventCenter("{\"id\":5,\"name\":\"Snowball Fight\",\"isAlways\":true,\"direct\":\"snowball_fight_enter\"}");
@@ -345,6 +406,15 @@ namespace Game.Tests
 			string shown = Show("snowballFightModule");
 			Assert.Contains("lab_Hp label=\"80\"", shown);
 			Assert.Contains("lab_weapon label=\"3\"", shown);
+			start.host.Wait(5f);
+			foreach (string skill in new[] { "0", "0", "1", "2" })
+			{
+				Click("snowballFightModule/go_skillPreviewContainer/skillPrefab(Clone)[" + skill + "]");
+			}
+			Send("snowballFightModule", "OnAttackClick");
+			Assert.Contains("weapons=%5B1%2C2%2C3%5D", start.Sent("SnowFightService.attack"));
+			start.host.Wait(3f);
+			Assert.Contains("lab_Hp label=\"90\"", Show("snowballFightModule"));
 			Send("snowballFightModule", "OnRankClick");
 			Assert.NotNull(start.Sent("SnowFightService.getRankList"));
 			Assert.Contains("lab_playerName label=\"Ranger\"", Show("rankRewardPrefab(Clone)"));
