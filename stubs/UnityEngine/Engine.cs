@@ -14,16 +14,20 @@ namespace UnityEngine
 		/** How many blank elements a placeholder's array of objects gets, as a prefab's list of items would hold. */
 		public const int PlaceholderArrayLength = 12;
 
-		/** Numbers (and flags) that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
+		/** Numbers (flags, names) that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
 		static readonly Dictionary<string, object> prefabNumbers = new Dictionary<string, object>
 		{
 			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 }, { "UICardPage.enableClickAndDrag", true },
+			{ "FestivalGroup.count", 3 }, { "FestivalItem.notification", "module_christmas_flip_req" },
 		};
+
+		/** Components that the game's prefabs hold on a child of the object that looks for them in its children (and that a blank one on the object itself would stand in for wrongly). */
+		internal static readonly HashSet<string> prefabChildren = new HashSet<string> { "QuestAutoExploreRewardManager" };
 
 		/** Arrays that the game's prefabs hold a fixed number of and that its code fills from (or reads by) as many values (type.field): a placeholder of the type gets that many. */
 		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
 		{
-			{ "MagicForestDetailView.m_rewardsItem", 4 }, { "DataForm.ColumnsWidths", 5 },
+			{ "MagicForestDetailView.m_rewardsItem", 4 }, { "DataForm.ColumnsWidths", 5 }, { "QuestAutoExploreModule.roundButtons", 3 },
 			// the wheel-war preview's 36 cards, 4 a grid
 			{ "DeckWheelWarPreview.cardGrids", 9 },
 			{ "VIPSummon.ItemIcons", 3 }, { "VIPSummon.ItemIcons_Ota", 3 }, { "VIPSummon.ItemIconsLeft", 3 }, { "VIPSummon.ItemIconsLefts_Ota", 3 },
@@ -318,7 +322,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					object number;
-					if (prefabNumbers.TryGetValue(t.Name + "." + f.Name, out number) && Equals(f.GetValue(target), Activator.CreateInstance(f.FieldType)))
+					if (prefabNumbers.TryGetValue(t.Name + "." + f.Name, out number) && Equals(f.GetValue(target), f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null))
 					{
 						f.SetValue(target, number);
 					}
