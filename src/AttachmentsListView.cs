@@ -374,7 +374,7 @@ public class AttachmentsListView : MonoBehaviour
 	{
 		ItemsRoot.hideInactive = false;
 		
-		List<Transform> items = ItemsRoot.children;
+		List<Transform> items = ItemsViewList.ConvertAll(v => v.transform);
 		foreach (Transform item in items)
 		{
 			AttachmentItemView view = item.gameObject.GetComponent<AttachmentItemView> ();

@@ -48,4 +48,30 @@ public static class EscapeResponseManager
 	{
 		mResponses.RemoveAll(r => r.target == null || r.target == target);
 	}
+
+	/**
+	 * Read once a frame: the back key sends the method of the shown response with the highest priority (of equals,
+	 * the last registered); with none shown, it asks to quit the game.
+	 */
+	public static void CheckBackKey()
+	{
+		if (!Input.GetKeyDown(KeyCode.Escape))
+		{
+			return;
+		}
+		Response top = null;
+		foreach (Response r in mResponses)
+		{
+			if (r.target != null && r.target.activeInHierarchy && (top == null || r.priority >= top.priority))
+			{
+				top = r;
+			}
+		}
+		if (top == null)
+		{
+			QuitGame = true;
+			return;
+		}
+		top.target.SendMessage(top.method, SendMessageOptions.DontRequireReceiver);
+	}
 }

@@ -306,6 +306,11 @@ public class MainContainer : MonoBehaviour
 		ApplicationFacade.Instance.Startup(this);
 	}
 
+	void Update()
+	{
+		EscapeResponseManager.CheckBackKey();
+	}
+
 	void onSecondTick()
 	{
 		if (actionHandler != null)

@@ -188,6 +188,13 @@ namespace Player
 			Wait(0f);
 		}
 
+		/** Presses the key of that KeyCode name (e.g. Escape, the device's back key) for the next frame. */
+		public void Key(string name)
+		{
+			UnityEngine.Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), name));
+			Wait(0f);
+		}
+
 		/** The active objects under the path (or every root), one a line, with what their widgets show. */
 		public string Show(string path)
 		{

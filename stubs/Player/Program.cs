@@ -33,6 +33,7 @@ namespace Player
 							case "click": host.Click(words[1]); break;
 							case "send": host.Send(words[1], words[2].Split(' ')[0], words[2].Contains(" ") ? words[2].Substring(words[2].IndexOf(' ') + 1) : null); break;
 							case "input": host.Input(words[1], words.Length > 2 ? words[2] : ""); break;
+							case "key": host.Key(words[1]); break;
 							case "wait": host.Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
 							case "show": Console.Write(host.Show(words.Length > 1 ? words[1] : null)); break;
 							case "quit": return 0;

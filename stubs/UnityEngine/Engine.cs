@@ -1,4 +1,4 @@
-// Stand-in for the Unity player's loop: it wakes components, runs Start, Update, coroutines, Invoke and LateUpdate each frame, and destroys what was marked.
+// Stand-in for the Unity player's loop: it wakes components, runs Start, FixedUpdate, Update, coroutines, Invoke and LateUpdate each frame, and destroys what was marked.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,16 +14,23 @@ namespace UnityEngine
 		/** How many blank elements a placeholder's array of objects gets, as a prefab's list of items would hold. */
 		public const int PlaceholderArrayLength = 12;
 
-		/** Numbers that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
+		/** Numbers (and lists of numbers) that the game's prefabs set and that its code cannot run with at zero or empty (type.field): a placeholder of the type gets them. */
 		static readonly Dictionary<string, object> prefabNumbers = new Dictionary<string, object>
 		{
 			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 },
+			{ "DataForm.ColumnsWidths", new[] { 200, 200, 200, 200, 200 } },
 		};
 
 		/** Arrays of objects that the game's prefabs hold a fixed number of and that its code fills from as many values (type.field): a placeholder of the type gets that many. */
 		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
 		{
 			{ "MagicForestDetailView.m_rewardsItem", 4 },
+		};
+
+		/** Fields that the game's prefabs fill with a component on the object itself, where the code's own click handler sits (type.field). */
+		static readonly HashSet<string> prefabOwn = new HashSet<string>
+		{
+			"ToolBarTemplate.button",
 		};
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -78,6 +85,8 @@ namespace UnityEngine
 					}
 				}
 			}
+			// one physics step a frame, before the frame's Update, as the engine runs FixedUpdate
+			Each("FixedUpdate");
 			Each("Update");
 			foreach (Timer t in timers.ToArray())
 			{
@@ -108,6 +117,7 @@ namespace UnityEngine
 			}
 			coroutines.RemoveAll(c => c.done);
 			Each("LateUpdate");
+			Input.EndFrame();
 			foreach (Object o in destroyQueue.ToArray())
 			{
 				destroyQueue.Remove(o);
@@ -290,7 +300,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					object number;
-					if (prefabNumbers.TryGetValue(t.Name + "." + f.Name, out number) && Equals(f.GetValue(target), Activator.CreateInstance(f.FieldType)))
+					if (prefabNumbers.TryGetValue(t.Name + "." + f.Name, out number) && Equals(f.GetValue(target), f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null))
 					{
 						f.SetValue(target, number);
 					}
@@ -363,6 +373,10 @@ namespace UnityEngine
 							}
 						}
 						f.SetValue(target, items);
+					}
+					else if (prefabOwn.Contains(t.Name + "." + f.Name))
+					{
+						f.SetValue(target, parent.gameObject.GetComponent(ft) ?? parent.gameObject.AddComponent(ft));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly && Enclosing(parent, ft, target) != null)
 					{

@@ -10,6 +10,7 @@ namespace Game.Tests
 	public class CommonStartTests
 	{
 		const string CONFIRM = "MainContainer/RootPanel/confirmDialogPanel";
+		const string BAR = "MainContainer/RootPanel/toolBarPanel/train/template(Clone)";
 
 		readonly StartFixture start;
 
@@ -319,6 +320,162 @@ namespace Game.Tests
 			view.reloginWindow.l_pwd.text = string.Empty;
 			view.reloginWindow.gameObject.SetActive(false);
 			view.BeforeLogin.SetActive(true);
+		}
+
+		[Fact]
+		public void BackKeyPressesTheOpenScreensBackButton()
+		{
+			start.Home();
+			start.host.Send("MainContainer/RootPanel/homePanel", "OnGiftBoxClicked", null);
+			Assert.True(MainContainer._instance.giftBoxPanel.gameObject.activeInHierarchy);
+			start.host.Key("Escape");
+			start.host.Wait(0.2f);
+			Assert.False(MainContainer._instance.giftBoxPanel.gameObject.activeInHierarchy);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void BackKeyAnswersThePopUpBeforeTheScreenAndAsksToQuitWithNone()
+		{
+			start.Home();
+			BackKeyTarget screen = new GameObject("backScreen").AddComponent<BackKeyTarget>();
+			BackKeyTarget popUp = new GameObject("backPopUp").AddComponent<BackKeyTarget>();
+			BackKeyTarget hidden = new GameObject("backHidden").AddComponent<BackKeyTarget>();
+			hidden.gameObject.SetActive(false);
+			try
+			{
+				EscapeResponseManager.RegisterResponse(popUp.gameObject, "Close", EscapeResponseManager.Priority.PopUp);
+				EscapeResponseManager.RegisterResponse(screen.gameObject, "Close");
+				EscapeResponseManager.RegisterResponse(hidden.gameObject, "Close", EscapeResponseManager.Priority.PopUp);
+				start.host.Key("Escape");
+				Assert.Equal(new[] { 1, 0, 0 }, new[] { popUp.closed, screen.closed, hidden.closed });
+				EscapeResponseManager.UnRegisterResponse(popUp.gameObject);
+				start.host.Key("Escape");
+				Assert.Equal(1, screen.closed);
+				EscapeResponseManager.UnRegisterResponse(screen.gameObject);
+				start.host.Key("Escape");
+				Assert.True(EscapeResponseManager.QuitGame);
+				Assert.Equal(0, hidden.closed);
+			}
+			finally
+			{
+				EscapeResponseManager.QuitGame = false;
+				EscapeResponseManager.UnRegisterResponse(hidden.gameObject);
+				Object.Destroy(screen.gameObject);
+				Object.Destroy(popUp.gameObject);
+				Object.Destroy(hidden.gameObject);
+			}
+		}
+
+		[Fact]
+		public void UpgradeScreensBackGoesHome()
+		{
+			start.Home();
+			start.host.Click(BAR + "[2]");
+			start.host.Wait(0.5f);
+			Assert.True(MainContainer._instance.EnhanceViewObj.gameObject.activeInHierarchy);
+			start.host.Click(BAR + "[3]");
+			start.host.Wait(0.5f);
+			Assert.False(MainContainer._instance.EnhanceViewObj.gameObject.activeInHierarchy);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void DeckEditorsSortButtonShowsTheSortChoices()
+		{
+			start.Home();
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(0.5f);
+			start.host.Click("MainContainer/RootPanel/deckManagerPanel/squadList/template(Clone)[0]/editBtn");
+			start.host.Wait(2f);
+			start.host.Send("MainContainer/RootPanel/newDeckEditPanelView", "OnAniEnd", null);
+			Transform selector = MainContainer._instance.newDeckEditPanelView.cardPage.sortSelector.transform;
+			selector.GetComponent<SortSelector>().Toggle(false);
+			start.host.Click(BAR + "[2]");
+			Assert.True(selector.gameObject.activeInHierarchy);
+			Assert.NotEqual(9999f, selector.localPosition.x);
+			start.Home();
+		}
+
+		[Fact]
+		public void SeasonMigrationKeepsTheCardsPickedUpToTheLimit()
+		{
+			start.Home();
+			const string MIGRATION = "MainContainer/RootPanel/migrationObj";
+			foreach (string f in Directory.GetFiles(Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "overlays", "migration"), "MigrationService.*"))
+			{
+				File.Copy(f, Path.Combine(start.data, Path.GetFileName(f)), true);
+			}
+			// the link of the overlay's secretary message
+			Notify("sideBarClick", "migrationmediator_enter");
+			start.host.Wait(0.5f);
+			start.host.Send(MIGRATION, "OnSeasonS_Click", null);
+			start.host.Click(BAR + "[0]");
+			foreach (int i in new[] { 0, 2, 1 })
+			{
+				start.host.Click(MIGRATION + "/cardView/grid/itemTemplate(Clone)[" + i + "]");
+			}
+			Assert.Contains("lb_count label=\"2/2\"", start.Show(MIGRATION + "/cardView"));
+			start.host.Click(MIGRATION + "/cardView/btn_ok");
+			Assert.Contains("target=2&saveList=%5B101%2C103%5D&", start.Sent("MigrationService.apply"));
+			Assert.Contains("@_teamleague.button.enrolled", start.Show(CONFIRM));
+			start.host.Send(CONFIRM, "OnClickOK", null);
+			start.Home();
+		}
+
+		void OpenSmallArena()
+		{
+			start.Home();
+			start.host.Click(BAR + "[3]");
+			start.host.Send("MainContainer/RootPanel/arenaModeSelectionViewObj", "OnSelectArena", null);
+			start.host.Wait(0.5f);
+			start.host.Click("MainContainer/RootPanel/arenaLobby/enterButton");
+			start.host.Wait(0.5f);
+		}
+
+		[Fact]
+		public void ArenaRefreshBringsNewRivals()
+		{
+			OpenSmallArena();
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(0.5f);
+			Assert.Contains("bigArena=1&childArena=11", start.Sent("ArenaService.refreshSmallArena"));
+			Assert.Contains("label=\"New Rival\"", start.Show("MainContainer/RootPanel/smallArenaView"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ArenaRefreshBeforeTheCountDownEndsCostsGems()
+		{
+			string enter = File.ReadAllText(Path.Combine(start.data, "ArenaService.enterSmallArena.json"));
+			start.Answer("ArenaService.enterSmallArena", enter.Replace("\"refreshGems\":10,", "\"refreshGems\":10,\"refreshTime\":600,"));
+			try
+			{
+				OpenSmallArena();
+				int sent = start.requests.Count;
+				start.host.Click(BAR + "[0]");
+				string prompt = "MainContainer/RootPanel/smallArenaView/refreshDlgPrefab(Clone)";
+				Assert.Contains("lb_gemsNum label=\"10\"", start.Show(prompt));
+				Assert.DoesNotContain(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("ArenaService.refreshSmallArena"));
+				start.host.Click(prompt + "/btn_refresh");
+				start.host.Wait(0.5f);
+				Assert.Contains(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("ArenaService.refreshSmallArena"));
+			}
+			finally
+			{
+				start.Answer("ArenaService.enterSmallArena", enter);
+				start.Home();
+			}
+		}
+	}
+
+	public class BackKeyTarget : MonoBehaviour
+	{
+		public int closed;
+
+		public void Close()
+		{
+			closed++;
 		}
 	}
 }

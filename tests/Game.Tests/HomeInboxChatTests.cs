@@ -85,13 +85,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void BlockSendsTheMailsSender()
+		public void BlockMarksTheSenderAndUnblockClearsTheMark()
 		{
-			OpenInbox();
-			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
-			start.host.Click(READ + "/btn_block");
-			Assert.Contains("uids=1002", start.Sent("MailService.block"));
-			start.host.Click(READ + "/btn_close");
+			string none = File.ReadAllText(Path.Combine(start.data, "MailService.getBlackList.json"));
+			GameObject mark = MainContainer._instance.readMailView.go_blocked;
+			try
+			{
+				OpenInbox();
+				start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
+				Assert.False(mark.activeSelf);
+				// the server's black list holds the sender once he is blocked
+				start.Answer("MailService.getBlackList", none.Replace("[]", "[{\"uid\":1002}]"));
+				start.host.Click(READ + "/btn_block");
+				Assert.Contains("uids=1002", start.Sent("MailService.block"));
+				Assert.True(mark.activeSelf);
+				start.Answer("MailService.getBlackList", none);
+				start.host.Click(READ + "/btn_block");
+				Assert.Contains("uids=1002", start.Sent("MailService.unblock"));
+				Assert.False(mark.activeSelf);
+			}
+			finally
+			{
+				start.Answer("MailService.getBlackList", none);
+				start.host.Click(READ + "/btn_close");
+			}
 		}
 
 		[Fact]
@@ -120,8 +137,11 @@ namespace Game.Tests
 			start.host.Send("MainContainer/RootPanel/homePanel/inbox", "OnInboxButtonClick", null);
 			start.host.Click(INBOX + "/btn_attachment");
 			Assert.Contains("lab_title label=\"Arena rewards\"", start.Show(ATTACHMENTS));
+			GameObject received = GameObject.Find(ATTACHMENTS + "/ItemsRootObj/ItemPrefab(Clone)").GetComponent<AttachmentItemView>().go_received;
+			Assert.False(received.activeSelf);
 			start.host.Click(ATTACHMENTS + "/ReceiveAllTrigger");
 			Assert.NotNull(start.Sent("MailService.attachmentReceiveAll"));
+			Assert.True(received.activeSelf);
 			Assert.False(MainContainer._instance.inboxPanelView.GetComponentInChildren<AttachmentsListView>().ReceiveAllTrigger.isEnabled);
 		}
 
@@ -159,6 +179,32 @@ namespace Game.Tests
 			start.host.Send(pack, "ClaimHandler", null);
 			Assert.Contains("packId=8", start.Sent("SubscriptionPackService.claim"));
 			Assert.True(MainContainer._instance.homePanel.transform.Find("anniversaryGiftPrefab(Clone)").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void SpecialGiftIsClaimedWhenItsCountDownEnds()
+		{
+			string info = File.ReadAllText(Path.Combine(start.data, "UserService.loadInfo.json"));
+			HomeProxy home = (HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy");
+			try
+			{
+				start.Answer("UserService.loadInfo", "{\"success\":true,\"action\":\"UserService.loadInfo\",\"specialGift\":{\"countDown\":2}}");
+				int sent = start.requests.Count;
+				home.loadInfo(true);
+				start.host.Wait(0.5f);
+				Assert.DoesNotContain(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("MailService.claimSpecialGifts"));
+				start.host.Wait(2.5f);
+				// claimed at the count-down's end, or as the home screen shows again when another screen was over it
+				start.Home();
+				Assert.Contains(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("MailService.claimSpecialGifts"));
+				Assert.True(MainContainer._instance.homePanel.transform.Find("anniversaryGiftPrefab(Clone)").gameObject.activeSelf);
+			}
+			finally
+			{
+				start.Answer("UserService.loadInfo", info);
+				home.loadInfo(true);
+				start.host.Wait(0.5f);
+			}
 		}
 
 		[Fact]
