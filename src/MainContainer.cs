@@ -341,6 +341,11 @@ public class MainContainer : MonoBehaviour
 		}
 	}
 
+	void Update()
+	{
+		EscapeResponseManager.CheckBackKey();
+	}
+
 	void onSecondTick()
 	{
 		if (actionHandler != null)

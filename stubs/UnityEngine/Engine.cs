@@ -1,4 +1,4 @@
-// Stand-in for the Unity player's loop: it wakes components, runs Start, Update, coroutines, Invoke and LateUpdate each frame, and destroys what was marked.
+// Stand-in for the Unity player's loop: it wakes components, runs Start, FixedUpdate, Update, coroutines, Invoke and LateUpdate each frame, and destroys what was marked.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -38,6 +38,12 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> prefabKinds = new Dictionary<string, string>
 		{
 			{ "tables6/itemPrefab", "AbyssBossItem" },
+		};
+
+		/** Fields that the game's prefabs fill with a component on the object itself, where the code's own click handler sits (type.field). */
+		static readonly HashSet<string> prefabOwn = new HashSet<string>
+		{
+			"ToolBarTemplate.button",
 		};
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -92,6 +98,8 @@ namespace UnityEngine
 					}
 				}
 			}
+			// one physics step a frame, before the frame's Update, as the engine runs FixedUpdate
+			Each("FixedUpdate");
 			Each("Update");
 			foreach (Timer t in timers.ToArray())
 			{
@@ -122,6 +130,7 @@ namespace UnityEngine
 			}
 			coroutines.RemoveAll(c => c.done);
 			Each("LateUpdate");
+			Input.EndFrame();
 			foreach (Object o in destroyQueue.ToArray())
 			{
 				destroyQueue.Remove(o);
@@ -401,6 +410,10 @@ namespace UnityEngine
 							}
 						}
 						f.SetValue(target, items);
+					}
+					else if (prefabOwn.Contains(t.Name + "." + f.Name))
+					{
+						f.SetValue(target, parent.gameObject.GetComponent(ft) ?? parent.gameObject.AddComponent(ft));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly && Enclosing(parent, ft, target) != null)
 					{
