@@ -18,6 +18,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, object> prefabNumbers = new Dictionary<string, object>
 		{
 			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 }, { "UICardPage.enableClickAndDrag", true },
+			{ "EquipmentTable.enableClick", true },
 			{ "FestivalGroup.count", 3 }, { "FestivalItem.notification", "module_christmas_flip_req" },
 		};
 

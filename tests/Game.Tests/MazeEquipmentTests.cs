@@ -309,9 +309,16 @@ namespace Game.Tests
 		[Fact]
 		public void SwitchClassShowsTheCurrentClassAndSetsThePickedOne()
 		{
+			// a boss's versus screen, its answer with the equipment tables; a click on the player's table
+			string vs = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "VSService.getVSInfo.json"));
+			start.Answer("VSService.getVSInfo", vs.Replace("\"boss\":{", "\"equipInfo\":{\"self\":[],\"rival\":[]},\"boss\":{"));
 			start.Home();
-			// what a click on an equipment table (versus screen) sends
-			ApplicationFacade.Instance.SendNotification("menu_option_switch_class");
+			start.host.Send(Root + "homePanel", "OnBossClick", null);
+			start.host.Wait(0.5f);
+			start.host.Click(Root + "bossListPanel/bossListItemPrefab(Clone)/btn_battle");
+			start.host.Wait(3f);
+			start.Answer("VSService.getVSInfo", vs);
+			start.host.Click(Root + "versusAnimPanel/leftEquipmentTabel");
 			start.host.Wait(0.5f);
 			Assert.Contains("@_class.name.warrior", start.Show(Root + "switchClassViewObj"));
 			start.host.Click(Root + "switchClassViewObj/btn_ranger");
