@@ -22,7 +22,7 @@ namespace UnityEngine
 		};
 
 		/** Components that the game's prefabs hold on a child of the object that looks for them in its children (and that a blank one on the object itself would stand in for wrongly). */
-		internal static readonly HashSet<string> prefabChildren = new HashSet<string> { "QuestAutoExploreRewardManager" };
+		internal static readonly HashSet<string> prefabChildren = new HashSet<string> { "QuestAutoExploreRewardManager", "NoticeItem" };
 
 		/** Arrays that the game's prefabs hold a fixed number of and that its code fills from (or reads by) as many values (type.field): a placeholder of the type gets that many. */
 		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
@@ -39,6 +39,29 @@ namespace UnityEngine
 		{
 			{ "tables6/itemPrefab", "AbyssBossItem" },
 		};
+
+		/** Game components that a prefab holds as a subclass under a given holder (holder type/asked type): that kind. */
+		static readonly Dictionary<string, string> prefabItemKinds = new Dictionary<string, string>
+		{
+			{ "StorageDeck/StorageItem", "StorageItem_Card" },
+		};
+
+		/** The kind a placeholder under such a holder answers when asked for the type, else the type. */
+		internal static Type ItemKind(GameObject go, Type type)
+		{
+			for (Transform t = go.transform.parent; t != null; t = t.parent)
+			{
+				foreach (Component c in t.gameObject.GetComponents(typeof(Component)))
+				{
+					string kind;
+					if (prefabItemKinds.TryGetValue(c.GetType().Name + "/" + type.Name, out kind))
+					{
+						return type.Assembly.GetType(kind) ?? type;
+					}
+				}
+			}
+			return type;
+		}
 
 		/** Fields that the game's prefabs fill with a component on the object itself, where the code's own click handler sits (type.field). */
 		static readonly HashSet<string> prefabOwn = new HashSet<string>

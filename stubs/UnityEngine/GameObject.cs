@@ -162,13 +162,18 @@ namespace UnityEngine
 					return c;
 				}
 			}
+			if (placeholderDepth >= 0 && Engine.prefabChildren.Contains(name) && type.Assembly != typeof(GameObject).Assembly && GetComponent(name) != null)
+			{
+				// such a child holds its own script only (a list clearing its items keeps it)
+				return null;
+			}
 			if (placeholderDepth >= 0 && type.IsAbstract && typeof(Component).IsAssignableFrom(type))
 			{
 				type = Engine.Concrete(type, name, false);
 			}
 			if (placeholderDepth >= 0 && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type))
 			{
-				return AddComponent(type);
+				return AddComponent(Engine.ItemKind(this, type));
 			}
 			if (placeholderDepth >= 0 && type.IsAbstract && typeof(Component).IsAssignableFrom(type))
 			{

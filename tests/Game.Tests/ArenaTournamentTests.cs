@@ -162,6 +162,8 @@ namespace Game.Tests
 			shown = start.Show(ROOT + "smallArenaView/rewardPrefab(Clone)/rewardRoot");
 			Assert.Contains("lb_might_name label=\"Silver Tier\"", shown);
 			Assert.Contains("lb_might_num label=\"200\"", shown);
+			start.host.Send(ROOT + "smallArenaView/rewardPrefab(Clone)", "OnArenaRankClick", null);
+			Assert.Contains("lb_rankTip label=\"@_arena.rankreq (4, 10)\"", start.Show(ROOT + "smallArenaView/rewardPrefab(Clone)/rewardRoot"));
 			start.Home();
 		}
 
@@ -277,6 +279,13 @@ namespace Game.Tests
 			start.host.Wait(1f);
 			Assert.NotNull(start.Sent("PvpFightingService.editParty"));
 			Assert.True(MainContainer._instance.newDeckEditPanelView.gameObject.activeInHierarchy);
+			// the card dragged into the squad is saved as its leader
+			string editor = ROOT + "newDeckEditPanelView";
+			start.host.Send(editor, "OnAniEnd", null);
+			start.host.Drag(editor + "/cardPage/dragPage/New Game Object/itemPrefab(Clone)", editor + "/detectionAreaCollider");
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(1f);
+			Assert.Contains("squad=0&party=%5B101%2C0%2C0%2C0%5D&", start.Sent("PvpFightingService.saveParty"));
 			start.Home();
 		}
 
