@@ -46,6 +46,9 @@ namespace UnityEngine
 			"ToolBarTemplate.button",
 		};
 
+		/** Fields that the game's prefabs hold inside a container of their own, which the code shows and hides through their parent (type.field). */
+		static readonly HashSet<string> prefabHeld = new HashSet<string> { "MiniGameView.otaCostIcon" };
+
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
 		internal static readonly List<Behaviour> live = new List<Behaviour>();
@@ -420,11 +423,19 @@ namespace UnityEngine
 						// a prefab's reference back to the game's own view that holds this part
 						f.SetValue(target, Enclosing(parent, ft, target));
 					}
-					else if (depth < PlaceholderDepth && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))
+					// past the depth a part's own widgets still come (they hold no parts of their own)
+					else if ((depth < PlaceholderDepth || ft.Assembly == typeof(Engine).Assembly) && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))
 					{
 						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
 						child.isAsset = isAsset;
 						child.transform.SetParentQuiet(parent);
+						if (prefabHeld.Contains(t.Name + "." + f.Name))
+						{
+							GameObject holder = GameObject.Placeholder(f.Name + "Root", false, depth + 1);
+							holder.isAsset = isAsset;
+							holder.transform.SetParentQuiet(parent);
+							child.transform.SetParentQuiet(holder.transform);
+						}
 						f.SetValue(target, ft == typeof(GameObject) ? (object)child : child.GetComponent(Concrete(ft)));
 					}
 					else if (depth < PlaceholderDepth && IsFillable(ft))

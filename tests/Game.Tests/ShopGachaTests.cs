@@ -37,9 +37,9 @@ namespace Game.Tests
 		}
 
 		/** Follows an event centre's link (its "direct"), as a server's event takes the player there. */
-		void FollowEventLink(string direct)
+		void FollowEventLink(string direct, string posID = null)
 		{
-			Answering("GameService.getEventCenterInfo", "{\"success\":true,\"action\":\"GameService.getEventCenterInfo\",\"EventItems\":[{\"id\":11,\"name\":\"Go\",\"isAlways\":true,\"direct\":\"" + direct + "\"}]}", () =>
+			Answering("GameService.getEventCenterInfo", "{\"success\":true,\"action\":\"GameService.getEventCenterInfo\",\"EventItems\":[{\"id\":11,\"name\":\"Go\",\"isAlways\":true,\"direct\":\"" + direct + "\"" + (posID == null ? "" : ",\"posID\":\"" + posID + "\"") + "}]}", () =>
 			{
 				start.host.Send(R + "homePanel", "OnEventCenterClick", null);
 				start.host.Wait(0.5f);
@@ -47,6 +47,31 @@ namespace Game.Tests
 				start.host.Click(R + "eventCenterPanel/goNow");
 				start.host.Wait(1f);
 			});
+		}
+
+		/** An overlay's answer (stubs/GameServer/overlays/NAME). */
+		static string Overlay(string name, string action)
+		{
+			return File.ReadAllText(Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "overlays", name, action + ".json"));
+		}
+
+		/** Opens the mini game from the home screen's icon, while the loaded info holds one. */
+		void OpenMiniGame(Action steps)
+		{
+			start.Home();
+			LoadInfoVO info = ((HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy")).loadInfoVO;
+			info.miniGame = new LoadInfoVO.MiniGameInfoVO { id = 1, countdown = 86400 };
+			try
+			{
+				start.host.Send(R + "homePanel", "OnMiniGameActivityClicked", null);
+				start.host.Wait(0.5f);
+				steps();
+			}
+			finally
+			{
+				info.miniGame = null;
+				start.Home();
+			}
 		}
 
 		void OpenShop()
@@ -325,6 +350,199 @@ namespace Game.Tests
 			start.host.Wait(0.5f);
 			Assert.Contains("exchangeId=3", start.Sent("GachaService.vipExchange"));
 			Assert.Contains("lb_name label=\"@_card.name.22\"", start.Show(R + "vipGetNewCardPanel/cardHolder"));
+			start.Home();
+		}
+
+		[Fact]
+		public void MiniGamePlayShowsTheRewardWhichIsKeptOrDiscarded()
+		{
+			OpenMiniGame(() =>
+			{
+				Assert.Contains("costNum label=\"10\"", start.Show(R + "miniGameView"));
+				start.host.Click(R + "miniGameView/options1");
+				start.host.Wait(1f);
+				Assert.Contains("position=2&batch=0&gameId=1", start.Sent("MiniGameService.playMiniGame"));
+				Assert.Contains("number label=\"x3\"", start.Show(R + "miniGameView/rewardObject"));
+				start.host.Send(R + "miniGameView", "OnKeep", null);
+				start.host.Wait(0.5f);
+				Assert.NotNull(start.Sent("MiniGameService.keepReward"));
+				Assert.Contains("desc label=\"@_mg.harvestkeep.desc3\"", start.Show(R + "confirmDialogPanel"));
+				start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+				start.host.Click(R + "miniGameView/options0");
+				start.host.Wait(1f);
+				start.host.Send(R + "miniGameView", "OnDiscard", null);
+				start.host.Wait(0.5f);
+				Assert.NotNull(start.Sent("MiniGameService.dismissReward"));
+				Assert.Contains("rewardTitle label=\"@_mg.harvestdismiss.title\"", start.Show(R + "miniGameView"));
+			});
+		}
+
+		[Fact]
+		public void MiniGameTenDrawsPlayABatchAndSendTheRewardsKept()
+		{
+			OpenMiniGame(() =>
+			{
+				start.host.Send(R + "miniGameView", "ChangeGameMode", null);
+				Assert.Contains("lab_tenDrawButton label=\"@_mg.harvestmain.tenre (1)\"", start.Show(R + "miniGameView"));
+				Answering("MiniGameService.playMiniGame", "{\"success\":true,\"action\":\"MiniGameService.playMiniGame\",\"type\":1,\"token\":5,\"gems\":10,\"rewards\":[{\"extra\":[{\"type\":1,\"subtype\":12,\"count\":1}]}]}", () =>
+				{
+					start.host.Send(R + "miniGameView/tenDrawsView", "OnSeleceClick", null);
+					start.host.Wait(0.5f);
+				});
+				Assert.Contains("position=1&batch=1", start.Sent("MiniGameService.playMiniGame"));
+				start.host.Send(R + "miniGameView/tenDrawsView", "OnSeleceClick", null);
+				start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+				start.host.Wait(0.5f);
+				Assert.Contains("saveList=%5B%5D", start.Sent("MiniGameService.batchrewards"));
+			});
+		}
+
+		[Fact]
+		public void MiniGameRewardPreviewShowsTheRatesOfEachRarity()
+		{
+			OpenMiniGame(() =>
+			{
+				start.host.Send(R + "miniGameView", "OnRewardsPreviewClick", null);
+				start.host.Wait(0.5f);
+				Assert.Contains("eventType=1002&eventId=1", start.Sent("PreviewRewardConfigService.getRewardConfig"));
+				string shown = start.Show(R + "RewardPreview(Clone)/RewardList");
+				Assert.Contains("Label label=\"@_rewardpreview.title.2\"", shown);
+				Assert.Contains("number label=\"x1\"", shown);
+			});
+		}
+
+		[Fact]
+		public void MagicBoatFusesSixCardsOfTheStarBelow()
+		{
+			start.Home();
+			Answering("CardService.getCards", Overlay("links", "CardService.getCards"), () =>
+			{
+				FollowEventLink("module_magicboat");
+				start.host.Click(R + "magicBoatView/transTargetView/sigleCard1");
+				start.host.Wait(0.5f);
+				start.host.Click(R + "magicBoatView/transMergeView/go_OneButton");
+				Assert.Contains("lab_Price label=\"100\"", start.Show(R + "magicBoatView/transMergeView"));
+				start.host.Click(R + "magicBoatView/transMergeView/go_MergeButton");
+				start.host.Wait(0.5f);
+			});
+			string sent = Uri.UnescapeDataString(start.Sent("CardService.fuseCards"));
+			Assert.Contains("star=3&gids=", sent);
+			Assert.Equal(6, sent.Split("&gids=")[1].Split('&')[0].Split(',').Length);
+			start.Home();
+		}
+
+		[Fact]
+		public void CasinoShopTabSellsPrizesForChipsAndBuysMoreChips()
+		{
+			start.Home();
+			LoadInfoVO info = ((HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy")).loadInfoVO;
+			info.slotMachineCountDown = 86400;
+			try
+			{
+				start.host.Send(R + "homePanel", "OnSlotMachineClick", null);
+				start.host.Wait(0.5f);
+				start.host.Send(R + "slotMachineView", "OnPrizeItemClick", null);
+				start.host.Wait(4f);
+				Assert.Contains("lb_finalPrice label=\"5\"", start.Show(R + "shopPanel/dragPanel_1"));
+				start.host.Send(R + "shopPanel/dragPanel_1/exItemPrefab(Clone)", "Buy", null);
+				Assert.Contains("lab_message label=\"@_casino.number.chips : 0 / 10\"", start.Show(R + "buyMultiItemPanel"));
+				start.host.Click(R + "buyMultiItemPanel/UseButton");
+				start.host.Wait(0.5f);
+				Assert.Contains("type=chips&itemId=10129&cost=1", start.Sent("SlotMachineService.buyitem"));
+				Assert.Contains("lab_jetonCount label=\"1\"", start.Show(R + "shopPanel"));
+			}
+			finally
+			{
+				info.slotMachineCountDown = 0;
+				start.Home();
+			}
+		}
+
+		[Fact]
+		public void DuelShopFromAnEventLinkSellsForDuelCoinsAndBuysCoins()
+		{
+			start.Home();
+			FollowEventLink("module_shop", "x_5_0");
+			start.host.Wait(3f);
+			Assert.Contains("lab_playerBattleCoinCount label=\"4\"", start.Show(R + "shopPanel"));
+			start.host.Send(R + "shopPanel/dragPanel_1/exItemPrefab(Clone)", "Buy", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("exchangeId=601&itemCount=1&shopIndex=5", start.Sent("ItemService.buyItem"));
+			start.host.Click(R + "shopPanel/clickedDuelCoin");
+			start.host.Click(R + "buyMultiItemPanel/UseButton");
+			start.host.Wait(0.5f);
+			Assert.Contains("itemId=10148&itemCount=1", start.Sent("ItemService.buyItem"));
+			start.Home();
+		}
+
+		[Fact]
+		public void MonthlyCardCollectsTodaysGems()
+		{
+			start.Home();
+			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
+			player.monthEndSec = 30 * 86400;
+			try
+			{
+				start.host.Send(R + "homePanel", "OnMonthlyCardClicked", null);
+				Assert.Contains("daysLabel label=\"30\"", start.Show(R + "monthlyCardViewObj"));
+				start.host.Click(R + "monthlyCardViewObj/collectButton");
+				start.host.Wait(0.5f);
+				Assert.NotNull(start.Sent("GameService.drawMonthCardDailyGift"));
+			}
+			finally
+			{
+				player.monthEndSec = 0;
+				start.Home();
+			}
+		}
+
+		[Fact]
+		public void MonthlyCardBuyGoesToThePaymentScreen()
+		{
+			start.Home();
+			start.host.Send(R + "homePanel", "OnMonthlyCardClicked", null);
+			Assert.Contains("daysLabel label=\"0\"", start.Show(R + "monthlyCardViewObj"));
+			start.host.Click(R + "monthlyCardViewObj/buyButton");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("PayService.payouts"));
+			start.Home();
+		}
+
+		[Fact]
+		public void SubscriptionChestShowsItsDaysAndOffersAnotherWhenClosed()
+		{
+			start.Home();
+			Answering("ItemService.getPrivateInventoryEx", Overlay("subscription", "ItemService.getPrivateInventoryEx"), () =>
+			{
+				start.host.Send(R + "homePanel", "OnInventoryButtonClick", null);
+				start.host.Wait(0.5f);
+				start.host.Click(R + "InventoryViewObj/DraggablePages/PagePrefab(Clone)/ItemsRoot/ItemPrefab(Clone)");
+				start.host.Wait(0.5f);
+			});
+			Assert.Contains("gid=77", start.Sent("PackService.viewSubChest"));
+			Assert.Contains("desc1 label=\"@_mysterybox.tip.daysleft (2)\"", start.Show(R + "SubscriptionRewardViewObj"));
+			start.host.Send(R + "SubscriptionRewardViewObj", "OnCloseClick", null);
+			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+			Assert.Contains("name label=\"@_item.name.12\"", start.Show(R + "buyMultiItemPanel"));
+			start.host.Send(R + "buyMultiItemPanel", "onCloseClick", null);
+			start.Home();
+		}
+
+		[Fact]
+		public void VIPPackRaisingTheLevelPlaysTheLevelUpAnimation()
+		{
+			start.Home();
+			start.host.Send(R + "homePanel", "onVIPClick", null);
+			start.host.Click(VIP + "/TabsContainer/Buy/buttonForVip");
+			start.host.Wait(0.5f);
+			PlayerInfo before = PlayerInfoProxy.GetPlayerInfo();
+			Answering("GameService.vipBuyVip", Overlay("vipup", "GameService.vipBuyVip"), () =>
+			{
+				start.host.Send(VIP + "/TabsContainer/Buy/PacksContent/PacksRoot/PackPrefab(Clone)[0]", "Buy", null);
+				start.host.Wait(0.5f);
+			});
+			PlayerInfoProxy.Instance().data = before;
+			Assert.Contains("CurrentLevel sprite=vip_lv_01", start.Show(R + "vipLevelupObj"));
 			start.Home();
 		}
 
