@@ -33,6 +33,8 @@ public class MainContainer : MonoBehaviour
 	public KbUICursor cursor;
 	/** the scene's frame counter, which also runs the timeouts (FPSDisplay.SetTimeout) */
 	public FPSDisplay fpsDisplay;
+	/** the scene's particle layer with its own camera (WorldParticleManager.Instance) */
+	public WorldParticleManager worldParticleManager;
 
 	public IActionHandler actionHandler;
 

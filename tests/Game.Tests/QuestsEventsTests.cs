@@ -148,6 +148,11 @@ namespace Game.Tests
 			Click("questPanel/areaList/areaListItemPrefab(Clone)[0]");
 			Assert.Contains("id=3_1", start.Sent("CityEventService.enter"));
 			Assert.Contains("questName label=\"Harvest Festival\"", Show("questingPanel"));
+			Click("toolBarPanel/train/template(Clone)[0]");
+			Assert.Contains("id=3_1", start.Sent("CityEventService.move"));
+			Send("questingPanel", "OnAniBgEnd");
+			Send("questingPanel", "OnDropItemAnimEnd");
+			start.host.Wait(3f);
 			start.Home();
 		}
 
@@ -423,6 +428,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SnowballFightBuysHPWhenSpentAndASweepGoesOnToTheNextBattle()
+		{
+			start.Home();
+			// a confirmation's time-out left by another screen (ConfirmDialogView's TimeOut presses OK) passes first
+			start.host.Wait(10f);
+			string spent = File.ReadAllText(Path.Combine(start.data, "SnowFightService.enter.json")).Replace("\"current\": 80", "\"current\": 0");
+			Answering("SnowFightService.enter", spent, () =>
+			{
+				OpenEventCenter("{\"id\":5,\"name\":\"Snowball Fight\",\"isAlways\":true,\"direct\":\"snowball_fight_enter\"}");
+				Click("eventCenterPanel/goNow");
+				start.host.Wait(5f);
+			});
+			Send("confirmDialogPanel", "OnClickOK");
+			Assert.NotNull(start.Sent("SnowFightService.boughtHP"));
+			start.host.Wait(2f);
+			Assert.Contains("lab_Hp label=\"100\"", Show("snowballFightModule"));
+			Send("snowballFightModule", "OnClearClick");
+			Send("confirmDialogPanel", "OnClickOK");
+			start.host.Wait(5f);
+			Assert.NotNull(start.Sent("SnowFightService.clear"));
+			Assert.NotNull(start.Sent("SnowFightService.next"));
+			Assert.Contains("lab_title label=\"@_snowfight.map.level (2)\"", Show("snowballFightModule"));
+			start.Home();
+		}
+
+		[Fact]
 		public void ZodiacShowsItsStarsAndASealsCards()
 		{
 			start.Home();
@@ -431,6 +462,23 @@ namespace Game.Tests
 			Send("zodiacViewObj/transRoot/prefabGraphs0(Clone)/prefabNode(Clone)[1]", "OnTrigger");
 			Assert.Contains("zodiac=1&star=2", start.Sent("ZodiacService.getSeal"));
 			Assert.Contains("lb_name label=\"@_card.name.41\"", Show("zodiacSealViewObj"));
+			start.Home();
+		}
+
+		[Fact]
+		public void ZodiacSealsGuardianIsFoughtForItsStar()
+		{
+			start.Home();
+			Send("homePanel", "OnZodiacClick");
+			Send("zodiacViewObj/transRoot/prefabGraphs0(Clone)/prefabNode(Clone)[1]", "OnTrigger");
+			Send("zodiacSealViewObj", "OnClickBattleBtn");
+			start.host.Wait(3f);
+			Assert.Contains("zodiac=1&star=2", start.Sent("VSService.getVSInfo"));
+			Click("toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(5f);
+			Assert.Contains("battleId=501&finder=1001", start.Sent("ZodiacService.battle"));
+			Assert.Contains("go_victory", Show("bossFightingPanel/go_result"));
+			Click("bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.Home();
 		}
 
