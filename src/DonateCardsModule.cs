@@ -19,8 +19,12 @@ public class DonateCardsModule : MonoBehaviour
 	private GameObject go_repair;
 	[SerializeField]
 	private UILabel lab_countDown;
+	/** the album's cards in the info view: a tap starts the chosen slot with one */
+	[SerializeField]
+	private Card[] infoCards;
 
 	private float endTime;
+	private int selectedPosition;
 	private bool isEnded = true;
 
 	void Awake()
@@ -29,6 +33,11 @@ public class DonateCardsModule : MonoBehaviour
 		{
 			cardItems[i].ItemPosition = i;
 			cardItems[i].OnDonate += OnItemDonate;
+			cardItems[i].OnCardSelected += position => selectedPosition = position;
+		}
+		foreach (Card card in infoCards)
+		{
+			UIEventListener.Get(card.gameObject).onClick = OnInfoCardClick;
 		}
 	}
 
@@ -70,6 +79,15 @@ public class DonateCardsModule : MonoBehaviour
 	public void ShowCardsInfo(DonateCardsInfo info)
 	{
 		go_cardsInfo.SetActive(true);
+		int count = info.cards != null ? info.cards.Length : 0;
+		for (int i = 0; i < infoCards.Length; i++)
+		{
+			infoCards[i].gameObject.SetActive(i < count);
+			if (i < count)
+			{
+				infoCards[i].SetContent(GDSProxy.Instance.gds_GetDeckItemVO(info.cards[i]));
+			}
+		}
 	}
 
 	public void RefreshSingleCard(DonateCardItemVO donateCard)
@@ -125,6 +143,15 @@ public class DonateCardsModule : MonoBehaviour
 			}
 		}
 		return null;
+	}
+
+	private void OnInfoCardClick(GameObject sender)
+	{
+		Card card = sender.GetComponent<Card>();
+		if (OnBeginDonateCard != null && card.mData != null)
+		{
+			OnBeginDonateCard(card.mData.id, selectedPosition);
+		}
 	}
 
 	private void OnItemDonate(int position)

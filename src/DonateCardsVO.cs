@@ -81,6 +81,8 @@ public class DonateCardBeginVO
  */
 public class DonateCardsInfo : BaseVO
 {
+	/** the ids of the album's cards */
+	public int[] cards;
 }
 
 /**

@@ -279,6 +279,11 @@ public class MainContainer : MonoBehaviour
 		{
 			deckManagerPanel.tops[i] = deckManagerPanel.tops[i] ?? (DeckTopBaseInfo)deckManagerPanel.transform.Find("tops" + i).gameObject.AddComponent(i == (int)DeckEditMode.GvG ? typeof(DeckTopGvGInfo) : typeof(DeckTopBaseInfo));
 		}
+		// the foil result's prefab holds the card before and after, no second card (a foil has one)
+		foilResultView.citem2 = null;
+		// the deck editor's prefab holds one squad storage, its editor's, whose slots hold cards
+		newDeckEditPanelView.storage = newDeckEditPanelView.editor.storage;
+		newDeckEditPanelView.storage.template.AddComponent<StorageItem_Card>();
 		OTAFabricSoundsManager.Init();
 		OTAFabricSoundsManager.MarkPredesignedSoundInstances();
 		Application.logMessageReceived += (condition, stackTrace, type) =>

@@ -53,16 +53,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DeckEditorOpensFromASquadAndSavesTheParty()
+		public void DeckEditorSavesACardDraggedIntoASquad()
 		{
 			OpenDeckManager();
 			Press(Deck + "/squadList/template(Clone)[0]/editBtn");
 			start.host.Wait(1f);
 			Assert.True(MainContainer._instance.newDeckEditPanelView.gameObject.activeInHierarchy);
 			Assert.Contains("totalATK label=\"153\"", start.Show("MainContainer/RootPanel/newDeckEditPanelView/editor"));
+			// a card dragged from the page joins the squad's empty slot
+			start.host.Send("MainContainer/RootPanel/newDeckEditPanelView", "OnAniEnd", null);
+			start.host.Drag(Cards("newDeckEditPanelView/cardPage") + "[3]", "MainContainer/RootPanel/newDeckEditPanelView/detectionAreaCollider");
+			Assert.Contains("totalATK label=\"163\"", start.Show("MainContainer/RootPanel/newDeckEditPanelView/editor"));
 			// the side bar's inventory button saves the party first
 			Press(Bar + "[1]");
-			Assert.Contains("deck=[101,102,103,0", System.Uri.UnescapeDataString(start.Sent("CardService.saveDeck")));
+			Assert.Contains("deck=[101,102,103,106,0", System.Uri.UnescapeDataString(start.Sent("CardService.saveDeck")));
 			start.Home();
 		}
 
@@ -73,6 +77,8 @@ namespace Game.Tests
 			Press(Deck + "/deckTable/columnPrefab(Clone)/deckItemPrefab(Clone)[0]");
 			Assert.Contains("lb_skill_name label=\"@_skill.name.101\"", start.Show(Browser));
 			Assert.Contains("lb_lv label=\"@_common.card.lv (3)\"", start.Show(Browser));
+			// the combo icons fly in once the card's animation is over
+			start.host.Wait(2f);
 			Press(Browser + "/comboList0");
 			Press(Browser + "/comboCards1");
 			Assert.Contains("label=\"Ice Archer\"", start.Show(Browser + "/lb_name"));
@@ -224,6 +230,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ExtractSendsTheEvolvedCardDraggedIn()
+		{
+			const string Decompose = "MainContainer/RootPanel/cardDecomposeView";
+			OpenUpgrade(6);
+			// the extract tab's first press opens the tab, its second extracts
+			start.host.Send(Decompose, "OnClickExtract", Decompose + "/buttonExtract");
+			start.host.Drag(Cards("cardDecomposeView/prefabCardPage(Clone)") + "[0]", Decompose + "/colliderDetect");
+			Assert.Contains("labGoldCostCount label=\"1500\"", start.Show(Decompose));
+			start.host.Send(Decompose, "OnClickExtract", Decompose + "/buttonExtract");
+			start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("tarCardGid=107", start.Sent("CardDecompositionService.extraction"));
+			// the extracted card has left the slot
+			Assert.Contains("labGoldCostCount label=\"-\"", start.Show(Decompose));
+			start.Home();
+		}
+
+		[Fact]
 		public void SellSendsTheCardsDraggedIn()
 		{
 			OpenUpgrade(7);
@@ -270,6 +294,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DonationStartsAnEmptySlotWithAnAlbumCard()
+		{
+			const string Donate = "MainContainer/RootPanel/donateView";
+			GoToAlbumEvent(0);
+			Assert.Contains("go_plus", start.Show(Donate + "/cardItems1"));
+			// the empty slot's tap shows the album's cards, a card's tap starts the slot with it
+			Press(Donate + "/cardItems1/go_card");
+			Assert.Contains("lb_name label=\"Ice Archer\"", start.Show(Donate + "/infoCards0"));
+			Press(Donate + "/infoCards0");
+			Assert.Contains("cardId=2&pos=1", start.Sent("DonateCardsService.start"));
+			Assert.DoesNotContain("go_plus", start.Show(Donate + "/cardItems1"));
+			start.Home();
+		}
+
+		[Fact]
 		public void BingoGivesTheCardDraggedInToTheTappedCell()
 		{
 			const string Bingo = "MainContainer/RootPanel/cardsBingoView";
@@ -298,6 +337,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TeamLeaguePartySavesTheCardDraggedIn()
+		{
+			const string Editor = "MainContainer/RootPanel/newDeckEditPanelView";
+			string kept = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "ArenaService.getTournamentArena.json"));
+			// the team league (3v3) in its deploy period, entered from the tournament list
+			start.Answer("ArenaService.getTournamentArena", kept.Replace("\"arena3v3\":1", "\"arena3v3\":2"));
+			try
+			{
+				start.Home();
+				Press(Bar + "[3]");
+				start.host.Send("MainContainer/RootPanel/arenaModeSelectionViewObj", "OnSelectTournament", null);
+				start.host.Wait(0.5f);
+				start.host.Send("MainContainer/RootPanel/tournamentSelectionViewObj/listTable/itemTemplate(Clone)[1]", "OnClickEnter", null);
+				start.host.Wait(0.5f);
+			}
+			finally
+			{
+				start.Answer("ArenaService.getTournamentArena", kept);
+			}
+			Press(Bar + "[0]");
+			start.host.Wait(0.5f);
+			start.host.Send(Editor, "OnAniEnd", null);
+			start.host.Drag(Cards("newDeckEditPanelView/cardPage") + "[0]", Editor + "/detectionAreaCollider");
+			Press(Bar + "[1]");
+			Assert.Contains("squad=0&party=[101,0,0,0]", System.Uri.UnescapeDataString(start.Sent("PvpFightingService.saveParty")));
+			start.Home();
+		}
+
+		[Fact]
 		public void ComboEditorFindsTheCardsThatCompleteACombo()
 		{
 			OpenDeckManager();
@@ -315,9 +383,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FoilScreenOpensFromHomeAtLevel15WithTheFoilCards()
+		public void FoilScreenOpensFromHomeAtLevel15AndFoilsThePickedCard()
 		{
-			PlayerInfoProxy.GetPlayerInfo().level = 15;
+			PlayerInfo info = PlayerInfoProxy.GetPlayerInfo();
+			info.level = 15;
+			info.foilItems = new[] { new FoilMarksVO { clan = 2, commonItemCount = 20, rareItemCount = 20 } };
 			try
 			{
 				start.Home();
@@ -325,10 +395,17 @@ namespace Game.Tests
 				Press(Bar + "[3]");
 				Assert.Contains("foil=true", start.Sent("CardService.getCards"));
 				Assert.Contains("lb_name label=\"Ice Archer\"", start.Show("MainContainer/RootPanel/CardFoilView"));
+				// the picked card costs its star's marks
+				Press(Cards("CardFoilView/picker") + "[1]");
+				Press("MainContainer/RootPanel/CardFoilView/EvolveTrigger");
+				start.host.Wait(1f);
+				Assert.Contains("target=102&commonCount=3&rareCount=2", start.Sent("FoilService.foil"));
+				Assert.Contains("lb_hp label=\"88\"", start.Show("MainContainer/RootPanel/foilCardAnimPanel"));
 			}
 			finally
 			{
-				PlayerInfoProxy.GetPlayerInfo().level = 1;
+				info.level = 1;
+				info.foilItems = null;
 				start.Home();
 			}
 		}
