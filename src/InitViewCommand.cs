@@ -254,6 +254,7 @@ public class InitViewCommand : SimpleCommand
         Facade.RegisterMediator(new ScratchCardsMediator(mainContainer.scratchCardsModule));
         Facade.RegisterMediator(new CardsBingoMediator(mainContainer.cardsBingoView));
         Facade.RegisterMediator(new PaymentPanelMediator(mainContainer.paymentPanel));
+        Facade.RegisterMediator(new OfferToolMediator(mainContainer.offerToolView));
         #endregion
 		//Fenverix RandomArena
 		Facade.RegisterMediator(new Fenverix.RandomAreana.RandomArenaMediator());

@@ -191,6 +191,7 @@ public class MainContainer : MonoBehaviour
 	public PaymentPanelView paymentPanel;
 	public SlotMachineView slotMachineView;
 	public MagicBoatView magicBoatView;
+	public OfferToolView offerToolView;
 	public GuessCards.GuessCardsModule guessCardsModule;
 	#endregion
 
@@ -326,7 +327,7 @@ public class MainContainer : MonoBehaviour
 			dragonNestViewObj, dragonNestResultViewObj, questionView, playerBattleView, auctionView, battleReplayView,
 			wheelWarArchiveView, prayerView, billBoardView, rankRewardPrefab, mazeView, dailyChestView,
 			donateView, scratchCardsModule, cardsBingoView, eventCenterPanel, snowballFightModule, paymentPanel,
-			slotMachineView, magicBoatView, guessCardsModule,
+			slotMachineView, magicBoatView, guessCardsModule, offerToolView,
 		};
 	}
 

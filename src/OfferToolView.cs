@@ -425,6 +425,9 @@ public class OfferToolView : MonoBehaviour {
         break;
       }
     }
+    if (currentProduct == null) {
+      return;
+    }
     priceLabel.text = string.Format(DataStr.getString("Offer.price"), currentProduct.formattedPrice);
   }
 

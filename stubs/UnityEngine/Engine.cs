@@ -40,6 +40,12 @@ namespace UnityEngine
 			{ "tables6/itemPrefab", "AbyssBossItem" },
 		};
 
+		/** Tweens whose prefab sends their end (callWhenFinished) to the view that holds them (type.field). */
+		static readonly HashSet<string> prefabReceivers = new HashSet<string> { "OfferToolView.posTween", "OfferToolView.scaleTween" };
+
+		/** Parts that the game's prefabs hold inside a container of their own, which the code shows or hides through the part's parent (type.field). */
+		static readonly HashSet<string> prefabNested = new HashSet<string> { "MiniGameView.otaCostIcon" };
+
 		/** Fields that the game's prefabs fill with a component on the object itself, where the code's own click handler sits (type.field). */
 		static readonly HashSet<string> prefabOwn = new HashSet<string>
 		{
@@ -425,7 +431,18 @@ namespace UnityEngine
 						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
 						child.isAsset = isAsset;
 						child.transform.SetParentQuiet(parent);
+						if (prefabNested.Contains(t.Name + "." + f.Name))
+						{
+							GameObject container = GameObject.Placeholder(f.Name + "Root", false, depth + 1);
+							container.isAsset = isAsset;
+							container.transform.SetParentQuiet(parent);
+							child.transform.SetParentQuiet(container.transform);
+						}
 						f.SetValue(target, ft == typeof(GameObject) ? (object)child : child.GetComponent(Concrete(ft)));
+						if (prefabReceivers.Contains(t.Name + "." + f.Name))
+						{
+							ft.GetField("eventReceiver").SetValue(f.GetValue(target), parent.gameObject);
+						}
 					}
 					else if (depth < PlaceholderDepth && IsFillable(ft))
 					{

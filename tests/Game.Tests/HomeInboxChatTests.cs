@@ -208,6 +208,43 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OfferButtonShowsTheServersOffersAndTheViewClosesBackHome()
+		{
+			string offer = "MainContainer/RootPanel/offerToolView";
+			start.host.Send("MainContainer/RootPanel/homePanel", "OnOfferToolClick", null);
+			start.host.Wait(1);
+			Assert.NotNull(start.Sent("UserService.getNewOfferInfo"));
+			Assert.Contains("l_title label=\"Starter offer\"", start.Show(offer));
+			Assert.Contains("m_pageLabel label=\"1/1\"", start.Show(offer));
+			start.host.Send(offer, "onClose", null);
+			start.host.Wait(1);
+			Assert.False(MainContainer._instance.offerToolView.gameObject.activeSelf);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void MiniGameIconOpensTheServersMiniGame()
+		{
+			string info = File.ReadAllText(Path.Combine(start.data, "UserService.loadInfo.json"));
+			HomeProxy home = (HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy");
+			try
+			{
+				start.Answer("UserService.loadInfo", "{\"success\":true,\"action\":\"UserService.loadInfo\",\"miniGame\":{\"id\":1,\"countdown\":3600}}");
+				home.loadInfo(true);
+				start.host.Wait(0.5f);
+				start.host.Send("MainContainer/RootPanel/homePanel", "OnMiniGameActivityClicked", null);
+				Assert.Contains("gameId=1", start.Sent("MiniGameService.getMiniGame"));
+				Assert.Contains("costNum label=\"10\"", start.Show("MainContainer/RootPanel/miniGameView"));
+			}
+			finally
+			{
+				start.Answer("UserService.loadInfo", info);
+				home.loadInfo(true);
+				start.Home();
+			}
+		}
+
+		[Fact]
 		public void GiftBoxShowsTheGiftsAndClaimsOne()
 		{
 			string box = "MainContainer/RootPanel/giftBoxPanel";
