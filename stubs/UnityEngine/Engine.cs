@@ -64,6 +64,9 @@ namespace UnityEngine
 			return type;
 		}
 
+		/** Tweens whose prefab sends their end (callWhenFinished) to the view that holds them (type.field). */
+		static readonly HashSet<string> prefabReceivers = new HashSet<string> { "OfferToolView.posTween", "OfferToolView.scaleTween" };
+
 		/** Fields that the game's prefabs fill with a component on the object itself, where the code's own click handler sits (type.field). */
 		static readonly HashSet<string> prefabOwn = new HashSet<string>
 		{
@@ -461,6 +464,10 @@ namespace UnityEngine
 							child.transform.SetParentQuiet(holder.transform);
 						}
 						f.SetValue(target, ft == typeof(GameObject) ? (object)child : child.GetComponent(Concrete(ft)));
+						if (prefabReceivers.Contains(t.Name + "." + f.Name))
+						{
+							ft.GetField("eventReceiver").SetValue(f.GetValue(target), parent.gameObject);
+						}
 					}
 					else if (depth < PlaceholderDepth && IsFillable(ft))
 					{

@@ -321,6 +321,38 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CardVaultSellsTheChosenItem()
+		{
+			OpenInventory();
+			start.host.Click(SideBar + "[0]");
+			start.host.Wait(0.2f);
+			string items = Root + "InventoryGlobalViewObj/DraggablePages/PagePrefab(Clone)/ItemsRoot/ItemPrefab(Clone)";
+			start.host.Click(items + "[0]");
+			start.host.Click(items + "[1]");
+			start.host.Click(Root + "InventoryGlobalViewObj/go_sellButton");
+			start.host.Click(Root + "InventoryGlobalViewObj/sellBoxPrefab(Clone)/go_confirm");
+			start.host.Wait(0.2f);
+			Assert.Contains("content=1_7%3A0%3A1&", start.Sent("PackService.sellCardtoDeck"));
+			Assert.Contains("number label=\"x2\"", start.Show(items + "[1]"));
+			start.Home();
+		}
+
+		[Fact]
+		public void CardVaultCollectsItsPageCardsIncluded()
+		{
+			// room for the page's card, as the sign-in gives it (other answers may replace the player's info)
+			PlayerInfoProxy.GetPlayerInfo().maxCard = 100;
+			OpenInventory();
+			start.host.Click(SideBar + "[0]");
+			start.host.Wait(0.2f);
+			start.host.Click(SideBar + "[0]");
+			start.host.Wait(0.2f);
+			Assert.Contains("content=2_85%3A1%3A1%2C1_7%3A3&", start.Sent("PackService.collectCardtoDeck"));
+			Assert.DoesNotContain("number label=\"x", start.Show(Root + "InventoryGlobalViewObj/DraggablePages"));
+			start.Home();
+		}
+
+		[Fact]
 		public void ProfileRenameSendsTheTypedName()
 		{
 			start.Home();
@@ -408,11 +440,14 @@ namespace Game.Tests
 		public void TooLittleApAsksToUseAPotion()
 		{
 			start.Home();
+			QuestMode mode = PlayerPrefsProxy.crtQuestMode;
+			PlayerPrefsProxy.crtQuestMode = QuestMode.EQM_Normal;
 			Assert.False(PlayerInfoProxy.Instance().PreUseAP(1000));
 			start.host.Wait(0.1f);
 			Assert.True(MainContainer._instance.useItemPromptPanel.gameObject.activeInHierarchy);
 			start.host.Click(Root + "useItemPromptPanel/useButton");
 			start.host.Wait(0.2f);
+			PlayerPrefsProxy.crtQuestMode = mode;
 			Assert.Contains("itemId=2&itemCount=1", start.Sent("ItemService.useItem"));
 			Assert.False(MainContainer._instance.useItemPromptPanel.gameObject.activeInHierarchy);
 			start.Home();
@@ -448,26 +483,53 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WarningShowsItsTextAndAnswersOk()
+		public void WarningOnAnInvitedMemberCancelsTheInvitation()
 		{
-			bool ok = false;
-			Game.SendNotification("showWarning", new ConfirmationVO("Leave the party?", "Warning", 1, yes => ok = yes));
-			start.host.Wait(0.1f);
-			Assert.Contains("Leave the party?", start.Show(Root + "warningDialogPanel/desc"));
+			start.Home();
+			start.host.Click(SideBar + "[3]");
+			start.host.Wait(0.5f);
+			start.host.Send(Root + "arenaModeSelectionViewObj", "OnSelectTournament", null);
+			start.host.Wait(0.5f);
+			start.host.Send(Root + "tournamentSelectionViewObj/listTable/itemTemplate(Clone)[1]", "OnClickEnter", null);
+			start.host.Wait(0.5f);
+			string member = Root + "tournament3v3Obj/enrollView/grid/itemPrefab(Clone)[1]";
+			start.host.Send(member, "OnClickInvite", null);
+			start.host.Wait(0.5f);
+			start.host.Send(member, "OnClickInvite", null);
+			Assert.Contains("teamleague.hintboard.cancelinvitation", start.Show(Root + "warningDialogPanel/desc"));
 			start.host.Click(Root + "warningDialogPanel/buttonOk");
-			Assert.True(ok);
+			start.host.Wait(0.5f);
+			Assert.Contains("inviteUid=4002&", start.Sent("PvpFightingService.cancelInvite"));
 			Assert.False(MainContainer._instance.warningDialogPanel.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		static string DefaultAnswer(string action)
+		{
+			return System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", action + ".json"));
 		}
 
 		[Fact]
-		public void RaterAsksUntilTheAppIsRated()
+		public void RaterAsksAfterARaidBossWinUntilTheAppIsRated()
 		{
-			Game.SendNotification("module_app_irater");
+			start.Answer("VSService.getVSInfo", DefaultAnswer("VSService.getVSInfo"));
+			start.Answer("PVEService.battle", DefaultAnswer("PVEService.battle").Replace("\"boss\":{", "\"boss\":{\"type\":\"raid\","));
+			start.Home();
+			start.host.Send(Root + "homePanel", "OnBossClick", null);
+			start.host.Wait(1f);
+			start.host.Click(Root + "bossListPanel/bossListItemPrefab(Clone)/btn_battle");
+			start.host.Wait(3f);
+			start.host.Click(SideBar + "[0]");
+			start.host.Wait(8f);
+			start.host.Click(Root + "bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");
+			start.host.Wait(1f);
+			start.Answer("PVEService.battle", DefaultAnswer("PVEService.battle"));
 			Assert.True(MainContainer._instance.appIRaterView.gameObject.activeInHierarchy);
 			start.host.Click(Root + "appIRaterView/rateButton");
 			Assert.False(MainContainer._instance.appIRaterView.gameObject.activeInHierarchy);
 			Game.SendNotification("module_app_irater");
 			Assert.False(MainContainer._instance.appIRaterView.gameObject.activeInHierarchy);
+			start.Home();
 		}
 
 		[Fact]
@@ -610,9 +672,9 @@ namespace Game.Tests
 			start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
 			start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
 			Assert.Contains("label=\"1\"", start.Show(Root + "pointDispatchPanel/lb_points"));
-			int sent = start.requests.Count;
+			int sent = start.requests.FindAll(r => r.Contains("UserService.allocatePoints")).Count;
 			start.host.Click(Root + "pointDispatchPanel/btn_save");
-			Assert.Equal(sent, start.requests.Count);
+			Assert.Equal(sent, start.requests.FindAll(r => r.Contains("UserService.allocatePoints")).Count);
 			PlayerInfoProxy.GetPlayerInfo().points = 0;
 			start.Home();
 		}

@@ -45,6 +45,26 @@ namespace Game.Tests
 			start.Home();
 		}
 
+		[Fact]
+		public void TapBonusBattleSubmitsItsPointsAndTheResultShowsTheBonus()
+		{
+			string battle = File.ReadAllText(Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "PVEService.battle.json"));
+			start.Answer("PVEService.battle", battle.Replace("\"action\":\"PVEService.battle\"", "\"action\":\"PVEService.battle\",\"showClick\":true"));
+			start.Home();
+			start.host.Send(Panels + "homePanel", "OnBossClick", null);
+			start.host.Wait(1f);
+			start.host.Click(Panels + "bossListPanel/bossListItemPrefab(Clone)/btn_battle");
+			start.host.Wait(3f);
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(8f);
+			start.host.Click(Panels + "bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");
+			start.host.Wait(1f);
+			start.Answer("PVEService.battle", battle);
+			Assert.Contains("battleId=501&count=0&", start.Sent("PVEService.submitPoints"));
+			Assert.Contains("newcombat.result.desc (0, 5)", start.Show(Panels + "pvEResultPanel/resultItemRoot"));
+			start.Home();
+		}
+
 		/** From home: the quest map's world boss event map. */
 		void OpenWorldBossMap()
 		{

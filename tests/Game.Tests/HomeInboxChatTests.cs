@@ -208,6 +208,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OfferButtonShowsTheServersOffersAndTheViewClosesBackHome()
+		{
+			string offer = "MainContainer/RootPanel/offerToolView";
+			start.host.Send("MainContainer/RootPanel/homePanel", "OnOfferToolClick", null);
+			start.host.Wait(1);
+			Assert.NotNull(start.Sent("UserService.getNewOfferInfo"));
+			Assert.Contains("l_title label=\"Starter offer\"", start.Show(offer));
+			Assert.Contains("m_pageLabel label=\"1/1\"", start.Show(offer));
+			start.host.Send(offer, "onClose", null);
+			start.host.Wait(1);
+			Assert.False(MainContainer._instance.offerToolView.gameObject.activeSelf);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void GiftBoxShowsTheGiftsAndClaimsOne()
 		{
 			string box = "MainContainer/RootPanel/giftBoxPanel";
