@@ -7,4 +7,6 @@ public class AchievementItemVO
 	/** how far the player got, of total */
 	public int count;
 	public int total;
+	/** whether its reward was claimed (AchievementService.claim) */
+	public bool claimed;
 }

@@ -46,6 +46,7 @@ public class AchievementMediator : GameModuleMediator
 	{
 		IList<string> list = base.ListNotificationInterests();
 		list.Add(NameHelper.moduleAchievement);
+		list.Add(AchievementProxy.CLAIMED);
 		return list;
 	}
 
@@ -60,6 +61,9 @@ public class AchievementMediator : GameModuleMediator
 				{
 					Push(false);
 				}
+				break;
+			case AchievementProxy.CLAIMED:
+				achievementView.Claimed((notification.Body as AchievementClaimVO).ID);
 				break;
 		}
 	}

@@ -7,6 +7,7 @@ using PureMVC.Patterns;
 public class AchievementProxy : Proxy
 {
 	public new const string NAME = "achievement_proxy";
+	public const string CLAIMED = "achievement_claimed";
 
 	public AchievementProxy() : base(NAME)
 	{
@@ -25,6 +26,23 @@ public class AchievementProxy : Proxy
 		if (vo.success)
 		{
 			SendNotification("module_achievement", vo);
+		}
+	}
+
+	/** claims the reward of a reached achievement */
+	public void ClaimAchievement(int id)
+	{
+		Dictionary<string, string> dic = new Dictionary<string, string>();
+		dic["action"] = "AchievementService.claim";
+		dic["ID"] = id.ToString();
+		DServerConnection.instance.Post<AchievementClaimVO>("gateway.php", dic, ClaimAchievementCallBack);
+	}
+
+	private void ClaimAchievementCallBack(AchievementClaimVO vo)
+	{
+		if (vo.bClaimSuccessfully)
+		{
+			SendNotification(CLAIMED, vo);
 		}
 	}
 }

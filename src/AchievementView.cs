@@ -37,4 +37,15 @@ public class AchievementView : MonoBehaviour
 		}
 		grid.Reposition();
 	}
+
+	public void Claimed(int id)
+	{
+		foreach (AchievementItemView item in items)
+		{
+			if (item.ID == id)
+			{
+				item.Claimed();
+			}
+		}
+	}
 }

@@ -271,13 +271,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AchievementsShowTheirProgress()
+		public void AchievementsShowTheirProgressAndAReachedOneIsClaimed()
 		{
 			start.Home();
 			Send("homePanel", "OnAchievementEntranceButtonClick");
 			string shown = Show("Achievement(Clone)");
 			Assert.Contains("lb_name label=\"Collector\"", shown);
 			Assert.Contains("lb_progress label=\"12/50\"", shown);
+			Click("Achievement(Clone)/grid/itemTemplate(Clone)[0]/btn_claim");
+			Assert.Contains("ID=1", start.Sent("AchievementService.claim"));
+			Assert.DoesNotContain("btn_claim", Show("Achievement(Clone)"));
 			start.Home();
 		}
 
