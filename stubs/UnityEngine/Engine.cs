@@ -67,6 +67,9 @@ namespace UnityEngine
 		/** Tweens whose prefab sends their end (callWhenFinished) to the view that holds them (type.field). */
 		static readonly HashSet<string> prefabReceivers = new HashSet<string> { "OfferToolView.posTween", "OfferToolView.scaleTween" };
 
+		/** Inputs whose prefab shows their text on a label of the same view (type.field: the label's field). */
+		static readonly Dictionary<string, string> prefabInputLabels = new Dictionary<string, string> { { "BattleReplayItem.nameInput", "lb_name" } };
+
 		/** Fields that the game's prefabs fill with a component on the object itself, where the code's own click handler sits (type.field). */
 		static readonly HashSet<string> prefabOwn = new HashSet<string>
 		{
@@ -467,6 +470,11 @@ namespace UnityEngine
 						if (prefabReceivers.Contains(t.Name + "." + f.Name))
 						{
 							ft.GetField("eventReceiver").SetValue(f.GetValue(target), parent.gameObject);
+						}
+						string labelField;
+						if (prefabInputLabels.TryGetValue(t.Name + "." + f.Name, out labelField))
+						{
+							ft.GetField("label").SetValue(f.GetValue(target), t.GetField(labelField).GetValue(target));
 						}
 					}
 					else if (depth < PlaceholderDepth && IsFillable(ft))

@@ -261,6 +261,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TeamLeagueAcceptsTheInvitationOfAGuildMember()
+		{
+			string file = System.IO.Path.Combine(start.data, "PvpFightingService.getEnrollInfo.json");
+			string kept = System.IO.File.ReadAllText(file);
+			start.Answer("PvpFightingService.getEnrollInfo", kept.Replace("\"level\":20,\"invite\":0", "\"level\":20,\"invite\":3"));
+			OpenTeamLeague();
+			start.Answer("PvpFightingService.getEnrollInfo", kept);
+			string inviter = ROOT + "tournament3v3Obj/enrollView/grid/itemPrefab(Clone)[0]";
+			Assert.Contains("labelInvite label=\"@_teamleague.button.acceptinvitation\"", start.Show(inviter));
+			start.host.Send(inviter, "OnClickInvite", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("inviteUid=4001&", start.Sent("PvpFightingService.acceptInvite"));
+			Assert.Contains("labelDesc label=\"@_teamleague.description.enrolled\"", start.Show(ROOT + "tournament3v3Obj/enrollView"));
+			Assert.Contains("labelInvite label=\"@_teamleague.button.invitationaccepted\"", start.Show(inviter));
+			start.Home();
+		}
+
+		[Fact]
 		public void TeamLeaguePartyAndRewardsShowInTheDeployPeriod()
 		{
 			string file = System.IO.Path.Combine(start.data, "ArenaService.getTournamentArena.json");
@@ -400,13 +418,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SavedReplaysArePlayedAndDeleted()
+		public void SavedReplaysAreRenamedPlayedAndDeleted()
 		{
 			start.Home();
 			// a system message's button opens its module by the side bar's click
 			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_battle_replay");
 			start.host.Wait(0.5f);
 			Assert.Contains("lb_name label=\"Arena win\"", start.Show(ROOT + "battleReplayView"));
+			// a name typed on an item is sent as the screen closes
+			start.host.Send(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[0]", "OnEditClick", null);
+			start.host.Input(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[0]/nameInput", "Best win");
+			start.host.Send(ROOT + "battleReplayView", "OnClickClose", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("rename=%7B%220%22%3A%22Best%20win%22%7D&", start.Sent("ReplayService.rename"));
+			Assert.False(MainContainer._instance.battleReplayView.gameObject.activeInHierarchy);
+			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_battle_replay");
+			start.host.Wait(0.5f);
 			start.host.Click(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[0]");
 			start.host.Send(ROOT + "battleReplayView", "OnClickRemove", null);
 			start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);

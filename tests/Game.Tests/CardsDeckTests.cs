@@ -309,6 +309,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DonationAfterTheCountDownClaimsAFinishedCardAndOpensTheRepairView()
+		{
+			const string Donate = "MainContainer/RootPanel/donateView";
+			string file = System.IO.Path.Combine(start.data, "DonateCardsService.getCards.json");
+			string before = System.IO.File.ReadAllText(file);
+			start.Answer("DonateCardsService.getCards", "{\"success\": true, \"endCountDown\": 0, \"finishTimes\": 3, \"donateCards\": [{\"cardId\": 1, \"now\": 3, \"gems\": 10, \"claimed\": 0}, {\"cardId\": 2, \"now\": 1, \"gems\": 10, \"claimed\": 0}, null]}");
+			try
+			{
+				GoToAlbumEvent(0);
+			}
+			finally
+			{
+				System.IO.File.WriteAllText(file, before);
+			}
+			// the finished card is claimed, and then tells it is claimed
+			Press(Donate + "/cardItems0/go_donateBtn");
+			Assert.Contains("cardId=1", start.Sent("DonateCardsService.claim"));
+			Assert.Contains("carddonate.hint.claim", start.Show("MainContainer/RootPanel/confirmDialogPanel/desc"));
+			start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);
+			Press(Donate + "/cardItems0/go_donateBtn");
+			Assert.Contains("dailyquest.main.claimed", start.Show("MainContainer/RootPanel/confirmDialogPanel/desc"));
+			start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);
+			// the ended count-down shows the side bar's refund and repair button
+			Assert.Contains("@_donate_cards_show_refund_repair", start.Show(Bar + "[0]"));
+			Press(Bar + "[0]");
+			Assert.NotNull(start.Sent("DonateCardsService.getRepairInfo"));
+			Assert.Contains("go_repair", start.Show(Donate));
+			start.Home();
+		}
+
+		[Fact]
 		public void BingoGivesTheCardDraggedInToTheTappedCell()
 		{
 			const string Bingo = "MainContainer/RootPanel/cardsBingoView";
