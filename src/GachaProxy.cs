@@ -104,6 +104,23 @@ public class GachaProxy : Proxy
 		});
 	}
 
+	/** redraws the last single card as a VIP; the answer goes to the gacha summary alone (VIPProxy's reply is the VIP summon's) */
+	public void VipGachaRetry(DeckItemVO card)
+	{
+		Dictionary<string, string> dic = new Dictionary<string, string>();
+		dic["action"] = "GachaService.doVipGachaRetry";
+		dic["UDID"] = ApplicationVO.UDID;
+		dic["cardId"] = card.id.ToString();
+		dic["targetId"] = string.Empty;
+		DServerConnection.instance.Post<GachaResultVO>("api/gacha/dogacha.php", dic, delegate(GachaResultVO vo)
+		{
+			if (vo.success)
+			{
+				SendNotification("gacha_vip_retry_reply", vo);
+			}
+		});
+	}
+
 	/** draws one card from a box gacha and shows it in the gacha summary */
 	public void DoBoxGacha(string gachaId)
 	{

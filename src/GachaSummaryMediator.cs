@@ -12,7 +12,6 @@ public class GachaSummaryMediator : ModuleMediator
 
 	private string moduleName = NameHelper.module_gacha_summary;
 	private GachaResultVO result;
-	private bool retrying;
 
 	public GachaSummaryView gachaSummaryView { get { return ViewComponent as GachaSummaryView; } }
 
@@ -31,7 +30,7 @@ public class GachaSummaryMediator : ModuleMediator
 		list.Add(NameHelper.module_gacha_summary);
 		list.Add("module_gacha_summary_onlyshow");
 		list.Add("gachaVipRetry");
-		list.Add("notification_vip_gacha_retry_reply");
+		list.Add("gacha_vip_retry_reply");
 		return list;
 	}
 
@@ -84,19 +83,12 @@ public class GachaSummaryMediator : ModuleMediator
 				{
 					if (ok)
 					{
-						retrying = true;
-						VIPProxy vipProxy = Facade.RetrieveProxy(VIPProxy.NAME) as VIPProxy;
-						vipProxy.VipGachaRetry(card, string.Empty);
+						gachaProxy.VipGachaRetry(card);
 					}
 				});
 				SendNotification("showConfirmation", confirm);
 				break;
-			case "notification_vip_gacha_retry_reply":
-				if (!retrying)
-				{
-					break;
-				}
-				retrying = false;
+			case "gacha_vip_retry_reply":
 				GachaResultVO retry = notification.Body as GachaResultVO;
 				gachaProxy.gachaCanRetry = retry.retryInfo != null ? retry.retryInfo.gachaCanRetry : retry.gachaCanRetry;
 				gachaProxy.gachaRetryCount = retry.retryInfo != null ? retry.retryInfo.gachaRetryCount : retry.gachaRetryCount;

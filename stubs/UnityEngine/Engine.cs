@@ -25,6 +25,31 @@ namespace UnityEngine
 		/** Components that the game's prefabs hold on a child of the object that looks for them in its children (and that a blank one on the object itself would stand in for wrongly). */
 		internal static readonly HashSet<string> prefabChildren = new HashSet<string> { "QuestAutoExploreRewardManager", "NoticeItem" };
 
+		/** Components that the game's prefabs hold as many of on children of their own, where the code gathers them from its children (holder type or name/component type): how many. */
+		static readonly Dictionary<string, int> prefabChildCounts = new Dictionary<string, int>
+		{
+			{ "MagicBoatMergeView/StorageIemParent", 1 }, { "StorageIemParent/StorageItem_Card", 6 },
+			{ "MiniGameTenDraw/MiniGameItems", 10 }, { "DismissSprits/UISprite", 10 },
+		};
+
+		/** How many of the type a placeholder's prefab holds on its children (0: none known). */
+		internal static int ChildCount(GameObject go, Type type)
+		{
+			int count;
+			if (prefabChildCounts.TryGetValue(go.name + "/" + type.Name, out count))
+			{
+				return count;
+			}
+			foreach (Component c in go.GetComponents(typeof(Component)))
+			{
+				if (prefabChildCounts.TryGetValue(c.GetType().Name + "/" + type.Name, out count))
+				{
+					return count;
+				}
+			}
+			return 0;
+		}
+
 		/** Arrays that the game's prefabs hold a fixed number of and that its code fills from (or reads by) as many values (type.field): a placeholder of the type gets that many. */
 		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
 		{

@@ -253,6 +253,14 @@ namespace UnityEngine
 		{
 			List<Component> found = new List<Component>();
 			Collect(type, includeInactive, found);
+			for (int i = found.Count == 0 && placeholderDepth >= 0 ? Engine.ChildCount(this, type) : 0; i > 0; i--)
+			{
+				// a prefab holds them on children of its own, each a whole item whose depths start again as a copy's do
+				GameObject child = Placeholder(type.Name + found.Count, false, 0);
+				child.isAsset = isAsset;
+				child.transform.SetParentQuiet(m_transform);
+				found.Add(child.GetComponent(type));
+			}
 			return found.ToArray();
 		}
 

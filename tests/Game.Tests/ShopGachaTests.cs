@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -149,6 +150,39 @@ namespace Game.Tests
 			Assert.True(MainContainer._instance.gachaAniPanel.gameObject.activeInHierarchy);
 			start.host.Click(R + "gachaAniPanel");
 			Assert.Contains("nameLabel label=\"@_card.name.21\"", start.Show(R + "gachaSummary"));
+			start.Home();
+		}
+
+		[Fact]
+		public void GachaSingleCardIsRedrawnByAVIPFromTheCardBrowser()
+		{
+			start.Home();
+			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
+			player.VIPLeftSecs = 86400;
+			Answering("GachaService.doGacha", "{\"success\":true,\"action\":\"GachaService.doGacha\",\"gachaCanRetry\":true,\"gachaRetryCount\":1,\"drop\":{\"cardList\":[{\"id\":21,\"gid\":202}]}}", () =>
+			{
+				start.host.Click(SideBar + "[7]");
+				start.host.Wait(0.5f);
+				start.host.Click(R + "gachaPanel/nextButton");
+				start.host.Click(R + "gachaPanel/summonButton");
+				start.host.Wait(0.5f);
+			});
+			start.host.Click(R + "gachaAniPanel");
+			start.host.Click(R + "gachaSummary/cardGrid/cardPrefab(Clone)");
+			int before = start.requests.Count;
+			start.host.Click(R + "cardBrowserPanel/vipRetryButton");
+			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("cardId=21", start.Sent("GachaService.doVipGachaRetry"));
+			Assert.Contains("nameLabel label=\"@_card.name.22\"", start.Show(R + "gachaSummary"));
+			Assert.DoesNotContain(start.requests.Skip(before), r => r.Contains("GameService.clientError"));
+			// the answer left no redraw: the next is refused without a request
+			start.host.Click(R + "gachaSummary/cardGrid/cardPrefab(Clone)");
+			start.host.Click(R + "cardBrowserPanel/vipRetryButton");
+			player.VIPLeftSecs = 0;
+			Assert.Contains("desc label=\"@_vip.gacha.text.errortext\"", start.Show(R + "confirmDialogPanel"));
+			Assert.Equal(1, start.requests.Skip(before).Count(r => r.Contains("action=GachaService.doVipGachaRetry")));
+			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
 			start.Home();
 		}
 
@@ -323,9 +357,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void VIPSummonDialRevealsTheDrawnCard()
+		public void VIPSummonDialRevealsTheDrawnCardWhichAVIPRedraws()
 		{
 			start.Home();
+			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
+			player.VIPLeftSecs = 86400;
 			start.host.Send(R + "homePanel", "onVIPClick", null);
 			start.host.Click(VIP + "/TabsContainer/Gacha");
 			start.host.Wait(0.5f);
@@ -335,6 +371,12 @@ namespace Game.Tests
 			start.host.Wait(12f);
 			Assert.Contains("gachaId=201", start.Sent("GachaService.doVipSummon"));
 			Assert.Contains("lb_name label=\"@_card.name.21\"", start.Show(R + "vipSummonDialPanel/cardHolder"));
+			start.host.Click(R + "vipSummonDialPanel/RetryBtn");
+			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+			start.host.Wait(0.5f);
+			player.VIPLeftSecs = 0;
+			Assert.Contains("cardId=21", start.Sent("GachaService.doVipGachaRetry"));
+			Assert.Contains("lb_name label=\"@_card.name.22\"", start.Show(R + "vipSummonDialPanel/cardHolder"));
 			start.Home();
 		}
 
@@ -384,16 +426,20 @@ namespace Game.Tests
 			{
 				start.host.Send(R + "miniGameView", "ChangeGameMode", null);
 				Assert.Contains("lab_tenDrawButton label=\"@_mg.harvestmain.tenre (1)\"", start.Show(R + "miniGameView"));
-				Answering("MiniGameService.playMiniGame", "{\"success\":true,\"action\":\"MiniGameService.playMiniGame\",\"type\":1,\"token\":5,\"gems\":10,\"rewards\":[{\"extra\":[{\"type\":1,\"subtype\":12,\"count\":1}]}]}", () =>
+				string reward = "{\"extra\":[{\"type\":1,\"subtype\":12,\"count\":1}]}";
+				Answering("MiniGameService.playMiniGame", "{\"success\":true,\"action\":\"MiniGameService.playMiniGame\",\"type\":1,\"token\":5,\"gems\":10,\"rewards\":[" + string.Join(",", Enumerable.Repeat(reward, 9)) + ",{\"extra\":[{\"type\":1,\"subtype\":12,\"count\":2}]}]}", () =>
 				{
 					start.host.Send(R + "miniGameView/tenDrawsView", "OnSeleceClick", null);
 					start.host.Wait(0.5f);
 				});
 				Assert.Contains("position=1&batch=1", start.Sent("MiniGameService.playMiniGame"));
+				Assert.Contains("number label=\"x2\"", start.Show(R + "miniGameView/tenDrawsView/MiniGameItems9"));
+				// a touched item is marked to be let go: the others are kept
+				start.host.Click(R + "miniGameView/tenDrawsView/MiniGameItems0");
 				start.host.Send(R + "miniGameView/tenDrawsView", "OnSeleceClick", null);
 				start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
 				start.host.Wait(0.5f);
-				Assert.Contains("saveList=%5B%5D", start.Sent("MiniGameService.batchrewards"));
+				Assert.Contains("saveList=%5B1%2C2%2C3%2C4%2C5%2C6%2C7%2C8%2C9%5D", start.Sent("MiniGameService.batchrewards"));
 			});
 		}
 
@@ -421,7 +467,10 @@ namespace Game.Tests
 				start.host.Click(R + "magicBoatView/transTargetView/sigleCard1");
 				start.host.Wait(0.5f);
 				start.host.Click(R + "magicBoatView/transMergeView/go_OneButton");
-				Assert.Contains("lab_Price label=\"100\"", start.Show(R + "magicBoatView/transMergeView"));
+				string merge = start.Show(R + "magicBoatView/transMergeView");
+				Assert.Contains("lab_Price label=\"100\"", merge);
+				Assert.Contains("StorageItem_Card5", merge.Split("StorageIemParent0")[1]);
+				Assert.Contains("lb_name label=\"Earth Golem\"", merge);
 				start.host.Click(R + "magicBoatView/transMergeView/go_MergeButton");
 				start.host.Wait(0.5f);
 			});
