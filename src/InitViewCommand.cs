@@ -255,6 +255,7 @@ public class InitViewCommand : SimpleCommand
         Facade.RegisterMediator(new CardsBingoMediator(mainContainer.cardsBingoView));
         Facade.RegisterMediator(new PaymentPanelMediator(mainContainer.paymentPanel));
         Facade.RegisterMediator(new OfferToolMediator(mainContainer.offerToolView));
+        Facade.RegisterMediator(new BeginnerOfferMediator(mainContainer.beginnerOfferView));
         #endregion
 		//Fenverix RandomArena
 		Facade.RegisterMediator(new Fenverix.RandomAreana.RandomArenaMediator());

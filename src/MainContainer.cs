@@ -194,6 +194,7 @@ public class MainContainer : MonoBehaviour
 	public SlotMachineView slotMachineView;
 	public MagicBoatView magicBoatView;
 	public OfferToolView offerToolView;
+	public BeginnerOfferView beginnerOfferView;
 	public GuessCards.GuessCardsModule guessCardsModule;
 	#endregion
 
@@ -334,7 +335,7 @@ public class MainContainer : MonoBehaviour
 			dragonNestViewObj, dragonNestResultViewObj, questionView, playerBattleView, auctionView, battleReplayView,
 			wheelWarArchiveView, prayerView, billBoardView, rankRewardPrefab, mazeView, dailyChestView,
 			donateView, scratchCardsModule, cardsBingoView, eventCenterPanel, snowballFightModule, paymentPanel,
-			slotMachineView, magicBoatView, guessCardsModule, offerToolView,
+			slotMachineView, magicBoatView, guessCardsModule, offerToolView, beginnerOfferView,
 		};
 	}
 

@@ -558,6 +558,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BeginnerOfferOfTheLoadedHomeOpensFromItsWidgetWithItsRewards()
+		{
+			start.Home();
+			HomeProxy home = (HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy");
+			Answering("UserService.loadInfo", Overlay("beginner", "UserService.loadInfo"), () =>
+			{
+				home.loadInfo(true);
+				start.host.Wait(0.5f);
+			});
+			start.host.Send(R + "homePanel/BeginOfferRoot/2_BeginnerOffer", "onClick", null);
+			string shown = start.Show(R + "beginnerOfferView");
+			Assert.Contains("l_gemsRate label=\"2x\"", shown);
+			Assert.Contains("Fire Knight x 1", shown);
+			start.host.Send(R + "beginnerOfferView", "onClose", null);
+			Assert.False(MainContainer._instance.beginnerOfferView.gameObject.activeSelf);
+			MainContainer._instance.homePanel.bgwdt.gameObject.SetActive(false);
+			home.loadInfo(true);
+			start.host.Wait(0.5f);
+			start.Home();
+		}
+
+		[Fact]
 		public void SubscriptionChestShowsItsDaysAndOffersAnotherWhenClosed()
 		{
 			start.Home();
