@@ -18,7 +18,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, object> prefabNumbers = new Dictionary<string, object>
 		{
 			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 }, { "UICardPage.enableClickAndDrag", true },
-			{ "EquipmentTable.enableClick", true },
+			{ "EquipmentTable.enableClick", true }, { "EquipmentPage.enableDrag", true },
 			{ "FestivalGroup.count", 3 }, { "FestivalItem.notification", "module_christmas_flip_req" },
 		};
 
@@ -45,6 +45,9 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> prefabItemKinds = new Dictionary<string, string>
 		{
 			{ "StorageDeck/StorageItem", "StorageItem_Card" },
+			// the equipment screens' pages and slot tables hold equipment
+			{ "EquipmentPage/StorageItem", "StorageItem_Equipment" }, { "EquipmentFitView/StorageItem", "StorageItem_Equipment" },
+			{ "EquipmentUpgradeView/StorageItem", "StorageItem_Equipment" }, { "EquipmentResolveView/StorageItem", "StorageItem_Equipment" },
 		};
 
 		/** The kind a placeholder under such a holder answers when asked for the type, else the type. */
@@ -75,6 +78,15 @@ namespace UnityEngine
 
 		/** Fields that the game's prefabs hold inside a container of their own, which the code shows and hides through their parent (type.field). */
 		static readonly HashSet<string> prefabHeld = new HashSet<string> { "MiniGameView.otaCostIcon" };
+
+		/** Parts that the game's prefabs place beside the slot their items are dragged to, whose code tells a drag from a scroll by its direction (type.field): their local place. */
+		static readonly Dictionary<string, Vector3> prefabPlaces = new Dictionary<string, Vector3>
+		{
+			{ "EquipmentUpgradeView.pageNode", new Vector3(-500f, 0f, 0f) }, { "EquipmentResolveView.CandidatesPagesRoot", new Vector3(-500f, 0f, 0f) },
+		};
+
+		/** Fields that the game's prefabs leave empty for the code to make from another prefab when it finds them so (type.field). */
+		static readonly HashSet<string> prefabUnset = new HashSet<string> { "EquipmentResolveView.CandidatesPages" };
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -365,7 +377,7 @@ namespace UnityEngine
 					{
 						f.SetValue(target, number);
 					}
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || prefabUnset.Contains(t.Name + "." + f.Name))
 					{
 						continue;
 					}
@@ -456,6 +468,11 @@ namespace UnityEngine
 						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
 						child.isAsset = isAsset;
 						child.transform.SetParentQuiet(parent);
+						Vector3 place;
+						if (prefabPlaces.TryGetValue(t.Name + "." + f.Name, out place))
+						{
+							child.transform.localPosition = place;
+						}
 						if (prefabHeld.Contains(t.Name + "." + f.Name))
 						{
 							GameObject holder = GameObject.Placeholder(f.Name + "Root", false, depth + 1);

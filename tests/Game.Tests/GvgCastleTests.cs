@@ -455,11 +455,20 @@ namespace Game.Tests
 			Assert.Contains("buildingId=201&", start.Sent("GVGService.getMyDeployedParty"));
 			Assert.Contains("totalHP label=\"121\"", start.Show(Panels + "deckManagerPanel/tops15"));
 			Assert.Contains("lb_name label=\"Fire Knight\"", start.Show(Panels + "deckManagerPanel/deckTable"));
-			// the party as the deck editor leaves it, saved by the guild war top bar's button
-			DeckProxy.cardSlots[0] = DeckProxy.cardMap[102];
+			// a card dragged into the squad's empty slot in the deck editor, back to the deck manager
+			start.host.Click(Panels + "deckManagerPanel/squadList/template(Clone)[0]/editBtn");
+			start.host.Wait(2f);
+			start.host.Send(Panels + "newDeckEditPanelView", "OnAniEnd", null);
+			start.host.Drag(Panels + "newDeckEditPanelView/cardPage/dragPage/New Game Object/itemPrefab(Clone)", Panels + "newDeckEditPanelView/detectionAreaCollider");
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(1f);
+			start.host.Send(Panels + "newDeckEditPanelView", "OnAniEnd", null);
+			start.host.Wait(1f);
+			Assert.Contains("totalATK label=\"120\"", start.Show(Panels + "deckManagerPanel/tops15"));
+			// the guild war top bar's button saves the party
 			start.host.Send(Panels + "deckManagerPanel/tops15", "HandleBackHome", null);
 			start.host.Wait(1f);
-			Assert.Contains("buildingId=201&deckInfoStr=%5B102%5D&", start.Sent("GVGService.deployBuildingParty"));
+			Assert.Contains("buildingId=201&deckInfoStr=%5B101%2C102%2C0%2C0%5D&", start.Sent("GVGService.deployBuildingParty"));
 			Assert.True(MainContainer._instance.homePanel.gameObject.activeSelf);
 		}
 

@@ -250,21 +250,41 @@ namespace Game.Tests
 			OpenEquipment();
 			Assert.NotNull(start.Sent("EquipmentService.getEquips"));
 			Assert.Contains("lb_number label=\"+10\"", start.Show(Fit + "torchResistance"));
+			Assert.Contains("number label=\"@_eq.upgrade.level2\"", start.Show(Fit + "fitTable"));
 			start.host.Click(Bar + "[6]");
 			start.host.Wait(0.5f);
 			Assert.Contains("gid=11%2C12%2C13%2C14%2C&", start.Sent("EquipmentService.upPartyEquip"));
 			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
 		}
 
-		[Fact]
-		public void EquipmentUpgradeOpensFromTheFitWithTheMaterials()
+		const string Upgrade = Root + "equipmentUpgradeViewObj";
+		const string Resolve = Root + "EquipResolve(Clone)";
+
+		/** The upgrade screen from the fit screen's side bar, the storage's fifth equipment (gid 15) dragged into the upgrade slot. */
+		void OpenUpgradeWithAnEquipment()
 		{
 			OpenEquipment();
 			start.host.Click(Bar + "[1]");
 			start.host.Wait(0.5f);
+			start.host.Drag(Upgrade + "/pageNode/pagePrefab(Clone)/pages/storageTable(Clone)/slotRoot/itemPrefab(Clone)(Clone)[4]", Upgrade + "/fitTableDetector");
+			start.host.Wait(0.5f);
+		}
+
+		[Fact]
+		public void EquipmentUpgradeOpensFromTheFitWithTheMaterials()
+		{
+			OpenUpgradeWithAnEquipment();
 			Assert.NotNull(start.Sent("EquipmentService.upPartyEquip"));
-			Assert.True(MainContainer._instance.equipmentUpgradeViewObj.gameObject.activeInHierarchy);
 			Assert.Contains("\"@_eq.main.title.enchant\"", start.Show(Root + "equipmentUpgradeViewObj"));
+			Assert.Contains("number label=\"@_eq.upgrade.level1\"", start.Show(Upgrade + "/fitTable/slotRoot/template(Clone)"));
+			// the common material's slider moved to its end, then the upgrade button
+			start.host.Send(Upgrade + "/commonProgressNode/progressItemPrefab(Clone)/sliProgress", "set_sliderValue", "1");
+			Assert.Contains("lblProgress label=\"10/10\"", start.Show(Upgrade + "/commonProgressNode"));
+			start.host.Send(Upgrade, "OnUpgradeClicked", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("gid=15&deltaCommonProgress=10&deltaRareProgress=0&", start.Sent("EquipmentService.upgradeEquip"));
+			// the answer's progress back at 0: a level up, shown as the result
+			Assert.True(MainContainer._instance.equipmentUpgradeViewObj.upgradeResultDialog.gameObject.activeInHierarchy);
 			start.Home();
 		}
 
@@ -275,6 +295,16 @@ namespace Game.Tests
 			start.host.Click(Bar + "[2]");
 			start.host.Wait(0.5f);
 			Assert.Contains("lb_RawMaterialA label=\"50\"", start.Show(Root + "EquipResolve(Clone)"));
+			// the unfitted equipment dragged into the resolve table adds its level's shards
+			start.host.Drag(Resolve + "/CandidatesPagesRoot/EquipmentsPoolPrefab(Clone)/pages/storageTable(Clone)/slotRoot/template(Clone)", Resolve + "/SacrificesAreaDetectionCollider");
+			Assert.Contains("lb_RawMaterialA label=\"50[00FF00] +5\"", start.Show(Resolve + "/lb_RawMaterialA"));
+			start.host.Send(Resolve, "HandleResolve", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("gid=15%2C&", start.Sent("EquipmentService.resolveEquip"));
+			Assert.Contains("ResultPageContent label=\"@_eq.disenchant.result.text (12, 1)\"", start.Show(Resolve));
+			EquipmentProxy proxy = (EquipmentProxy)ApplicationFacade.Instance.RetrieveProxy(EquipmentProxy.NAME);
+			Assert.Equal(4, proxy.PlayersEquipments.equips.Length);
+			start.host.Send(Resolve, "OnResultPageClicked", null);
 			start.Home();
 		}
 
@@ -430,33 +460,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EquipmentUpgradeSendsTheMaterialsUsedAndResolveCountsTheMaterialsGot()
+		public void EquipmentUpgradeNeedsSomeMaterialAndTheSliderTakesAsMuchAsTheLevelLacks()
 		{
-			OpenEquipment();
-			start.host.Click(Bar + "[1]");
-			start.host.Wait(0.5f);
-			EquipmentProxy proxy = (EquipmentProxy)ApplicationFacade.Instance.RetrieveProxy(EquipmentProxy.NAME);
+			OpenUpgradeWithAnEquipment();
 			int sent = start.requests.Count;
-			proxy.RequestUpgradeEquipment(15, 0, 0);
+			start.host.Send(Upgrade, "OnUpgradeClicked", null);
+			start.host.Wait(0.5f);
 			Assert.Equal(sent, start.requests.Count);
-			proxy.RequestUpgradeEquipment(15, 10, 0);
+			Assert.False(MainContainer._instance.equipmentUpgradeViewObj.upgradeBtn.isEnabled);
+			// half the slider: half of the 10 the level lacks (of 50 owned)
+			start.host.Send(Upgrade + "/commonProgressNode/progressItemPrefab(Clone)/sliProgress", "set_sliderValue", "0.5");
+			Assert.Contains("lblProgress label=\"5/10\"", start.Show(Upgrade + "/commonProgressNode"));
+			Assert.True(MainContainer._instance.equipmentUpgradeViewObj.upgradeBtn.isEnabled);
+			start.host.Send(Upgrade, "OnUpgradeClicked", null);
 			start.host.Wait(0.5f);
-			Assert.Contains("gid=15&deltaCommonProgress=10&deltaRareProgress=0&", start.Sent("EquipmentService.upgradeEquip"));
-			// the answer's progress back at 0: a level up, shown as the result
-			Assert.True(MainContainer._instance.equipmentUpgradeViewObj.upgradeResultDialog.gameObject.activeInHierarchy);
-
-			start.Home();
-
-			// resolving (what dragging equipment into the resolve table and resolving sends): 50 and 5 materials before, 62 and 6 after
-			OpenEquipment();
-			start.host.Click(Bar + "[2]");
-			start.host.Wait(0.5f);
-			ApplicationFacade.Instance.SendNotification("notification_equipment_resolve", new[] { 15 });
-			start.host.Wait(0.5f);
-			Assert.Contains("gid=15%2C&", start.Sent("EquipmentService.resolveEquip"));
-			Assert.Contains("ResultPageContent label=\"@_eq.disenchant.result.text (12, 1)\"", start.Show(Root + "EquipResolve(Clone)"));
-			Assert.Equal(4, proxy.PlayersEquipments.equips.Length);
-			start.host.Send(Root + "EquipResolve(Clone)", "OnResultPageClicked", null);
+			Assert.Contains("gid=15&deltaCommonProgress=5&deltaRareProgress=0&", start.Sent("EquipmentService.upgradeEquip"));
 			start.Home();
 		}
 
