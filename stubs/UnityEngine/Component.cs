@@ -10,6 +10,8 @@ namespace UnityEngine
 		GameObject m_gameObject;
 		internal bool awoken;
 		internal bool started;
+		/** which of the frame's methods its kind has (Engine.FrameMethods), -1 until asked */
+		internal int frameMethods = -1;
 
 		public GameObject gameObject
 		{

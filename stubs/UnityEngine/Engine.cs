@@ -235,13 +235,36 @@ namespace UnityEngine
 
 		static void Each(string method)
 		{
+			int bit = 1 << Array.IndexOf(frameNames, method);
 			foreach (Behaviour b in live.ToArray())
 			{
-				if (b.started && b.isActiveAndEnabled)
+				if (b.frameMethods < 0)
+				{
+					b.frameMethods = FrameMethods(b.GetType());
+				}
+				if ((b.frameMethods & bit) != 0 && b.started && b.isActiveAndEnabled)
 				{
 					Call(b, method);
 				}
 			}
+		}
+
+		static readonly string[] frameNames = { "FixedUpdate", "Update", "LateUpdate" };
+		static readonly Dictionary<Type, int> frameKinds = new Dictionary<Type, int>();
+
+		/** The frame's methods that a kind has, a bit each: a frame asks only the behaviours that have its method. */
+		static int FrameMethods(Type type)
+		{
+			int bits;
+			if (!frameKinds.TryGetValue(type, out bits))
+			{
+				for (int i = 0; i < frameNames.Length; i++)
+				{
+					bits |= Find(type, frameNames[i]) != null ? 1 << i : 0;
+				}
+				frameKinds[type] = bits;
+			}
+			return bits;
 		}
 
 		internal static void Later(float delay, Action action)
