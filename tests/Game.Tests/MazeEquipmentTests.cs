@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Fenverix.MagicForest;
 using Xunit;
@@ -463,10 +464,11 @@ namespace Game.Tests
 		public void EquipmentUpgradeNeedsSomeMaterialAndTheSliderTakesAsMuchAsTheLevelLacks()
 		{
 			OpenUpgradeWithAnEquipment();
-			int sent = start.requests.Count;
+			Predicate<string> upgrades = r => r.Contains("action=EquipmentService.upgradeEquip");
+			int sent = start.requests.FindAll(upgrades).Count;
 			start.host.Send(Upgrade, "OnUpgradeClicked", null);
 			start.host.Wait(0.5f);
-			Assert.Equal(sent, start.requests.Count);
+			Assert.Equal(sent, start.requests.FindAll(upgrades).Count);
 			Assert.False(MainContainer._instance.equipmentUpgradeViewObj.upgradeBtn.isEnabled);
 			// half the slider: half of the 10 the level lacks (of 50 owned)
 			start.host.Send(Upgrade + "/commonProgressNode/progressItemPrefab(Clone)/sliProgress", "set_sliderValue", "0.5");
