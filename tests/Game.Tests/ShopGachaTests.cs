@@ -75,6 +75,25 @@ namespace Game.Tests
 			}
 		}
 
+		/** Opens the slot machine from the home screen's icon, while the loaded info holds its count-down. */
+		void OpenSlotMachine(Action steps)
+		{
+			start.Home();
+			LoadInfoVO info = ((HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy")).loadInfoVO;
+			info.slotMachineCountDown = 86400;
+			try
+			{
+				start.host.Send(R + "homePanel", "OnSlotMachineClick", null);
+				start.host.Wait(0.5f);
+				steps();
+			}
+			finally
+			{
+				info.slotMachineCountDown = 0;
+				start.Home();
+			}
+		}
+
 		void OpenShop()
 		{
 			start.Home();
@@ -255,13 +274,8 @@ namespace Game.Tests
 		[Fact]
 		public void SlotMachineSpinStopsOnThePrizeAndShowsTheWin()
 		{
-			start.Home();
-			LoadInfoVO info = ((HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy")).loadInfoVO;
-			info.slotMachineCountDown = 86400;
-			try
+			OpenSlotMachine(() =>
 			{
-				start.host.Send(R + "homePanel", "OnSlotMachineClick", null);
-				start.host.Wait(0.5f);
 				Assert.Contains("lab_normalJeton label=\"20\"", start.Show(R + "slotMachineView"));
 				start.host.Click(R + "slotMachineView/rocker");
 				start.host.Wait(3f);
@@ -269,12 +283,7 @@ namespace Game.Tests
 				string shown = start.Show(R + "slotMachineView");
 				Assert.Contains("lab_lastWinCount label=\"3\"", shown);
 				Assert.Contains("cells0 sprite=gem", shown);
-			}
-			finally
-			{
-				info.slotMachineCountDown = 0;
-				start.Home();
-			}
+			});
 		}
 
 		[Fact]
@@ -483,13 +492,8 @@ namespace Game.Tests
 		[Fact]
 		public void CasinoShopTabSellsPrizesForChipsAndBuysMoreChips()
 		{
-			start.Home();
-			LoadInfoVO info = ((HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy")).loadInfoVO;
-			info.slotMachineCountDown = 86400;
-			try
+			OpenSlotMachine(() =>
 			{
-				start.host.Send(R + "homePanel", "OnSlotMachineClick", null);
-				start.host.Wait(0.5f);
 				start.host.Send(R + "slotMachineView", "OnPrizeItemClick", null);
 				start.host.Wait(4f);
 				Assert.Contains("lb_finalPrice label=\"5\"", start.Show(R + "shopPanel/dragPanel_1"));
@@ -499,12 +503,7 @@ namespace Game.Tests
 				start.host.Wait(0.5f);
 				Assert.Contains("type=chips&itemId=10129&cost=1", start.Sent("SlotMachineService.buyitem"));
 				Assert.Contains("lab_jetonCount label=\"1\"", start.Show(R + "shopPanel"));
-			}
-			finally
-			{
-				info.slotMachineCountDown = 0;
-				start.Home();
-			}
+			});
 		}
 
 		[Fact]
