@@ -281,7 +281,7 @@ public class MainContainer : MonoBehaviour
 		System.Array.Resize(ref deckManagerPanel.tops, System.Enum.GetValues(typeof(DeckEditMode)).Length);
 		for (int i = 0; i < deckManagerPanel.tops.Length; i++)
 		{
-			deckManagerPanel.tops[i] = deckManagerPanel.tops[i] ?? (DeckTopBaseInfo)deckManagerPanel.transform.Find("tops" + i).gameObject.AddComponent(i == (int)DeckEditMode.GvG ? typeof(DeckTopGvGInfo) : typeof(DeckTopBaseInfo));
+			deckManagerPanel.tops[i] = deckManagerPanel.tops[i] ?? (DeckTopBaseInfo)deckManagerPanel.transform.Find("tops" + i).gameObject.AddComponent(i == (int)DeckEditMode.GvG ? typeof(DeckTopGvGInfo) : i == (int)DeckEditMode.DuelChallenge || i == (int)DeckEditMode.DuelFight ? typeof(DeckTopDuelInfo) : typeof(DeckTopBaseInfo));
 		}
 		// the foil result's prefab holds the card before and after, no second card (a foil has one)
 		foilResultView.citem2 = null;

@@ -314,6 +314,14 @@ namespace Game.Tests
 			start.host.Wait(0.5f);
 		}
 
+		/** the server's party: the default one costs 12 BP, over the player's 10; two cards cost 9 */
+		string AnswerParty(bool withinBP)
+		{
+			string kept = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "CardService.getCards.json"));
+			start.Answer("CardService.getCards", withinBP ? kept.Replace("\"deck\": [101, 102, 103, 0,", "\"deck\": [101, 102, 0, 0,") : kept);
+			return kept;
+		}
+
 		[Fact]
 		public void DuelShowsMyChallengesReportsAndAPlayersHistory()
 		{
@@ -339,11 +347,16 @@ namespace Game.Tests
 			OpenDuel();
 			start.host.Click(BAR + "[1]");
 			start.host.Wait(0.5f);
+			AnswerParty(true);
 			start.host.Click(ROOT + "playerBattleView/collect/challengePrefab(Clone)/btn_battle");
 			start.host.Wait(1f);
-			Assert.NotNull(start.Sent("CardService.getCards"));
+			AnswerParty(false);
 			Assert.Equal(DeckEditMode.DuelFight, MainContainer._instance.deckManagerPanel.editMode);
-			Assert.True(MainContainer._instance.deckManagerPanel.gameObject.activeInHierarchy);
+			start.host.Send(ROOT + "deckManagerPanel/tops14", "HandleBackHome", null);
+			start.host.Wait(1f);
+			Assert.Contains("rival=2006&deckInfoStr=", start.Sent("DuelService.toFight"));
+			Assert.True(MainContainer._instance.playerBattleView.gameObject.activeInHierarchy);
+			Assert.DoesNotContain("btn_battle", start.Show(ROOT + "playerBattleView/collect/challengePrefab(Clone)"));
 			start.Home();
 		}
 
@@ -363,23 +376,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DuelKnightListOpensTheCheckedChallenge()
+		public void DuelKnightIsChallengedWithAPartyWithinTheBP()
 		{
 			OpenDuel();
 			start.host.Click(ROOT + "playerBattleView/tab_knight");
 			start.host.Wait(0.5f);
-			Assert.NotNull(start.Sent("DuelService.duelList"));
 			Assert.Contains("lab_name label=\"Knight Errant\"", start.Show(ROOT + "playerBattleView/collect"));
-			start.host.Click(ROOT + "playerBattleView/collect/playerInfoPrefab(Clone)/btn_challenge");
-			start.host.Wait(0.5f);
-			Assert.Contains("userId=1001&rivalId=2005&", start.Sent("DuelService.getUserRanking"));
-			Assert.True(MainContainer._instance.playerBattleView.challengeView.gameObject.activeInHierarchy);
-			start.host.Click(ROOT + "playerBattleView/challengeView/numberBatGem/PlusButton");
-			start.host.Click(ROOT + "playerBattleView/challengeView/go_confirm");
-			start.host.Wait(1f);
-			Assert.NotNull(start.Sent("CardService.getCards"));
-			Assert.Equal(DeckEditMode.DuelChallenge, MainContainer._instance.deckManagerPanel.editMode);
-			Assert.True(MainContainer._instance.deckManagerPanel.gameObject.activeInHierarchy);
+			for (int party = 0; party < 2; party++)
+			{
+				AnswerParty(party == 1);
+				start.host.Click(ROOT + "playerBattleView/collect/playerInfoPrefab(Clone)/btn_challenge");
+				start.host.Wait(0.5f);
+				Assert.Contains("userId=1001&rivalId=2005&", start.Sent("DuelService.getUserRanking"));
+				start.host.Click(ROOT + "playerBattleView/challengeView/numberBatGem/PlusButton");
+				start.host.Click(ROOT + "playerBattleView/challengeView/go_confirm");
+				start.host.Wait(1f);
+				AnswerParty(false);
+				Assert.Equal(DeckEditMode.DuelChallenge, MainContainer._instance.deckManagerPanel.editMode);
+				start.host.Send(ROOT + "deckManagerPanel/tops13", "HandleBackHome", null);
+				start.host.Wait(1f);
+				if (party == 0)
+				{
+					Assert.Contains("deck.bp.exceed", start.Show(ROOT + "confirmDialogPanel"));
+					start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
+					Assert.Null(start.Sent("DuelService.challenge"));
+					OpenDuel();
+					start.host.Click(ROOT + "playerBattleView/tab_knight");
+					start.host.Wait(0.5f);
+				}
+			}
+			Assert.Contains("rival=2005&gems=1&gold=0&deckInfoStr=%5B101%2C102%2C0", start.Sent("DuelService.challenge"));
+			Assert.Contains("lab_gem label=\"6\"", start.Show(ROOT + "playerBattleView/collect"));
 			start.Home();
 		}
 
