@@ -15,6 +15,8 @@ public class SignInOkCommand : SimpleCommand
 		}
 		else
 		{
+			// the stages are made after the sign-in's player info (FTEProxy.FTE_350): start them with its flags
+			(Facade.RetrieveProxy(FTEProxy.NAME) as FTEProxy).UpdateActive(FTEProxy.currFteFlag, FTEProxy.curFteEx);
 			SendNotification("module_story_board", 0);
 		}
 	}

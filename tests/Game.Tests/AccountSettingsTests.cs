@@ -245,9 +245,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void NewPlayerGoesThroughTheStoryAndFactionToHome()
+		public void NewPlayerGoesThroughTheStoryFactionAndGuidedStepsToHome()
 		{
 			start.Home();
+			FTEProxy fte = Game.RetrieveProxy(FTEProxy.NAME) as FTEProxy;
 			int flag = FTEProxy.currFteFlag;
 			FTEProxy.currFteFlag = 0;
 			Prefs.FTEStatus = 0;
@@ -265,7 +266,20 @@ namespace Game.Tests
 			start.host.Click(SideBar + "[0]");
 			start.host.Wait(0.3f);
 			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
-			FTEProxy.currFteFlag = flag;
+			Assert.Contains("This is your home.", start.Show(Root + "ftePanel/guideText"));
+			start.host.Click(Root + "ftePanel/guideTips");
+			Assert.Contains("Your currencies", start.Show(Root + "ftePanel/hintCurrencyPrefab(Clone)/titleLabel"));
+			start.host.Click(Root + "ftePanel/hintCurrencyPrefab(Clone)/itemTable/currencyItemPrefab(Clone)");
+			Assert.Contains("lb_name label=\"Admiral\"", start.Show(Root + "homePanel/FTECardRewardIntroViewObj/CardRoot"));
+			start.host.Click(Root + "ftePanel/highLightPrefab(Clone)/hightLight");
+			start.host.Wait(0.3f);
+			Assert.Contains("FTEId=0&", start.Sent("UserService.completeFTE"));
+			Assert.False(MainContainer._instance.ftePanel.gameObject.activeInHierarchy);
+			start.Home();
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+			Assert.DoesNotContain("FTECardRewardIntroViewObj", start.Show(Root + "homePanel"));
+			fte.UpdateActive(flag, FTEProxy.curFteEx);
+			fte.stages[0].steps.ForEach(step => step.active = false);
 			Prefs.FTEStatus = 1;
 		}
 
@@ -458,7 +472,7 @@ namespace Game.Tests
 		{
 			PlayerInfo before = PlayerInfoProxy.Instance().data;
 			OpenInventory();
-			start.Answer("ItemService.useItemEx", "{\"success\":true,\"action\":\"ItemService.useItemEx\",\"playerInfo\":{\"uid\":\"1001\",\"name\":\"Player\",\"level\":2,\"gems\":100,\"maxAP\":12,\"levelup\":{}}}");
+			start.Answer("ItemService.useItemEx", "{\"success\":true,\"action\":\"ItemService.useItemEx\",\"playerInfo\":{\"uid\":\"1001\",\"name\":\"Player\",\"level\":2,\"gems\":100,\"maxAP\":12,\"fte\":1,\"levelup\":{}}}");
 			start.host.Send(Root + "InventoryViewObj", "UseItem", null);
 			start.host.Wait(0.2f);
 			Assert.Contains("label=\"2\"", start.Show(Root + "levelUpAnimPanel/lb_level"));
@@ -720,6 +734,9 @@ namespace Game.Tests
 				new FTEStepVO { stepID = "1", triggerEvents = new[] { "msg_go" }, independentUI = true },
 				new FTEStepVO { stepID = "2", triggerEvents = new[] { "fte_auto_trigger" }, independentUI = true },
 			} });
+			stage.updateActive(true);
+			stage.ProcessFTEMsg("msg_go");
+			Assert.False(FTEProxy.IsInFTEStage());
 			stage.updateActive(false);
 			stage.ProcessFTEMsg("msg_other");
 			Assert.False(FTEProxy.IsInFTEStage());
