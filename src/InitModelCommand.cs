@@ -89,6 +89,7 @@ public class InitModelCommand : SimpleCommand
         Facade.RegisterProxy(new Fenverix.Alchemy.AlchemyProxy());
         Facade.RegisterProxy(new Fenverix.MagicForest.MagicForestProxy());
         Facade.RegisterProxy(new Fenverix.Model.TeamEditorProxy());
+        Facade.RegisterProxy(new Fenverix.AntiCheat.AntiCheatProxy("AntiCheatProxy"));
     }
 
 	private void InitCommandReflection() {

@@ -16,7 +16,7 @@ public class UISprite : UIWidget
 	[SerializeField] Type mType = Type.Simple;
 	[SerializeField] float mFillAmount = 1f;
 
-	/** A placeholder's sprite (the prefab's) has a blank atlas, without sprites. */
+	/** A placeholder's sprite (the prefab's) has a blank atlas, without sprites, on a blank material. */
 	public UIAtlas atlas
 	{
 		get
@@ -24,6 +24,7 @@ public class UISprite : UIWidget
 			if (mAtlas == null && gameObject.placeholderDepth >= 0)
 			{
 				mAtlas = gameObject.AddComponent<UIAtlas>();
+				mAtlas.spriteMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
 			}
 			return mAtlas;
 		}

@@ -30,6 +30,8 @@ namespace UnityEngine
 		{
 			{ "MagicBoatMergeView/StorageIemParent", 1 }, { "StorageIemParent/StorageItem_Card", 6 },
 			{ "MiniGameTenDraw/MiniGameItems", 10 }, { "DismissSprits/UISprite", 10 },
+			// the anti-cheat question's six icons
+			{ "Content/UISprite", 6 },
 		};
 
 		/** How many of the type a placeholder's prefab holds on its children (0: none known). */

@@ -748,6 +748,50 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AntiCheatQuestionOfAHighLevelPlayerBansAfterThreeWrongAnswersAndClosesOnARightOne()
+		{
+			const string A = R + "anticheatmediator/Anchor/";
+			start.Home();
+			HomeProxy home = (HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy");
+			Fenverix.AntiCheat.AntiCheatProxy proxy = (Fenverix.AntiCheat.AntiCheatProxy)ApplicationFacade.Instance.RetrieveProxy("AntiCheatProxy");
+			PlayerInfoProxy.GetPlayerInfo().level = 31;
+			// the clock asks every 5 seconds: the answers below fall between two of its questions
+			Answering("UserService.loadInfo", "{\"success\":true,\"action\":\"UserService.loadInfo\",\"subPack\":1,\"antiCheatTime\":5}", () =>
+			{
+				home.loadInfo(true);
+				start.host.Wait(0.5f);
+			});
+			start.host.Wait(5f);
+			Assert.Contains("Label label=\"@_anticheat.question." + proxy.CurQuestion.questionType + "\"", start.Show(A + "Question"));
+			UnityEngine.GameObject view = MainContainer._instance.RootPanel.transform.Find("anticheatmediator").gameObject;
+			Action<bool> answer = right =>
+			{
+				// the icon of type N is the N-th
+				start.host.Click(A + "Content/UISprite" + (right ? proxy.CurQuestion.questionType - 1 : proxy.CurQuestion.questionType % 6));
+				start.host.Click(A + "ImageButton");
+			};
+			answer(false);
+			answer(false);
+			Assert.True(view.activeSelf);
+			answer(false);
+			Assert.False(view.activeSelf);
+			Assert.NotNull(start.Sent("AntiCheatService.handleAnticheat"));
+			Assert.Contains("desc label=\"@_anticheat.wronganswer ()\"", start.Show(R + "confirmDialogPanel"));
+			start.host.Send(R + "confirmDialogPanel", "OnClickCancel", null);
+			// the clock's next question is answered right
+			start.host.Wait(5f);
+			answer(true);
+			Assert.False(view.activeSelf);
+			// the feature off, the clock's next firing asks nothing and stops it
+			ApplicationVO.FeatureToggle[101] = 0;
+			start.host.Wait(5f);
+			ApplicationVO.FeatureToggle[101] = 1;
+			PlayerInfoProxy.GetPlayerInfo().level = 1;
+			Assert.Null(proxy.CurQuestion);
+			start.Home();
+		}
+
+		[Fact]
 		public void VIPTabsAnswerByTheirPlaceWhileTheScreenIsClosed()
 		{
 			start.Home();

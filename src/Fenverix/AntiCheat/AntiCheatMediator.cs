@@ -42,6 +42,7 @@ namespace Fenverix.AntiCheat
                     else
                     {
                         ShowView(true);
+                        (View as AntiCheatView).SetContent(notification.Body as AntiCheatVO.QuestionVO);
                         DoTweenHelper.To(() => Vector3.one * 0.6f, _newScale => View.transform.localScale = _newScale, Vector3.one, 0.3f);
                     }
                     break;
@@ -65,6 +66,7 @@ namespace Fenverix.AntiCheat
             switch (_msgName)
             {
                 case "anti_cheat_answer":
+                    Facade.RetrieveProxy<AntiCheatProxy>().ReqAnswer((int)_msgBody);
                     break;
             }
         }
@@ -76,6 +78,7 @@ namespace Fenverix.AntiCheat
                 return;
             }
 
+            Facade.RetrieveProxy<AntiCheatProxy>().ReqGetQuestion();
             timingTask.RegisterTimingTask();
         }
 

@@ -20,7 +20,7 @@ namespace Fenverix.AntiCheat
         }
 
         //请求问题
-        private void ReqGetQuestion()
+        public void ReqGetQuestion()
         {
             // 随机出现一个类型的问题，并随机选择6个问题种类图标出来
             QuestionVO vo = new QuestionVO
@@ -37,7 +37,7 @@ namespace Fenverix.AntiCheat
         }
 
         //请求回答
-        private void ReqAnswer(int selected)
+        public void ReqAnswer(int selected)
         {
             var rst = CurQuestion.questionType == selected;
             if (!rst)

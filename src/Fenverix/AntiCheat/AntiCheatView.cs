@@ -45,7 +45,7 @@ namespace Fenverix.AntiCheat
             ChangeAtlas();
         }
 
-        private void SetContent(AntiCheatVO.QuestionVO questionVO)
+        public void SetContent(AntiCheatVO.QuestionVO questionVO)
         {
             curSelected = -1;
             lab_questionDes.text = DataStr.getString("anticheat.question." + questionVO.questionType);
