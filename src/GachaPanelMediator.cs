@@ -5,7 +5,7 @@ using PureMVC.Interfaces;
  * The gacha screen (module_gacha: bodiless from the side bar, it loads the gachas; with the GachaListVO
  * of GachaProxy.GetGacha, it shows them): a box gacha's
  * summon opens its box (BoxGachaMediator), another's draws (GachaProxy.DoGacha), a targetable gacha's target button opens the target
- * gacha screen, whose choice comes back with notification_confirm_target_gacha_card.
+ * gacha screen, whose choice comes back with notification_confirm_target_gacha_card; the recent button shows the recent summons.
  */
 public class GachaPanelMediator : GameModuleMediator
 {
@@ -30,6 +30,7 @@ public class GachaPanelMediator : GameModuleMediator
 		IList<string> list = base.ListNotificationInterests();
 		list.Add(NameHelper.module_gacha);
 		list.Add("notification_confirm_target_gacha_card");
+		list.Add("gacha_summon_history_reply");
 		return list;
 	}
 
@@ -69,6 +70,9 @@ public class GachaPanelMediator : GameModuleMediator
 					gachaPanelView.SetContent(gachaList, marked.gachaId);
 				}
 				break;
+			case "gacha_summon_history_reply":
+				gachaPanelView.ShowRecent(notification.Body as GachaEventsVO);
+				break;
 		}
 	}
 
@@ -92,6 +96,9 @@ public class GachaPanelMediator : GameModuleMediator
 				break;
 			case "gacha_target":
 				SendNotification(NameHelper.module_moudle_target_gacha, item);
+				break;
+			case "gacha_recent":
+				(Facade.RetrieveProxy(GachaProxy.NAME) as GachaProxy).GetSummonHistory();
 				break;
 		}
 	}

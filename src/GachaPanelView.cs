@@ -3,7 +3,8 @@ using PrivetorLab.Core;
 
 /**
  * The gacha screen: one gacha of the list at a time (previous / next), its cost and target card;
- * the summon and target buttons go to actionHandler ("gacha_summon", "gacha_target" with the GachaItemVO).
+ * the summon and target buttons go to actionHandler ("gacha_summon", "gacha_target" with the GachaItemVO), the recent
+ * button asks the recent summons ("gacha_recent"), which show in recentView.
  */
 public class GachaPanelView : MonoBehaviour
 {
@@ -16,6 +17,8 @@ public class GachaPanelView : MonoBehaviour
 	public GameObject targetButton;
 	public GameObject prevButton;
 	public GameObject nextButton;
+	public GameObject recentButton;
+	public GachaRecentView recentView;
 
 	private GachaListVO data;
 	private int index;
@@ -26,6 +29,14 @@ public class GachaPanelView : MonoBehaviour
 		UIEventListener.Get(prevButton).onClick = delegate(GameObject go) { ShowGacha(index - 1); };
 		UIEventListener.Get(nextButton).onClick = delegate(GameObject go) { ShowGacha(index + 1); };
 		summonButton.clickHandler = OnSummon;
+		UIEventListener.Get(recentButton).onClick = delegate(GameObject go) { actionHandler.handleAction("gacha_recent", null, this); };
+		recentView.gameObject.SetActive(false);
+	}
+
+	public void ShowRecent(GachaEventsVO vo)
+	{
+		recentView.gameObject.SetActive(true);
+		recentView.SetContent(vo);
 	}
 
 	/** shows the gachas, starting with the one of gachaId (or the first) */

@@ -104,6 +104,20 @@ public class GachaProxy : Proxy
 		});
 	}
 
+	/** the recent summons (GachaRecentView), as the VIP summon's history */
+	public void GetSummonHistory()
+	{
+		Dictionary<string, string> dic = new Dictionary<string, string>();
+		dic["action"] = "GachaService.summonHistory";
+		DServerConnection.instance.Post<GachaEventsVO>("api/gacha/summonhistory.php", dic, delegate(GachaEventsVO vo)
+		{
+			if (vo.success)
+			{
+				SendNotification("gacha_summon_history_reply", vo);
+			}
+		});
+	}
+
 	/** redraws the last single card as a VIP; the answer goes to the gacha summary alone (VIPProxy's reply is the VIP summon's) */
 	public void VipGachaRetry(DeckItemVO card)
 	{

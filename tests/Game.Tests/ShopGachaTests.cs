@@ -718,7 +718,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GachaButtonListsTheGachasOneAtATime()
+		public void GachaButtonListsTheGachasOneAtATimeAndTheRecentSummons()
 		{
 			start.Home();
 			start.host.Click("MainContainer/RootPanel/toolBarPanel/train/template(Clone)[7]");
@@ -727,6 +727,12 @@ namespace Game.Tests
 			Assert.Contains("costLabel label=\"50 gems\"", start.Show("MainContainer/RootPanel/gachaPanel"));
 			start.host.Click("MainContainer/RootPanel/gachaPanel/nextButton");
 			Assert.Contains("gachaLabel label=\"102\"", start.Show("MainContainer/RootPanel/gachaPanel"));
+			start.host.Click("MainContainer/RootPanel/gachaPanel/recentButton");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("GachaService.summonHistory"));
+			Assert.Contains("recentgacha.summon ( , Ice Archer)", start.Show("MainContainer/RootPanel/gachaPanel/recentView"));
+			start.host.Click("MainContainer/RootPanel/gachaPanel/recentView/closeBtn");
+			Assert.False(MainContainer._instance.gachaPanel.recentView.gameObject.activeSelf);
 			start.Home();
 		}
 
