@@ -1,4 +1,5 @@
 using PureMVC.Patterns;
+using SOLTANIA;
 
 /**
  * The game's facade: the one entry point to its proxies, mediators and commands.
@@ -25,10 +26,29 @@ public class ApplicationFacade : Facade
 		}
 	}
 
+	protected override void InitializeModel()
+	{
+		m_model = SOLTANIA_Model.Instance;
+	}
+
 	protected override void InitializeController()
 	{
-		base.InitializeController();
+		m_controller = SOLTANIA_Controller.Instance;
 		RegisterCommand(STARTUP, typeof(StartupCommand));
+	}
+
+	protected override void InitializeView()
+	{
+		m_view = SOLTANIA_View.Instance;
+	}
+
+	/** The scene goes (a level load): its model, views and commands go with it, and a new facade waits for the next start. */
+	public void OnDestroy()
+	{
+		((SOLTANIA_Model)m_model).OnDestroy();
+		((SOLTANIA_View)m_view).OnDestroy();
+		((SOLTANIA_Controller)m_controller).OnDestroy();
+		new ApplicationFacade();
 	}
 
 	/** A notification whose type is an object (MediatorManager's popups: the mediator's Type, then its data): both travel in the body. */

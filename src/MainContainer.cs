@@ -298,6 +298,8 @@ public class MainContainer : MonoBehaviour
 			}
 		};
 		DServerConnection.container = this;
+		// a start opens the requests that a restart closed (MainMediator.RestartGame)
+		DServerConnection.connectionEnabled = true;
 		string server = PlayerPrefs.GetString(SERVER_SETTING, string.Empty);
 		if (!string.IsNullOrEmpty(server))
 		{
@@ -353,6 +355,13 @@ public class MainContainer : MonoBehaviour
 	void Update()
 	{
 		EscapeResponseManager.CheckBackKey();
+	}
+
+	/** A level load takes the scene, and the game's facade and its game data with it. */
+	void OnDestroy()
+	{
+		ApplicationFacade.Instance.OnDestroy();
+		GDSProxy.onDestroy();
 	}
 
 	void onSecondTick()

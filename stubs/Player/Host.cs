@@ -13,10 +13,15 @@ namespace Player
 		/** The start object's component: the scene's root, found by name as the scene would name it. */
 		public const string START_COMPONENT = "MainContainer, Game";
 		public const float FRAME = 0.05f;
+		/** The scene whose start object starts the game: loading it starts the game again. */
+		public const string START_SCENE = "LoadingScene";
 
 		public readonly GameServer.Server server;
 		public readonly ChatServer.Server chat;
 		public GameObject root;
+		/** Raised as each start object starts, after the game's own start: the first and each level load's. */
+		public event Action Started;
+		bool loading;
 
 		public Host(string dataDir, string prefsDir)
 		{
@@ -29,6 +34,7 @@ namespace Player
 			chat = StartChat(dataDir);
 			PlayerPrefs.SetString("serverUrl", server.Url);
 			PlayerPrefs.Save();
+			Application.levelLoader = (name, additive) => loading |= !additive && name == START_SCENE;
 		}
 
 		/** Starts the chat server's stand-in on the port that the data's sign-in answer gives the game's chat (chat.serverInfo). */
@@ -72,13 +78,33 @@ namespace Player
 		/** Creates the start object, as the scene would, and runs frames until the start's requests are answered. */
 		public void Start()
 		{
+			CreateStartObject();
+			Wait(0f);
+		}
+
+		void CreateStartObject()
+		{
 			Type start = Type.GetType(START_COMPONENT, true);
 			root = GameObject.Placeholder(start.Name, true);
 			root.SetActive(false);
 			root.AddComponent(start);
+			root.AddComponent<StartEcho>().host = this;
 			root.SetActive(true);
-			Wait(0f);
-			PureMVC.Patterns.Facade.Instance.RegisterMediator(new ErrorEcho());
+		}
+
+		/** On the start object beside the game's: once the game's start has run, the host's echo of failed requests joins it. */
+		class StartEcho : MonoBehaviour
+		{
+			public Host host;
+
+			void Start()
+			{
+				PureMVC.Patterns.Facade.Instance.RegisterMediator(new ErrorEcho());
+				if (host.Started != null)
+				{
+					host.Started();
+				}
+			}
 		}
 
 		/** Shows on standard error each notification the game raises for a failed request, with the answer's code and action. */
@@ -104,11 +130,16 @@ namespace Player
 		/** Runs frames for that much game time, then until no request is in flight (at most 30 s of real time). */
 		public void Wait(float seconds)
 		{
-			Engine.Run(seconds, FRAME);
+			float end = Time.time + seconds;
+			do
+			{
+				Frame();
+			}
+			while (Time.time < end);
 			DateTime limit = DateTime.Now.AddSeconds(30);
 			for (int settled = 0; settled < 3 && DateTime.Now < limit; )
 			{
-				Engine.Step(FRAME);
+				Frame();
 				if (WWW.InFlight > 0)
 				{
 					settled = 0;
@@ -118,6 +149,18 @@ namespace Player
 				{
 					settled++;
 				}
+			}
+		}
+
+		/** One frame; the start scene, when the game asked for it, is loaded after it, as Unity loads a level: the scene's objects go and the start object starts again. */
+		void Frame()
+		{
+			Engine.Step(FRAME);
+			if (loading)
+			{
+				loading = false;
+				Engine.UnloadScene();
+				CreateStartObject();
 			}
 		}
 
@@ -177,7 +220,7 @@ namespace Player
 		/** Drags the object at the path onto the target's, as NGUI delivers a drag and drop (see UICamera.Drag), frames running as the touch moves. */
 		public void Drag(string path, string target)
 		{
-			UICamera.Drag(Find(path), Find(target), () => Engine.Step(FRAME));
+			UICamera.Drag(Find(path), Find(target), Frame);
 			Wait(0f);
 		}
 
@@ -251,8 +294,10 @@ namespace Player
 			return found.Length > 0 ? found[0] : null;
 		}
 
+		/** Saves PlayerPrefs, as Unity does when the application quits. */
 		public void Dispose()
 		{
+			PlayerPrefs.Save();
 			server.Stop();
 			if (chat != null) chat.Stop();
 		}

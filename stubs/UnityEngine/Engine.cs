@@ -235,6 +235,18 @@ namespace UnityEngine
 			timers.Clear();
 		}
 
+		/** A level load: destroys every root object but those that DontDestroyOnLoad keeps. */
+		public static void UnloadScene()
+		{
+			foreach (GameObject go in Roots())
+			{
+				if (!go.keptOnLoad)
+				{
+					go.DestroyNow();
+				}
+			}
+		}
+
 		static void Each(string method)
 		{
 			int bit = 1 << Array.IndexOf(frameNames, method);

@@ -14,6 +14,8 @@ namespace UnityEngine
 		internal int placeholderDepth = -1;
 		/** A placeholder that the game instantiated: it stands for a prefab asset, which no scene search finds. */
 		internal bool copied;
+		/** A root that DontDestroyOnLoad keeps through a level load. */
+		internal bool keptOnLoad;
 		bool m_active = true;
 		Transform m_transform;
 

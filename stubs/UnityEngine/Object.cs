@@ -102,6 +102,11 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
+			GameObject go = target as GameObject ?? (target is Component ? ((Component)target).gameObject : null);
+			if (go != null)
+			{
+				go.transform.root.gameObject.keptOnLoad = true;
+			}
 		}
 
 		public static T FindObjectOfType<T>() where T : Object

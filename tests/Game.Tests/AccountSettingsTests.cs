@@ -54,15 +54,6 @@ namespace Game.Tests
 			return typeof(ApplicationProxy).GetField("signUserVO", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Game.RetrieveProxy("ApplicationProxy")) as UserVO;
 		}
 
-		/** A restart (its loading scene does not reload here) leaves the signed-in game as it was. */
-		void UndoRestart()
-		{
-			DServerConnection.connectionEnabled = true;
-			ApplicationVO.loginToken = "token-1001";
-			CloseConfirmation();
-			start.Home();
-		}
-
 		[Fact]
 		public void SettingsOpenFromTheHomeScreenAndKeepTheMusicChoice()
 		{
@@ -141,7 +132,7 @@ namespace Game.Tests
 			Assert.Contains("restart", Confirmation());
 			Prefs.Lang = "en";
 			Prefs.switchAppLang = false;
-			UndoRestart();
+			start.ConfirmRestart();
 		}
 
 		[Fact]
@@ -218,9 +209,8 @@ namespace Game.Tests
 			start.host.Send(Root + "confirmDialogPanel", "OnClickOK", null);
 			start.host.Wait(0.2f);
 			Assert.Contains("desiredWorld=2", start.Sent("UserService.changeLoginServer"));
-			Assert.Equal("LoadingScene", Application.loadedLevelName);
-			Object.Destroy(Player.Host.Find(Root + "RealmSelection(Clone)"));
-			UndoRestart();
+			start.host.Wait(3f);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
 		}
 
 		[Fact]

@@ -25,32 +25,14 @@ namespace Game.Tests
 			ApplicationFacade.Instance.SendNotification(name, body);
 		}
 
-		static ApplicationProxy App
-		{
-			get { return ApplicationFacade.Instance.RetrieveProxy(ApplicationProxy.NAME) as ApplicationProxy; }
-		}
-
-		/** The start signs in again with the sign-in answer given (its playerInfo and chat as the default's), on the loading screen. */
+		/** The game starts again (its start scene loaded) and signs in with the sign-in answer given (its playerInfo and chat as the default's), on the loading screen. */
 		void SignInWith(string fields)
 		{
 			string signin = File.ReadAllText(Path.Combine(start.data, "UserService.signin.json"));
 			start.Answer("UserService.signin", System.Text.RegularExpressions.Regex.Replace(signin, "\"showTOS\":\\s*false,", fields + ","));
-			LoadingScene.SetActive(true);
-			App.signIn();
-			start.host.Wait(0.5f);
-			start.Answer("UserService.signin", signin);
-		}
-
-		/** After a restart was asked: the connection back on, the dialog closed, and the start signs in again to the home screen, as the restarted game would. */
-		void Resume()
-		{
-			DServerConnection.connectionEnabled = true;
-			Notify("hideConfirmation");
-			LoadingScene.SetActive(true);
-			App.signIn();
+			Application.LoadLevel(Player.Host.START_SCENE);
 			start.host.Wait(1f);
-			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
-			Assert.Equal("token-1001", ApplicationVO.loginToken);
+			start.Answer("UserService.signin", signin);
 		}
 
 		[Fact]
@@ -97,7 +79,7 @@ namespace Game.Tests
 			Assert.Contains("msg=%5BTest.broken%5D", sent);
 			Assert.Contains("type=101", sent);
 			Assert.Contains("@_error.fatal.default (101)", start.Show(CONFIRM));
-			Resume();
+			start.ConfirmRestart();
 		}
 
 		[Fact]
@@ -169,12 +151,12 @@ namespace Game.Tests
 			start.Home();
 			SignInWith("\"showTOS\":false,\"track\":{\"tarWorldId\":2}");
 			Assert.Contains("@_datamigration.window.01", start.Show(CONFIRM));
+			int signins = start.requests.FindAll(r => r.Contains("action=UserService.signin")).Count;
 			start.host.Send(CONFIRM, "OnClickOK", null);
-			start.host.Wait(0.5f);
+			start.host.Wait(3f);
 			Assert.NotNull(start.Sent("UserService.askTransData2NewWorld"));
-			Assert.False(DServerConnection.connectionEnabled);
-			Assert.Equal("LoadingScene", Application.loadedLevelName);
-			Resume();
+			Assert.Equal(signins + 1, start.requests.FindAll(r => r.Contains("action=UserService.signin")).Count);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
 		}
 
 		[Fact]
@@ -193,9 +175,7 @@ namespace Game.Tests
 			start.host.Wait(0.2f);
 			Assert.Contains("selectWorld=1", start.Sent("UserService.askTransData2NewWorld"));
 			Assert.Contains("@_datamigration.window.06 (20)", start.Show(CONFIRM));
-			start.host.Send(CONFIRM, "OnClickOK", null);
-			Assert.False(DServerConnection.connectionEnabled);
-			Resume();
+			start.ConfirmRestart();
 		}
 
 		[Fact]
@@ -224,19 +204,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FatalErrorStopsTheRequestsAndAsksToRestart()
+		public void FatalErrorStopsTheRequestsAndItsRestartSignsInAgainToTheHomeScreen()
 		{
 			start.Home();
-			start.Answer("Test.fatal", "{\"success\":false,\"code\":1001,\"action\":\"Test.fatal\"}");
-			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.fatal" } }, vo => { });
-			start.host.Wait(0.2f);
+			string gifts = File.ReadAllText(Path.Combine(start.data, "GiftBoxService.getGifts.json"));
+			start.Answer("GiftBoxService.getGifts", "{\"success\":false,\"code\":1001,\"action\":\"GiftBoxService.getGifts\"}");
+			start.host.Send("MainContainer/RootPanel/homePanel", "OnGiftBoxClicked", null);
+			start.Answer("GiftBoxService.getGifts", gifts);
 			Assert.Contains("@_error.fatal.default (1001)", start.Show(CONFIRM));
-			Assert.False(DServerConnection.connectionEnabled);
 			int sent = start.requests.Count;
 			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "GameService.getTime" } }, vo => { });
 			start.host.Wait(0.2f);
 			Assert.Equal(sent, start.requests.Count);
-			Resume();
+			start.ConfirmRestart();
+			Assert.Contains(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("action=UserService.signin") && r.Contains("naid=n-1001"));
+			Assert.Equal("100%", MainContainer._instance.loadPercentLabel.text);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
 		}
 
 		[Fact]
@@ -260,7 +243,7 @@ namespace Game.Tests
 				// the maintenance is over as the test leaves
 				typeof(MainMediator).GetField("isMaintainance", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
 					.SetValue(ApplicationFacade.Instance.RetrieveMediator(MainMediator.NAME), false);
-				Resume();
+				start.ConfirmRestart();
 			}
 		}
 
@@ -311,7 +294,7 @@ namespace Game.Tests
 			Assert.Contains("email=ann%40example.com", sent);
 			Assert.Contains("password=secret", sent);
 			Assert.Contains("@_game.restart.privetoridloginok", start.Show(CONFIRM));
-			Resume();
+			start.ConfirmRestart();
 			// the account and the settings' forms as they were before the login
 			prefs.unbindPrivetorId();
 			prefs.Naid = naid;

@@ -45,9 +45,16 @@ namespace Game.Tests
 			host = new Player.Host(data, prefs);
 			Action<string> print = WWW.OnRequest;
 			WWW.OnRequest = s => { requests.Add(s); print(s); };
+			host.Started += () => ApplicationFacade.Instance.RegisterMediator(errors);
 			host.Start();
 			host.Wait(3f);
-			ApplicationFacade.Instance.RegisterMediator(errors);
+		}
+
+		/** The restart prompt's OK: the game loads its start scene again, signs in anew and reaches the home screen. */
+		public void ConfirmRestart()
+		{
+			host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);
+			host.Wait(3f);
 		}
 
 		/** The server stand-in answers the action with this JSON from now on. */
