@@ -4,8 +4,8 @@ using PrivetorLab.Core;
 
 /**
  * The beginner offer (module_begginer_offer): the home screen's widget shows while loadInfo holds an offer
- * ("check_begginer_offer"), its click opens the offer, and closing it goes back. The buy is left to the store,
- * as the offer tool's is.
+ * ("check_begginer_offer"), its click opens the offer, and closing it goes back. The buy opens the gem payment
+ * screen, as the short-of-gems paths do (the offer's bonus comes with the gems bought).
  */
 public class BeginnerOfferMediator : ModuleMediator, IActionHandler
 {
@@ -53,6 +53,9 @@ public class BeginnerOfferMediator : ModuleMediator, IActionHandler
 			case BeginnerHomeWidget.ITEM_CLICK:
 				Push(false);
 				beginnerOfferView.setContent(offer);
+				break;
+			case BeginnerOfferView.AC_BUY:
+				SendNotification("module_buy_gems");
 				break;
 			case BeginnerOfferView.AC_CLOSE:
 				Pop();

@@ -4,7 +4,8 @@ using PrivetorLab.Core;
 
 /**
  * The offer tool (module_offertool, from the home button chain's offer button): asks for the offers,
- * flies the view in with them, and flies it out again when closed.
+ * flies the view in with them, and flies it out again when closed. The store's price of the shown offer
+ * comes with the payouts; its buy goes to the store as the payment screen's does.
  */
 public class OfferToolMediator : ModuleMediator, IActionHandler
 {
@@ -27,6 +28,7 @@ public class OfferToolMediator : ModuleMediator, IActionHandler
 		IList<string> list = base.ListNotificationInterests();
 		list.Add("notification_click_chain_button_offer");
 		list.Add(NameHelper.module_offertool);
+		list.Add("notification_offer_update_price");
 		return list;
 	}
 
@@ -48,6 +50,12 @@ public class OfferToolMediator : ModuleMediator, IActionHandler
 				Push(false);
 				offerToolView.setContent(vo);
 				offerToolView.BeginAnimation();
+				// the payouts and the store's products, for the offer's package and price (StoreKitListener then updates the price)
+				PaymentProxy paymentProxy = Facade.RetrieveProxy(PaymentProxy.NAME) as PaymentProxy;
+				paymentProxy.Payouts(paymentProxy.InitProducts);
+				break;
+			case "notification_offer_update_price":
+				offerToolView.UpdatePrice();
 				break;
 		}
 	}
@@ -61,6 +69,10 @@ public class OfferToolMediator : ModuleMediator, IActionHandler
 				break;
 			case "animReverseEnd":
 				Pop();
+				break;
+			case "":
+				PaymentPanelMediator payment = Facade.RetrieveMediator(PaymentPanelMediator.NAME) as PaymentPanelMediator;
+				payment.OnBuyByPayout(offerToolView.currentPayout);
 				break;
 		}
 	}

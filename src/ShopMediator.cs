@@ -121,7 +121,7 @@ public class ShopMediator : ModuleMediator {
                 }
                 break;
             case MessageConst.BUY_ITEM:
-                if(notification.Body is BuyItem) {
+                if(shopView.gameObject.activeInHierarchy && notification.Body is BuyItem) {
                     BuyItem buyItem = notification.Body as BuyItem;
                     BuyItem(buyItem.shopVo, buyItem.buyCount);
                 }

@@ -47,6 +47,9 @@ namespace PrivetorLab.KPay
 		/** What the store offers; empty, only a test would add to it. */
 		public static readonly List<KPayProduct> StoreProducts = new List<KPayProduct>();
 
+		/** Every product the game asked to buy, in order: each purchase failed. */
+		public static readonly List<string> Purchases = new List<string>();
+
 		static IKPayObserver observer;
 
 		public static void InitWithObserver(IKPayObserver storeObserver, bool debug)
@@ -68,6 +71,8 @@ namespace PrivetorLab.KPay
 		/** Asks the store to buy a product: the store sells nothing, so the observer hears the purchase failed. */
 		public static void AddPayment(string productId, int quantity, string externalTrkid, string payoutid, string naid)
 		{
+			Purchases.Add(productId);
+			UnityEngine.Debug.Log("store: the purchase of " + productId + " failed (the store sells nothing)");
 			if (observer != null)
 			{
 				observer.purchaseFailedError("The store has no product " + productId);

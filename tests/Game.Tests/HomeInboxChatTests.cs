@@ -208,14 +208,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void OfferButtonShowsTheServersOffersAndTheViewClosesBackHome()
+		public void OfferButtonShowsTheServersOffersWithTheStoresPriceAndBuysItThroughTheStore()
 		{
 			string offer = "MainContainer/RootPanel/offerToolView";
+			// the store offers the offer's package (a test's own product)
+			PrivetorLab.KPay.KPayProduct product = new PrivetorLab.KPay.KPayProduct { productIdentifier = "com.privetor.cncardgame.tier5", formattedPrice = "$4.99" };
+			PrivetorLab.KPay.KPayMgr.StoreProducts.Add(product);
 			start.host.Send("MainContainer/RootPanel/homePanel", "OnOfferToolClick", null);
 			start.host.Wait(1);
+			PrivetorLab.KPay.KPayMgr.StoreProducts.Remove(product);
 			Assert.NotNull(start.Sent("UserService.getNewOfferInfo"));
+			Assert.Contains("source=module_offertool", start.Sent("PayService.payouts"));
 			Assert.Contains("l_title label=\"Starter offer\"", start.Show(offer));
 			Assert.Contains("m_pageLabel label=\"1/1\"", start.Show(offer));
+			Assert.Contains("$4.99", start.Show(offer + "/priceLabel"));
+			start.host.Send(offer, "onClick", null);
+			Assert.Equal("com.privetor.cncardgame.tier5", PrivetorLab.KPay.KPayMgr.Purchases[PrivetorLab.KPay.KPayMgr.Purchases.Count - 1]);
 			start.host.Send(offer, "onClose", null);
 			start.host.Wait(1);
 			Assert.False(MainContainer._instance.offerToolView.gameObject.activeSelf);

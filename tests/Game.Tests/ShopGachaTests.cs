@@ -319,6 +319,11 @@ namespace Game.Tests
 			start.Home();
 			FollowEventLink("module_alchemy_enter");
 			Assert.NotNull(start.Sent("MagicCabinService.magicCabinInfo"));
+			string formula = start.Show(R + "alchemymediator/FormulaList/Content/Container/formularPrefab(Clone)");
+			Assert.Contains("name label=\"Alchemy dust\"", formula);
+			Assert.Contains("number label=\"x2\"", formula);
+			Assert.Contains("name label=\"Elixir\"", formula);
+			Assert.Contains("leftTimesLabel label=\"3/3\"", formula);
 			start.host.Send(R + "alchemymediator/FormulaList/Content/Container/formularPrefab(Clone)", "OnClickCompose", null);
 			start.host.Wait(0.5f);
 			Assert.Contains("magicCabinId=1", start.Sent("MagicCabinService.magicCabinItem"));
@@ -570,6 +575,12 @@ namespace Game.Tests
 			string shown = start.Show(R + "beginnerOfferView");
 			Assert.Contains("l_gemsRate label=\"2x\"", shown);
 			Assert.Contains("Fire Knight x 1", shown);
+			// the buy opens the gem payment screen
+			start.host.Send(R + "beginnerOfferView", "onBuy", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("source=module_begginer_offer", start.Sent("PayService.payouts"));
+			Assert.Contains("gems label=\"500\"", start.Show(R + "paymentPanel/payoutRoot"));
+			start.host.Send(R + "paymentPanel", "OnCloseClick", null);
 			start.host.Send(R + "beginnerOfferView", "onClose", null);
 			Assert.False(MainContainer._instance.beginnerOfferView.gameObject.activeSelf);
 			MainContainer._instance.homePanel.bgwdt.gameObject.SetActive(false);
@@ -656,9 +667,14 @@ namespace Game.Tests
 			string packs = start.Show(VIP + "/TabsContainer/Buy/PacksContent/PacksRoot");
 			Assert.Contains("lb_price label=\"300\"", packs);
 			Assert.Contains("lb_own label=\"@_item.youinventoryhave [ff8800]1[-]\"", packs);
+			int sent = start.requests.Count;
 			start.host.Send(VIP + "/TabsContainer/Buy/PacksContent/PacksRoot/PackPrefab(Clone)[0]", "Buy", null);
 			start.host.Wait(0.5f);
-			Assert.Contains("itemId=7", start.Sent("GameService.vipBuyVip"));
+			System.Collections.Generic.List<string> after = start.requests.GetRange(sent, start.requests.Count - sent);
+			Assert.Single(after, r => r.Contains("action=GameService.vipBuyVip") && r.Contains("itemId=7"));
+			Assert.DoesNotContain(after, r => r.Contains("action=ItemService.buyItem"));
+			Assert.Empty(start.errors.seen);
+			Assert.DoesNotContain("error.10335", start.Show("MainContainer/RootPanel"));
 			start.Home();
 		}
 
