@@ -295,12 +295,23 @@ namespace Game.Tests
 		public void TowerEnduranceIsRestoredWithAPotion()
 		{
 			OpenTowerMap();
+			Assert.Contains("enduranceNum label=\"8/10\"", start.Show(Panels + "towerMapViewObj/topBar"));
 			start.host.Click(Panels + "towerMapViewObj/topBar/enduranceBtn");
 			Assert.Contains("lab_have label=\"3/1\"", start.Show(Panels + "useItemPromptPanel"));
-			start.host.Click(Panels + "useItemPromptPanel/useButton");
-			start.host.Wait(1f);
+			// the tower's state after the potion
+			string tower = File.ReadAllText(Path.Combine(start.data, "TowerService.getTower.json"));
+			start.Answer("TowerService.getTower", tower.Replace("\"enduranceNum\":8", "\"enduranceNum\":10"));
+			try
+			{
+				start.host.Click(Panels + "useItemPromptPanel/useButton");
+				start.host.Wait(1f);
+			}
+			finally
+			{
+				start.Answer("TowerService.getTower", tower);
+			}
 			Assert.Contains("itemId=10038&itemCount=1&source=module_tower_map", start.Sent("ItemService.useItem"));
-			Assert.Contains("enduranceNum label=\"8/10\"", start.Show(Panels + "towerMapViewObj/topBar"));
+			Assert.Contains("enduranceNum label=\"10/10\"", start.Show(Panels + "towerMapViewObj/topBar"));
 			start.Home();
 		}
 

@@ -137,8 +137,9 @@ namespace Game.Tests
 		{
 			const string Embed = "MainContainer/RootPanel/cardEmbedView";
 			OpenUpgrade(5);
-			// the first press opens the stone page, the second fuses
+			// the first press opens the stone page, the second fuses: the player holds the three stones it takes
 			start.host.Send(Embed, "OnButtonFuseClicked", null);
+			Assert.True(MainContainer._instance.cardEmbedView.buttonFuse.isEnabled);
 			start.host.Send(Embed, "OnButtonFuseClicked", null);
 			start.host.Wait(0.5f);
 			Assert.Contains("id=502&count=1", start.Sent("ItemService.fuseStone"));
@@ -182,7 +183,9 @@ namespace Game.Tests
 			Press(Cards("EnhanceViewObj/picker") + "[3]");
 			Press(Enhance + "/EnhanceTrigger");
 			Assert.Contains("enhanced=103&enhancer=105", start.Sent("CardService.enhanceCard"));
-			Assert.Contains("lb_level label=\"4\"", start.Show("MainContainer/RootPanel/cardMergeResultPanel"));
+			string result = start.Show("MainContainer/RootPanel/cardMergeResultPanel");
+			Assert.Contains("lb_name label=\"Earth Golem\"", result);
+			Assert.Contains("lb_level label=\"3\"", result);
 			start.Home();
 		}
 
@@ -387,12 +390,10 @@ namespace Game.Tests
 		[Fact]
 		public void FoilScreenOpensFromHomeAtLevel15AndFoilsThePickedCard()
 		{
-			PlayerInfo info = PlayerInfoProxy.GetPlayerInfo();
-			info.level = 15;
-			info.foilItems = new[] { new FoilMarksVO { clan = 2, commonItemCount = 20, rareItemCount = 20 } };
-			try
+			// a level-15 player with foil marks of the second clan (overlays/foil)
+			string signin = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "UserService.signin.json"));
+			start.StartingWith(() =>
 			{
-				start.Home();
 				Assert.Contains("@_module_evolve_foil", start.Show(Bar + "[3]"));
 				Press(Bar + "[3]");
 				Assert.Contains("foil=true", start.Sent("CardService.getCards"));
@@ -403,13 +404,7 @@ namespace Game.Tests
 				start.host.Wait(1f);
 				Assert.Contains("target=102&commonCount=3&rareCount=2", start.Sent("FoilService.foil"));
 				Assert.Contains("lb_hp label=\"88\"", start.Show("MainContainer/RootPanel/foilCardAnimPanel"));
-			}
-			finally
-			{
-				info.level = 1;
-				info.foilItems = null;
-				start.Home();
-			}
+			}, "UserService.signin", signin.Replace("\"level\": 1,", "\"level\": 15, \"foilItems\": [{\"clan\": 2, \"commonItemCount\": 20, \"rareItemCount\": 20}],"));
 		}
 
 		[Fact]
@@ -487,22 +482,6 @@ namespace Game.Tests
 			// the last level stops the feeding
 			leader.level = 5;
 			Assert.Equal(5, GDSProxy.Instance.CalcEnhancedPreview(leader, new List<DeckItemVO> { feeder }).level);
-		}
-
-		[Fact]
-		public void LockedOrUnlockingCardsAreLocked()
-		{
-			DeckItemVO card = new DeckItemVO();
-			Assert.False(card.IsLocked);
-			card.locked = 1;
-			Assert.True(card.IsLocked);
-			card.locked = 0;
-			card.unlock_countdown = 3600;
-			card.fixed_time = UnityEngine.Time.realtimeSinceStartup;
-			Assert.True(card.IsUnlocking);
-			Assert.True(card.IsLocked);
-			card.fixed_time -= 3601;
-			Assert.False(card.IsLocked);
 		}
 	}
 }

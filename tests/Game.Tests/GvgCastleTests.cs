@@ -170,6 +170,8 @@ namespace Game.Tests
 			MainContainer._instance.castleEnterStateView.SendMessage("DealWall", MainContainer._instance.castleEnterStateView.upgradeCombatView.defenseItems[0].gameObject);
 			start.host.Wait(1f);
 			Assert.Contains("nextLevelHp label=\"1200\"", start.Show(Castle + "/upgradeInfoView"));
+			// the player has the gold, stone and wood: the enhance button is enabled
+			Assert.Contains("sprite=button_nest_gree", start.Show(Castle + "/upgradeInfoView/enhanceButton"));
 			start.host.Send(Castle + "/upgradeInfoView", "Enhance", null);
 			start.host.Wait(1f);
 			Assert.Contains("castleId=2&defenseType=1&", start.Sent("CastleService.upgrade"));

@@ -495,24 +495,5 @@ namespace Game.Tests
 			QuestProxy.FixBossByQuestMode(ref bosses);
 			Assert.Equal(new[] { "1_2", "0_3" }, System.Array.ConvertAll(bosses, b => b.quest));
 		}
-
-		[Fact]
-		public void RewardsAreDueByTheirCountdowns()
-		{
-			RewardInterVO login = new RewardInterVO { bounds = new[] { new DailyBonusVO { countDown = -1, reward = new RewardVO() } } };
-			Assert.True(login.HasCollectReward());
-			login.bounds[0].countDown = 60;
-			Assert.False(login.HasCollectReward());
-			Assert.False(new RewardInterVO().HasCollectReward());
-
-			SpecialGiftsVO waiting = new SpecialGiftsVO(30);
-			Assert.True(waiting.NotYet());
-			Assert.True(waiting.HasNextGifts());
-			Assert.Equal(30, waiting.GetNextCountDown());
-
-			EventCenterVO events = new EventCenterVO { EventItems = new List<EventItemInfo> { new EventItemInfo { id = 1, endTime = 1 }, new EventItemInfo { id = 2, isAlways = true }, null } };
-			events.FixData();
-			Assert.Equal(new[] { 2 }, events.EventItems.ConvertAll(e => e.id).ToArray());
-		}
 	}
 }

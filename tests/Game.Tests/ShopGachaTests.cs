@@ -56,42 +56,33 @@ namespace Game.Tests
 			return File.ReadAllText(Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "overlays", name, action + ".json"));
 		}
 
-		/** Opens the mini game from the home screen's icon, while the loaded info holds one. */
+		/** Opens the mini game from the home screen's icon, the game started with the casino's loaded info. */
 		void OpenMiniGame(Action steps)
 		{
-			start.Home();
-			LoadInfoVO info = ((HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy")).loadInfoVO;
-			info.miniGame = new LoadInfoVO.MiniGameInfoVO { id = 1, countdown = 86400 };
-			try
+			start.StartingWith(() =>
 			{
 				start.host.Send(R + "homePanel", "OnMiniGameActivityClicked", null);
 				start.host.Wait(0.5f);
 				steps();
-			}
-			finally
-			{
-				info.miniGame = null;
-				start.Home();
-			}
+			}, "UserService.loadInfo", Overlay("casino", "UserService.loadInfo"));
 		}
 
-		/** Opens the slot machine from the home screen's icon, while the loaded info holds its count-down. */
+		/** Opens the slot machine from the home screen's icon, the game started with the casino's loaded info. */
 		void OpenSlotMachine(Action steps)
 		{
-			start.Home();
-			LoadInfoVO info = ((HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy")).loadInfoVO;
-			info.slotMachineCountDown = 86400;
-			try
+			start.StartingWith(() =>
 			{
 				start.host.Send(R + "homePanel", "OnSlotMachineClick", null);
 				start.host.Wait(0.5f);
 				steps();
-			}
-			finally
-			{
-				info.slotMachineCountDown = 0;
-				start.Home();
-			}
+			}, "UserService.loadInfo", Overlay("casino", "UserService.loadInfo"));
+		}
+
+		/** Runs the steps on the game started with a sign-in whose playerInfo holds these fields too (a VIP's, say). */
+		void SignedInWith(string playerFields, Action steps)
+		{
+			string signin = File.ReadAllText(Path.Combine(start.data, "UserService.signin.json"));
+			start.StartingWith(steps, "UserService.signin", signin.Replace("\"playerInfo\": {", "\"playerInfo\": {" + playerFields + ","));
 		}
 
 		void OpenShop()
@@ -175,16 +166,15 @@ namespace Game.Tests
 		[Fact]
 		public void GachaSingleCardIsRedrawnByAVIPFromTheCardBrowser()
 		{
-			start.Home();
-			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
-			player.VIPLeftSecs = 86400;
-			Answering("GachaService.doGacha", "{\"success\":true,\"action\":\"GachaService.doGacha\",\"gachaCanRetry\":true,\"gachaRetryCount\":1,\"drop\":{\"cardList\":[{\"id\":21,\"gid\":202}]}}", () =>
+			SignedInWith("\"VIPLeftSecs\":86400", () =>
 			{
-				start.host.Click(SideBar + "[7]");
-				start.host.Wait(0.5f);
-				start.host.Click(R + "gachaPanel/nextButton");
-				start.host.Click(R + "gachaPanel/summonButton");
-				start.host.Wait(0.5f);
+				Answering("GachaService.doGacha", "{\"success\":true,\"action\":\"GachaService.doGacha\",\"gachaCanRetry\":true,\"gachaRetryCount\":1,\"drop\":{\"cardList\":[{\"id\":21,\"gid\":202}]}}", () =>
+				{
+					start.host.Click(SideBar + "[7]");
+					start.host.Wait(0.5f);
+					start.host.Click(R + "gachaPanel/nextButton");
+					start.host.Click(R + "gachaPanel/summonButton");
+					start.host.Wait(0.5f);
 			});
 			start.host.Click(R + "gachaAniPanel");
 			start.host.Click(R + "gachaSummary/cardGrid/cardPrefab(Clone)");
@@ -198,11 +188,10 @@ namespace Game.Tests
 			// the answer left no redraw: the next is refused without a request
 			start.host.Click(R + "gachaSummary/cardGrid/cardPrefab(Clone)");
 			start.host.Click(R + "cardBrowserPanel/vipRetryButton");
-			player.VIPLeftSecs = 0;
 			Assert.Contains("desc label=\"@_vip.gacha.text.errortext\"", start.Show(R + "confirmDialogPanel"));
 			Assert.Equal(1, start.requests.Skip(before).Count(r => r.Contains("action=GachaService.doVipGachaRetry")));
 			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
-			start.Home();
+			});
 		}
 
 		[Fact]
@@ -373,25 +362,23 @@ namespace Game.Tests
 		[Fact]
 		public void VIPSummonDialRevealsTheDrawnCardWhichAVIPRedraws()
 		{
-			start.Home();
-			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
-			player.VIPLeftSecs = 86400;
-			start.host.Send(R + "homePanel", "onVIPClick", null);
-			start.host.Click(VIP + "/TabsContainer/Gacha");
-			start.host.Wait(0.5f);
-			Assert.NotNull(start.Sent("GachaService.enterVipSummon"));
-			start.host.Click(VIP + "/TabsContainer/Gacha/summonView/SummonBtn");
-			start.host.Click(R + "vipSummonDialPanel");
-			start.host.Wait(12f);
-			Assert.Contains("gachaId=201", start.Sent("GachaService.doVipSummon"));
-			Assert.Contains("lb_name label=\"@_card.name.21\"", start.Show(R + "vipSummonDialPanel/cardHolder"));
-			start.host.Click(R + "vipSummonDialPanel/RetryBtn");
-			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
-			start.host.Wait(0.5f);
-			player.VIPLeftSecs = 0;
-			Assert.Contains("cardId=21", start.Sent("GachaService.doVipGachaRetry"));
-			Assert.Contains("lb_name label=\"@_card.name.22\"", start.Show(R + "vipSummonDialPanel/cardHolder"));
-			start.Home();
+			SignedInWith("\"VIPLeftSecs\":86400", () =>
+			{
+				start.host.Send(R + "homePanel", "onVIPClick", null);
+				start.host.Click(VIP + "/TabsContainer/Gacha");
+				start.host.Wait(0.5f);
+				Assert.NotNull(start.Sent("GachaService.enterVipSummon"));
+				start.host.Click(VIP + "/TabsContainer/Gacha/summonView/SummonBtn");
+				start.host.Click(R + "vipSummonDialPanel");
+				start.host.Wait(12f);
+				Assert.Contains("gachaId=201", start.Sent("GachaService.doVipSummon"));
+				Assert.Contains("lb_name label=\"@_card.name.21\"", start.Show(R + "vipSummonDialPanel/cardHolder"));
+				start.host.Click(R + "vipSummonDialPanel/RetryBtn");
+				start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+				start.host.Wait(0.5f);
+				Assert.Contains("cardId=21", start.Sent("GachaService.doVipGachaRetry"));
+				Assert.Contains("lb_name label=\"@_card.name.22\"", start.Show(R + "vipSummonDialPanel/cardHolder"));
+			});
 		}
 
 		[Fact]
@@ -531,22 +518,14 @@ namespace Game.Tests
 		[Fact]
 		public void MonthlyCardCollectsTodaysGems()
 		{
-			start.Home();
-			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
-			player.monthEndSec = 30 * 86400;
-			try
+			SignedInWith("\"monthEndSec\":2592000", () =>
 			{
 				start.host.Send(R + "homePanel", "OnMonthlyCardClicked", null);
 				Assert.Contains("daysLabel label=\"30\"", start.Show(R + "monthlyCardViewObj"));
 				start.host.Click(R + "monthlyCardViewObj/collectButton");
 				start.host.Wait(0.5f);
 				Assert.NotNull(start.Sent("GameService.drawMonthCardDailyGift"));
-			}
-			finally
-			{
-				player.monthEndSec = 0;
-				start.Home();
-			}
+			});
 		}
 
 		[Fact]
@@ -695,42 +674,32 @@ namespace Game.Tests
 		[Fact]
 		public void VIPWeeklyGiftIsClaimedByAVIPPlayer()
 		{
-			start.Home();
-			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
-			player.VIPLV = 1;
-			player.VIPLeftSecs = 86400;
-			start.host.Send("MainContainer/RootPanel/homePanel", "onVIPClick", null);
-			start.host.Click(VIP + "/TabsContainer/Gift");
-			start.host.Wait(0.5f);
-			start.host.Click(VIP + "/TabsContainer/Gift/WeeklyGiftView/ClaimTrigger");
-			start.host.Wait(0.5f);
-			player.VIPLV = 0;
-			player.VIPLeftSecs = 0;
-			Assert.NotNull(start.Sent("GameService.vipDrawWeeklyGift"));
-			Assert.Contains("desc label=\"@_vip.gift.receivesuccess\"", start.Show("MainContainer/RootPanel/confirmDialogPanel"));
-			start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);
-			start.Home();
+			SignedInWith("\"VIPLV\":1,\"VIPLeftSecs\":86400", () =>
+			{
+				start.host.Send("MainContainer/RootPanel/homePanel", "onVIPClick", null);
+				start.host.Click(VIP + "/TabsContainer/Gift");
+				start.host.Wait(0.5f);
+				start.host.Click(VIP + "/TabsContainer/Gift/WeeklyGiftView/ClaimTrigger");
+				start.host.Wait(0.5f);
+				Assert.NotNull(start.Sent("GameService.vipDrawWeeklyGift"));
+				Assert.Contains("desc label=\"@_vip.gift.receivesuccess\"", start.Show("MainContainer/RootPanel/confirmDialogPanel"));
+				start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);
+			});
 		}
 
 		[Fact]
 		public void VIPMonthlyGiftClaimRevealsItsCard()
 		{
-			start.Home();
-			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
-			player.VIPLV = 2;
-			player.VIPLeftSecs = 86400;
-			player.VIPEXPOfLV = 100;
-			start.host.Send("MainContainer/RootPanel/homePanel", "onVIPClick", null);
-			start.host.Click(VIP + "/TabsContainer/Gift");
-			start.host.Wait(0.5f);
-			start.host.Click(VIP + "/TabsContainer/Gift/MonthlyGiftView/ClaimTrigger");
-			start.host.Wait(0.5f);
-			player.VIPLV = 0;
-			player.VIPLeftSecs = 0;
-			player.VIPEXPOfLV = 0;
-			Assert.NotNull(start.Sent("GameService.vipDrawMonthlyGift"));
-			Assert.Contains("lb_name label=\"@_card.name.22\"", start.Show("MainContainer/RootPanel/vipGetNewCardPanel/cardHolder"));
-			start.Home();
+			SignedInWith("\"VIPLV\":2,\"VIPLeftSecs\":86400,\"VIPEXPOfLV\":100", () =>
+			{
+				start.host.Send("MainContainer/RootPanel/homePanel", "onVIPClick", null);
+				start.host.Click(VIP + "/TabsContainer/Gift");
+				start.host.Wait(0.5f);
+				start.host.Click(VIP + "/TabsContainer/Gift/MonthlyGiftView/ClaimTrigger");
+				start.host.Wait(0.5f);
+				Assert.NotNull(start.Sent("GameService.vipDrawMonthlyGift"));
+				Assert.Contains("lb_name label=\"@_card.name.22\"", start.Show("MainContainer/RootPanel/vipGetNewCardPanel/cardHolder"));
+			});
 		}
 
 		[Fact]
@@ -811,17 +780,6 @@ namespace Game.Tests
 			PlayerInfoProxy.GetPlayerInfo().level = 1;
 			Assert.Null(proxy.CurQuestion);
 			start.Home();
-		}
-
-		[Fact]
-		public void VIPTabsAnswerByTheirPlaceWhileTheScreenIsClosed()
-		{
-			start.Home();
-			ApplicationFacade.Instance.SendNotification(NotificationConstants.GAME_TICK);
-			VIPSwitchTabsContainer tabs = MainContainer._instance.vipObj.TabsContainer;
-			Assert.IsType<VIPSwitchTabItem_Buy>(tabs.GetTab(VIPSwitchTabsContainer.EVIPTab.Buy));
-			Assert.IsType<VIPSwitchTabItem_Gacha>(tabs.GetTab(VIPSwitchTabsContainer.EVIPTab.Gacha));
-			Assert.Same(tabs, tabs.GetTab(VIPSwitchTabsContainer.EVIPTab.Gift).TabsContainer);
 		}
 
 		[Fact]

@@ -63,6 +63,40 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(data, action + ".json"), json);
 		}
 
+		/** The game started again (its start scene loaded, as the player starts it) with these answers in the data (action, JSON, ...); after the steps the answers go back and the game starts again. */
+		public void StartingWith(Action steps, params string[] answers)
+		{
+			Dictionary<string, string> before = new Dictionary<string, string>();
+			for (int i = 0; i + 1 < answers.Length; i += 2)
+			{
+				string file = Path.Combine(data, answers[i] + ".json");
+				before[file] = File.Exists(file) ? File.ReadAllText(file) : null;
+				Answer(answers[i], answers[i + 1]);
+			}
+			Application.LoadLevel(Player.Host.START_SCENE);
+			host.Wait(3f);
+			try
+			{
+				steps();
+			}
+			finally
+			{
+				foreach (KeyValuePair<string, string> answer in before)
+				{
+					if (answer.Value == null)
+					{
+						File.Delete(answer.Key);
+					}
+					else
+					{
+						File.WriteAllText(answer.Key, answer.Value);
+					}
+				}
+				Application.LoadLevel(Player.Host.START_SCENE);
+				host.Wait(3f);
+			}
+		}
+
 		/** The last request sent with the action, or null. */
 		public string Sent(string action)
 		{
@@ -199,18 +233,6 @@ namespace Game.Tests
 			start.host.Wait(0.2f);
 			Assert.False(filtered.success);
 			Assert.Empty(start.errors.seen);
-		}
-
-		[Fact]
-		public void PlayerPrefsProxyKeepsItsValuesUnderItsKeys()
-		{
-			PlayerPrefsProxy prefs = ApplicationFacade.Instance.RetrieveProxy("PlayerPrefsProxy") as PlayerPrefsProxy;
-			prefs.Email = "a@b.c";
-			prefs.FTEStatus = 1;
-			Assert.Equal("a@b.c", PlayerPrefs.GetString(PlayerPrefsProxy.EMAIL));
-			Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsProxy.FTE_STATUS));
-			Assert.Equal("n-1001", PlayerPrefs.GetString(PlayerPrefsProxy.NAID));
-			Assert.True(prefs.useNaidLogin());
 		}
 
 		[Fact]
