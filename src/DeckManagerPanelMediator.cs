@@ -5,6 +5,7 @@ using PureMVC.Interfaces;
  * The party screen: squads, leader, cost, rank, team buffs and combos (DeckManagerPanelView).
  * Opens on "module_deck_manager" for the main party, or with a party already loaded for a GvG
  * stronghold or a duel; a squad's edit opens the deck editor, which saves through "save_deck".
+ * Its deck selector loads and saves the saved parties (DeckProxy.deckProfile), its add promote buys a slot.
  */
 public class DeckManagerPanelMediator : GameModuleMediator
 {
@@ -45,6 +46,11 @@ public class DeckManagerPanelMediator : GameModuleMediator
 		list.Add("deckEdirOver");
 		list.Add("refresh_decks_view");
 		list.Add("saveDeckOk");
+		list.Add("command_load_deck_profile");
+		list.Add("command_save_deck_profile");
+		list.Add("command_add_deck_profile");
+		list.Add("command_buy_deck_profile");
+		list.Add("deck_profile_bought");
 		return list;
 	}
 
@@ -83,6 +89,22 @@ public class DeckManagerPanelMediator : GameModuleMediator
 				{
 					innerView.SetContent();
 				}
+				break;
+			case "command_load_deck_profile":
+				deckProxy.LoadDeckProfile((int)notification.Body);
+				innerView.SetContent();
+				break;
+			case "command_save_deck_profile":
+				deckProxy.SaveDeckProfile((int)notification.Body);
+				break;
+			case "command_add_deck_profile":
+				innerView.showAddPromote();
+				break;
+			case "command_buy_deck_profile":
+				deckProxy.BuyDeckProfile();
+				break;
+			case "deck_profile_bought":
+				innerView.ShowSelector();
 				break;
 		}
 	}

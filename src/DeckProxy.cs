@@ -300,22 +300,28 @@ public class DeckProxy : Proxy
 		}
 		if (vo.deck != null)
 		{
-			cardSlots = new List<DeckItemVO>();
-			for (int i = 0; i < PARTY_SIZE; i++)
-			{
-				DeckItemVO card = null;
-				if (i < vo.deck.Length)
-				{
-					cardMap.TryGetValue(vo.deck[i], out card);
-				}
-				cardSlots.Add(card);
-			}
+			SetSlots(vo.deck);
 			savedDeck = ConvertSlotsGidToString(cardSlots);
 		}
 		if (vo.profileObj != null)
 		{
 			deckProfile = vo.profileObj;
 			deckProfile.Parse();
+		}
+	}
+
+	/** the party from a deck of gids: the player's cards, an empty slot for 0 or a card no longer held */
+	private void SetSlots(int[] deck)
+	{
+		cardSlots = new List<DeckItemVO>();
+		for (int i = 0; i < PARTY_SIZE; i++)
+		{
+			DeckItemVO card = null;
+			if (i < deck.Length)
+			{
+				cardMap.TryGetValue(deck[i], out card);
+			}
+			cardSlots.Add(card);
 		}
 	}
 
@@ -473,6 +479,47 @@ public class DeckProxy : Proxy
 		string deck = ConvertSlotsGidToString(cardSlots);
 		savedDeck = deck;
 		proxy.SaveDeck(deck);
+	}
+
+	/** the saved party of that index (DeckSelector's load) becomes the party */
+	public void LoadDeckProfile(int index)
+	{
+		SetSlots(deckProfile.profile.options[index].deck);
+	}
+
+	/** the party becomes the saved party of that index (DeckSelector's save), with its totals, rank and leader, and goes to the server */
+	public void SaveDeckProfile(int index)
+	{
+		DeckProfileOption option = deckProfile.profile.options[index];
+		option.deck = cardSlots.ConvertAll(card => card == null ? 0 : card.gid).ToArray();
+		option.totalCost = CaculateTotalCost();
+		option.totalATK = GetSumByProperty("ATK");
+		option.totalHP = GetSumByProperty("HP");
+		option.rank = GetDeckRank(cardSlots);
+		option.heroImg = cardSlots.Count > 0 && cardSlots[0] != null ? cardSlots[0].imgID : 0;
+		option.isFoil = cardSlots.Count > 0 && cardSlots[0] != null && cardSlots[0].IsFoil;
+		Dictionary<string, string> dic = new Dictionary<string, string>();
+		dic["action"] = "CardService.saveDeckProfile";
+		dic["index"] = index.ToString();
+		dic["deck"] = ConvertSlotsGidToString(cardSlots);
+		DServerConnection.instance.Post<BaseVO>("gateway.php", dic, vo => { });
+	}
+
+	/** unlocks the next saved party slot at its price (DeckOptionPromote's add); the answer's profiles come back as "deck_profile_bought" */
+	public void BuyDeckProfile()
+	{
+		Dictionary<string, string> dic = new Dictionary<string, string>();
+		dic["action"] = "CardService.buyDeckProfile";
+		DServerConnection.instance.Post<GetCardsVO>("gateway.php", dic, delegate(GetCardsVO vo)
+		{
+			if (vo == null || !vo.success || vo.profileObj == null)
+			{
+				return;
+			}
+			deckProfile = vo.profileObj;
+			deckProfile.Parse();
+			SendNotification("deck_profile_bought");
+		});
 	}
 
 	#endregion

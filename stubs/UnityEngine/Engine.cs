@@ -115,8 +115,8 @@ namespace UnityEngine
 			{ "EquipmentUpgradeView.pageNode", new Vector3(-500f, 0f, 0f) }, { "EquipmentResolveView.CandidatesPagesRoot", new Vector3(-500f, 0f, 0f) },
 		};
 
-		/** Fields that the game's prefabs leave empty for the code to make from another prefab when it finds them so (type.field). */
-		static readonly HashSet<string> prefabUnset = new HashSet<string> { "EquipmentResolveView.CandidatesPages" };
+		/** Fields that the game's prefabs leave empty for the code to make from another prefab when it finds them so, or fill with kinds that a blank one cannot tell, which MainContainer makes (type.field). */
+		static readonly HashSet<string> prefabUnset = new HashSet<string> { "EquipmentResolveView.CandidatesPages", "DeckManagerPanelView.tops" };
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();

@@ -49,6 +49,63 @@ namespace Game.Tests
 			Assert.Contains("lb_name label=\"Fire Knight\"", shown);
 			Assert.Contains("totalATK label=\"153\"", shown);
 			Assert.Contains("totalHP label=\"333\"", shown);
+			// the main party's top: its cost against the player's BP, and its rank
+			Assert.Contains("teamCost label=\"12\"", shown);
+			Assert.Contains("totalCost label=\"10\"", shown);
+			Assert.Contains("lb_rank label=\"Rank C\"", shown);
+			start.Home();
+		}
+
+		[Fact]
+		public void PartyTopSavesTheEditedPartyOnItsWayHome()
+		{
+			const string Editor = "MainContainer/RootPanel/newDeckEditPanelView";
+			OpenDeckManager();
+			Press(Deck + "/squadList/template(Clone)[0]/editBtn");
+			start.host.Wait(1f);
+			start.host.Send(Editor, "OnAniEnd", null);
+			start.host.Drag(Cards("newDeckEditPanelView/cardPage") + "[3]", Editor + "/detectionAreaCollider");
+			// the editor's back leaves the party unsaved
+			int before = start.requests.Count;
+			Press(Bar + "[0]");
+			start.host.Send(Editor, "OnAniEnd", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("teamCost label=\"13\"", start.Show(Deck + "/tops0"));
+			Assert.True(start.requests.FindLastIndex(r => r.Contains("action=CardService.saveDeck&")) < before);
+			start.host.Send(Deck + "/tops0", "HandleSaveAndBackHome", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("deck=[101,102,103,106,0", System.Uri.UnescapeDataString(start.Sent("CardService.saveDeck")));
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void DeckProfilesAreBoughtLoadedAndSaved()
+		{
+			const string Selector = Deck + "/deckSelectorPrefab(Clone)";
+			OpenDeckManager();
+			start.host.Send(Deck, "ShowSelector", null);
+			Assert.Contains("lb_slotInfo label=\"1 / 3\"", start.Show(Selector));
+			// the locked slot offers itself at its price
+			Press(Selector + "/root/optionPrefab(Clone)[1]");
+			start.host.Send(Deck + "/addPromotePrefab(Clone)", "OnAddClick", null);
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("CardService.buyDeckProfile"));
+			Assert.Contains("lb_slotInfo label=\"2 / 3\"", start.Show(Selector));
+			// the new slot's empty party, then the first slot's
+			Press(Selector + "/root/optionPrefab(Clone)[1]");
+			start.host.Send(Selector, "OnLoadClick", null);
+			Assert.Contains("totalATK label=\"0\"", start.Show(Deck + "/tops0"));
+			start.host.Send(Deck, "ShowSelector", null);
+			Press(Selector + "/root/optionPrefab(Clone)[0]");
+			start.host.Send(Selector, "OnLoadClick", null);
+			Assert.Contains("totalATK label=\"153\"", start.Show(Deck + "/tops0"));
+			// the party saved in the new slot
+			start.host.Send(Deck, "ShowSelector", null);
+			Press(Selector + "/root/optionPrefab(Clone)[1]");
+			start.host.Send(Selector, "OnSaveClick", null);
+			Assert.Contains("index=1&deck=%5B101%2C102%2C103%2C0%2C", start.Sent("CardService.saveDeckProfile"));
+			Assert.Contains("lb_bp label=\"12\"", start.Show(Selector + "/root/optionPrefab(Clone)[1]"));
+			start.host.Wait(0.5f);
 			start.Home();
 		}
 
