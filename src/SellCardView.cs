@@ -271,7 +271,7 @@ public class SellCardView : MonoBehaviour
         result.errorId              = PageEventHandlerResultId.NOTHING;
 
         //validation
-        if (!WillCardDragIn(item))
+        if (!WillCardDragIn(item) || item.IsMarked)
         {
             return result;
         }

@@ -309,10 +309,12 @@ namespace Game.Tests
 		{
 			OpenUpgrade(7);
 			start.host.Drag(Cards("sellCardView/cardPagePrefab(Clone)") + "[0]", "MainContainer/RootPanel/sellCardView/detectionAreaCollider");
+			// a card already taken for sale is not taken again
+			start.host.Drag(Cards("sellCardView/cardPagePrefab(Clone)") + "[0]", "MainContainer/RootPanel/sellCardView/detectionAreaCollider");
 			// the screen's own sell button (the side bar's stays grey)
 			start.host.Send("MainContainer/RootPanel/sellCardView", "HandleSell", null);
 			start.host.Wait(0.5f);
-			Assert.Contains("cards=105", start.Sent("CardService.sellCards"));
+			Assert.Contains("cards=105&", start.Sent("CardService.sellCards"));
 			Assert.Contains("@_upgrade.sell.succeed", start.Show("MainContainer/RootPanel/confirmDialogPanel/desc"));
 			start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);
 			start.Home();
