@@ -218,8 +218,8 @@ public class MainContainer : MonoBehaviour
 			initPanel(panel, panel.name, false);
 		}
 		initPanel(toolBarPanel, toolBarPanel.name, true);
-		// screens filled before they open (CastleEnterStateMediator, GVGAttackResultMediator, the card animations): their parts are made at load, as in the scene
-		foreach (MonoBehaviour panel in new MonoBehaviour[] { castleEnterStateView, GVGAttackResultViewObj, upgradeCardAnimPanel, foilCardAnimPanel })
+		// screens filled before they open (CastleEnterStateMediator, GVGAttackResultMediator, the card animations, the duel's lists): their parts are made at load, as in the scene
+		foreach (MonoBehaviour panel in new MonoBehaviour[] { castleEnterStateView, GVGAttackResultViewObj, upgradeCardAnimPanel, foilCardAnimPanel, playerBattleView })
 		{
 			panel.gameObject.SetActive(true);
 			panel.gameObject.SetActive(false);

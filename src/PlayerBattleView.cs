@@ -16,6 +16,8 @@ public class PlayerBattleView : MonoBehaviour
 	public UILabel lab_gem;
 	public UILabel lab_gold;
 	public GameObject tab_match;
+	/** the matches already played */
+	public GameObject tab_done;
 	public GameObject tab_knight;
 	/** the player's matches, bets and reports (PlayerBattleToggleStatus order) */
 	public GameObject[] tab_mine;
@@ -61,6 +63,7 @@ public class PlayerBattleView : MonoBehaviour
 	void Start()
 	{
 		UIEventListener.Get(tab_match).onClick = (go) => Call(OnGetMatchAction, true);
+		UIEventListener.Get(tab_done).onClick = (go) => Call(OnGetMatchAction, false);
 		UIEventListener.Get(tab_knight).onClick = (go) => ApplicationFacade.Instance.SendNotification("module_player_battle_get_knight_level_info");
 		for (int i = 0; i < tab_mine.Length; i++)
 		{

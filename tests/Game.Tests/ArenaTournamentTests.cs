@@ -342,6 +342,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DuelShowsTheMatchesPlayedAndMyBets()
+		{
+			OpenDuel();
+			start.host.Click(ROOT + "playerBattleView/tab_done");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("DuelService.completeGame"));
+			string shown = start.Show(ROOT + "playerBattleView/collect/matchInfoPrefab(Clone)");
+			Assert.Contains("lab_leftName label=\"Duelist C\"", shown);
+			Assert.Contains("btn_record", shown);
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(0.5f);
+			start.host.Click(ROOT + "playerBattleView/tab_mine1");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("DuelService.myBetting"));
+			Assert.Contains("lab_leftName label=\"Duelist A\"", start.Show(ROOT + "playerBattleView/collect"));
+			start.Home();
+		}
+
+		[Fact]
 		public void DuelChallengeReceivedIsFoughtWithTheParty()
 		{
 			OpenDuel();
