@@ -30,6 +30,8 @@ public class MailHeader : MonoBehaviour
 
 	public void SetNotificationItems(NotificationItemVO vo)
 	{
+		// a notice has no sender
+		lab_name.text = string.Empty;
 		lab_title.text = vo.title;
 		lab_time.text = vo.sendTime;
 		go_unread.SetActive(vo.status == 0);

@@ -108,6 +108,7 @@ public class ModuleSwitchedCommad : SimpleCommand
         { NameHelper.module_pray, MenuHelper.module_pray },
 
         { NameHelper.module_maze, MenuHelper.module_maze},
+        { NameHelper.module_inbox, MenuHelper.module_menu_default},
     };
 
 

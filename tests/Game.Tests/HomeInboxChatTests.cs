@@ -68,6 +68,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void InboxNoticeOpensWithoutTheLastSenderAndTheBackKeyGoesHome()
+		{
+			OpenInbox();
+			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
+			Assert.Contains("lab_name label=\"Ally\"", start.Show(READ + "/comp_header"));
+			start.host.Click(READ + "/btn_close");
+			start.host.Click(INBOX + "/btn_notice");
+			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
+			string notice = start.Show(READ + "/comp_header");
+			Assert.Contains("lab_title label=\"Maintenance\"", notice);
+			Assert.Contains("lab_name label=\"\"", notice);
+			start.host.Click(READ + "/btn_close");
+			start.host.Key("Escape");
+			start.host.Wait(0.5f);
+			Assert.False(MainContainer._instance.inboxPanelView.gameObject.activeSelf);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
 		public void ReplySendsTheMailAndTheSentTabShowsIt()
 		{
 			OpenInbox();
