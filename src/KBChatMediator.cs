@@ -61,6 +61,11 @@ public class KBChatMediator : Mediator, IActionHandler
 				break;
 			case ChatConstants.ACTION_DISABLE_GLOBAL_CHAT:
 				globalDisabled = true;
+				KBChatProxy guildChat = Facade.RetrieveProxy(KBChatProxy.NAME) as KBChatProxy;
+				if (guildChat != null)
+				{
+					guildChat.joinGuildRoom();
+				}
 				break;
 			case ChatConstants.CHAT_MESSAGE_RECEIVED:
 				ChatMessageVO received = notification.Body as ChatMessageVO;
@@ -101,7 +106,7 @@ public class KBChatMediator : Mediator, IActionHandler
 		}
 	}
 
-	/** the line counts against the day's allowance and goes to the chat server, whose room sends it back; unconnected, it shows in the bar as the player's own */
+	/** the line counts against the day's allowance and goes to the chat server (the guild's room while the world chat is off), whose room sends it back; unconnected, it shows in the bar as the player's own */
 	private void PostMessage(string text)
 	{
 		LevelFilterHelper.Instance.PlayerChatTimes = Math.Max(0, LevelFilterHelper.Instance.PlayerChatTimes - 1);
@@ -109,7 +114,7 @@ public class KBChatMediator : Mediator, IActionHandler
 		KBChatProxy chatProxy = Facade.RetrieveProxy(KBChatProxy.NAME) as KBChatProxy;
 		if (chatProxy != null && chatProxy.connected)
 		{
-			chatProxy.sendMessage(text);
+			chatProxy.sendMessage(text, globalDisabled);
 			return;
 		}
 		ChatMessageVO message = new ChatMessageVO();

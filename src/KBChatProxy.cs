@@ -14,7 +14,8 @@ using PureMVC.Patterns;
  * It connects to the chat server that the server's answers name (ApplicationVO.chatInfo.serverInfo), joins the
  * world's room, sends the lines typed and keeps those that arrive until the chat views read them
  * ("chat_message_received", one a message). A line each way is {"type": flag, "data": {params}} with the names
- * of SocketConstants.
+ * of SocketConstants. While a boss fight's chat pop-up has the world chat off, the lines go to the player's
+ * guild's room ("world:alliance_id"), joined then.
  */
 public class KBChatProxy : Proxy
 {
@@ -26,6 +27,8 @@ public class KBChatProxy : Proxy
 
 	/** the world's room: the world's id */
 	public string worldRoom;
+	/** the player's guild's room, once joined */
+	public string guildRoom;
 
 	public KBChatProxy() : base(NAME)
 	{
@@ -68,18 +71,41 @@ public class KBChatProxy : Proxy
 		reader.IsBackground = true;
 		reader.Start(client);
 		worldRoom = ApplicationVO.world;
+		guildRoom = null;
 		Dictionary<string, object> join = new Dictionary<string, object>();
 		join[SocketConstants.ROOM_PARAM] = worldRoom;
 		join[SocketConstants.PLAYER_ID_PARAM] = ApplicationVO.uid;
 		send(SocketConstants.JOIN_ROOM_NOTIFICATION_FLAG, join);
 	}
 
-	/** sends a line to the world's room, signed with the player's name and level */
-	public void sendMessage(string text)
+	/** joins the player's guild's room, the guild's id from the guild answer */
+	public void joinGuildRoom()
+	{
+		if (!connected || guildRoom != null)
+		{
+			return;
+		}
+		(Facade.RetrieveProxy(GuildProxy.NAME) as GuildProxy).getGuild(delegate(GuildVO vo)
+		{
+			if (vo == null || vo.status != 1 || vo.guildInfo == null || !connected)
+			{
+				return;
+			}
+			guildRoom = worldRoom + SocketConstants.ALLIANCE_ROOM_FLAG + vo.guildInfo.id;
+			Dictionary<string, object> join = new Dictionary<string, object>();
+			join[SocketConstants.ROOM_PARAM] = guildRoom;
+			join[SocketConstants.PLAYER_ID_PARAM] = ApplicationVO.uid;
+			join[SocketConstants.ALLIANCE_ID_PARAM] = vo.guildInfo.id;
+			send(SocketConstants.JOIN_ROOM_NOTIFICATION_FLAG, join);
+		});
+	}
+
+	/** sends a line to the world's room (or the guild's, once joined, when toGuild), signed with the player's name and level */
+	public void sendMessage(string text, bool toGuild)
 	{
 		PlayerInfo me = PlayerInfoProxy.GetPlayerInfo();
 		Dictionary<string, object> data = new Dictionary<string, object>();
-		data[SocketConstants.ROOM_PARAM] = worldRoom;
+		data[SocketConstants.ROOM_PARAM] = toGuild && guildRoom != null ? guildRoom : worldRoom;
 		data[SocketConstants.MESSAGE_PARAM] = text;
 		data[SocketConstants.PLAYER_ID_PARAM] = me.uid;
 		data[SocketConstants.SENDER_NAME_PARAM] = me.name;

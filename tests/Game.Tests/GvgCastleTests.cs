@@ -233,6 +233,42 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CastleBossChatPopupTalksInTheGuildRoom()
+		{
+			const string Chat = Panels + "chatPanel";
+			EnterCastle();
+			start.host.Send(Castle, "DealBoss", null);
+			start.host.Wait(1f);
+			using (System.Net.Sockets.TcpClient ally = new System.Net.Sockets.TcpClient("localhost", start.host.chat.Port))
+			{
+				System.IO.StreamWriter writer = new System.IO.StreamWriter(ally.GetStream());
+				writer.AutoFlush = true;
+				System.IO.StreamReader reader = new System.IO.StreamReader(ally.GetStream());
+				ally.ReceiveTimeout = 5000;
+				writer.WriteLine("{\"type\":\"chat_join\",\"data\":{\"room\":\"1:alliance_7\",\"player_id\":\"1002\"}}");
+				start.host.Send(Panels + "castleBossView", "OnGuildChat", null);
+				start.host.Wait(1f);
+				Assert.NotNull(start.Sent("GuildService.getGuild"));
+				// a line as the chat filters pass it on (their allowance and pause are the chat tests')
+				ApplicationFacade.Instance.SendNotification("kbchatmediator_send_message", "hold the gate");
+				string line = reader.ReadLine();
+				Assert.Contains("\"room\":\"1:alliance_7\"", line);
+				Assert.Contains("hold the gate", line);
+				writer.WriteLine("{\"type\":\"chat_message\",\"data\":{\"room\":\"1:alliance_7\",\"message\":\"on my way\",\"player_id\":\"1002\",\"sender_name\":\"Ally\",\"sender_level\":3,\"time\":1765411200}}");
+				string shown = start.Show(Chat);
+				for (int i = 0; i < 40 && !shown.Contains("on my way"); i++)
+				{
+					System.Threading.Thread.Sleep(25);
+					start.host.Wait(0.3f);
+					shown = start.Show(Chat);
+				}
+				Assert.Contains("Label label=\"Player : hold the gate\"", shown);
+				Assert.Contains("Label label=\"Ally : on my way\"", shown);
+			}
+			start.Home();
+		}
+
+		[Fact]
 		public void CastleRankingListsThePlayers()
 		{
 			OpenCastleMap();
