@@ -464,6 +464,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WheelWarPartyIsSavedAsAPreset()
+		{
+			OpenTournament();
+			start.host.Send(ROOT + "tournamentArenaViewObj", "OnClickEdit", null);
+			start.host.Wait(2f);
+			start.host.Click(BAR + "[3]");
+			start.host.Wait(0.5f);
+			// the second preset, empty, takes the party
+			start.host.Send(ROOT + "wheelWarArchiveView", "OnClickNext", null);
+			Assert.Contains("labelRanks0 label=\"\"", start.Show(ROOT + "wheelWarArchiveView/preview"));
+			start.host.Send(ROOT + "wheelWarArchiveView", "OnClickSave", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("arenaId=league_1&index=1&", start.Sent("ArenaService.editRoundPartyArchive"));
+			Assert.Contains("labelRanks0 label=\"Rank C\"", start.Show(ROOT + "wheelWarArchiveView/preview"));
+			start.Home();
+		}
+
+		[Fact]
 		public void SavedReplaysAreRenamedPlayedAndDeleted()
 		{
 			start.Home();
@@ -652,21 +670,36 @@ namespace Game.Tests
 			OpenRandomArena();
 			start.Answer("RandomArenaService.enter", kept);
 			string module = ROOT + "RandomArenaModule(Clone)/MainView/";
+			// the clan's pick leads to the combos
+			start.Answer("RandomArenaService.choose", "{\"success\":true,\"action\":\"RandomArenaService.choose\",\"status\":3,\"id\":\"RandomArena\",\"candidates\":[10001,10002,10003],\"selected\":[10000,0,0]}");
 			start.host.Click(module + "ClanSelector/clans1");
 			start.host.Wait(1.5f);
+			start.Answer("RandomArenaService.choose", choose);
 			Assert.Contains("type=1&targetId=2&", start.Sent("RandomArenaService.choose"));
 			Assert.StartsWith("ComboSelector", start.Show(module + "ComboSelector"));
 			// the last pick brings the drafted cards
-			start.Answer("RandomArenaService.choose", "{\"success\":true,\"action\":\"RandomArenaService.choose\",\"status\":4,\"id\":\"RandomArena\",\"cards\":[{\"gid\":101,\"id\":1,\"baseId\":1,\"imgID\":1,\"clan\":1,\"star\":3,\"cost\":5,\"level\":1,\"exp\":5,\"EXP\":30,\"HP\":121,\"ATK\":60}],\"deck\":[101,0,0,0,0,0,0,0,0,0,0,0]}");
 			start.host.Click(module + "ComboSelector/clans0");
 			start.host.Wait(1.5f);
-			start.Answer("RandomArenaService.choose", choose);
 			Assert.Contains("type=3&targetId=10001&", start.Sent("RandomArenaService.choose"));
 			Assert.True(MainContainer._instance.newDeckEditPanelView.gameObject.activeInHierarchy);
 			start.host.Click(BAR + "[0]");
 			start.host.Wait(1f);
-			Assert.Contains("deck=%5B101%2C0%2C", start.Sent("RandomArenaService.editParty"));
+			Assert.Contains("deck=%5B101%2C102%2C", start.Sent("RandomArenaService.editParty"));
 			Assert.Contains("lb_name label=\"Deathmatch Foe\"", start.Show(ROOT + "tournamentArenaViewObj/rivalParent"));
+			start.Home();
+		}
+
+		[Fact]
+		public void RandomArenaPartyIsEditedFromTheBattlefield()
+		{
+			OpenRandomArena();
+			start.host.Send(ROOT + "tournamentArenaViewObj", "OnClickEnroll", null);
+			start.host.Wait(1f);
+			Assert.NotNull(start.Sent("RandomArenaService.getCards"));
+			Assert.True(MainContainer._instance.newDeckEditPanelView.gameObject.activeInHierarchy);
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(1f);
+			Assert.Contains("deck=%5B101%2C102%2C0%2C", start.Sent("RandomArenaService.editParty"));
 			start.Home();
 		}
 

@@ -218,17 +218,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CastleBossIsViewedAndFought()
+		public void CastleWallFightIsLeftBeforeItStarts()
 		{
 			EnterCastle();
-			start.host.Send(Castle, "DealBoss", null);
+			start.Answer("VSService.getVSInfo", Versus + "\"rivalCastleNpc\":{\"uid\":\"9001\",\"name\":\"Wall guard\",\"totalCost\":5,\"hero\":{\"id\":2,\"baseId\":22,\"imgID\":22,\"ATK\":90,\"HP\":250,\"speed\":4}}}");
+			MainContainer._instance.castleEnterStateView.SendMessage("DealWall", MainContainer._instance.castleEnterStateView.upgradeCombatView.defenseItems[0].gameObject);
 			start.host.Wait(1f);
-			Assert.Contains("castleId=2&", start.Sent("CastleService.viewBoss"));
-			Assert.Contains("sumBlood_percents label=\"60%\"", start.Show(Panels + "castleBossView"));
-			start.host.Click(Panels + "castleBossView/childBoss0");
+			MainContainer._instance.castleSelectDifficultView.SendMessage("SelectDifficulty", MainContainer._instance.castleSelectDifficultView.difficultyButtons[1]);
 			start.host.Wait(3f);
-			Assert.Contains("castleId=2&difficulty=1&continue=0&", start.Sent("CastleService.castleBattle2"));
-			Assert.Contains("sumBlood_percents label=\"50%\"", start.Show(Panels + "castleBossView"));
+			int before = start.requests.Count;
+			// the versus screen's retreat
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[2]");
+			start.host.Wait(1f);
+			Assert.Contains("rivalType=rivalCastleNpc&rivalId=9001&", start.Sent("BIService.battleRetreat"));
+			// back to the wall's difficulties, the castle asked again
+			Assert.True(start.requests.FindLastIndex(r => r.Contains("action=CastleService.enter&")) >= before);
+			Assert.True(MainContainer._instance.castleSelectDifficultView.gameObject.activeInHierarchy);
+			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
 			start.Home();
 		}
 
@@ -265,6 +271,21 @@ namespace Game.Tests
 				Assert.Contains("Label label=\"Player : hold the gate\"", shown);
 				Assert.Contains("Label label=\"Ally : on my way\"", shown);
 			}
+			start.Home();
+		}
+
+		[Fact]
+		public void CastleBossIsViewedAndFought()
+		{
+			EnterCastle();
+			start.host.Send(Castle, "DealBoss", null);
+			start.host.Wait(1f);
+			Assert.Contains("castleId=2&", start.Sent("CastleService.viewBoss"));
+			Assert.Contains("sumBlood_percents label=\"60%\"", start.Show(Panels + "castleBossView"));
+			start.host.Click(Panels + "castleBossView/childBoss0");
+			start.host.Wait(3f);
+			Assert.Contains("castleId=2&difficulty=1&continue=0&", start.Sent("CastleService.castleBattle2"));
+			Assert.Contains("sumBlood_percents label=\"50%\"", start.Show(Panels + "castleBossView"));
 			start.Home();
 		}
 
