@@ -105,6 +105,7 @@ namespace Game.Tests
 			start.host.Wait(1f);
 			Assert.Contains("direct=1&", start.Sent("MazeService.move"));
 			Assert.True(MainContainer._instance.gachaSummary.gameObject.activeInHierarchy);
+			Assert.Contains("itemsLabel label=\"@_item.name.10203 x1\"", start.Show(Root + "gachaSummary"));
 			start.Home();
 		}
 
