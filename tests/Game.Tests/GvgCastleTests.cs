@@ -213,6 +213,11 @@ namespace Game.Tests
 			start.host.Wait(5f);
 			start.host.Click(Panels + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
+			// the fight's points, then back to the castle
+			Assert.Contains("lb_totalMight label=\"25\"", start.Show(Panels + "pvpResultView"));
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(1f);
+			Assert.True(MainContainer._instance.castleEnterStateView.gameObject.activeInHierarchy);
 			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
 			start.Home();
 		}
