@@ -177,6 +177,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MainPageHelpShowsTheGuildWarPages()
+		{
+			OpenGuild();
+			start.host.Send(MAIN + "/mainPageView", "OnButtonHelpClick", null);
+			string help = start.Show(ROOT + "/towerMapHelpView");
+			Assert.Contains("title label=\"Guild War\"", help);
+			Assert.Contains("currPage label=\"1 / 2\"", help);
+			start.host.Send(ROOT + "/towerMapHelpView", "onClose", null);
+			start.Home();
+		}
+
+		[Fact]
 		public void MainPageShopButtonOpensTheGuildShopAndBuysAnItem()
 		{
 			const string ITEM = ROOT + "/shopPanel/dragPanel_2/guildItemPrefab(Clone)";

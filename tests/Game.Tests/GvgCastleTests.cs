@@ -616,7 +616,9 @@ namespace Game.Tests
 			Gvg.EnterGvGBase();
 			start.host.Wait(1f);
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[3]");
-			Assert.Contains("@_help.gvg_base.title", start.Show(Panels + "towerMapHelpView"));
+			string help = start.Show(Panels + "towerMapHelpView");
+			Assert.Contains("title label=\"Guild Base\"", help);
+			Assert.Contains("currPage label=\"1 / 2\"", help);
 			start.host.Send(Panels + "towerMapHelpView", "onClose", null);
 			Assert.False(MainContainer._instance.towerMapHelpView.gameObject.activeSelf);
 			start.Home();
