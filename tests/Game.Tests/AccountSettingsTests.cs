@@ -357,15 +357,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ProfileRenameSendsTheTypedName()
+		public void ProfileRenameSendsTheTypedNameAndShowsTheNewOne()
 		{
+			PlayerInfo before = PlayerInfoProxy.GetPlayerInfo();
+			string refused = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "UserService.changeName.json"));
+			start.Answer("UserService.changeName", DefaultAnswer("UserService.changeName"));
 			start.Home();
 			start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
 			start.host.Input(Root + "playerInfoPanel/in_name", "Hero");
 			start.host.Click(Root + "playerInfoPanel/btn_rename");
 			start.host.Wait(0.2f);
 			Assert.Contains("name=PlayerHero", start.Sent("UserService.changeName"));
-			CloseConfirmation();
+			Assert.Contains("userName label=\"PlayerHero\"", start.Show(Root + "playerInfoPanel"));
+			start.Answer("UserService.changeName", refused);
+			Game.SendNotification("userInfoUpdate", before);
 			start.Home();
 		}
 
@@ -394,10 +399,17 @@ namespace Game.Tests
 			start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
 			start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
 			Assert.Contains("label=\"0\"", start.Show(Root + "pointDispatchPanel/lb_points"));
+			PlayerInfo before = PlayerInfoProxy.GetPlayerInfo();
 			start.host.Click(Root + "pointDispatchPanel/btn_save");
 			start.host.Wait(0.2f);
 			Assert.Contains("AP=1&BP=1", start.Sent("UserService.allocatePoints"));
-			PlayerInfoProxy.GetPlayerInfo().points = 0;
+			// the answer's player info: the points spent on AP and BP
+			string shown = start.Show(Root + "pointDispatchPanel");
+			Assert.Contains("lb_points label=\"0\"", shown);
+			Assert.Contains("lb_ap label=\"31\"", shown);
+			Assert.Contains("lb_bp label=\"11\"", shown);
+			before.points = 0;
+			Game.SendNotification("userInfoUpdate", before);
 			start.Home();
 		}
 
