@@ -520,6 +520,55 @@ namespace Game.Tests
 			start.Home();
 		}
 
+		/** The home's event centre with one event, whose "go now" sends its direct. */
+		void GoToEvent(string direct)
+		{
+			string kept = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "GameService.getEventCenterInfo.json"));
+			start.Answer("GameService.getEventCenterInfo", "{\"success\":true,\"action\":\"GameService.getEventCenterInfo\",\"EventItems\":[{\"id\":8,\"name\":\"Kabam ID\",\"isAlways\":true,\"direct\":\"" + direct + "\"}]}");
+			start.Home();
+			start.host.Send(Root + "homePanel", "OnEventCenterClick", null);
+			start.host.Wait(0.5f);
+			start.Answer("GameService.getEventCenterInfo", kept);
+			start.host.Click(Root + "eventCenterPanel/goNow");
+			start.host.Wait(0.5f);
+		}
+
+		[Fact]
+		public void KidPanelOpensFromAnEventAndShowsAFailedLogin()
+		{
+			GoToEvent("module_kid");
+			start.Answer("UserService.loginPrivetor", "{\"success\":false,\"code\":10001,\"action\":\"UserService.loginPrivetor\"}");
+			start.host.Input(Root + "kidView/email", "a@b.example");
+			start.host.Input(Root + "kidView/password", "secret12");
+			start.host.Click(Root + "kidView/loginButton");
+			start.host.Wait(0.2f);
+			start.Answer("UserService.loginPrivetor", DefaultAnswer("UserService.loginPrivetor"));
+			Assert.Contains("email=a%40b.example&password=secret12", start.Sent("UserService.loginPrivetor"));
+			Assert.Contains("error.login.generic", start.Show(Root + "kidView/errorTip"));
+			start.host.Click(Root + "kidView/closeButton");
+			Assert.False(MainContainer._instance.kidView.gameObject.activeSelf);
+			CloseConfirmation();
+			start.Home();
+		}
+
+		[Fact]
+		public void KidReloginOpensFromAnEventAndShowsAFailedLogin()
+		{
+			GoToEvent("module_kid_relogin");
+			start.Answer("UserService.loginPrivetor", "{\"success\":false,\"code\":10001,\"action\":\"UserService.loginPrivetor\"}");
+			start.host.Input(Root + "kidRelogin/l_email", "a@b.example");
+			start.host.Input(Root + "kidRelogin/l_pwd", "secret12");
+			start.host.Send(Root + "kidRelogin", "onLogin", null);
+			start.host.Wait(0.2f);
+			start.Answer("UserService.loginPrivetor", DefaultAnswer("UserService.loginPrivetor"));
+			Assert.Contains("email=a%40b.example&password=secret12", start.Sent("UserService.loginPrivetor"));
+			Assert.Contains("error.login.generic", start.Show(Root + "kidRelogin/l_errorTip"));
+			start.host.Click(Root + "kidRelogin/closeButton");
+			Assert.False(MainContainer._instance.kidRelogin.gameObject.activeSelf);
+			CloseConfirmation();
+			start.Home();
+		}
+
 		static string DefaultAnswer(string action)
 		{
 			return System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", action + ".json"));
