@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
 	[Collection("Start")]
-	public class AccountSettingsTests
+	public class AccountSettingsTests : System.IDisposable
 	{
 		const string Root = "MainContainer/RootPanel/";
 		const string SideBar = Root + "toolBarPanel/train/template(Clone)";
@@ -18,6 +18,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		static Facade Game

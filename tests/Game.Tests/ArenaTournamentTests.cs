@@ -5,7 +5,7 @@ namespace Game.Tests
 {
 	/** The jobs of the arena, tournament, duel and replay screens, run as the player starts them; then the rules they rest on. */
 	[Collection("Start")]
-	public class ArenaTournamentTests
+	public class ArenaTournamentTests : System.IDisposable
 	{
 		const string ROOT = "MainContainer/RootPanel/";
 		const string BAR = ROOT + "toolBarPanel/train/template(Clone)";
@@ -17,6 +17,12 @@ namespace Game.Tests
 			start.errors.seen.Clear();
 			// an arena battle's versus answer: a rival, no boss
 			start.Answer("VSService.getVSInfo", "{\"success\":true,\"action\":\"VSService.getVSInfo\",\"name\":\"Player\",\"newSelf\":[{\"uid\":\"1001\",\"rivalServerId\":1,\"deckId\":0,\"name\":\"Deck 1\",\"totalCost\":10,\"hero\":{\"id\":1,\"baseId\":81,\"name\":\"Leader\",\"imgID\":81,\"level\":1}}],\"rival\":{\"uid\":\"2001\",\"rivalServerId\":1,\"deckId\":0,\"name\":\"Rival One\",\"totalCost\":12,\"hero\":{\"id\":2,\"baseId\":82,\"name\":\"Rival Leader\",\"imgID\":82,\"level\":1}}}");
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		/** home -> the side bar's arena button -> the PvP mode selection */

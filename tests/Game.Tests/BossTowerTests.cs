@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
 	[Collection("Start")]
-	public class BossTowerTests
+	public class BossTowerTests : System.IDisposable
 	{
 		readonly StartFixture start;
 
@@ -17,6 +17,12 @@ namespace Game.Tests
 			start.errors.seen.Clear();
 			// the default versus answer, a boss's
 			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		const string Panels = "MainContainer/RootPanel/";

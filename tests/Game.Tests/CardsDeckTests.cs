@@ -5,7 +5,7 @@ namespace Game.Tests
 {
 	/** The card and deck screens, from the home screen's side bar as the player opens them, and the rules they rest on. */
 	[Collection("Start")]
-	public class CardsDeckTests
+	public class CardsDeckTests : System.IDisposable
 	{
 		const string Bar = "MainContainer/RootPanel/toolBarPanel/train/template(Clone)";
 		const string Deck = "MainContainer/RootPanel/deckManagerPanel";
@@ -17,6 +17,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		void Press(string path)

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	/** The jobs of the common parts and the start, run from the started program; the start's choices come from sign-in answers that a test brings. */
 	[Collection("Start")]
-	public class CommonStartTests
+	public class CommonStartTests : System.IDisposable
 	{
 		const string CONFIRM = "MainContainer/RootPanel/confirmDialogPanel";
 		const string BAR = "MainContainer/RootPanel/toolBarPanel/train/template(Clone)";
@@ -18,6 +18,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		static void Notify(string name, object body = null)

@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
 	[Collection("Start")]
-	public class GuildTests
+	public class GuildTests : System.IDisposable
 	{
 		const string ROOT = "MainContainer/RootPanel";
 		const string GATE = ROOT + "/guildGateView";
@@ -21,7 +21,14 @@ namespace Game.Tests
 		public GuildTests(StartFixture start)
 		{
 			this.start = start;
+			start.errors.seen.Clear();
 			start.Home();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		/** the side bar's guild button, with the server's getGuild answer (the default data's when null) */

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	/** The guild-war (GvG) and castle siege screens. The strongholds open from the guild main page's enter button; the guild base and battleground only from GuildNewMain, an earlier version's main page that the guild screen no longer holds: a test calls the proxy request that its buttons call. */
 	[Collection("Start")]
-	public class GvgCastleTests
+	public class GvgCastleTests : System.IDisposable
 	{
 		readonly StartFixture start;
 
@@ -15,6 +15,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		const string Panels = "MainContainer/RootPanel/";

@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
 	[Collection("Start")]
-	public class HomeInboxChatTests
+	public class HomeInboxChatTests : System.IDisposable
 	{
 		const string INBOX = "MainContainer/RootPanel/inboxPanelView";
 		const string READ = "MainContainer/RootPanel/readMailView";
@@ -23,7 +23,14 @@ namespace Game.Tests
 		public HomeInboxChatTests(StartFixture start)
 		{
 			this.start = start;
+			start.errors.seen.Clear();
 			start.Home();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		void OpenInbox()

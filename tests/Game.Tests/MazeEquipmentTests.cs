@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	/** The maze, secret area and magic forest, and the equipment and class screens. */
 	[Collection("Start")]
-	public class MazeEquipmentTests
+	public class MazeEquipmentTests : IDisposable
 	{
 		const string Root = "MainContainer/RootPanel/";
 		const string Bar = Root + "toolBarPanel/train/template(Clone)";
@@ -24,6 +24,12 @@ namespace Game.Tests
 			// the player's items as the server has them (other tests' answers replace them)
 			((ItemProxy)ApplicationFacade.Instance.RetrieveProxy("ItemProxy")).GetItemsManifest(null, null);
 			start.host.Wait(0.1f);
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		/** A server link: the home screen's event centre with one event whose "go now" leads to the name (the maze and forest have no other opener). */

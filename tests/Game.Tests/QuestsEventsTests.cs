@@ -6,7 +6,7 @@ namespace Game.Tests
 {
 	/** The jobs of the quest, reward and event screens (areas quests_rewards and events), and the rules they rest on. */
 	[Collection("Start")]
-	public class QuestsEventsTests
+	public class QuestsEventsTests : System.IDisposable
 	{
 		const string R = "MainContainer/RootPanel/";
 		readonly StartFixture start;
@@ -15,6 +15,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		void Click(string path)

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	/** The jobs of the areas `shop_payment_vip` and `gacha_auction_minigames`, run from the home screen. */
 	[Collection("Start")]
-	public class ShopGachaTests
+	public class ShopGachaTests : IDisposable
 	{
 		const string R = "MainContainer/RootPanel/";
 		const string VIP = "MainContainer/RootPanel/vipObj";
@@ -19,6 +19,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		/** Runs the steps while the server stand-in answers the action with this JSON, then puts the answer back. */

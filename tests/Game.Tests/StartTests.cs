@@ -76,6 +76,12 @@ namespace Game.Tests
 			host.Wait(0.2f);
 		}
 
+		/** Fails when a request of the test found no answer in the data (the server stand-in's code 15), naming their actions. */
+		public void CheckAnswers()
+		{
+			Assert.Empty(errors.seen.FindAll(n => ((BaseVO)n.Body).code == GameServer.Server.NoSuchActionCode).ConvertAll(n => ((BaseVO)n.Body).action));
+		}
+
 		/** What the object at the path shows (see Player.Host.Show). */
 		public string Show(string path)
 		{
@@ -108,7 +114,7 @@ namespace Game.Tests
 	}
 
 	[Collection("Start")]
-	public class StartTests
+	public class StartTests : IDisposable
 	{
 		readonly StartFixture start;
 
@@ -116,6 +122,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		[Fact]
