@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
 	[Collection("Start")]
-	public class AccountSettingsTests
+	public class AccountSettingsTests : System.IDisposable
 	{
 		const string Root = "MainContainer/RootPanel/";
 		const string SideBar = Root + "toolBarPanel/train/template(Clone)";
@@ -18,6 +18,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		static Facade Game
@@ -357,15 +363,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ProfileRenameSendsTheTypedName()
+		public void ProfileRenameSendsTheTypedNameAndShowsTheNewOne()
 		{
+			PlayerInfo before = PlayerInfoProxy.GetPlayerInfo();
+			string refused = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "UserService.changeName.json"));
+			start.Answer("UserService.changeName", DefaultAnswer("UserService.changeName"));
 			start.Home();
 			start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
 			start.host.Input(Root + "playerInfoPanel/in_name", "Hero");
 			start.host.Click(Root + "playerInfoPanel/btn_rename");
 			start.host.Wait(0.2f);
 			Assert.Contains("name=PlayerHero", start.Sent("UserService.changeName"));
-			CloseConfirmation();
+			Assert.Contains("userName label=\"PlayerHero\"", start.Show(Root + "playerInfoPanel"));
+			start.Answer("UserService.changeName", refused);
+			Game.SendNotification("userInfoUpdate", before);
 			start.Home();
 		}
 
@@ -394,10 +405,17 @@ namespace Game.Tests
 			start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
 			start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
 			Assert.Contains("label=\"0\"", start.Show(Root + "pointDispatchPanel/lb_points"));
+			PlayerInfo before = PlayerInfoProxy.GetPlayerInfo();
 			start.host.Click(Root + "pointDispatchPanel/btn_save");
 			start.host.Wait(0.2f);
 			Assert.Contains("AP=1&BP=1", start.Sent("UserService.allocatePoints"));
-			PlayerInfoProxy.GetPlayerInfo().points = 0;
+			// the answer's player info: the points spent on AP and BP
+			string shown = start.Show(Root + "pointDispatchPanel");
+			Assert.Contains("lb_points label=\"0\"", shown);
+			Assert.Contains("lb_ap label=\"31\"", shown);
+			Assert.Contains("lb_bp label=\"11\"", shown);
+			before.points = 0;
+			Game.SendNotification("userInfoUpdate", before);
 			start.Home();
 		}
 
@@ -505,6 +523,55 @@ namespace Game.Tests
 			start.host.Wait(0.5f);
 			Assert.Contains("inviteUid=4002&", start.Sent("PvpFightingService.cancelInvite"));
 			Assert.False(MainContainer._instance.warningDialogPanel.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		/** The home's event centre with one event, whose "go now" sends its direct. */
+		void GoToEvent(string direct)
+		{
+			string kept = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "GameService.getEventCenterInfo.json"));
+			start.Answer("GameService.getEventCenterInfo", "{\"success\":true,\"action\":\"GameService.getEventCenterInfo\",\"EventItems\":[{\"id\":8,\"name\":\"Kabam ID\",\"isAlways\":true,\"direct\":\"" + direct + "\"}]}");
+			start.Home();
+			start.host.Send(Root + "homePanel", "OnEventCenterClick", null);
+			start.host.Wait(0.5f);
+			start.Answer("GameService.getEventCenterInfo", kept);
+			start.host.Click(Root + "eventCenterPanel/goNow");
+			start.host.Wait(0.5f);
+		}
+
+		[Fact]
+		public void KidPanelOpensFromAnEventAndShowsAFailedLogin()
+		{
+			GoToEvent("module_kid");
+			start.Answer("UserService.loginPrivetor", "{\"success\":false,\"code\":10001,\"action\":\"UserService.loginPrivetor\"}");
+			start.host.Input(Root + "kidView/email", "a@b.example");
+			start.host.Input(Root + "kidView/password", "secret12");
+			start.host.Click(Root + "kidView/loginButton");
+			start.host.Wait(0.2f);
+			start.Answer("UserService.loginPrivetor", DefaultAnswer("UserService.loginPrivetor"));
+			Assert.Contains("email=a%40b.example&password=secret12", start.Sent("UserService.loginPrivetor"));
+			Assert.Contains("error.login.generic", start.Show(Root + "kidView/errorTip"));
+			start.host.Click(Root + "kidView/closeButton");
+			Assert.False(MainContainer._instance.kidView.gameObject.activeSelf);
+			CloseConfirmation();
+			start.Home();
+		}
+
+		[Fact]
+		public void KidReloginOpensFromAnEventAndShowsAFailedLogin()
+		{
+			GoToEvent("module_kid_relogin");
+			start.Answer("UserService.loginPrivetor", "{\"success\":false,\"code\":10001,\"action\":\"UserService.loginPrivetor\"}");
+			start.host.Input(Root + "kidRelogin/l_email", "a@b.example");
+			start.host.Input(Root + "kidRelogin/l_pwd", "secret12");
+			start.host.Send(Root + "kidRelogin", "onLogin", null);
+			start.host.Wait(0.2f);
+			start.Answer("UserService.loginPrivetor", DefaultAnswer("UserService.loginPrivetor"));
+			Assert.Contains("email=a%40b.example&password=secret12", start.Sent("UserService.loginPrivetor"));
+			Assert.Contains("error.login.generic", start.Show(Root + "kidRelogin/l_errorTip"));
+			start.host.Click(Root + "kidRelogin/closeButton");
+			Assert.False(MainContainer._instance.kidRelogin.gameObject.activeSelf);
+			CloseConfirmation();
 			start.Home();
 		}
 

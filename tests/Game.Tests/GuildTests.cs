@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
 	[Collection("Start")]
-	public class GuildTests
+	public class GuildTests : System.IDisposable
 	{
 		const string ROOT = "MainContainer/RootPanel";
 		const string GATE = ROOT + "/guildGateView";
@@ -21,7 +21,14 @@ namespace Game.Tests
 		public GuildTests(StartFixture start)
 		{
 			this.start = start;
+			start.errors.seen.Clear();
 			start.Home();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		/** the side bar's guild button, with the server's getGuild answer (the default data's when null) */
@@ -174,6 +181,18 @@ namespace Game.Tests
 			start.host.Click(ROOT + "/playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
 			Assert.True(MainContainer._instance.guildMainView.membersPageView.gameObject.activeInHierarchy);
+		}
+
+		[Fact]
+		public void MainPageHelpShowsTheGuildWarPages()
+		{
+			OpenGuild();
+			start.host.Send(MAIN + "/mainPageView", "OnButtonHelpClick", null);
+			string help = start.Show(ROOT + "/towerMapHelpView");
+			Assert.Contains("title label=\"Guild War\"", help);
+			Assert.Contains("currPage label=\"1 / 2\"", help);
+			start.host.Send(ROOT + "/towerMapHelpView", "onClose", null);
+			start.Home();
 		}
 
 		[Fact]

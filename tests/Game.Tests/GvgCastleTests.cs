@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	/** The guild-war (GvG) and castle siege screens. The strongholds open from the guild main page's enter button; the guild base and battleground only from GuildNewMain, an earlier version's main page that the guild screen no longer holds: a test calls the proxy request that its buttons call. */
 	[Collection("Start")]
-	public class GvgCastleTests
+	public class GvgCastleTests : System.IDisposable
 	{
 		readonly StartFixture start;
 
@@ -15,6 +15,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		const string Panels = "MainContainer/RootPanel/";
@@ -213,7 +219,69 @@ namespace Game.Tests
 			start.host.Wait(5f);
 			start.host.Click(Panels + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
+			// the fight's points, then back to the castle
+			Assert.Contains("lb_totalMight label=\"25\"", start.Show(Panels + "pvpResultView"));
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
+			start.host.Wait(1f);
+			Assert.True(MainContainer._instance.castleEnterStateView.gameObject.activeInHierarchy);
 			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
+			start.Home();
+		}
+
+		[Fact]
+		public void CastleWallFightIsLeftBeforeItStarts()
+		{
+			EnterCastle();
+			start.Answer("VSService.getVSInfo", Versus + "\"rivalCastleNpc\":{\"uid\":\"9001\",\"name\":\"Wall guard\",\"totalCost\":5,\"hero\":{\"id\":2,\"baseId\":22,\"imgID\":22,\"ATK\":90,\"HP\":250,\"speed\":4}}}");
+			MainContainer._instance.castleEnterStateView.SendMessage("DealWall", MainContainer._instance.castleEnterStateView.upgradeCombatView.defenseItems[0].gameObject);
+			start.host.Wait(1f);
+			MainContainer._instance.castleSelectDifficultView.SendMessage("SelectDifficulty", MainContainer._instance.castleSelectDifficultView.difficultyButtons[1]);
+			start.host.Wait(3f);
+			int before = start.requests.Count;
+			// the versus screen's retreat
+			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[2]");
+			start.host.Wait(1f);
+			Assert.Contains("rivalType=rivalCastleNpc&rivalId=9001&", start.Sent("BIService.battleRetreat"));
+			// back to the wall's difficulties, the castle asked again
+			Assert.True(start.requests.FindLastIndex(r => r.Contains("action=CastleService.enter&")) >= before);
+			Assert.True(MainContainer._instance.castleSelectDifficultView.gameObject.activeInHierarchy);
+			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
+			start.Home();
+		}
+
+		[Fact]
+		public void CastleBossChatPopupTalksInTheGuildRoom()
+		{
+			const string Chat = Panels + "chatPanel";
+			EnterCastle();
+			start.host.Send(Castle, "DealBoss", null);
+			start.host.Wait(1f);
+			using (System.Net.Sockets.TcpClient ally = new System.Net.Sockets.TcpClient("localhost", start.host.chat.Port))
+			{
+				System.IO.StreamWriter writer = new System.IO.StreamWriter(ally.GetStream());
+				writer.AutoFlush = true;
+				System.IO.StreamReader reader = new System.IO.StreamReader(ally.GetStream());
+				ally.ReceiveTimeout = 5000;
+				writer.WriteLine("{\"type\":\"chat_join\",\"data\":{\"room\":\"1:alliance_7\",\"player_id\":\"1002\"}}");
+				start.host.Send(Panels + "castleBossView", "OnGuildChat", null);
+				start.host.Wait(1f);
+				Assert.NotNull(start.Sent("GuildService.getGuild"));
+				// a line as the chat filters pass it on (their allowance and pause are the chat tests')
+				ApplicationFacade.Instance.SendNotification("kbchatmediator_send_message", "hold the gate");
+				string line = reader.ReadLine();
+				Assert.Contains("\"room\":\"1:alliance_7\"", line);
+				Assert.Contains("hold the gate", line);
+				writer.WriteLine("{\"type\":\"chat_message\",\"data\":{\"room\":\"1:alliance_7\",\"message\":\"on my way\",\"player_id\":\"1002\",\"sender_name\":\"Ally\",\"sender_level\":3,\"time\":1765411200}}");
+				string shown = start.Show(Chat);
+				for (int i = 0; i < 40 && !shown.Contains("on my way"); i++)
+				{
+					System.Threading.Thread.Sleep(25);
+					start.host.Wait(0.3f);
+					shown = start.Show(Chat);
+				}
+				Assert.Contains("Label label=\"Player : hold the gate\"", shown);
+				Assert.Contains("Label label=\"Ally : on my way\"", shown);
+			}
 			start.Home();
 		}
 
@@ -554,7 +622,9 @@ namespace Game.Tests
 			Gvg.EnterGvGBase();
 			start.host.Wait(1f);
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[3]");
-			Assert.Contains("@_help.gvg_base.title", start.Show(Panels + "towerMapHelpView"));
+			string help = start.Show(Panels + "towerMapHelpView");
+			Assert.Contains("title label=\"Guild Base\"", help);
+			Assert.Contains("currPage label=\"1 / 2\"", help);
 			start.host.Send(Panels + "towerMapHelpView", "onClose", null);
 			Assert.False(MainContainer._instance.towerMapHelpView.gameObject.activeSelf);
 			start.Home();

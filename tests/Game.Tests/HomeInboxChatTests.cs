@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
 	[Collection("Start")]
-	public class HomeInboxChatTests
+	public class HomeInboxChatTests : System.IDisposable
 	{
 		const string INBOX = "MainContainer/RootPanel/inboxPanelView";
 		const string READ = "MainContainer/RootPanel/readMailView";
@@ -23,7 +23,14 @@ namespace Game.Tests
 		public HomeInboxChatTests(StartFixture start)
 		{
 			this.start = start;
+			start.errors.seen.Clear();
 			start.Home();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		void OpenInbox()
@@ -65,6 +72,25 @@ namespace Game.Tests
 			start.host.Click(READ + "/btn_action");
 			Assert.Contains("param=3", start.Sent("MailService.claimSpecialRewards"));
 			Assert.False(MainContainer._instance.readMailView.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void InboxNoticeOpensWithoutTheLastSenderAndTheBackKeyGoesHome()
+		{
+			OpenInbox();
+			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
+			Assert.Contains("lab_name label=\"Ally\"", start.Show(READ + "/comp_header"));
+			start.host.Click(READ + "/btn_close");
+			start.host.Click(INBOX + "/btn_notice");
+			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
+			string notice = start.Show(READ + "/comp_header");
+			Assert.Contains("lab_title label=\"Maintenance\"", notice);
+			Assert.Contains("lab_name label=\"\"", notice);
+			start.host.Click(READ + "/btn_close");
+			start.host.Key("Escape");
+			start.host.Wait(0.5f);
+			Assert.False(MainContainer._instance.inboxPanelView.gameObject.activeSelf);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
 		}
 
 		[Fact]
