@@ -12,6 +12,7 @@ namespace Game.Tests
 {
 	/** The program started once, as the player starts it, against the server stand-in's data; every test that runs it is in this collection. */
 	[CollectionDefinition("Start")]
+	[FramesThrowNothing]
 	public class StartCollection : ICollectionFixture<StartFixture>
 	{
 	}
@@ -22,6 +23,8 @@ namespace Game.Tests
 		public readonly string data;
 		public readonly List<string> requests = new List<string>();
 		public readonly RecordingMediator errors = new RecordingMediator();
+		/** The exceptions that frames threw (the engine stand-in logs each and goes on, as Unity does) since the running test began. */
+		public static readonly List<string> thrown = new List<string>();
 
 		public StartFixture()
 		{
@@ -42,6 +45,13 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(data, "Test.changedItems.json"), "{\"success\":true,\"action\":\"Test.changedItems\",\"items_changed\":[{\"itemId\":7,\"itemCount\":5},{\"itemId\":8,\"itemCount\":1}]}");
 			string prefs = Directory.CreateTempSubdirectory("game-prefs").FullName;
 			File.WriteAllText(Path.Combine(prefs, "PlayerPrefs.json"), "{\"strings\":{\"naid\":\"n-1001\",\"accessToken\":\"t-1001\"}}");
+			Application.logMessageReceived += (text, trace, type) =>
+			{
+				if (type == LogType.Exception)
+				{
+					thrown.Add(text);
+				}
+			};
 			host = new Player.Host(data, prefs);
 			Action<string> print = WWW.OnRequest;
 			WWW.OnRequest = s => { requests.Add(s); print(s); };
@@ -85,6 +95,23 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			host.Dispose();
+		}
+	}
+
+	/** Fails the running test when a frame threw during it. */
+	public class FramesThrowNothingAttribute : Xunit.Sdk.BeforeAfterTestAttribute
+	{
+		public override void Before(System.Reflection.MethodInfo test)
+		{
+			StartFixture.thrown.Clear();
+		}
+
+		public override void After(System.Reflection.MethodInfo test)
+		{
+			if (StartFixture.thrown.Count > 0)
+			{
+				throw new Xunit.Sdk.XunitException("a frame threw: " + StartFixture.thrown[0]);
+			}
 		}
 	}
 
