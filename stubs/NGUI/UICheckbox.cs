@@ -23,7 +23,12 @@ public class UICheckbox : MonoBehaviour
 		set { mCheckSprite = value; }
 	}
 	public UILabel text;
-	public bool startsChecked = true;
+	/** Whether it starts checked: as NGUI's default, but a placeholder's starts unchecked unless its prefab checks it (Engine's table). */
+	public bool startsChecked
+	{
+		get { return mStartsChecked ?? (gameObject.placeholderDepth < 0 || Engine.prefabChecked.Contains(name)); }
+		set { mStartsChecked = value; }
+	}
 	public Transform radioButtonRoot;
 	public bool optionCanBeNone;
 	public GameObject eventReceiver;
@@ -31,12 +36,13 @@ public class UICheckbox : MonoBehaviour
 	public OnStateChange onStateChange;
 
 	bool mChecked = true;
+	bool? mStartsChecked;
 	UISprite mCheckSprite;
 	bool mStarted;
 
 	public bool isChecked
 	{
-		get { return mChecked; }
+		get { return mStarted ? mChecked : startsChecked; }
 		set
 		{
 			if (radioButtonRoot == null || value || optionCanBeNone || !mStarted)

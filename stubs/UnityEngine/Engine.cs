@@ -118,6 +118,13 @@ namespace UnityEngine
 		/** Fields that the game's prefabs leave empty for the code to make from another prefab when it finds them so (type.field). */
 		static readonly HashSet<string> prefabUnset = new HashSet<string> { "EquipmentResolveView.CandidatesPages" };
 
+		/** Checkboxes that the game's prefabs check (their object's name): a placeholder's other checkboxes start unchecked. */
+		internal static readonly HashSet<string> prefabChecked = new HashSet<string>
+		{
+			// the card decompose screen's tabs, whose checkboxes come as the code first asks for each (so no radio group unchecks one)
+			"buttonDecompose", "buttonExtract",
+		};
+
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
 		internal static readonly List<Behaviour> live = new List<Behaviour>();

@@ -137,9 +137,11 @@ namespace Game.Tests
 			start.host.Wait(0.5f);
 			Assert.NotNull(start.Sent("DuelService.notStartGame"));
 			Assert.Contains("lab_leftName label=\"Duelist A\"", start.Show(ROOT + "playerBattleView"));
+			int before = start.requests.Count;
 			start.host.Click(BAR + "[2]");
 			start.host.Wait(0.5f);
-			Assert.NotNull(start.Sent("DuelService.getDuelList"));
+			// the first page (honour) alone is asked for: only it starts checked
+			Assert.Contains("type=0&", Assert.Single(start.requests.GetRange(before, start.requests.Count - before), r => r.Contains("action=DuelService.getDuelList")));
 			Assert.Contains("lab_playerName label=\"Duelist B\"", start.Show(ROOT + "playerBattleView/rewardView"));
 			start.Home();
 		}
