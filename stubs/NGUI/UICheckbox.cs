@@ -22,7 +22,22 @@ public class UICheckbox : MonoBehaviour
 		}
 		set { mCheckSprite = value; }
 	}
-	public UILabel text;
+	public UILabel text
+	{
+		get
+		{
+			if (mText == null && gameObject.placeholderDepth >= 0)
+			{
+				// a prefab's checkbox holds its label: a placeholder's gets a blank child
+				GameObject label = GameObject.Placeholder("text", false, gameObject.placeholderDepth + 1);
+				label.isAsset = gameObject.isAsset;
+				label.transform.parent = transform;
+				mText = label.AddComponent<UILabel>();
+			}
+			return mText;
+		}
+		set { mText = value; }
+	}
 	/** Whether it starts checked: as NGUI's default, but a placeholder's starts unchecked unless its prefab checks it (Engine's table). */
 	public bool startsChecked
 	{
@@ -37,6 +52,7 @@ public class UICheckbox : MonoBehaviour
 
 	bool mChecked = true;
 	bool? mStartsChecked;
+	UILabel mText;
 	UISprite mCheckSprite;
 	bool mStarted;
 

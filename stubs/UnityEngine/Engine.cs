@@ -52,7 +52,7 @@ namespace UnityEngine
 			return 0;
 		}
 
-		/** Arrays that the game's prefabs hold a fixed number of and that its code fills from (or reads by) as many values (type.field): a placeholder of the type gets that many. */
+		/** Arrays and lists that the game's prefabs hold a fixed number of and that its code fills from (or reads by) as many values (type.field): a placeholder of the type gets that many. */
 		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
 		{
 			{ "MagicForestDetailView.m_rewardsItem", 4 }, { "DataForm.ColumnsWidths", 5 }, { "QuestAutoExploreModule.roundButtons", 3 },
@@ -60,6 +60,10 @@ namespace UnityEngine
 			{ "DeckWheelWarPreview.cardGrids", 9 },
 			{ "VIPSummon.ItemIcons", 3 }, { "VIPSummon.ItemIcons_Ota", 3 }, { "VIPSummon.ItemIconsLeft", 3 }, { "VIPSummon.ItemIconsLefts_Ota", 3 },
 			{ "VIPSummon.ItemIconsRight", 3 }, { "VIPSummon.ItemIconsRight_Ota", 3 },
+			// the GvG enrolment's battle times, one a time the server offers
+			{ "GuildBattleEntryView.mCheckboxList", 3 }, { "GuildBattleEntryView.mSecondeCheckboxList", 3 },
+			// a list that the view fills itself
+			{ "SettingLangView.options", 0 },
 		};
 
 		/** Abstract component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field): that kind. */
@@ -124,6 +128,9 @@ namespace UnityEngine
 			// the card decompose screen's tabs, whose checkboxes come as the code first asks for each (so no radio group unchecks one)
 			"buttonDecompose", "buttonExtract",
 		};
+
+		/** Fields that hold a prefab of its own, an asset in no scene, which the code copies (type.field). */
+		static readonly HashSet<string> prefabAssets = new HashSet<string> { "SettingLangView.itemPrefab" };
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -500,9 +507,14 @@ namespace UnityEngine
 						// a list of objects gets blank elements as an array does, each in a blank item of its own as a prefab's list items stand
 						Type et = ft.GetGenericArguments()[0];
 						IList items = (IList)Activator.CreateInstance(ft);
+						int length;
+						if (!prefabLengths.TryGetValue(t.Name + "." + f.Name, out length))
+						{
+							length = PlaceholderArrayLength;
+						}
 						if (depth + 1 < PlaceholderDepth && (et == typeof(GameObject) || (typeof(Component).IsAssignableFrom(et) && !et.IsAbstract)))
 						{
-							for (int i = 0; i < PlaceholderArrayLength; i++)
+							for (int i = 0; i < length; i++)
 							{
 								GameObject holder = GameObject.Placeholder(f.Name + i, false, depth + 1);
 								holder.isAsset = isAsset;
@@ -516,7 +528,7 @@ namespace UnityEngine
 						else if (depth < PlaceholderDepth && IsFillable(et))
 						{
 							// a list of settings gets as many blank ones
-							for (int i = 0; i < PlaceholderArrayLength; i++)
+							for (int i = 0; i < length; i++)
 							{
 								object value = Activator.CreateInstance(et);
 								Fill(value, et, parent, isAsset, depth + 1);
@@ -538,7 +550,7 @@ namespace UnityEngine
 					else if ((depth < PlaceholderDepth || ft.Assembly == typeof(Engine).Assembly) && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))
 					{
 						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
-						child.isAsset = isAsset;
+						child.isAsset = isAsset || prefabAssets.Contains(t.Name + "." + f.Name);
 						child.transform.SetParentQuiet(parent);
 						Vector3 place;
 						if (prefabPlaces.TryGetValue(t.Name + "." + f.Name, out place))

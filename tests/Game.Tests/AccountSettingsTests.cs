@@ -136,6 +136,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LanguageSavedUnchangedGoesBackWithoutARestart()
+		{
+			OpenSettings();
+			start.host.Click(SideBar + "[0]");
+			// English, the language in use, picked again
+			start.host.Click(Root + "settingLangView/uiTable/itemPrefab(Clone)[0]");
+			start.host.Click(SideBar + "[0]");
+			Assert.Equal("en", Prefs.Lang);
+			Assert.False(Prefs.switchAppLang);
+			Assert.False(MainContainer._instance.settingLangView.gameObject.activeInHierarchy);
+			Assert.False(MainContainer._instance.confirmDialogPanel.gameObject.activeInHierarchy);
+			start.Home();
+		}
+
+		[Fact]
 		public void ClearingTheCachedDataAsksFirst()
 		{
 			OpenSettings();

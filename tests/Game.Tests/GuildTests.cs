@@ -274,12 +274,19 @@ namespace Game.Tests
 		[Fact]
 		public void EnterInTheEnrollingPeriodEnrollsAtTheGuildsBattleTime()
 		{
-			OpenGuild(Data("GuildService.getGuild").Replace("\"gvgInfo\":{\"period\":0,\"remainTime\":0}", "\"gvgInfo\":{\"period\":1,\"remainTime\":3600,\"timeID\":2,\"battleTimeZone\":[{\"timeID\":2,\"battleStartTime\":\"3_20_0\"}]}"));
+			OpenGuild(Data("GuildService.getGuild").Replace("\"gvgInfo\":{\"period\":0,\"remainTime\":0}", "\"gvgInfo\":{\"period\":1,\"remainTime\":3600,\"timeID\":2,\"battleTimeZone\":"
+				+ "[{\"timeID\":1,\"battleStartTime\":\"2_12_0\"},{\"timeID\":2,\"battleStartTime\":\"3_12_0\"},{\"timeID\":3,\"battleStartTime\":\"5_12_0\"}]}"));
 			Assert.Contains("mLabelState label=\"@_gvg.main.status.desc.enroll\"", start.Show(MAIN + "/mainPageView"));
 			start.host.Send(MAIN + "/mainPageView", "OnButtonEnterClick", null);
+			// the times at noon on their days (the hour as the machine's time zone shows it), the guild's own checked
+			string entry = start.Show(ROOT + "/guildBattleEntryViewObj");
+			Assert.Contains("mCheckboxList checked=False\n      text label=\"@_gvg.time.tues", entry);
+			Assert.Contains("mCheckboxList checked=True\n      text label=\"@_gvg.time.wed", entry);
+			Assert.Contains("mCheckboxList checked=False\n      text label=\"@_gvg.time.fri", entry);
+			start.host.Click(ROOT + "/guildBattleEntryViewObj/mCheckboxList2/mCheckboxList");
 			start.host.Click(ROOT + "/guildBattleEntryViewObj/mOkBtn");
-			Assert.Contains("timeID=2", start.Sent("GVGService.attendGVG"));
-			Assert.Contains("@_gvg.timesetting.01", start.Show(CONFIRM));
+			Assert.Contains("timeID=3", start.Sent("GVGService.attendGVG"));
+			Assert.Contains("@_gvg.timesetting.01 (@_gvg.time.fri", start.Show(CONFIRM));
 			Confirm();
 			Assert.False(MainContainer._instance.guildBattleEntryViewObj.gameObject.activeSelf);
 		}
