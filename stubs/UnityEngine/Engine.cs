@@ -132,6 +132,13 @@ namespace UnityEngine
 		/** Fields that hold a prefab of its own, an asset in no scene, which the code copies (type.field). */
 		static readonly HashSet<string> prefabAssets = new HashSet<string> { "SettingLangView.itemPrefab" };
 
+		/** Settings that the game's prefabs give a part of theirs (type.field): the part's member and its value. */
+		static readonly Dictionary<string, KeyValuePair<string, object>> prefabSettings = new Dictionary<string, KeyValuePair<string, object>>
+		{
+			// the inbox attachments' list shows four rows
+			{ "AttachmentsListView.ClipPanel", new KeyValuePair<string, object>("clipRange", new Vector4(0f, 0f, 640f, 448f)) },
+		};
+
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
 		internal static readonly List<Behaviour> live = new List<Behaviour>();
@@ -573,6 +580,11 @@ namespace UnityEngine
 						if (prefabInputLabels.TryGetValue(t.Name + "." + f.Name, out labelField))
 						{
 							ft.GetField("label").SetValue(f.GetValue(target), t.GetField(labelField).GetValue(target));
+						}
+						KeyValuePair<string, object> setting;
+						if (prefabSettings.TryGetValue(t.Name + "." + f.Name, out setting))
+						{
+							ft.GetProperty(setting.Key).SetValue(f.GetValue(target), setting.Value);
 						}
 					}
 					else if (depth < PlaceholderDepth && IsFillable(ft))

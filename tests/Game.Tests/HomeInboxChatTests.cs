@@ -134,14 +134,25 @@ namespace Game.Tests
 		[Fact]
 		public void AttachmentTabListsTheRewardsAndReceivesAll()
 		{
-			start.host.Send("MainContainer/RootPanel/homePanel/inbox", "OnInboxButtonClick", null);
-			start.host.Click(INBOX + "/btn_attachment");
-			Assert.Contains("lab_title label=\"Arena rewards\"", start.Show(ATTACHMENTS));
-			GameObject received = GameObject.Find(ATTACHMENTS + "/ItemsRootObj/ItemPrefab(Clone)").GetComponent<AttachmentItemView>().go_received;
-			Assert.False(received.activeSelf);
+			string one = File.ReadAllText(Path.Combine(start.data, "MailService.attachmentList.json"));
+			start.Answer("MailService.attachmentList", one.Replace("}]}]}", "}]},{\"ID\":42,\"Month\":12,\"Title\":\"Boss rewards\",\"LifeTime\":3600,\"Status\":0,\"Rewards\":[{\"count\":20,\"extra\":{\"type\":1,\"subtype\":1,\"count\":20}}]}]}"));
+			try
+			{
+				start.host.Send("MainContainer/RootPanel/homePanel/inbox", "OnInboxButtonClick", null);
+				start.host.Click(INBOX + "/btn_attachment");
+			}
+			finally
+			{
+				start.Answer("MailService.attachmentList", one);
+			}
+			string shown = start.Show(ATTACHMENTS);
+			Assert.Contains("lab_title label=\"Arena rewards\"", shown);
+			Assert.Contains("lab_title label=\"Boss rewards\"", shown);
+			AttachmentItemView[] items = GameObject.Find(ATTACHMENTS + "/ItemsRootObj").GetComponentsInChildren<AttachmentItemView>();
+			Assert.All(items, item => Assert.False(item.go_received.activeSelf));
 			start.host.Click(ATTACHMENTS + "/ReceiveAllTrigger");
 			Assert.NotNull(start.Sent("MailService.attachmentReceiveAll"));
-			Assert.True(received.activeSelf);
+			Assert.Equal(2, Array.FindAll(items, item => item.go_received.activeSelf).Length);
 			Assert.False(MainContainer._instance.inboxPanelView.GetComponentInChildren<AttachmentsListView>().ReceiveAllTrigger.isEnabled);
 		}
 
