@@ -88,14 +88,14 @@ public class UICenterOnChild : MonoBehaviour
 		CenterOn(closest);
 	}
 
-	/** Centres on the child at that index. */
+	/** Centres on the child at that index (at once where no draggable panel holds it, as on a placeholder). */
 	public void MoveIndex(int index)
 	{
 		if (FindPanel())
 		{
 			mDrag.currentMomentum = Vector3.zero;
-			CenterOn(index >= 0 && index < transform.childCount ? index : -1);
 		}
+		CenterOn(index >= 0 && index < transform.childCount ? index : -1);
 	}
 
 	void CenterOn(int index)
@@ -107,6 +107,14 @@ public class UICenterOnChild : MonoBehaviour
 		}
 		Transform child = transform.GetChild(index);
 		mCenteredObject = child.gameObject;
+		CenterInfo info = new CenterInfo();
+		info.index = index;
+		info.centeredObject = mCenteredObject;
+		SendMessageUpwards("OnMoved", info, SendMessageOptions.DontRequireReceiver);
+		if (mDrag == null)
+		{
+			return;
+		}
 		Transform panelTrans = mDrag.panel.cachedTransform;
 		Vector4 cr = mDrag.panel.clipRange;
 		Vector3 offset = panelTrans.InverseTransformPoint(child.position) - new Vector3(cr.x, cr.y, 0f);
@@ -120,9 +128,5 @@ public class UICenterOnChild : MonoBehaviour
 		}
 		offset.z = 0f;
 		SpringPanel.Begin(mDrag.gameObject, panelTrans.localPosition - offset, springStrength).onFinished = onFinished;
-		CenterInfo info = new CenterInfo();
-		info.index = index;
-		info.centeredObject = mCenteredObject;
-		SendMessageUpwards("OnMoved", info, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -117,6 +117,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Vector3> prefabPlaces = new Dictionary<string, Vector3>
 		{
 			{ "EquipmentUpgradeView.pageNode", new Vector3(-500f, 0f, 0f) }, { "EquipmentResolveView.CandidatesPagesRoot", new Vector3(-500f, 0f, 0f) },
+			{ "EquipmentFitView.pageNode", new Vector3(-500f, 0f, 0f) },
 		};
 
 		/** Fields that the game's prefabs leave empty for the code to make from another prefab when it finds them so (type.field). */
@@ -131,6 +132,9 @@ namespace UnityEngine
 
 		/** Fields that hold a prefab of its own, an asset in no scene, which the code copies (type.field). */
 		static readonly HashSet<string> prefabAssets = new HashSet<string> { "SettingLangView.itemPrefab" };
+
+		/** Parts that the game's prefabs hold on the object of another part of the same view (type.field: that part's field). */
+		static readonly Dictionary<string, string> prefabShared = new Dictionary<string, string> { { "ClassView.classesCenter", "classesGrid" } };
 
 		/** Settings that the game's prefabs give a part of theirs (type.field): the part's member and its value. */
 		static readonly Dictionary<string, KeyValuePair<string, object>> prefabSettings = new Dictionary<string, KeyValuePair<string, object>>
@@ -474,6 +478,7 @@ namespace UnityEngine
 						ft = Concrete(f.FieldType, kind) ?? ft;
 					}
 					object had = f.GetValue(target);
+					string other;
 					if (had is Array && depth < PlaceholderDepth && (ft.GetElementType() == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft.GetElementType()) && Concrete(ft.GetElementType()) != null))
 						&& ((Array)had).Length > 0 && Array.TrueForAll((object[])had, e => e == null))
 					{
@@ -547,6 +552,10 @@ namespace UnityEngine
 					else if (prefabOwn.Contains(t.Name + "." + f.Name))
 					{
 						f.SetValue(target, parent.gameObject.GetComponent(ft) ?? parent.gameObject.AddComponent(ft));
+					}
+					else if (prefabShared.TryGetValue(t.Name + "." + f.Name, out other) && t.GetField(other).GetValue(target) != null)
+					{
+						f.SetValue(target, ((Component)t.GetField(other).GetValue(target)).gameObject.GetComponent(ft));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly && Enclosing(parent, ft, target) != null)
 					{

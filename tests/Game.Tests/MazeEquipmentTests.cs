@@ -252,9 +252,12 @@ namespace Game.Tests
 			Assert.NotNull(start.Sent("EquipmentService.getEquips"));
 			Assert.Contains("lb_number label=\"+10\"", start.Show(Fit + "torchResistance"));
 			Assert.Contains("number label=\"@_eq.upgrade.level2\"", start.Show(Fit + "fitTable"));
+			// the storage's two-star equipment (gid 15, part 1) fitted in place of gid 12
+			start.host.Drag(Fit + "pageNode/pagePrefab(Clone)/pages/storageTable(Clone)/slotRoot/itemPrefab(Clone)(Clone)", Fit + "fitTableDetector");
+			start.host.Wait(0.5f);
 			start.host.Click(Bar + "[6]");
 			start.host.Wait(0.5f);
-			Assert.Contains("gid=11%2C12%2C13%2C14%2C&", start.Sent("EquipmentService.upPartyEquip"));
+			Assert.Contains("gid=11%2C13%2C14%2C15%2C&", start.Sent("EquipmentService.upPartyEquip"));
 			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
 		}
 
@@ -369,8 +372,8 @@ namespace Game.Tests
 			string view = start.Show(Root + "classView");
 			Assert.Contains("classesCoinLabel label=\"500\"", view);
 			Assert.Contains("currLvLabel label=\"@_class.classlevel.text.level (2)\"", view);
-			// the class carousel centred on the second class (a drag; the prefab's centring is not in the stand-in)
-			Player.Host.Find(Root + "classView").SendMessage("OnMoved", new UICenterOnChild.CenterInfo { index = 1 });
+			start.host.Click(Root + "classView/rightBtn");
+			Assert.Contains("classNameLabel label=\"@_class.name.mage\"", start.Show(Root + "classView"));
 			start.host.Click(Root + "classView/selectBtn");
 			start.host.Wait(0.5f);
 			Assert.Contains("classId=2&", start.Sent("UserClassService.switchToClass"));
