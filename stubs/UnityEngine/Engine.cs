@@ -14,12 +14,14 @@ namespace UnityEngine
 		/** How many blank elements a placeholder's array of objects gets, as a prefab's list of items would hold. */
 		public const int PlaceholderArrayLength = 12;
 
-		/** Numbers (flags, names) that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
+		/** Numbers (flags, names) that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them (a JSON text for a field of another kind: a fresh value read from it). */
 		static readonly Dictionary<string, object> prefabNumbers = new Dictionary<string, object>
 		{
 			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 }, { "UICardPage.enableClickAndDrag", true },
 			{ "EquipmentTable.enableClick", true }, { "EquipmentPage.enableDrag", true },
 			{ "FestivalGroup.count", 3 }, { "FestivalItem.notification", "module_christmas_flip_req" },
+			// the card lists' sort options, a button each: by stars, level and the order the cards were got in
+			{ "SortSelector.cfgList", "[{\"prop\":\"star\"},{\"prop\":\"level\"},{\"prop\":\"get\"}]" },
 		};
 
 		/** Components that the game's prefabs hold on a child of the object that looks for them in its children (and that a blank one on the object itself would stand in for wrongly). */
@@ -62,6 +64,7 @@ namespace UnityEngine
 			{ "VIPSummon.ItemIconsRight", 3 }, { "VIPSummon.ItemIconsRight_Ota", 3 },
 			// the GvG enrolment's battle times, one a time the server offers
 			{ "GuildBattleEntryView.mCheckboxList", 3 }, { "GuildBattleEntryView.mSecondeCheckboxList", 3 },
+			{ "SortSelector.SortButtonList", 3 },
 			// a list that the view fills itself
 			{ "SettingLangView.options", 0 },
 		};
@@ -75,7 +78,7 @@ namespace UnityEngine
 		/** Game components that a prefab holds as a subclass under a given holder (holder type/asked type): that kind. */
 		static readonly Dictionary<string, string> prefabItemKinds = new Dictionary<string, string>
 		{
-			{ "StorageDeck/StorageItem", "StorageItem_Card" },
+			{ "StorageDeck/StorageItem", "StorageItem_Card" }, { "SellCardView/StorageItem", "StorageItem_Card" },
 			// the equipment screens' pages and slot tables hold equipment
 			{ "EquipmentPage/StorageItem", "StorageItem_Equipment" }, { "EquipmentFitView/StorageItem", "StorageItem_Equipment" },
 			{ "EquipmentUpgradeView/StorageItem", "StorageItem_Equipment" }, { "EquipmentResolveView/StorageItem", "StorageItem_Equipment" },
@@ -465,7 +468,7 @@ namespace UnityEngine
 					object number;
 					if (prefabNumbers.TryGetValue(t.Name + "." + f.Name, out number) && Equals(f.GetValue(target), f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null))
 					{
-						f.SetValue(target, number);
+						f.SetValue(target, number is string && f.FieldType != typeof(string) ? Newtonsoft.Json.JsonConvert.DeserializeObject((string)number, f.FieldType) : number);
 					}
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || prefabUnset.Contains(t.Name + "." + f.Name))
 					{

@@ -252,6 +252,8 @@ namespace Game.Tests
 		{
 			OpenUpgrade(7);
 			start.host.Drag(Cards("sellCardView/cardPagePrefab(Clone)") + "[0]", "MainContainer/RootPanel/sellCardView/detectionAreaCollider");
+			// the sale total: the card's gold
+			Assert.Contains("lb_cost label=\"+50\"", start.Show("MainContainer/RootPanel/sellCardView"));
 			// the screen's own sell button (the side bar's stays grey)
 			start.host.Send("MainContainer/RootPanel/sellCardView", "HandleSell", null);
 			start.host.Wait(0.5f);

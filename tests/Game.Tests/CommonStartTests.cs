@@ -377,6 +377,12 @@ namespace Game.Tests
 			start.host.Click(BAR + "[2]");
 			Assert.True(selector.gameObject.activeInHierarchy);
 			Assert.NotEqual(9999f, selector.localPosition.x);
+			// the stars button twice: the cards by stars, the fewest first
+			const string CARDS = "MainContainer/RootPanel/newDeckEditPanelView/cardPage/";
+			Assert.True(start.Show(CARDS + "dragPage").IndexOf("Fire Knight") < start.Show(CARDS + "dragPage").IndexOf("Slime"));
+			start.host.Click(CARDS + "sortSelector(Clone)/SortButtonList0");
+			start.host.Click(CARDS + "sortSelector(Clone)/SortButtonList0");
+			Assert.True(start.Show(CARDS + "dragPage").IndexOf("Slime") < start.Show(CARDS + "dragPage").IndexOf("Fire Knight"));
 			start.Home();
 		}
 
