@@ -101,11 +101,14 @@ namespace UnityEngine
 			return type;
 		}
 
-		/** Tweens whose prefab sends their end (callWhenFinished) to the view that holds them (type.field). */
-		static readonly HashSet<string> prefabReceivers = new HashSet<string> { "OfferToolView.posTween", "OfferToolView.scaleTween" };
+		/** Tweens and inputs whose prefab sends their end (callWhenFinished) or their submit to the view that holds them (type.field: the method an input calls, or null). */
+		static readonly Dictionary<string, string> prefabReceivers = new Dictionary<string, string>
+		{
+			{ "OfferToolView.posTween", null }, { "OfferToolView.scaleTween", null }, { "GuildOptionsPageView.guildDesc", "OnDescSubmit" },
+		};
 
 		/** Inputs whose prefab shows their text on a label of the same view (type.field: the label's field). */
-		static readonly Dictionary<string, string> prefabInputLabels = new Dictionary<string, string> { { "BattleReplayItem.nameInput", "lb_name" } };
+		static readonly Dictionary<string, string> prefabInputLabels = new Dictionary<string, string> { { "BattleReplayItem.nameInput", "lb_name" }, { "GuildOptionsPageView.guildDesc", "descLabel" } };
 
 		/** Fields that the game's prefabs fill with a component on the object itself, where the code's own click handler sits (type.field). */
 		static readonly HashSet<string> prefabOwn = new HashSet<string>
@@ -132,6 +135,9 @@ namespace UnityEngine
 			// the card decompose screen's tabs, whose checkboxes come as the code first asks for each (so no radio group unchecks one)
 			"buttonDecompose", "buttonExtract",
 		};
+
+		/** Objects that the game's scene names otherwise than the field that holds them, where the code finds them by that name (type.field: the name). */
+		static readonly Dictionary<string, string> prefabNames = new Dictionary<string, string> { { "MainContainer.screenMask", "ScreenMask" } };
 
 		/** Fields that hold a prefab of its own, an asset in no scene, which the code copies (type.field). */
 		static readonly HashSet<string> prefabAssets = new HashSet<string> { "SettingLangView.itemPrefab" };
@@ -568,7 +574,8 @@ namespace UnityEngine
 					// past the depth a part's own widgets still come (they hold no parts of their own)
 					else if ((depth < PlaceholderDepth || ft.Assembly == typeof(Engine).Assembly) && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))
 					{
-						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
+						string name;
+						GameObject child = GameObject.Placeholder(prefabNames.TryGetValue(t.Name + "." + f.Name, out name) ? name : f.Name, false, depth + 1);
 						child.isAsset = isAsset || prefabAssets.Contains(t.Name + "." + f.Name);
 						child.transform.SetParentQuiet(parent);
 						Vector3 place;
@@ -584,14 +591,14 @@ namespace UnityEngine
 							child.transform.SetParentQuiet(holder.transform);
 						}
 						f.SetValue(target, ft == typeof(GameObject) ? (object)child : child.GetComponent(Concrete(ft)));
-						if (prefabReceivers.Contains(t.Name + "." + f.Name))
+						string function;
+						if (prefabReceivers.TryGetValue(t.Name + "." + f.Name, out function))
 						{
 							ft.GetField("eventReceiver").SetValue(f.GetValue(target), parent.gameObject);
-						}
-						string labelField;
-						if (prefabInputLabels.TryGetValue(t.Name + "." + f.Name, out labelField))
-						{
-							ft.GetField("label").SetValue(f.GetValue(target), t.GetField(labelField).GetValue(target));
+							if (function != null)
+							{
+								ft.GetField("functionName").SetValue(f.GetValue(target), function);
+							}
 						}
 						KeyValuePair<string, object> setting;
 						if (prefabSettings.TryGetValue(t.Name + "." + f.Name, out setting))
@@ -604,6 +611,15 @@ namespace UnityEngine
 						object value = Activator.CreateInstance(ft);
 						f.SetValue(target, value);
 						Fill(value, ft, parent, isAsset, depth + 1);
+					}
+				}
+				foreach (KeyValuePair<string, string> input in prefabInputLabels)
+				{
+					// an input that shows its text on a label of the view, wherever the view declares the label
+					FieldInfo field = input.Key.StartsWith(t.Name + ".", StringComparison.Ordinal) ? t.GetField(input.Key.Substring(t.Name.Length + 1)) : null;
+					if (field != null && field.GetValue(target) != null)
+					{
+						field.FieldType.GetField("label").SetValue(field.GetValue(target), t.GetField(input.Value).GetValue(target));
 					}
 				}
 			}

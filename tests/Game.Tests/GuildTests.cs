@@ -217,11 +217,15 @@ namespace Game.Tests
 		{
 			Options();
 			Assert.Contains("descLabel label=\"We hunt together\"", start.Show(OPTIONS));
-			start.host.Send(OPTIONS, "OnDescSubmit", "Hunters");
+			int before = start.requests.Count;
+			start.host.Input(OPTIONS + "/guildDesc", "Hunters");
 			Assert.Contains("guildId=7&desc=Hunters", start.Sent("GuildService.editDesc"));
+			Assert.Contains("descLabel label=\"Hunters\"", start.Show(OPTIONS));
 			start.host.Click(OPTIONS + "/joinTypeItem/freeJoinCheckbox");
 			start.host.Send(MAIN, "OnMainPageClicked", "true");
 			Assert.Contains("joinType=2", start.Sent("GuildService.saveOption"));
+			// leaving the page sends no description that undoes the typed one
+			Assert.Single(start.requests.GetRange(before, start.requests.Count - before), r => r.Contains("action=GuildService.editDesc"));
 		}
 
 		[Fact]
