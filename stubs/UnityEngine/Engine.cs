@@ -34,6 +34,8 @@ namespace UnityEngine
 			{ "MiniGameTenDraw/MiniGameItems", 10 }, { "DismissSprits/UISprite", 10 },
 			// the anti-cheat question's six icons
 			{ "Content/UISprite", 6 },
+			// the survey's choices, as many as its longest question's answers
+			{ "Content/ChooseBoxItem", 4 },
 		};
 
 		/** How many of the type a placeholder's prefab holds on its children (0: none known). */

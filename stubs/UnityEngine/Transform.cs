@@ -161,9 +161,9 @@ namespace UnityEngine
 						break;
 					}
 				}
-				if (next == null && t.gameObject.placeholderDepth >= 0 && t.gameObject.placeholderDepth < Engine.PlaceholderDepth)
+				if (next == null && t.gameObject.placeholderDepth >= 0)
 				{
-					// a placeholder stands for a prefab: the child it would hold is a blank one
+					// a placeholder stands for a prefab: the child it would hold is a blank one, however deep (a path asked for is bounded)
 					GameObject blank = GameObject.Placeholder(part, false, t.gameObject.placeholderDepth + 1);
 					blank.isAsset = t.gameObject.isAsset;
 					blank.transform.SetParentQuiet(t);

@@ -331,8 +331,13 @@ namespace Game.Tests
 			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"qId\":1}");
 			PlayerInfoProxy.Instance().data.isSurvey = false;
 			Assert.Contains("lab_Title label=\"@_questionnaire.ask.01\"", Show("questionView"));
+			Click("questionView/Choose/Content/ChooseBoxItem1");
+			Assert.Contains("ChooseBoxItem1 checked=True", Show("questionView/Choose"));
 			Click("questionView/go_commitButton");
-			Assert.Contains("qId=1&ans=1", start.Sent("UserService.subSurvey"));
+			Assert.Contains("qId=1&ans=2", start.Sent("UserService.subSurvey"));
+			// the second answer leads to the second question
+			Assert.Contains("lab_Title label=\"@_questionnaire.ask.02\"", Show("questionView"));
+			MainContainer._instance.questionView.gameObject.SetActive(false);
 			start.Home();
 		}
 
