@@ -22,8 +22,28 @@ public class UICheckbox : MonoBehaviour
 		}
 		set { mCheckSprite = value; }
 	}
-	public UILabel text;
-	public bool startsChecked = true;
+	public UILabel text
+	{
+		get
+		{
+			if (mText == null && gameObject.placeholderDepth >= 0)
+			{
+				// a prefab's checkbox holds its label: a placeholder's gets a blank child
+				GameObject label = GameObject.Placeholder("text", false, gameObject.placeholderDepth + 1);
+				label.isAsset = gameObject.isAsset;
+				label.transform.parent = transform;
+				mText = label.AddComponent<UILabel>();
+			}
+			return mText;
+		}
+		set { mText = value; }
+	}
+	/** Whether it starts checked: as NGUI's default, but a placeholder's starts unchecked unless its prefab checks it (Engine's table). */
+	public bool startsChecked
+	{
+		get { return mStartsChecked ?? (gameObject.placeholderDepth < 0 || Engine.prefabChecked.Contains(name)); }
+		set { mStartsChecked = value; }
+	}
 	public Transform radioButtonRoot;
 	public bool optionCanBeNone;
 	public GameObject eventReceiver;
@@ -31,12 +51,14 @@ public class UICheckbox : MonoBehaviour
 	public OnStateChange onStateChange;
 
 	bool mChecked = true;
+	bool? mStartsChecked;
+	UILabel mText;
 	UISprite mCheckSprite;
 	bool mStarted;
 
 	public bool isChecked
 	{
-		get { return mChecked; }
+		get { return mStarted ? mChecked : startsChecked; }
 		set
 		{
 			if (radioButtonRoot == null || value || optionCanBeNone || !mStarted)

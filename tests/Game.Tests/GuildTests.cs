@@ -236,11 +236,15 @@ namespace Game.Tests
 		{
 			Options();
 			Assert.Contains("descLabel label=\"We hunt together\"", start.Show(OPTIONS));
-			start.host.Send(OPTIONS, "OnDescSubmit", "Hunters");
+			int before = start.requests.Count;
+			start.host.Input(OPTIONS + "/guildDesc", "Hunters");
 			Assert.Contains("guildId=7&desc=Hunters", start.Sent("GuildService.editDesc"));
+			Assert.Contains("descLabel label=\"Hunters\"", start.Show(OPTIONS));
 			start.host.Click(OPTIONS + "/joinTypeItem/freeJoinCheckbox");
 			start.host.Send(MAIN, "OnMainPageClicked", "true");
 			Assert.Contains("joinType=2", start.Sent("GuildService.saveOption"));
+			// leaving the page sends no description that undoes the typed one
+			Assert.Single(start.requests.GetRange(before, start.requests.Count - before), r => r.Contains("action=GuildService.editDesc"));
 		}
 
 		[Fact]
@@ -293,12 +297,19 @@ namespace Game.Tests
 		[Fact]
 		public void EnterInTheEnrollingPeriodEnrollsAtTheGuildsBattleTime()
 		{
-			OpenGuild(Data("GuildService.getGuild").Replace("\"gvgInfo\":{\"period\":0,\"remainTime\":0}", "\"gvgInfo\":{\"period\":1,\"remainTime\":3600,\"timeID\":2,\"battleTimeZone\":[{\"timeID\":2,\"battleStartTime\":\"3_20_0\"}]}"));
+			OpenGuild(Data("GuildService.getGuild").Replace("\"gvgInfo\":{\"period\":0,\"remainTime\":0}", "\"gvgInfo\":{\"period\":1,\"remainTime\":3600,\"timeID\":2,\"battleTimeZone\":"
+				+ "[{\"timeID\":1,\"battleStartTime\":\"2_12_0\"},{\"timeID\":2,\"battleStartTime\":\"3_12_0\"},{\"timeID\":3,\"battleStartTime\":\"5_12_0\"}]}"));
 			Assert.Contains("mLabelState label=\"@_gvg.main.status.desc.enroll\"", start.Show(MAIN + "/mainPageView"));
 			start.host.Send(MAIN + "/mainPageView", "OnButtonEnterClick", null);
+			// the times at noon on their days (the hour as the machine's time zone shows it), the guild's own checked
+			string entry = start.Show(ROOT + "/guildBattleEntryViewObj");
+			Assert.Contains("mCheckboxList checked=False\n      text label=\"@_gvg.time.tues", entry);
+			Assert.Contains("mCheckboxList checked=True\n      text label=\"@_gvg.time.wed", entry);
+			Assert.Contains("mCheckboxList checked=False\n      text label=\"@_gvg.time.fri", entry);
+			start.host.Click(ROOT + "/guildBattleEntryViewObj/mCheckboxList2/mCheckboxList");
 			start.host.Click(ROOT + "/guildBattleEntryViewObj/mOkBtn");
-			Assert.Contains("timeID=2", start.Sent("GVGService.attendGVG"));
-			Assert.Contains("@_gvg.timesetting.01", start.Show(CONFIRM));
+			Assert.Contains("timeID=3", start.Sent("GVGService.attendGVG"));
+			Assert.Contains("@_gvg.timesetting.01 (@_gvg.time.fri", start.Show(CONFIRM));
 			Confirm();
 			Assert.False(MainContainer._instance.guildBattleEntryViewObj.gameObject.activeSelf);
 		}

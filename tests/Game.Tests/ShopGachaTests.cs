@@ -184,7 +184,7 @@ namespace Game.Tests
 			start.Home();
 			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
 			player.VIPLeftSecs = 86400;
-			Answering("GachaService.doGacha", "{\"success\":true,\"action\":\"GachaService.doGacha\",\"gachaCanRetry\":true,\"gachaRetryCount\":1,\"drop\":{\"cardList\":[{\"id\":21,\"gid\":202}]}}", () =>
+			Answering("GachaService.doGacha", "{\"success\":true,\"action\":\"GachaService.doGacha\",\"gachaCanRetry\":true,\"gachaRetryCount\":1,\"drop\":{\"cardList\":[{\"id\":21,\"gid\":202,\"level\":1,\"star\":3,\"EXP\":10}]}}", () =>
 			{
 				start.host.Click(SideBar + "[7]");
 				start.host.Wait(0.5f);
