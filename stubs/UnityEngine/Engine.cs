@@ -62,10 +62,20 @@ namespace UnityEngine
 			{ "VIPSummon.ItemIconsRight", 3 }, { "VIPSummon.ItemIconsRight_Ota", 3 },
 		};
 
-		/** Abstract component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field): that kind. */
+		/** Component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field): that kind. */
 		static readonly Dictionary<string, string> prefabKinds = new Dictionary<string, string>
 		{
 			{ "tables6/itemPrefab", "AbyssBossItem" },
+			// the fighting panels' sides: the player's squads, against a rival's squads or a boss
+			{ "playerFightingPanel/host", "ArmyForce" }, { "playerFightingPanel/guest", "EnemyForce" },
+			{ "bossFightingPanel/host", "ArmyForce" }, { "bossFightingPanel/guest", "BossForce" },
+			{ "guildBossView/host", "ArmyForce" }, { "castleBossView/host", "ArmyForce" },
+		};
+
+		/** Fields that the game's prefabs point at the part another field of the same view holds (object/field: that field). */
+		static readonly Dictionary<string, string> prefabShared = new Dictionary<string, string>
+		{
+			{ "guildBossView/guest", "guildBossForce" }, { "castleBossView/guest", "guildBossForce" },
 		};
 
 		/** Game components that a prefab holds as a subclass under a given holder (holder type/asked type): that kind. */
@@ -117,6 +127,9 @@ namespace UnityEngine
 
 		/** Fields that the game's prefabs leave empty for the code to make from another prefab when it finds them so (type.field). */
 		static readonly HashSet<string> prefabUnset = new HashSet<string> { "EquipmentResolveView.CandidatesPages" };
+
+		/** Fields of a view's kind that the game's prefabs fill only under that view, and leave empty elsewhere (type.field). */
+		static readonly HashSet<string> prefabEnclosedOnly = new HashSet<string> { "ArmyForce.fightingView", "ArmySkill.fightingView" };
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -448,9 +461,9 @@ namespace UnityEngine
 					}
 					Type ft = Concrete(f.FieldType, f.Name, true, t) ?? f.FieldType;
 					string kind;
-					if (f.FieldType.IsAbstract && prefabKinds.TryGetValue(parent.name + "/" + f.Name, out kind))
+					if (prefabKinds.TryGetValue(parent.name + "/" + f.Name, out kind))
 					{
-						ft = Concrete(f.FieldType, kind) ?? ft;
+						ft = f.FieldType.Assembly.GetType(kind) ?? ft;
 					}
 					object had = f.GetValue(target);
 					if (had is Array && depth < PlaceholderDepth && (ft.GetElementType() == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft.GetElementType()) && Concrete(ft.GetElementType()) != null))
@@ -518,6 +531,10 @@ namespace UnityEngine
 						}
 						f.SetValue(target, items);
 					}
+					else if (prefabShared.TryGetValue(parent.name + "/" + f.Name, out kind))
+					{
+						f.SetValue(target, type.GetField(kind).GetValue(target));
+					}
 					else if (prefabOwn.Contains(t.Name + "." + f.Name))
 					{
 						f.SetValue(target, parent.gameObject.GetComponent(ft) ?? parent.gameObject.AddComponent(ft));
@@ -526,6 +543,10 @@ namespace UnityEngine
 					{
 						// a prefab's reference back to the game's own view that holds this part
 						f.SetValue(target, Enclosing(parent, ft, target));
+					}
+					else if (prefabEnclosedOnly.Contains(t.Name + "." + f.Name))
+					{
+						continue;
 					}
 					// past the depth a part's own widgets still come (they hold no parts of their own)
 					else if ((depth < PlaceholderDepth || ft.Assembly == typeof(Engine).Assembly) && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))

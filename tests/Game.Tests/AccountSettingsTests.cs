@@ -524,7 +524,7 @@ namespace Game.Tests
 			start.host.Click(Root + "bossListPanel/bossListItemPrefab(Clone)/btn_battle");
 			start.host.Wait(3f);
 			start.host.Click(SideBar + "[0]");
-			start.host.Wait(8f);
+			start.host.Wait(12f);
 			start.host.Click(Root + "bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
 			start.Answer("PVEService.battle", DefaultAnswer("PVEService.battle"));

@@ -33,12 +33,12 @@ namespace Game.Tests
 			Assert.Contains("boss=501&source=bossList", start.Sent("VSService.getVSInfo"));
 			Assert.True(MainContainer._instance.versusAnimPanel.gameObject.activeInHierarchy);
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
-			start.host.Wait(5f);
+			start.host.Wait(12f);
 			Assert.Contains("battleId=501&finder=1001", start.Sent("PVEService.battle"));
 			Assert.Contains("go_victory", start.Show(Panels + "bossFightingPanel/go_result"));
 			// watched again, then left for the result screen
 			start.host.Click(Panels + "bossFightingPanel/go_result/resultPrefab(Clone)/go_replay");
-			start.host.Wait(5f);
+			start.host.Wait(12f);
 			start.host.Click(Panels + "bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
 			Assert.True(MainContainer._instance.pvEResultPanel.gameObject.activeInHierarchy);
@@ -56,7 +56,7 @@ namespace Game.Tests
 			start.host.Click(Panels + "bossListPanel/bossListItemPrefab(Clone)/btn_battle");
 			start.host.Wait(3f);
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
-			start.host.Wait(8f);
+			start.host.Wait(12f);
 			start.host.Click(Panels + "bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
 			start.Answer("PVEService.battle", battle);
@@ -97,7 +97,7 @@ namespace Game.Tests
 			start.host.Wait(3f);
 			Assert.Contains("boss=701&source=world_boss", start.Sent("VSService.getVSInfo"));
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
-			start.host.Wait(5f);
+			start.host.Wait(12f);
 			Assert.NotNull(start.Sent("WorldBossService.battle"));
 			Assert.Contains("go_victory", start.Show(Panels + "bossFightingPanel/go_result"));
 			start.Home();
@@ -329,7 +329,7 @@ namespace Game.Tests
 			start.host.Wait(3f);
 			Assert.Contains("floorId=1&target=5&", start.Sent("TowerService.getVSInfo"));
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
-			start.host.Wait(5f);
+			start.host.Wait(12f);
 			Assert.Contains("floorId=1&target=5&", start.Sent("TowerService.battle"));
 			start.host.Click(Panels + "bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
@@ -363,7 +363,7 @@ namespace Game.Tests
 			start.host.Wait(3f);
 			Assert.Contains("boss=901&", start.Sent("VSService.getVSInfo"));
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
-			start.host.Wait(5f);
+			start.host.Wait(12f);
 			Assert.Contains("source=dragon.1&", start.Sent("DragonService.battle"));
 			start.host.Click(Panels + "bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);

@@ -170,7 +170,7 @@ namespace Game.Tests
 			start.host.Wait(3f);
 			Assert.Contains("to=1002&deckId=", start.Sent("GuildService.memberPK"));
 			Assert.True(MainContainer._instance.playerFightingPanel.gameObject.activeInHierarchy);
-			start.host.Wait(5f);
+			start.host.Wait(10f);
 			start.host.Click(ROOT + "/playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
 			Assert.True(MainContainer._instance.guildMainView.membersPageView.gameObject.activeInHierarchy);

@@ -210,7 +210,7 @@ namespace Game.Tests
 			Assert.NotNull(start.Sent("CastleService.castleBattle0"));
 			Assert.True(MainContainer._instance.playerFightingPanel.gameObject.activeInHierarchy);
 			// the fight left through its result, as the player leaves it (its mode would otherwise stay for the next fight)
-			start.host.Wait(5f);
+			start.host.Wait(10f);
 			start.host.Click(Panels + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
 			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
@@ -226,7 +226,11 @@ namespace Game.Tests
 			Assert.Contains("castleId=2&", start.Sent("CastleService.viewBoss"));
 			Assert.Contains("sumBlood_percents label=\"60%\"", start.Show(Panels + "castleBossView"));
 			start.host.Click(Panels + "castleBossView/childBoss0");
-			start.host.Wait(3f);
+			// the boss as the fight leaves it, viewed again after the result
+			string view = Overlay(null, "CastleService.viewBoss");
+			start.Answer("CastleService.viewBoss", view.Replace("\"HP\":3000", "\"HP\":2500"));
+			start.host.Wait(15f);
+			start.Answer("CastleService.viewBoss", view);
 			Assert.Contains("castleId=2&difficulty=1&continue=0&", start.Sent("CastleService.castleBattle2"));
 			Assert.Contains("sumBlood_percents label=\"50%\"", start.Show(Panels + "castleBossView"));
 			start.Home();
@@ -292,7 +296,7 @@ namespace Game.Tests
 			Assert.Contains("deckId=", start.Sent("CastleService.encounterBattle"));
 			Assert.True(MainContainer._instance.playerFightingPanel.gameObject.activeInHierarchy);
 			// the fight left through its result, as the player leaves it (its mode would otherwise stay for the next fight)
-			start.host.Wait(5f);
+			start.host.Wait(10f);
 			start.host.Click(Panels + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
 			start.Answer("CastleService.move", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "CastleService.move.json")));
@@ -311,7 +315,7 @@ namespace Game.Tests
 			start.host.Wait(3f);
 			Assert.Contains("castleId=2&rivalUid=3003&", start.Sent("CastleService.castleBattle1"));
 			// the fight left through its result, as the player leaves it (its mode would otherwise stay for the next fight)
-			start.host.Wait(5f);
+			start.host.Wait(10f);
 			start.host.Click(Panels + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
 			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
@@ -364,7 +368,7 @@ namespace Game.Tests
 			Assert.Contains("rival=3002&deckId=", start.Sent("GVGService.battle"));
 			Assert.True(MainContainer._instance.playerFightingPanel.gameObject.activeInHierarchy);
 			// the fight over, its result: damage and the guilds' scores
-			start.host.Wait(5f);
+			start.host.Wait(10f);
 			start.host.Click(Panels + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
 			string result = start.Show(Panels + "GVGAttackResultViewObj");
@@ -500,7 +504,7 @@ namespace Game.Tests
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
 			start.host.Wait(5f);
 			Assert.Contains("buildingId=301&deckId=", start.Sent("GVGService.battle"));
-			start.host.Wait(5f);
+			start.host.Wait(10f);
 			start.host.Click(Panels + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
 			Assert.Contains("mScore label=\"20\"", start.Show(Panels + "gvgBattleResultViewNewObj/mItemsRoot"));

@@ -478,7 +478,7 @@ namespace Game.Tests
 			start.host.Wait(3f);
 			Assert.Contains("zodiac=1&star=2", start.Sent("VSService.getVSInfo"));
 			Click("toolBarPanel/train/template(Clone)[0]");
-			start.host.Wait(5f);
+			start.host.Wait(12f);
 			Assert.Contains("battleId=501&finder=1001", start.Sent("ZodiacService.battle"));
 			Assert.Contains("go_victory", Show("bossFightingPanel/go_result"));
 			Click("bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");
