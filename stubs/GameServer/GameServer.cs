@@ -1,4 +1,5 @@
-// Stand-in for the game's HTTP server: answers each request's `action` with the file <dataDir>/<action>.json, or a NO_SUCH_ACTION failure;
+// Stand-in for the game's HTTP server: answers each request's `action` with the file <dataDir>/<action>.json (<action>.<field>.json when the request carries
+// that field and the file is there), or a NO_SUCH_ACTION failure;
 // a request with no action is the CDN's (the data's "{server}/" names this server): it gets the file at its path under <dataDir>, or 404.
 using System;
 using System.Collections.Generic;
@@ -213,6 +214,15 @@ namespace GameServer
 
 			byte[] answer = null;
 			string file = action == null ? CdnFileFor(request.Url.AbsolutePath) : FileFor(action);
+			foreach (KeyValuePair<string, string> field in fields)
+			{
+				// a request that carries a field with an answer of its own (a rival's versus, by its "player") gets that one
+				string own = action == null ? null : FileFor(action + "." + field.Key);
+				if (own != null && File.Exists(own))
+				{
+					file = own;
+				}
+			}
 			if (action == null && (file == null || !File.Exists(file)))
 			{
 				context.Response.StatusCode = 404;

@@ -15,8 +15,6 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
-			// an arena battle's versus answer: a rival, no boss
-			start.Answer("VSService.getVSInfo", "{\"success\":true,\"action\":\"VSService.getVSInfo\",\"name\":\"Player\",\"newSelf\":[{\"uid\":\"1001\",\"rivalServerId\":1,\"deckId\":0,\"name\":\"Deck 1\",\"totalCost\":10,\"hero\":{\"id\":1,\"baseId\":81,\"name\":\"Leader\",\"imgID\":81,\"level\":1}}],\"rival\":{\"uid\":\"2001\",\"rivalServerId\":1,\"deckId\":0,\"name\":\"Rival One\",\"totalCost\":12,\"hero\":{\"id\":2,\"baseId\":82,\"name\":\"Rival Leader\",\"imgID\":82,\"level\":1}}}");
 		}
 
 		/** home -> the side bar's arena button -> the PvP mode selection */
@@ -90,10 +88,17 @@ namespace Game.Tests
 			start.host.Send(ROOT + "smallArenaView/go_list/rivalPrefab(Clone)", "OnClickBattle", null);
 			start.host.Wait(2f);
 			Assert.Contains("player=2001&bigArena=1&childArena=11&rivalServerId=1&", start.Sent("VSService.getVSInfo"));
-			Assert.True(MainContainer._instance.versusAnimPanel.gameObject.activeInHierarchy);
+			Assert.Contains("RightName label=\"Rival One\"", start.Show(ROOT + "versusAnimPanel"));
 			start.host.Click(BAR + "[0]");
-			start.host.Wait(15f);
+			start.host.Wait(4f);
 			Assert.Contains("rival=2001&rivalServerId=1&bigArena=1&childArena=11&", start.Sent("ArenaService.battle"));
+			// the answer's sides while the rounds play: the rival's name and cards, its squad's HP after the first blow
+			string fight = start.Show(ROOT + "playerFightingPanel");
+			Assert.Contains("labelName label=\"Rival One\"", fight);
+			Assert.Contains("lb_name label=\"Wind Mage\"", fight);
+			Assert.Contains("lb_hp label=\"27\"", fight);
+			start.host.Wait(11f);
+			Assert.Contains("go_victory", start.Show(ROOT + "playerFightingPanel/go_result/resultPrefab(Clone)"));
 			start.host.Click(ROOT + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(2f);
 			string shown = start.Show(ROOT + "pvpResultView");
