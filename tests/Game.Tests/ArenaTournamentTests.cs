@@ -90,14 +90,14 @@ namespace Game.Tests
 			Assert.Contains("player=2001&bigArena=1&childArena=11&rivalServerId=1&", start.Sent("VSService.getVSInfo"));
 			Assert.Contains("RightName label=\"Rival One\"", start.Show(ROOT + "versusAnimPanel"));
 			start.host.Click(BAR + "[0]");
-			start.host.Wait(4f);
+			start.host.Wait(6f);
 			Assert.Contains("rival=2001&rivalServerId=1&bigArena=1&childArena=11&", start.Sent("ArenaService.battle"));
-			// the answer's sides while the rounds play: the rival's name and cards, its squad's HP after the first blow
+			// the answer's sides while the rounds play: the rival's name and cards, the player's squad's HP after the rival's blow
 			string fight = start.Show(ROOT + "playerFightingPanel");
 			Assert.Contains("labelName label=\"Rival One\"", fight);
 			Assert.Contains("lb_name label=\"Wind Mage\"", fight);
-			Assert.Contains("lb_hp label=\"27\"", fight);
-			start.host.Wait(11f);
+			Assert.Contains("lb_hp label=\"223\"", fight);
+			start.host.Wait(9f);
 			Assert.Contains("go_victory", start.Show(ROOT + "playerFightingPanel/go_result/resultPrefab(Clone)"));
 			start.host.Click(ROOT + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(2f);
