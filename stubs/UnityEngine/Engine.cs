@@ -71,10 +71,14 @@ namespace UnityEngine
 			{ "SettingLangView.options", 0 },
 		};
 
-		/** Abstract component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field): that kind. */
+		/** Component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field): that kind. */
 		static readonly Dictionary<string, string> prefabKinds = new Dictionary<string, string>
 		{
 			{ "tables6/itemPrefab", "AbyssBossItem" },
+			// the fighting panels' sides: the player's squads, against a rival's squads or a boss
+			{ "playerFightingPanel/host", "ArmyForce" }, { "playerFightingPanel/guest", "EnemyForce" },
+			{ "bossFightingPanel/host", "ArmyForce" }, { "bossFightingPanel/guest", "BossForce" },
+			{ "guildBossView/host", "ArmyForce" }, { "castleBossView/host", "ArmyForce" },
 		};
 
 		/** Game components that a prefab holds as a subclass under a given holder (holder type/asked type): that kind. */
@@ -144,8 +148,13 @@ namespace UnityEngine
 		/** Fields that hold a prefab of its own, an asset in no scene, which the code copies (type.field). */
 		static readonly HashSet<string> prefabAssets = new HashSet<string> { "SettingLangView.itemPrefab" };
 
-		/** Parts that the game's prefabs hold on the object of another part of the same view (type.field: that part's field). */
-		static readonly Dictionary<string, string> prefabShared = new Dictionary<string, string> { { "ClassView.classesCenter", "classesGrid" } };
+		/** Parts that the game's prefabs hold on the object of another part of the same view (type.field, or object/field: that part's field). */
+		static readonly Dictionary<string, string> prefabShared = new Dictionary<string, string>
+		{
+			{ "ClassView.classesCenter", "classesGrid" },
+			// the boss views' guest is their boss force
+			{ "guildBossView/guest", "guildBossForce" }, { "castleBossView/guest", "guildBossForce" },
+		};
 
 		/** Settings that the game's prefabs give a part of theirs (type.field): the part's member and its value. */
 		static readonly Dictionary<string, KeyValuePair<string, object>> prefabSettings = new Dictionary<string, KeyValuePair<string, object>>
@@ -153,6 +162,9 @@ namespace UnityEngine
 			// the inbox attachments' list shows four rows
 			{ "AttachmentsListView.ClipPanel", new KeyValuePair<string, object>("clipRange", new Vector4(0f, 0f, 640f, 448f)) },
 		};
+
+		/** Fields of a view's kind that the game's prefabs fill only under that view, and leave empty elsewhere (type.field). */
+		static readonly HashSet<string> prefabEnclosedOnly = new HashSet<string> { "ArmyForce.fightingView", "ArmySkill.fightingView" };
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -484,9 +496,9 @@ namespace UnityEngine
 					}
 					Type ft = Concrete(f.FieldType, f.Name, true, t) ?? f.FieldType;
 					string kind;
-					if (f.FieldType.IsAbstract && prefabKinds.TryGetValue(parent.name + "/" + f.Name, out kind))
+					if (prefabKinds.TryGetValue(parent.name + "/" + f.Name, out kind))
 					{
-						ft = Concrete(f.FieldType, kind) ?? ft;
+						ft = f.FieldType.Assembly.GetType(kind) ?? ft;
 					}
 					object had = f.GetValue(target);
 					string other;
@@ -564,14 +576,18 @@ namespace UnityEngine
 					{
 						f.SetValue(target, parent.gameObject.GetComponent(ft) ?? parent.gameObject.AddComponent(ft));
 					}
-					else if (prefabShared.TryGetValue(t.Name + "." + f.Name, out other) && t.GetField(other).GetValue(target) != null)
+					else if ((prefabShared.TryGetValue(t.Name + "." + f.Name, out other) || prefabShared.TryGetValue(parent.name + "/" + f.Name, out other)) && type.GetField(other).GetValue(target) != null)
 					{
-						f.SetValue(target, ((Component)t.GetField(other).GetValue(target)).gameObject.GetComponent(ft));
+						f.SetValue(target, ((Component)type.GetField(other).GetValue(target)).gameObject.GetComponent(ft));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly && Enclosing(parent, ft, target) != null)
 					{
 						// a prefab's reference back to the game's own view that holds this part
 						f.SetValue(target, Enclosing(parent, ft, target));
+					}
+					else if (prefabEnclosedOnly.Contains(t.Name + "." + f.Name))
+					{
+						continue;
 					}
 					// past the depth a part's own widgets still come (they hold no parts of their own)
 					else if ((depth < PlaceholderDepth || ft.Assembly == typeof(Engine).Assembly) && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))
