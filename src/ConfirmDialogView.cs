@@ -46,6 +46,8 @@ public class ConfirmDialogView : MonoBehaviour
     }
 
 	
+    private ConfirmationVO shownData;
+
     /// <summary>
     /// Sets the content.
     /// </summary>
@@ -54,6 +56,7 @@ public class ConfirmDialogView : MonoBehaviour
     /// </param>
     public void SetContent(ConfirmationVO data)
     {
+        shownData = data;
         desc.text = data.description;
         bottomTips.text = data.bottomtips;
 
@@ -114,7 +117,8 @@ public class ConfirmDialogView : MonoBehaviour
 
         if (data.TimeOut > 0)
         {
-            FPSDisplay.SetTimeout(data.TimeOut, () => { if (isCancel) { OnClickCancel(); } else { OnClickOK(); } });
+            // the time-out answers this confirmation only while it is still shown
+            FPSDisplay.SetTimeout(data.TimeOut, () => { if (shownData != data || !gameObject.activeInHierarchy) { return; } if (isCancel) { OnClickCancel(); } else { OnClickOK(); } });
         }
 
 

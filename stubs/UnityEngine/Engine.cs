@@ -14,12 +14,14 @@ namespace UnityEngine
 		/** How many blank elements a placeholder's array of objects gets, as a prefab's list of items would hold. */
 		public const int PlaceholderArrayLength = 12;
 
-		/** Numbers (flags, names) that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them. */
+		/** Numbers (flags, names) that the game's prefabs set and that its code cannot run with at zero (type.field): a placeholder of the type gets them (a JSON text for a field of another kind: a fresh value read from it). */
 		static readonly Dictionary<string, object> prefabNumbers = new Dictionary<string, object>
 		{
 			{ "UICardPage.row", 2 }, { "UICardPage.column", 4 }, { "UIWrapContent.childeCountInScreen", 4 }, { "UICardPage.enableClickAndDrag", true },
 			{ "EquipmentTable.enableClick", true }, { "EquipmentPage.enableDrag", true },
 			{ "FestivalGroup.count", 3 }, { "FestivalItem.notification", "module_christmas_flip_req" },
+			// the card lists' sort options, a button each: by stars, level and the order the cards were got in
+			{ "SortSelector.cfgList", "[{\"prop\":\"star\"},{\"prop\":\"level\"},{\"prop\":\"get\"}]" },
 		};
 
 		/** Components that the game's prefabs hold on a child of the object that looks for them in its children (and that a blank one on the object itself would stand in for wrongly). */
@@ -32,6 +34,8 @@ namespace UnityEngine
 			{ "MiniGameTenDraw/MiniGameItems", 10 }, { "DismissSprits/UISprite", 10 },
 			// the anti-cheat question's six icons
 			{ "Content/UISprite", 6 },
+			// the survey's choices, as many as its longest question's answers
+			{ "Content/ChooseBoxItem", 4 },
 		};
 
 		/** How many of the type a placeholder's prefab holds on its children (0: none known). */
@@ -52,7 +56,7 @@ namespace UnityEngine
 			return 0;
 		}
 
-		/** Arrays that the game's prefabs hold a fixed number of and that its code fills from (or reads by) as many values (type.field): a placeholder of the type gets that many. */
+		/** Arrays and lists that the game's prefabs hold a fixed number of and that its code fills from (or reads by) as many values (type.field): a placeholder of the type gets that many. */
 		static readonly Dictionary<string, int> prefabLengths = new Dictionary<string, int>
 		{
 			{ "MagicForestDetailView.m_rewardsItem", 4 }, { "DataForm.ColumnsWidths", 5 }, { "QuestAutoExploreModule.roundButtons", 3 },
@@ -60,18 +64,27 @@ namespace UnityEngine
 			{ "DeckWheelWarPreview.cardGrids", 9 },
 			{ "VIPSummon.ItemIcons", 3 }, { "VIPSummon.ItemIcons_Ota", 3 }, { "VIPSummon.ItemIconsLeft", 3 }, { "VIPSummon.ItemIconsLefts_Ota", 3 },
 			{ "VIPSummon.ItemIconsRight", 3 }, { "VIPSummon.ItemIconsRight_Ota", 3 },
+			// the GvG enrolment's battle times, one a time the server offers
+			{ "GuildBattleEntryView.mCheckboxList", 3 }, { "GuildBattleEntryView.mSecondeCheckboxList", 3 },
+			{ "SortSelector.SortButtonList", 3 },
+			// a list that the view fills itself
+			{ "SettingLangView.options", 0 },
 		};
 
-		/** Abstract component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field): that kind. */
+		/** Component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field): that kind. */
 		static readonly Dictionary<string, string> prefabKinds = new Dictionary<string, string>
 		{
 			{ "tables6/itemPrefab", "AbyssBossItem" },
+			// the fighting panels' sides: the player's squads, against a rival's squads or a boss
+			{ "playerFightingPanel/host", "ArmyForce" }, { "playerFightingPanel/guest", "EnemyForce" },
+			{ "bossFightingPanel/host", "ArmyForce" }, { "bossFightingPanel/guest", "BossForce" },
+			{ "guildBossView/host", "ArmyForce" }, { "castleBossView/host", "ArmyForce" },
 		};
 
 		/** Game components that a prefab holds as a subclass under a given holder (holder type/asked type): that kind. */
 		static readonly Dictionary<string, string> prefabItemKinds = new Dictionary<string, string>
 		{
-			{ "StorageDeck/StorageItem", "StorageItem_Card" },
+			{ "StorageDeck/StorageItem", "StorageItem_Card" }, { "SellCardView/StorageItem", "StorageItem_Card" },
 			// the equipment screens' pages and slot tables hold equipment
 			{ "EquipmentPage/StorageItem", "StorageItem_Equipment" }, { "EquipmentFitView/StorageItem", "StorageItem_Equipment" },
 			{ "EquipmentUpgradeView/StorageItem", "StorageItem_Equipment" }, { "EquipmentResolveView/StorageItem", "StorageItem_Equipment" },
@@ -94,11 +107,14 @@ namespace UnityEngine
 			return type;
 		}
 
-		/** Tweens whose prefab sends their end (callWhenFinished) to the view that holds them (type.field). */
-		static readonly HashSet<string> prefabReceivers = new HashSet<string> { "OfferToolView.posTween", "OfferToolView.scaleTween" };
+		/** Tweens and inputs whose prefab sends their end (callWhenFinished) or their submit to the view that holds them (type.field: the method an input calls, or null). */
+		static readonly Dictionary<string, string> prefabReceivers = new Dictionary<string, string>
+		{
+			{ "OfferToolView.posTween", null }, { "OfferToolView.scaleTween", null }, { "GuildOptionsPageView.guildDesc", "OnDescSubmit" },
+		};
 
 		/** Inputs whose prefab shows their text on a label of the same view (type.field: the label's field). */
-		static readonly Dictionary<string, string> prefabInputLabels = new Dictionary<string, string> { { "BattleReplayItem.nameInput", "lb_name" } };
+		static readonly Dictionary<string, string> prefabInputLabels = new Dictionary<string, string> { { "BattleReplayItem.nameInput", "lb_name" }, { "GuildOptionsPageView.guildDesc", "descLabel" } };
 
 		/** Fields that the game's prefabs fill with a component on the object itself, where the code's own click handler sits (type.field). */
 		static readonly HashSet<string> prefabOwn = new HashSet<string>
@@ -113,10 +129,42 @@ namespace UnityEngine
 		static readonly Dictionary<string, Vector3> prefabPlaces = new Dictionary<string, Vector3>
 		{
 			{ "EquipmentUpgradeView.pageNode", new Vector3(-500f, 0f, 0f) }, { "EquipmentResolveView.CandidatesPagesRoot", new Vector3(-500f, 0f, 0f) },
+			{ "EquipmentFitView.pageNode", new Vector3(-500f, 0f, 0f) },
 		};
 
-		/** Fields that the game's prefabs leave empty for the code to make from another prefab when it finds them so (type.field). */
-		static readonly HashSet<string> prefabUnset = new HashSet<string> { "EquipmentResolveView.CandidatesPages" };
+		/** Fields that the game's prefabs leave empty for the code to make from another prefab when it finds them so, or fill with kinds that a blank one cannot tell, which MainContainer makes (type.field). */
+		static readonly HashSet<string> prefabUnset = new HashSet<string> { "EquipmentResolveView.CandidatesPages", "DeckManagerPanelView.tops" };
+
+		/** Checkboxes that the game's prefabs check (their object's name): a placeholder's other checkboxes start unchecked. */
+		internal static readonly HashSet<string> prefabChecked = new HashSet<string>
+		{
+			// the card decompose screen's tabs, whose checkboxes come as the code first asks for each (so no radio group unchecks one)
+			"buttonDecompose", "buttonExtract",
+		};
+
+		/** Objects that the game's scene names otherwise than the field that holds them, where the code finds them by that name (type.field: the name). */
+		static readonly Dictionary<string, string> prefabNames = new Dictionary<string, string> { { "MainContainer.screenMask", "ScreenMask" } };
+
+		/** Fields that hold a prefab of its own, an asset in no scene, which the code copies (type.field). */
+		static readonly HashSet<string> prefabAssets = new HashSet<string> { "SettingLangView.itemPrefab" };
+
+		/** Parts that the game's prefabs hold on the object of another part of the same view (type.field, or object/field: that part's field). */
+		static readonly Dictionary<string, string> prefabShared = new Dictionary<string, string>
+		{
+			{ "ClassView.classesCenter", "classesGrid" },
+			// the boss views' guest is their boss force
+			{ "guildBossView/guest", "guildBossForce" }, { "castleBossView/guest", "guildBossForce" },
+		};
+
+		/** Settings that the game's prefabs give a part of theirs (type.field): the part's member and its value. */
+		static readonly Dictionary<string, KeyValuePair<string, object>> prefabSettings = new Dictionary<string, KeyValuePair<string, object>>
+		{
+			// the inbox attachments' list shows four rows
+			{ "AttachmentsListView.ClipPanel", new KeyValuePair<string, object>("clipRange", new Vector4(0f, 0f, 640f, 448f)) },
+		};
+
+		/** Fields of a view's kind that the game's prefabs fill only under that view, and leave empty elsewhere (type.field). */
+		static readonly HashSet<string> prefabEnclosedOnly = new HashSet<string> { "ArmyForce.fightingView", "ArmySkill.fightingView" };
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -440,7 +488,7 @@ namespace UnityEngine
 					object number;
 					if (prefabNumbers.TryGetValue(t.Name + "." + f.Name, out number) && Equals(f.GetValue(target), f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null))
 					{
-						f.SetValue(target, number);
+						f.SetValue(target, number is string && f.FieldType != typeof(string) ? Newtonsoft.Json.JsonConvert.DeserializeObject((string)number, f.FieldType) : number);
 					}
 					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || prefabUnset.Contains(t.Name + "." + f.Name))
 					{
@@ -448,11 +496,12 @@ namespace UnityEngine
 					}
 					Type ft = Concrete(f.FieldType, f.Name, true, t) ?? f.FieldType;
 					string kind;
-					if (f.FieldType.IsAbstract && prefabKinds.TryGetValue(parent.name + "/" + f.Name, out kind))
+					if (prefabKinds.TryGetValue(parent.name + "/" + f.Name, out kind))
 					{
-						ft = Concrete(f.FieldType, kind) ?? ft;
+						ft = f.FieldType.Assembly.GetType(kind) ?? ft;
 					}
 					object had = f.GetValue(target);
+					string other;
 					if (had is Array && depth < PlaceholderDepth && (ft.GetElementType() == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft.GetElementType()) && Concrete(ft.GetElementType()) != null))
 						&& ((Array)had).Length > 0 && Array.TrueForAll((object[])had, e => e == null))
 					{
@@ -493,9 +542,14 @@ namespace UnityEngine
 						// a list of objects gets blank elements as an array does, each in a blank item of its own as a prefab's list items stand
 						Type et = ft.GetGenericArguments()[0];
 						IList items = (IList)Activator.CreateInstance(ft);
+						int length;
+						if (!prefabLengths.TryGetValue(t.Name + "." + f.Name, out length))
+						{
+							length = PlaceholderArrayLength;
+						}
 						if (depth + 1 < PlaceholderDepth && (et == typeof(GameObject) || (typeof(Component).IsAssignableFrom(et) && !et.IsAbstract)))
 						{
-							for (int i = 0; i < PlaceholderArrayLength; i++)
+							for (int i = 0; i < length; i++)
 							{
 								GameObject holder = GameObject.Placeholder(f.Name + i, false, depth + 1);
 								holder.isAsset = isAsset;
@@ -509,7 +563,7 @@ namespace UnityEngine
 						else if (depth < PlaceholderDepth && IsFillable(et))
 						{
 							// a list of settings gets as many blank ones
-							for (int i = 0; i < PlaceholderArrayLength; i++)
+							for (int i = 0; i < length; i++)
 							{
 								object value = Activator.CreateInstance(et);
 								Fill(value, et, parent, isAsset, depth + 1);
@@ -522,16 +576,25 @@ namespace UnityEngine
 					{
 						f.SetValue(target, parent.gameObject.GetComponent(ft) ?? parent.gameObject.AddComponent(ft));
 					}
+					else if ((prefabShared.TryGetValue(t.Name + "." + f.Name, out other) || prefabShared.TryGetValue(parent.name + "/" + f.Name, out other)) && type.GetField(other).GetValue(target) != null)
+					{
+						f.SetValue(target, ((Component)type.GetField(other).GetValue(target)).gameObject.GetComponent(ft));
+					}
 					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly && Enclosing(parent, ft, target) != null)
 					{
 						// a prefab's reference back to the game's own view that holds this part
 						f.SetValue(target, Enclosing(parent, ft, target));
 					}
+					else if (prefabEnclosedOnly.Contains(t.Name + "." + f.Name))
+					{
+						continue;
+					}
 					// past the depth a part's own widgets still come (they hold no parts of their own)
 					else if ((depth < PlaceholderDepth || ft.Assembly == typeof(Engine).Assembly) && (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && Concrete(ft) != null)))
 					{
-						GameObject child = GameObject.Placeholder(f.Name, false, depth + 1);
-						child.isAsset = isAsset;
+						string name;
+						GameObject child = GameObject.Placeholder(prefabNames.TryGetValue(t.Name + "." + f.Name, out name) ? name : f.Name, false, depth + 1);
+						child.isAsset = isAsset || prefabAssets.Contains(t.Name + "." + f.Name);
 						child.transform.SetParentQuiet(parent);
 						Vector3 place;
 						if (prefabPlaces.TryGetValue(t.Name + "." + f.Name, out place))
@@ -546,14 +609,19 @@ namespace UnityEngine
 							child.transform.SetParentQuiet(holder.transform);
 						}
 						f.SetValue(target, ft == typeof(GameObject) ? (object)child : child.GetComponent(Concrete(ft)));
-						if (prefabReceivers.Contains(t.Name + "." + f.Name))
+						string function;
+						if (prefabReceivers.TryGetValue(t.Name + "." + f.Name, out function))
 						{
 							ft.GetField("eventReceiver").SetValue(f.GetValue(target), parent.gameObject);
+							if (function != null)
+							{
+								ft.GetField("functionName").SetValue(f.GetValue(target), function);
+							}
 						}
-						string labelField;
-						if (prefabInputLabels.TryGetValue(t.Name + "." + f.Name, out labelField))
+						KeyValuePair<string, object> setting;
+						if (prefabSettings.TryGetValue(t.Name + "." + f.Name, out setting))
 						{
-							ft.GetField("label").SetValue(f.GetValue(target), t.GetField(labelField).GetValue(target));
+							ft.GetProperty(setting.Key).SetValue(f.GetValue(target), setting.Value);
 						}
 					}
 					else if (depth < PlaceholderDepth && IsFillable(ft))
@@ -561,6 +629,15 @@ namespace UnityEngine
 						object value = Activator.CreateInstance(ft);
 						f.SetValue(target, value);
 						Fill(value, ft, parent, isAsset, depth + 1);
+					}
+				}
+				foreach (KeyValuePair<string, string> input in prefabInputLabels)
+				{
+					// an input that shows its text on a label of the view, wherever the view declares the label
+					FieldInfo field = input.Key.StartsWith(t.Name + ".", StringComparison.Ordinal) ? t.GetField(input.Key.Substring(t.Name.Length + 1)) : null;
+					if (field != null && field.GetValue(target) != null)
+					{
+						field.FieldType.GetField("label").SetValue(field.GetValue(target), t.GetField(input.Value).GetValue(target));
 					}
 				}
 			}

@@ -5,7 +5,7 @@ namespace Game.Tests
 {
 	/** The jobs of the arena, tournament, duel and replay screens, run as the player starts them; then the rules they rest on. */
 	[Collection("Start")]
-	public class ArenaTournamentTests
+	public class ArenaTournamentTests : System.IDisposable
 	{
 		const string ROOT = "MainContainer/RootPanel/";
 		const string BAR = ROOT + "toolBarPanel/train/template(Clone)";
@@ -15,8 +15,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
-			// an arena battle's versus answer: a rival, no boss
-			start.Answer("VSService.getVSInfo", "{\"success\":true,\"action\":\"VSService.getVSInfo\",\"name\":\"Player\",\"newSelf\":[{\"uid\":\"1001\",\"rivalServerId\":1,\"deckId\":0,\"name\":\"Deck 1\",\"totalCost\":10,\"hero\":{\"id\":1,\"baseId\":81,\"name\":\"Leader\",\"imgID\":81,\"level\":1}}],\"rival\":{\"uid\":\"2001\",\"rivalServerId\":1,\"deckId\":0,\"name\":\"Rival One\",\"totalCost\":12,\"hero\":{\"id\":2,\"baseId\":82,\"name\":\"Rival Leader\",\"imgID\":82,\"level\":1}}}");
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		/** home -> the side bar's arena button -> the PvP mode selection */
@@ -90,10 +94,17 @@ namespace Game.Tests
 			start.host.Send(ROOT + "smallArenaView/go_list/rivalPrefab(Clone)", "OnClickBattle", null);
 			start.host.Wait(2f);
 			Assert.Contains("player=2001&bigArena=1&childArena=11&rivalServerId=1&", start.Sent("VSService.getVSInfo"));
-			Assert.True(MainContainer._instance.versusAnimPanel.gameObject.activeInHierarchy);
+			Assert.Contains("RightName label=\"Rival One\"", start.Show(ROOT + "versusAnimPanel"));
 			start.host.Click(BAR + "[0]");
-			start.host.Wait(15f);
+			start.host.Wait(6f);
 			Assert.Contains("rival=2001&rivalServerId=1&bigArena=1&childArena=11&", start.Sent("ArenaService.battle"));
+			// the answer's sides while the rounds play: the rival's name and cards, the player's squad's HP after the rival's blow
+			string fight = start.Show(ROOT + "playerFightingPanel");
+			Assert.Contains("labelName label=\"Rival One\"", fight);
+			Assert.Contains("lb_name label=\"Wind Mage\"", fight);
+			Assert.Contains("lb_hp label=\"223\"", fight);
+			start.host.Wait(9f);
+			Assert.Contains("go_victory", start.Show(ROOT + "playerFightingPanel/go_result/resultPrefab(Clone)"));
 			start.host.Click(ROOT + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(2f);
 			string shown = start.Show(ROOT + "pvpResultView");
@@ -137,9 +148,11 @@ namespace Game.Tests
 			start.host.Wait(0.5f);
 			Assert.NotNull(start.Sent("DuelService.notStartGame"));
 			Assert.Contains("lab_leftName label=\"Duelist A\"", start.Show(ROOT + "playerBattleView"));
+			int before = start.requests.Count;
 			start.host.Click(BAR + "[2]");
 			start.host.Wait(0.5f);
-			Assert.NotNull(start.Sent("DuelService.getDuelList"));
+			// the first page (honour) alone is asked for: only it starts checked
+			Assert.Contains("type=0&", Assert.Single(start.requests.GetRange(before, start.requests.Count - before), r => r.Contains("action=DuelService.getDuelList")));
 			Assert.Contains("lab_playerName label=\"Duelist B\"", start.Show(ROOT + "playerBattleView/rewardView"));
 			start.Home();
 		}
@@ -342,6 +355,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DuelShowsTheMatchesPlayedAndMyBets()
+		{
+			OpenDuel();
+			start.host.Click(ROOT + "playerBattleView/tab_done");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("DuelService.completeGame"));
+			string shown = start.Show(ROOT + "playerBattleView/collect/matchInfoPrefab(Clone)");
+			Assert.Contains("lab_leftName label=\"Duelist C\"", shown);
+			Assert.Contains("btn_record", shown);
+			start.host.Click(BAR + "[1]");
+			start.host.Wait(0.5f);
+			start.host.Click(ROOT + "playerBattleView/tab_mine1");
+			start.host.Wait(0.5f);
+			Assert.NotNull(start.Sent("DuelService.myBetting"));
+			Assert.Contains("lab_leftName label=\"Duelist A\"", start.Show(ROOT + "playerBattleView/collect"));
+			start.Home();
+		}
+
+		[Fact]
 		public void DuelChallengeReceivedIsFoughtWithTheParty()
 		{
 			OpenDuel();
@@ -441,6 +473,24 @@ namespace Game.Tests
 			start.host.Click(BAR + "[2]");
 			start.host.Wait(0.5f);
 			Assert.Contains("%22attackDepend%22%3A0%2C", start.Sent("ArenaService.editRoundParty"));
+			start.Home();
+		}
+
+		[Fact]
+		public void WheelWarPartyIsSavedAsAPreset()
+		{
+			OpenTournament();
+			start.host.Send(ROOT + "tournamentArenaViewObj", "OnClickEdit", null);
+			start.host.Wait(2f);
+			start.host.Click(BAR + "[3]");
+			start.host.Wait(0.5f);
+			// the second preset, empty, takes the party
+			start.host.Send(ROOT + "wheelWarArchiveView", "OnClickNext", null);
+			Assert.Contains("labelRanks0 label=\"\"", start.Show(ROOT + "wheelWarArchiveView/preview"));
+			start.host.Send(ROOT + "wheelWarArchiveView", "OnClickSave", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("arenaId=league_1&index=1&", start.Sent("ArenaService.editRoundPartyArchive"));
+			Assert.Contains("labelRanks0 label=\"Rank C\"", start.Show(ROOT + "wheelWarArchiveView/preview"));
 			start.Home();
 		}
 
@@ -633,21 +683,36 @@ namespace Game.Tests
 			OpenRandomArena();
 			start.Answer("RandomArenaService.enter", kept);
 			string module = ROOT + "RandomArenaModule(Clone)/MainView/";
+			// the clan's pick leads to the combos
+			start.Answer("RandomArenaService.choose", "{\"success\":true,\"action\":\"RandomArenaService.choose\",\"status\":3,\"id\":\"RandomArena\",\"candidates\":[10001,10002,10003],\"selected\":[10000,0,0]}");
 			start.host.Click(module + "ClanSelector/clans1");
 			start.host.Wait(1.5f);
+			start.Answer("RandomArenaService.choose", choose);
 			Assert.Contains("type=1&targetId=2&", start.Sent("RandomArenaService.choose"));
 			Assert.StartsWith("ComboSelector", start.Show(module + "ComboSelector"));
 			// the last pick brings the drafted cards
-			start.Answer("RandomArenaService.choose", "{\"success\":true,\"action\":\"RandomArenaService.choose\",\"status\":4,\"id\":\"RandomArena\",\"cards\":[{\"gid\":101,\"id\":1,\"baseId\":1,\"imgID\":1,\"clan\":1,\"star\":3,\"cost\":5,\"level\":1,\"exp\":5,\"EXP\":30,\"HP\":121,\"ATK\":60}],\"deck\":[101,0,0,0,0,0,0,0,0,0,0,0]}");
 			start.host.Click(module + "ComboSelector/clans0");
 			start.host.Wait(1.5f);
-			start.Answer("RandomArenaService.choose", choose);
 			Assert.Contains("type=3&targetId=10001&", start.Sent("RandomArenaService.choose"));
 			Assert.True(MainContainer._instance.newDeckEditPanelView.gameObject.activeInHierarchy);
 			start.host.Click(BAR + "[0]");
 			start.host.Wait(1f);
-			Assert.Contains("deck=%5B101%2C0%2C", start.Sent("RandomArenaService.editParty"));
+			Assert.Contains("deck=%5B101%2C102%2C", start.Sent("RandomArenaService.editParty"));
 			Assert.Contains("lb_name label=\"Deathmatch Foe\"", start.Show(ROOT + "tournamentArenaViewObj/rivalParent"));
+			start.Home();
+		}
+
+		[Fact]
+		public void RandomArenaPartyIsEditedFromTheBattlefield()
+		{
+			OpenRandomArena();
+			start.host.Send(ROOT + "tournamentArenaViewObj", "OnClickEnroll", null);
+			start.host.Wait(1f);
+			Assert.NotNull(start.Sent("RandomArenaService.getCards"));
+			Assert.True(MainContainer._instance.newDeckEditPanelView.gameObject.activeInHierarchy);
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(1f);
+			Assert.Contains("deck=%5B101%2C102%2C0%2C", start.Sent("RandomArenaService.editParty"));
 			start.Home();
 		}
 

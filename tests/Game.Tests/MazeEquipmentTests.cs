@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	/** The maze, secret area and magic forest, and the equipment and class screens. */
 	[Collection("Start")]
-	public class MazeEquipmentTests
+	public class MazeEquipmentTests : IDisposable
 	{
 		const string Root = "MainContainer/RootPanel/";
 		const string Bar = Root + "toolBarPanel/train/template(Clone)";
@@ -24,6 +24,12 @@ namespace Game.Tests
 			// the player's items as the server has them (other tests' answers replace them)
 			((ItemProxy)ApplicationFacade.Instance.RetrieveProxy("ItemProxy")).GetItemsManifest(null, null);
 			start.host.Wait(0.1f);
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		/** A server link: the home screen's event centre with one event whose "go now" leads to the name (the maze and forest have no other opener). */
@@ -105,6 +111,7 @@ namespace Game.Tests
 			start.host.Wait(1f);
 			Assert.Contains("direct=1&", start.Sent("MazeService.move"));
 			Assert.True(MainContainer._instance.gachaSummary.gameObject.activeInHierarchy);
+			Assert.Contains("itemsLabel label=\"@_item.name.10203 x1\"", start.Show(Root + "gachaSummary"));
 			start.Home();
 		}
 
@@ -252,9 +259,12 @@ namespace Game.Tests
 			Assert.NotNull(start.Sent("EquipmentService.getEquips"));
 			Assert.Contains("lb_number label=\"+10\"", start.Show(Fit + "torchResistance"));
 			Assert.Contains("number label=\"@_eq.upgrade.level2\"", start.Show(Fit + "fitTable"));
+			// the storage's two-star equipment (gid 15, part 1) fitted in place of gid 12
+			start.host.Drag(Fit + "pageNode/pagePrefab(Clone)/pages/storageTable(Clone)/slotRoot/itemPrefab(Clone)(Clone)", Fit + "fitTableDetector");
+			start.host.Wait(0.5f);
 			start.host.Click(Bar + "[6]");
 			start.host.Wait(0.5f);
-			Assert.Contains("gid=11%2C12%2C13%2C14%2C&", start.Sent("EquipmentService.upPartyEquip"));
+			Assert.Contains("gid=11%2C13%2C14%2C15%2C&", start.Sent("EquipmentService.upPartyEquip"));
 			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
 		}
 
@@ -369,8 +379,8 @@ namespace Game.Tests
 			string view = start.Show(Root + "classView");
 			Assert.Contains("classesCoinLabel label=\"500\"", view);
 			Assert.Contains("currLvLabel label=\"@_class.classlevel.text.level (2)\"", view);
-			// the class carousel centred on the second class (a drag; the prefab's centring is not in the stand-in)
-			Player.Host.Find(Root + "classView").SendMessage("OnMoved", new UICenterOnChild.CenterInfo { index = 1 });
+			start.host.Click(Root + "classView/rightBtn");
+			Assert.Contains("classNameLabel label=\"@_class.name.mage\"", start.Show(Root + "classView"));
 			start.host.Click(Root + "classView/selectBtn");
 			start.host.Wait(0.5f);
 			Assert.Contains("classId=2&", start.Sent("UserClassService.switchToClass"));

@@ -6,7 +6,7 @@ namespace Game.Tests
 {
 	/** The jobs of the quest, reward and event screens (areas quests_rewards and events), and the rules they rest on. */
 	[Collection("Start")]
-	public class QuestsEventsTests
+	public class QuestsEventsTests : System.IDisposable
 	{
 		const string R = "MainContainer/RootPanel/";
 		readonly StartFixture start;
@@ -15,6 +15,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		void Click(string path)
@@ -331,8 +337,13 @@ namespace Game.Tests
 			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"qId\":1}");
 			PlayerInfoProxy.Instance().data.isSurvey = false;
 			Assert.Contains("lab_Title label=\"@_questionnaire.ask.01\"", Show("questionView"));
+			Click("questionView/Choose/Content/ChooseBoxItem1");
+			Assert.Contains("ChooseBoxItem1 checked=True", Show("questionView/Choose"));
 			Click("questionView/go_commitButton");
-			Assert.Contains("qId=1&ans=1", start.Sent("UserService.subSurvey"));
+			Assert.Contains("qId=1&ans=2", start.Sent("UserService.subSurvey"));
+			// the second answer leads to the second question
+			Assert.Contains("lab_Title label=\"@_questionnaire.ask.02\"", Show("questionView"));
+			MainContainer._instance.questionView.gameObject.SetActive(false);
 			start.Home();
 		}
 
@@ -478,7 +489,7 @@ namespace Game.Tests
 			start.host.Wait(3f);
 			Assert.Contains("zodiac=1&star=2", start.Sent("VSService.getVSInfo"));
 			Click("toolBarPanel/train/template(Clone)[0]");
-			start.host.Wait(5f);
+			start.host.Wait(12f);
 			Assert.Contains("battleId=501&finder=1001", start.Sent("ZodiacService.battle"));
 			Assert.Contains("go_victory", Show("bossFightingPanel/go_result"));
 			Click("bossFightingPanel/go_result/resultPrefab(Clone)/go_exit");

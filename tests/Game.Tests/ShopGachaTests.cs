@@ -7,7 +7,7 @@ namespace Game.Tests
 {
 	/** The jobs of the areas `shop_payment_vip` and `gacha_auction_minigames`, run from the home screen. */
 	[Collection("Start")]
-	public class ShopGachaTests
+	public class ShopGachaTests : IDisposable
 	{
 		const string R = "MainContainer/RootPanel/";
 		const string VIP = "MainContainer/RootPanel/vipObj";
@@ -19,6 +19,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		/** Runs the steps while the server stand-in answers the action with this JSON, then puts the answer back. */
@@ -168,29 +174,29 @@ namespace Game.Tests
 		{
 			SignedInWith("\"VIPLeftSecs\":86400", () =>
 			{
-				Answering("GachaService.doGacha", "{\"success\":true,\"action\":\"GachaService.doGacha\",\"gachaCanRetry\":true,\"gachaRetryCount\":1,\"drop\":{\"cardList\":[{\"id\":21,\"gid\":202}]}}", () =>
+				Answering("GachaService.doGacha", "{\"success\":true,\"action\":\"GachaService.doGacha\",\"gachaCanRetry\":true,\"gachaRetryCount\":1,\"drop\":{\"cardList\":[{\"id\":21,\"gid\":202,\"level\":1,\"star\":3,\"EXP\":10}]}}", () =>
 				{
 					start.host.Click(SideBar + "[7]");
 					start.host.Wait(0.5f);
 					start.host.Click(R + "gachaPanel/nextButton");
 					start.host.Click(R + "gachaPanel/summonButton");
 					start.host.Wait(0.5f);
-			});
-			start.host.Click(R + "gachaAniPanel");
-			start.host.Click(R + "gachaSummary/cardGrid/cardPrefab(Clone)");
-			int before = start.requests.Count;
-			start.host.Click(R + "cardBrowserPanel/vipRetryButton");
-			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
-			start.host.Wait(0.5f);
-			Assert.Contains("cardId=21", start.Sent("GachaService.doVipGachaRetry"));
-			Assert.Contains("nameLabel label=\"@_card.name.22\"", start.Show(R + "gachaSummary"));
-			Assert.DoesNotContain(start.requests.Skip(before), r => r.Contains("GameService.clientError"));
-			// the answer left no redraw: the next is refused without a request
-			start.host.Click(R + "gachaSummary/cardGrid/cardPrefab(Clone)");
-			start.host.Click(R + "cardBrowserPanel/vipRetryButton");
-			Assert.Contains("desc label=\"@_vip.gacha.text.errortext\"", start.Show(R + "confirmDialogPanel"));
-			Assert.Equal(1, start.requests.Skip(before).Count(r => r.Contains("action=GachaService.doVipGachaRetry")));
-			start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+				});
+				start.host.Click(R + "gachaAniPanel");
+				start.host.Click(R + "gachaSummary/cardGrid/cardPrefab(Clone)");
+				int before = start.requests.Count;
+				start.host.Click(R + "cardBrowserPanel/vipRetryButton");
+				start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
+				start.host.Wait(0.5f);
+				Assert.Contains("cardId=21", start.Sent("GachaService.doVipGachaRetry"));
+				Assert.Contains("nameLabel label=\"@_card.name.22\"", start.Show(R + "gachaSummary"));
+				Assert.DoesNotContain(start.requests.Skip(before), r => r.Contains("GameService.clientError"));
+				// the answer left no redraw: the next is refused without a request
+				start.host.Click(R + "gachaSummary/cardGrid/cardPrefab(Clone)");
+				start.host.Click(R + "cardBrowserPanel/vipRetryButton");
+				Assert.Contains("desc label=\"@_vip.gacha.text.errortext\"", start.Show(R + "confirmDialogPanel"));
+				Assert.Equal(1, start.requests.Skip(before).Count(r => r.Contains("action=GachaService.doVipGachaRetry")));
+				start.host.Send(R + "confirmDialogPanel", "OnClickOK", null);
 			});
 		}
 

@@ -12,6 +12,7 @@ namespace Game.Tests
 {
 	/** The program started once, as the player starts it, against the server stand-in's data; every test that runs it is in this collection. */
 	[CollectionDefinition("Start")]
+	[FramesThrowNothing]
 	public class StartCollection : ICollectionFixture<StartFixture>
 	{
 	}
@@ -22,6 +23,8 @@ namespace Game.Tests
 		public readonly string data;
 		public readonly List<string> requests = new List<string>();
 		public readonly RecordingMediator errors = new RecordingMediator();
+		/** The exceptions that frames threw (the engine stand-in logs each and goes on, as Unity does) since the running test began. */
+		public static readonly List<string> thrown = new List<string>();
 
 		public StartFixture()
 		{
@@ -42,6 +45,13 @@ namespace Game.Tests
 			File.WriteAllText(Path.Combine(data, "Test.changedItems.json"), "{\"success\":true,\"action\":\"Test.changedItems\",\"items_changed\":[{\"itemId\":7,\"itemCount\":5},{\"itemId\":8,\"itemCount\":1}]}");
 			string prefs = Directory.CreateTempSubdirectory("game-prefs").FullName;
 			File.WriteAllText(Path.Combine(prefs, "PlayerPrefs.json"), "{\"strings\":{\"naid\":\"n-1001\",\"accessToken\":\"t-1001\"}}");
+			Application.logMessageReceived += (text, trace, type) =>
+			{
+				if (type == LogType.Exception)
+				{
+					thrown.Add(text);
+				}
+			};
 			host = new Player.Host(data, prefs);
 			Action<string> print = WWW.OnRequest;
 			WWW.OnRequest = s => { requests.Add(s); print(s); };
@@ -110,6 +120,12 @@ namespace Game.Tests
 			host.Wait(0.2f);
 		}
 
+		/** Fails when a request of the test found no answer in the data (the server stand-in's code 15), naming their actions. */
+		public void CheckAnswers()
+		{
+			Assert.Empty(errors.seen.FindAll(n => ((BaseVO)n.Body).code == GameServer.Server.NoSuchActionCode).ConvertAll(n => ((BaseVO)n.Body).action));
+		}
+
 		/** What the object at the path shows (see Player.Host.Show). */
 		public string Show(string path)
 		{
@@ -119,6 +135,23 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			host.Dispose();
+		}
+	}
+
+	/** Fails the running test when a frame threw during it. */
+	public class FramesThrowNothingAttribute : Xunit.Sdk.BeforeAfterTestAttribute
+	{
+		public override void Before(System.Reflection.MethodInfo test)
+		{
+			StartFixture.thrown.Clear();
+		}
+
+		public override void After(System.Reflection.MethodInfo test)
+		{
+			if (StartFixture.thrown.Count > 0)
+			{
+				throw new Xunit.Sdk.XunitException("a frame threw: " + StartFixture.thrown[0]);
+			}
 		}
 	}
 
@@ -142,7 +175,7 @@ namespace Game.Tests
 	}
 
 	[Collection("Start")]
-	public class StartTests
+	public class StartTests : IDisposable
 	{
 		readonly StartFixture start;
 
@@ -150,6 +183,12 @@ namespace Game.Tests
 		{
 			this.start = start;
 			start.errors.seen.Clear();
+		}
+
+		/** A request that found no answer in the data fails the test. */
+		public void Dispose()
+		{
+			start.CheckAnswers();
 		}
 
 		[Fact]
@@ -247,6 +286,9 @@ namespace Game.Tests
 			Assert.Equal(5, items.GetItemCount(7));
 			Assert.Equal(1, items.GetItemCount(8));
 			Assert.Equal(0, items.GetItemCount(9));
+			// the player's items as the start loaded them
+			items.GetItemsManifest(ApplicationVO.uid, ApplicationVO.world);
+			start.host.Wait(0.2f);
 		}
 
 		[Fact]
