@@ -107,6 +107,24 @@ namespace UnityEngine
 			return type;
 		}
 
+		/** Views whose prefab holds a tween on the view's own object that sends its end to the view (view type: the method). */
+		static readonly Dictionary<string, string> prefabOwnTweens = new Dictionary<string, string> { { "QuestionnaireView", "OnClosed" } };
+
+		/** A tween that a placeholder gets on its own object: its end goes where the view's prefab sends it. */
+		internal static void OwnTween(GameObject go, Component c)
+		{
+			UITweener tween = c as UITweener;
+			foreach (Component view in tween == null ? new Component[0] : go.GetComponents(typeof(Component)))
+			{
+				string method;
+				if (prefabOwnTweens.TryGetValue(view.GetType().Name, out method))
+				{
+					tween.eventReceiver = go;
+					tween.callWhenFinished = method;
+				}
+			}
+		}
+
 		/** Tweens and inputs whose prefab sends their end (callWhenFinished) or their submit to the view that holds them (type.field: the method an input calls, or null). */
 		static readonly Dictionary<string, string> prefabReceivers = new Dictionary<string, string>
 		{

@@ -175,7 +175,9 @@ namespace UnityEngine
 			}
 			if (placeholderDepth >= 0 && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type))
 			{
-				return AddComponent(Engine.ItemKind(this, type));
+				Component added = AddComponent(Engine.ItemKind(this, type));
+				Engine.OwnTween(this, added);
+				return added;
 			}
 			if (placeholderDepth >= 0 && type.IsAbstract && typeof(Component).IsAssignableFrom(type))
 			{

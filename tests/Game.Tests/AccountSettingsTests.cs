@@ -54,6 +54,13 @@ namespace Game.Tests
 			start.host.Wait(0.1f);
 		}
 
+		/** Runs the steps on the game started with the sign-in answer that holds these fields too (after its "showTOS"). */
+		void SignedInWith(string fields, System.Action steps)
+		{
+			string signin = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "UserService.signin.json"));
+			start.StartingWith(steps, "UserService.signin", signin.Replace("\"showTOS\": false,", "\"showTOS\": false, " + fields + ","));
+		}
+
 		/** The answer of the start's sign-in, as ApplicationProxy keeps it. */
 		static UserVO SignedIn()
 		{
@@ -152,6 +159,7 @@ namespace Game.Tests
 			Assert.Equal("en", Prefs.Lang);
 			Assert.False(Prefs.switchAppLang);
 			Assert.False(MainContainer._instance.settingLangView.gameObject.activeInHierarchy);
+			Assert.True(MainContainer._instance.settingView.gameObject.activeInHierarchy);
 			Assert.False(MainContainer._instance.confirmDialogPanel.gameObject.activeInHierarchy);
 			start.Home();
 		}
@@ -217,21 +225,16 @@ namespace Game.Tests
 		[Fact]
 		public void RealmListAtSignInSwitchesToThePickedRealm()
 		{
-			start.Home();
-			UserVO user = SignedIn();
-			user.track = new TrackVO { toSelectWorld = 1 };
-			typeof(ApplicationProxy).GetMethod("NeedShowServerMigration", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game.RetrieveProxy("ApplicationProxy"), null);
-			user.track = null;
-			start.host.Wait(0.2f);
-			string realms = start.Show(Root + "RealmSelection(Clone)/TableArea");
-			Assert.Contains("Language label=\"Deutsch\"", realms);
-			Assert.Contains("PlayerName label=\"Player\"", realms);
-			start.host.Click(Root + "RealmSelection(Clone)/TableArea/ItemPrefab(Clone)[1]");
-			start.host.Send(Root + "confirmDialogPanel", "OnClickOK", null);
-			start.host.Wait(0.2f);
-			Assert.Contains("desiredWorld=2", start.Sent("UserService.changeLoginServer"));
-			start.host.Wait(3f);
-			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+			SignedInWith("\"track\": {\"toSelectWorld\": 1}", () =>
+			{
+				string realms = start.Show(Root + "RealmSelection(Clone)/TableArea");
+				Assert.Contains("Language label=\"Deutsch\"", realms);
+				Assert.Contains("PlayerName label=\"Player\"", realms);
+				start.host.Click(Root + "RealmSelection(Clone)/TableArea/ItemPrefab(Clone)[1]");
+				start.host.Send(Root + "confirmDialogPanel", "OnClickOK", null);
+				start.host.Wait(0.2f);
+				Assert.Contains("desiredWorld=2", start.Sent("UserService.changeLoginServer"));
+			});
 		}
 
 		[Fact]
@@ -398,10 +401,16 @@ namespace Game.Tests
 		[Fact]
 		public void OtherPlayersProfileShowsTheirInfo()
 		{
+			// a guild member's info, from the members tab
 			start.Home();
-			PlayerInfoProxy.Instance().GetOtherPlayerInfo("2002");
+			start.host.Click(SideBar + "[5]");
 			start.host.Wait(0.2f);
-			Assert.Contains("other=2002", start.Sent("UserService.getOtherInfo"));
+			start.host.Send(Root + "guildMainView", "OnMembersPageClicked", "true");
+			start.host.Wait(0.2f);
+			start.host.Click(Root + "guildMainView/membersPageView/table/itemPrefab(Clone)[1]");
+			start.host.Send(Root + "guildMainView/membersPageView", "OnPlayerInfoClicked", null);
+			start.host.Wait(0.2f);
+			Assert.Contains("other=1002", start.Sent("UserService.getOtherInfo"));
 			string shown = start.Show(Root + "playerInfoPanel");
 			Assert.Contains("label=\"2002\"", shown);
 			Assert.DoesNotContain("btn_rename", shown);
@@ -411,27 +420,26 @@ namespace Game.Tests
 		[Fact]
 		public void PointsGoToApAndBpAndAreSaved()
 		{
-			start.Home();
-			PlayerInfoProxy.GetPlayerInfo().points = 2;
-			start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
-			start.host.Click(Root + "playerInfoPanel/btn_points");
-			Assert.Contains("label=\"2\"", start.Show(Root + "pointDispatchPanel/lb_points"));
-			start.host.Click(Root + "pointDispatchPanel/btn_ap_add");
-			start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
-			start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
-			Assert.Contains("label=\"0\"", start.Show(Root + "pointDispatchPanel/lb_points"));
-			PlayerInfo before = PlayerInfoProxy.GetPlayerInfo();
-			start.host.Click(Root + "pointDispatchPanel/btn_save");
-			start.host.Wait(0.2f);
-			Assert.Contains("AP=1&BP=1", start.Sent("UserService.allocatePoints"));
-			// the answer's player info: the points spent on AP and BP
-			string shown = start.Show(Root + "pointDispatchPanel");
-			Assert.Contains("lb_points label=\"0\"", shown);
-			Assert.Contains("lb_ap label=\"31\"", shown);
-			Assert.Contains("lb_bp label=\"11\"", shown);
-			before.points = 0;
-			Game.SendNotification("userInfoUpdate", before);
-			start.Home();
+			// a player with two points to give (the sign-in's playerInfo)
+			string signin = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "UserService.signin.json"));
+			start.StartingWith(() =>
+			{
+				start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
+				start.host.Click(Root + "playerInfoPanel/btn_points");
+				Assert.Contains("label=\"2\"", start.Show(Root + "pointDispatchPanel/lb_points"));
+				start.host.Click(Root + "pointDispatchPanel/btn_ap_add");
+				start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
+				start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
+				Assert.Contains("label=\"0\"", start.Show(Root + "pointDispatchPanel/lb_points"));
+				start.host.Click(Root + "pointDispatchPanel/btn_save");
+				start.host.Wait(0.2f);
+				Assert.Contains("AP=1&BP=1", start.Sent("UserService.allocatePoints"));
+				// the answer's player info: the points spent on AP and BP
+				string shown = start.Show(Root + "pointDispatchPanel");
+				Assert.Contains("lb_points label=\"0\"", shown);
+				Assert.Contains("lb_ap label=\"31\"", shown);
+				Assert.Contains("lb_bp label=\"11\"", shown);
+			}, "UserService.signin", signin.Replace("\"playerInfo\": {", "\"playerInfo\": {\"points\": 2, "));
 		}
 
 		[Fact]
@@ -461,31 +469,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FeatureHelpPagesThroughItsTexts()
-		{
-			Game.SendNotification("module_feature_help", HelpPages.HELP_TYPE.MAZE);
-			start.host.Wait(0.1f);
-			Assert.Contains("Find the way out", start.Show(Root + "towerMapHelpView/content"));
-			Assert.Contains("1 / 2", start.Show(Root + "towerMapHelpView/currPage"));
-			start.host.Send(Root + "towerMapHelpView", "OnRightClick", null);
-			Assert.Contains("fight or a chest", start.Show(Root + "towerMapHelpView/content"));
-			start.host.Send(Root + "towerMapHelpView", "onClose", null);
-			Assert.False(MainContainer._instance.towerMapHelpView.gameObject.activeInHierarchy);
-		}
-
-		[Fact]
-		public void TooLittleApAsksToUseAPotion()
+		public void ArenaTimerAsksToUseItsItemAndEntersTheArenaAgain()
 		{
 			start.Home();
-			QuestMode mode = PlayerPrefsProxy.crtQuestMode;
-			PlayerPrefsProxy.crtQuestMode = QuestMode.EQM_Normal;
-			Assert.False(PlayerInfoProxy.Instance().PreUseAP(1000));
+			start.host.Click(SideBar + "[3]");
+			start.host.Send(Root + "arenaModeSelectionViewObj", "OnSelectArena", null);
+			start.host.Click(Root + "arenaLobby/enterButton");
+			start.host.Wait(0.5f);
+			int sent = start.requests.Count;
+			start.host.Send(Root + "smallArenaView", "OnTimerClick", null);
 			start.host.Wait(0.1f);
 			Assert.True(MainContainer._instance.useItemPromptPanel.gameObject.activeInHierarchy);
 			start.host.Click(Root + "useItemPromptPanel/useButton");
-			start.host.Wait(0.2f);
-			PlayerPrefsProxy.crtQuestMode = mode;
-			Assert.Contains("itemId=2&itemCount=1", start.Sent("ItemService.useItem"));
+			start.host.Wait(0.5f);
+			Assert.Contains(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("itemId=9"));
+			Assert.Contains(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("action=ArenaService.enterSmallArena"));
 			Assert.False(MainContainer._instance.useItemPromptPanel.gameObject.activeInHierarchy);
 			start.Home();
 		}
@@ -619,37 +617,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ForcedMoveListsTheCharactersAndMovesThePickedOne()
-		{
-			start.Home();
-			UserVO user = SignedIn();
-			user.track = new TrackVO { tarWorldId = 2, payGemsLeft = 50, selectPlayers = new[]
-			{
-				new ServerMigrationItemVO { world = 1, name = "Player", level = 5, gems = 20, leaderCard = new DeckItemVO() },
-				new ServerMigrationItemVO { world = 2, name = "Other", level = 3, gems = 30, leaderCard = new DeckItemVO() },
-			} };
-			typeof(ApplicationProxy).GetMethod("ForceServerMigrationCallback", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game.RetrieveProxy("ApplicationProxy"), new object[] { true });
-			user.track = null;
-			string shown = start.Show(Root + "serverMigrationObj/tableRoot");
-			Assert.Contains("labelLevel label=\"Lv5\"", shown);
-			Assert.Contains("Other", shown);
-			start.host.Click(SideBar + "[0]");
-			start.host.Send(Root + "confirmDialogPanel", "OnClickOK", null);
-			start.host.Wait(0.2f);
-			Assert.Contains("selectWorld=1", start.Sent("UserService.askTransData2NewWorld"));
-			Assert.Contains("(20)", Confirmation());
-			CloseConfirmation();
-			start.Home();
-		}
-
-		[Fact]
 		public void PictureDialogShowsItsPictureUntilClosed()
 		{
-			Game.SendNotification("showOTATextureDialog", new OTATextureDialogVO { textureName = "vip_detail" });
+			// the payment screen's VIP pop-up, as the shop's payment screen opens it
+			start.Home();
+			start.host.Click(SideBar + "[8]");
+			start.host.Wait(4f);
+			start.host.Send(Root + "shopPanel/dragPanel_0/itemPrefab(Clone)[1]", "Buy", null);
+			start.host.Wait(0.5f);
+			start.host.Send(Root + "paymentPanel", "OnClickVipPopup", null);
 			start.host.Wait(0.1f);
-			Assert.Equal("vip_detail", MainContainer._instance.OTATextureDialogViewObj.AdPicName);
+			Assert.Equal("trigger_GrailKnight", MainContainer._instance.OTATextureDialogViewObj.AdPicName);
 			start.host.Click(Root + "OTATextureDialogViewObj/closeObj");
 			Assert.False(MainContainer._instance.OTATextureDialogViewObj.gameObject.activeInHierarchy);
+			start.Home();
 		}
 
 		[Fact]

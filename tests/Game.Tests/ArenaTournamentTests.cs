@@ -243,7 +243,9 @@ namespace Game.Tests
 			Assert.Contains("l_name label=\"League Champion\"", start.Show(ROOT + "tournamentArenaViewObj"));
 			start.host.Click(BAR + "[2]");
 			start.host.Wait(0.2f);
-			Assert.StartsWith("rewardPrefab(Clone)", start.Show(ROOT + "tournamentArenaViewObj/rewardPrefab(Clone)"));
+			string rewards = start.Show(ROOT + "tournamentArenaViewObj/rewardPrefab(Clone)/rewardRoot");
+			Assert.Contains("lb_title label=\"@_pvp.rewards.title.rank (7)\"", rewards);
+			Assert.Contains("lb_rankTip label=\"@_arena.rankreq (4, 10)\"", rewards);
 			start.Home();
 		}
 
@@ -497,31 +499,30 @@ namespace Game.Tests
 		[Fact]
 		public void SavedReplaysAreRenamedPlayedAndDeleted()
 		{
-			start.Home();
-			// a system message's button opens its module by the side bar's click
-			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_battle_replay");
-			start.host.Wait(0.5f);
-			Assert.Contains("lb_name label=\"Arena win\"", start.Show(ROOT + "battleReplayView"));
-			// a name typed on an item is sent as the screen closes
-			start.host.Send(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[0]", "OnEditClick", null);
-			start.host.Input(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[0]/nameInput", "Best win");
-			start.host.Send(ROOT + "battleReplayView", "OnClickClose", null);
-			start.host.Wait(0.5f);
-			Assert.Contains("rename=%7B%220%22%3A%22Best%20win%22%7D&", start.Sent("ReplayService.rename"));
-			Assert.False(MainContainer._instance.battleReplayView.gameObject.activeInHierarchy);
-			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_battle_replay");
-			start.host.Wait(0.5f);
-			start.host.Click(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[0]");
-			start.host.Send(ROOT + "battleReplayView", "OnClickRemove", null);
-			start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
-			start.host.Wait(0.5f);
-			Assert.Contains("index=0&", start.Sent("ReplayService.delete"));
-			Assert.Contains("lb_name label=\"@_common.button.playback (1)\"", start.Show(ROOT + "battleReplayView/dragPanel"));
-			start.host.Send(ROOT + "battleReplayView", "OnClickReplay", null);
-			start.host.Wait(1f);
-			Assert.Contains("index=0&", start.Sent("ReplayService.load"));
-			Assert.True(MainContainer._instance.playerFightingPanel.gameObject.activeInHierarchy);
-			start.Home();
+			start.StartingWith(() =>
+			{
+				// the secretary's replays message (overlays/replays) opens the saved replays
+				start.FollowSecretaryMessage();
+				Assert.Contains("lb_name label=\"Arena win\"", start.Show(ROOT + "battleReplayView"));
+				// a name typed on an item is sent as the screen closes
+				start.host.Send(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[0]", "OnEditClick", null);
+				start.host.Input(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[0]/nameInput", "Best win");
+				start.host.Send(ROOT + "battleReplayView", "OnClickClose", null);
+				start.host.Wait(0.5f);
+				Assert.Contains("rename=%7B%220%22%3A%22Best%20win%22%7D&", start.Sent("ReplayService.rename"));
+				Assert.False(MainContainer._instance.battleReplayView.gameObject.activeInHierarchy);
+				start.FollowSecretaryMessage();
+				start.host.Click(ROOT + "battleReplayView/dragPanel/itemPrefab(Clone)[0]");
+				start.host.Send(ROOT + "battleReplayView", "OnClickRemove", null);
+				start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
+				start.host.Wait(0.5f);
+				Assert.Contains("index=0&", start.Sent("ReplayService.delete"));
+				Assert.Contains("lb_name label=\"@_common.button.playback (1)\"", start.Show(ROOT + "battleReplayView/dragPanel"));
+				start.host.Send(ROOT + "battleReplayView", "OnClickReplay", null);
+				start.host.Wait(1f);
+				Assert.Contains("index=0&", start.Sent("ReplayService.load"));
+				Assert.True(MainContainer._instance.playerFightingPanel.gameObject.activeInHierarchy);
+			}, "MessageService.getMsg", start.Overlay("replays", "MessageService.getMsg"));
 		}
 
 		[Fact]

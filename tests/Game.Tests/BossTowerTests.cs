@@ -240,7 +240,10 @@ namespace Game.Tests
 			string help = start.Show(Panels + "towerMapHelpView");
 			Assert.Contains("title label=\"World Boss\"", help);
 			Assert.Contains("currPage label=\"1 / 2\"", help);
-			MainContainer._instance.towerMapHelpView.gameObject.SetActive(false);
+			start.host.Send(Panels + "towerMapHelpView", "OnRightClick", null);
+			Assert.Contains("Release them to your guild", start.Show(Panels + "towerMapHelpView/content"));
+			start.host.Send(Panels + "towerMapHelpView", "onClose", null);
+			Assert.False(MainContainer._instance.towerMapHelpView.gameObject.activeInHierarchy);
 			start.Home();
 		}
 

@@ -17,10 +17,23 @@ namespace Game.Tests
 			start.errors.seen.Clear();
 		}
 
-		/** A request that found no answer in the data fails the test. */
+		/** Whether the test followed the castle's secretary message, which the game keeps among its messages. */
+		bool castleMessage;
+
+		/** A request that found no answer in the data fails the test; the next test starts on a game without the castle's message. */
 		public void Dispose()
 		{
-			start.CheckAnswers();
+			try
+			{
+				start.CheckAnswers();
+			}
+			finally
+			{
+				if (castleMessage)
+				{
+					start.Restart();
+				}
+			}
 		}
 
 		const string Panels = "MainContainer/RootPanel/";
@@ -79,10 +92,19 @@ namespace Game.Tests
 		/** The castle siege map, as the link of the secretary's castle message opens it (overlays/castle); the story comes first until it was read. */
 		void OpenCastleMap(bool storyRead = true)
 		{
-			start.Home();
-			(ApplicationFacade.Instance.RetrieveProxy("PlayerPrefsProxy") as PlayerPrefsProxy).CastleStoryRead = storyRead;
-			ApplicationFacade.Instance.SendNotification("sideBarClick", "module_castle_world_map");
-			start.host.Wait(1f);
+			string messages = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "MessageService.getMsg.json"));
+			start.Answer("MessageService.getMsg", start.Overlay("castle", "MessageService.getMsg"));
+			castleMessage = true;
+			try
+			{
+				start.Restart();
+				(ApplicationFacade.Instance.RetrieveProxy("PlayerPrefsProxy") as PlayerPrefsProxy).CastleStoryRead = storyRead;
+				start.FollowSecretaryMessage();
+			}
+			finally
+			{
+				start.Answer("MessageService.getMsg", messages);
+			}
 		}
 
 		[Fact]
@@ -297,7 +319,7 @@ namespace Game.Tests
 			Assert.Contains("sumBlood_percents label=\"60%\"", start.Show(Panels + "castleBossView"));
 			start.host.Click(Panels + "castleBossView/childBoss0");
 			// the boss as the fight leaves it, viewed again after the result
-			string view = Overlay(null, "CastleService.viewBoss");
+			string view = start.Overlay(null, "CastleService.viewBoss");
 			start.Answer("CastleService.viewBoss", view.Replace("\"HP\":3000", "\"HP\":2500"));
 			start.host.Wait(15f);
 			start.Answer("CastleService.viewBoss", view);
@@ -489,19 +511,12 @@ namespace Game.Tests
 		void EnterGuildWar(string overlay)
 		{
 			start.Home();
-			start.Answer("GuildService.getGuild", Overlay(overlay, "GuildService.getGuild"));
+			start.Answer("GuildService.getGuild", start.Overlay(overlay, "GuildService.getGuild"));
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[5]");
 			start.host.Wait(1f);
-			start.Answer("GuildService.getGuild", Overlay(null, "GuildService.getGuild"));
+			start.Answer("GuildService.getGuild", start.Overlay(null, "GuildService.getGuild"));
 			start.host.Send(Panels + "guildMainView/mainPageView", "OnButtonEnterClick", null);
 			start.host.Wait(1f);
-		}
-
-		/** An answer of the default data, or of an overlay. */
-		static string Overlay(string overlay, string action)
-		{
-			string root = System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer");
-			return System.IO.File.ReadAllText(System.IO.Path.Combine(root, overlay == null ? "data" : System.IO.Path.Combine("overlays", overlay), action + ".json"));
 		}
 
 		[Fact]
@@ -549,7 +564,7 @@ namespace Game.Tests
 		[Fact]
 		public void EnemyStrongholdIsPickedExploredAndItsGuardFoughtForTheReward()
 		{
-			start.Answer("GVGService.getVSInfo", Overlay("gvg_battle", "GVGService.getVSInfo"));
+			start.Answer("GVGService.getVSInfo", start.Overlay("gvg_battle", "GVGService.getVSInfo"));
 			EnterGuildWar("gvg_battle");
 			Assert.NotNull(start.Sent("GVGService.getTarBuildingInfo"));
 			start.host.Click(Panels + "buildingOppViewObj/defenceButton");
@@ -570,7 +585,7 @@ namespace Game.Tests
 			start.host.Send(Panels + "gvgQuestingViewObj", "OnDropItemAnimEnd", null);
 			start.host.Wait(5f);
 			Assert.Contains("buildingId=301&", start.Sent("GVGService.getVSInfo"));
-			start.Answer("GVGService.getVSInfo", Overlay(null, "GVGService.getVSInfo"));
+			start.Answer("GVGService.getVSInfo", start.Overlay(null, "GVGService.getVSInfo"));
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
 			start.host.Wait(5f);
 			Assert.Contains("buildingId=301&deckId=", start.Sent("GVGService.battle"));

@@ -221,27 +221,16 @@ namespace Game.Tests
 		[Fact]
 		public void SpecialGiftIsClaimedWhenItsCountDownEnds()
 		{
-			string info = File.ReadAllText(Path.Combine(start.data, "UserService.loadInfo.json"));
-			HomeProxy home = (HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy");
-			try
+			int sent = start.requests.Count;
+			start.StartingWith(() =>
 			{
-				start.Answer("UserService.loadInfo", "{\"success\":true,\"action\":\"UserService.loadInfo\",\"specialGift\":{\"countDown\":2}}");
-				int sent = start.requests.Count;
-				home.loadInfo(true);
-				start.host.Wait(0.5f);
 				Assert.DoesNotContain(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("MailService.claimSpecialGifts"));
-				start.host.Wait(2.5f);
+				start.host.Wait(9f);
 				// claimed at the count-down's end, or as the home screen shows again when another screen was over it
 				start.Home();
 				Assert.Contains(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("MailService.claimSpecialGifts"));
 				Assert.True(MainContainer._instance.homePanel.transform.Find("anniversaryGiftPrefab(Clone)").gameObject.activeSelf);
-			}
-			finally
-			{
-				start.Answer("UserService.loadInfo", info);
-				home.loadInfo(true);
-				start.host.Wait(0.5f);
-			}
+			}, "UserService.loadInfo", "{\"success\":true,\"action\":\"UserService.loadInfo\",\"specialGift\":{\"countDown\":6}}");
 		}
 
 		[Fact]
@@ -322,6 +311,8 @@ namespace Game.Tests
 		public void ChatAllowanceFollowsTheLevelAndTheLinesUsed()
 		{
 			LevelFilterHelper helper = BaseSingleton<LevelFilterHelper>.Instance;
+			// the allowance as the chat last counted it (a new day or level starts it again)
+			Assert.InRange(helper.PlayerChatTimes, 0, 10);
 			Assert.Equal(10, helper.GetChatTimes());
 			helper.ResetChatTimes(3);
 			Assert.Equal(7, helper.PlayerChatTimes);
@@ -343,6 +334,11 @@ namespace Game.Tests
 			Assert.True(interval.Filter(ref line));
 			Assert.False(interval.Filter(ref line));
 			Assert.False(ChatFilterManager.Instance.ChatFilter(ref line) && ChatFilterManager.Instance.ChatFilter(ref line));
+			// the filters' tips answered
+			for (int i = 0; i < 4 && MainContainer._instance.confirmDialogPanel.gameObject.activeInHierarchy; i++)
+			{
+				start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickCancel", null);
+			}
 			start.Home();
 		}
 	}

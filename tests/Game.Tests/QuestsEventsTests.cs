@@ -57,14 +57,10 @@ namespace Game.Tests
 			}
 		}
 
-		/** The home screen loads again with this answer, as at a returning player's next start. */
-		void LoadHome(string loadInfo)
+		/** The game started again with the home answer of the overlay, as at a returning player's next start; the steps run on it. */
+		void StartWithHome(string overlay, System.Action steps)
 		{
-			Answering("UserService.loadInfo", loadInfo, () =>
-			{
-				((HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy")).loadInfo(true);
-				start.host.Wait(1.5f);
-			});
+			start.StartingWith(steps, "UserService.loadInfo", start.Overlay(overlay, "UserService.loadInfo"));
 		}
 
 		/** The event center opened from the home screen's event banner, with these events. */
@@ -319,32 +315,34 @@ namespace Game.Tests
 		[Fact]
 		public void LoginRewardShowsAtHomeAndItsRewardIsCollected()
 		{
-			start.Home();
-			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"loginRewards\":{\"todayGot\":0,\"bounds\":[{\"day\":3,\"countDown\":-1,\"reward\":{\"extra\":[{\"type\":1,\"subtype\":1,\"count\":300}]}},{\"day\":2,\"countDown\":0},{\"day\":4,\"countDown\":86400}]}}");
-			Assert.Contains("number label=\"x300\"", Show("loginRewardView/bounsRoot"));
-			Send("loginRewardView/bounsRoot/rewardItemPrefab(Clone)[0]", "RewardCollect");
-			Assert.NotNull(start.Sent("GameService.getReward"));
-			Assert.Contains("number label=\"x2\"", Show("loginRewardView/rewardDetial"));
-			Send("loginRewardView", "OnCloseClick");
-			start.Home();
+			StartWithHome("login", () =>
+			{
+				Assert.Contains("number label=\"x300\"", Show("loginRewardView/bounsRoot"));
+				Send("loginRewardView/bounsRoot/rewardItemPrefab(Clone)[0]", "RewardCollect");
+				Assert.NotNull(start.Sent("GameService.getReward"));
+				Assert.Contains("number label=\"x2\"", Show("loginRewardView/rewardDetial"));
+				Send("loginRewardView", "OnCloseClick");
+			});
 		}
 
 		[Fact]
 		public void SurveyShowsAtHomeAndSendsTheAnswer()
 		{
-			start.Home();
-			PlayerInfoProxy.Instance().data.isSurvey = true;
-			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"qId\":1}");
-			PlayerInfoProxy.Instance().data.isSurvey = false;
-			Assert.Contains("lab_Title label=\"@_questionnaire.ask.01\"", Show("questionView"));
-			Click("questionView/Choose/Content/ChooseBoxItem1");
-			Assert.Contains("ChooseBoxItem1 checked=True", Show("questionView/Choose"));
-			Click("questionView/go_commitButton");
-			Assert.Contains("qId=1&ans=2", start.Sent("UserService.subSurvey"));
-			// the second answer leads to the second question
-			Assert.Contains("lab_Title label=\"@_questionnaire.ask.02\"", Show("questionView"));
-			MainContainer._instance.questionView.gameObject.SetActive(false);
-			start.Home();
+			StartWithHome("survey", () =>
+			{
+				Assert.Contains("lab_Title label=\"@_questionnaire.ask.01\"", Show("questionView"));
+				Click("questionView/Choose/Content/ChooseBoxItem1");
+				Assert.Contains("ChooseBoxItem1 checked=True", Show("questionView/Choose"));
+				Click("questionView/go_commitButton");
+				Assert.Contains("qId=1&ans=2", start.Sent("UserService.subSurvey"));
+				// the second answer leads to the second question, whose first answer ends the survey
+				Assert.Contains("lab_Title label=\"@_questionnaire.ask.02\"", Show("questionView"));
+				Click("questionView/Choose/Content/ChooseBoxItem0");
+				Click("questionView/go_commitButton");
+				start.host.Wait(1f);
+				Assert.Contains("qId=2&ans=1", start.Sent("UserService.subSurvey"));
+				Assert.False(MainContainer._instance.questionView.gameObject.activeSelf);
+			});
 		}
 
 		[Fact]
@@ -367,14 +365,14 @@ namespace Game.Tests
 		[Fact]
 		public void AnniversaryGiftIsClaimedWhenItsCountdownEndsAndOpened()
 		{
-			start.Home();
-			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"specialGift\":{\"countDown\":0}}");
-			Assert.NotNull(start.Sent("MailService.claimSpecialGifts"));
-			Click("anniversaryGiftPrefab(Clone)");
-			start.host.Wait(4f);
-			Assert.Contains("number label=\"x1000\"", Show("anniversaryGiftPrefab(Clone)"));
-			Send("confirmDialogPanel", "OnClickOK");
-			start.Home();
+			StartWithHome("gifts", () =>
+			{
+				Assert.NotNull(start.Sent("MailService.claimSpecialGifts"));
+				Click("anniversaryGiftPrefab(Clone)");
+				start.host.Wait(4f);
+				Assert.Contains("number label=\"x1000\"", Show("anniversaryGiftPrefab(Clone)"));
+				Send("confirmDialogPanel", "OnClickOK");
+			});
 		}
 
 		[Fact]
@@ -394,26 +392,21 @@ namespace Game.Tests
 		[Fact]
 		public void HalloweenPumpkinOnHomeIsTappedForItsReward()
 		{
-			start.Home();
-			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"halloweenEvent\":{\"costItem\":7,\"countDown\":3600}}");
-			Assert.NotNull(start.Sent("HalloweenEventService.getAvailable"));
-			Click("homePanel/halloweenModulePrefab(Clone)");
-			Assert.Contains("pumpkinId=1&pumpkinVersion=1", start.Sent("HalloweenEventService.claim"));
-			Assert.Contains("number label=\"x800\"", Show("anniversaryGiftPrefab(Clone)"));
-			Click("anniversaryGiftPrefab(Clone)");
-			start.host.Wait(4f);
-			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\"}");
-			start.Home();
+			StartWithHome("halloween", () =>
+			{
+				Assert.NotNull(start.Sent("HalloweenEventService.getAvailable"));
+				Click("homePanel/halloweenModulePrefab(Clone)");
+				Assert.Contains("pumpkinId=1&pumpkinVersion=1", start.Sent("HalloweenEventService.claim"));
+				Assert.Contains("number label=\"x800\"", Show("anniversaryGiftPrefab(Clone)"));
+				Click("anniversaryGiftPrefab(Clone)");
+				start.host.Wait(4f);
+			});
 		}
 
 		[Fact]
 		public void HomeEventIconShowsItsCountdown()
 		{
-			start.Home();
-			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\",\"eventInfo\":[{\"eventType\":1,\"subtype\":2,\"countDown\":3600}]}");
-			Assert.Contains("lab_text label=\"359", Show("homePanel/homeEventManager/homeEventPrefab(Clone)"));
-			LoadHome("{\"success\":true,\"action\":\"UserService.loadInfo\"}");
-			start.Home();
+			StartWithHome("homeevent", () => Assert.Contains("lab_text label=\"359", Show("homePanel/homeEventManager/homeEventPrefab(Clone)")));
 		}
 
 		[Fact]

@@ -56,12 +56,6 @@ namespace Game.Tests
 			});
 		}
 
-		/** An overlay's answer (stubs/GameServer/overlays/NAME). */
-		static string Overlay(string name, string action)
-		{
-			return File.ReadAllText(Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "overlays", name, action + ".json"));
-		}
-
 		/** Opens the mini game from the home screen's icon, the game started with the casino's loaded info. */
 		void OpenMiniGame(Action steps)
 		{
@@ -70,7 +64,7 @@ namespace Game.Tests
 				start.host.Send(R + "homePanel", "OnMiniGameActivityClicked", null);
 				start.host.Wait(0.5f);
 				steps();
-			}, "UserService.loadInfo", Overlay("casino", "UserService.loadInfo"));
+			}, "UserService.loadInfo", start.Overlay("casino", "UserService.loadInfo"));
 		}
 
 		/** Opens the slot machine from the home screen's icon, the game started with the casino's loaded info. */
@@ -81,7 +75,7 @@ namespace Game.Tests
 				start.host.Send(R + "homePanel", "OnSlotMachineClick", null);
 				start.host.Wait(0.5f);
 				steps();
-			}, "UserService.loadInfo", Overlay("casino", "UserService.loadInfo"));
+			}, "UserService.loadInfo", start.Overlay("casino", "UserService.loadInfo"));
 		}
 
 		/** Runs the steps on the game started with a sign-in whose playerInfo holds these fields too (a VIP's, say). */
@@ -468,7 +462,7 @@ namespace Game.Tests
 		public void MagicBoatFusesSixCardsOfTheStarBelow()
 		{
 			start.Home();
-			Answering("CardService.getCards", Overlay("links", "CardService.getCards"), () =>
+			Answering("CardService.getCards", start.Overlay("links", "CardService.getCards"), () =>
 			{
 				FollowEventLink("module_magicboat");
 				start.host.Click(R + "magicBoatView/transTargetView/sigleCard1");
@@ -549,36 +543,28 @@ namespace Game.Tests
 		[Fact]
 		public void BeginnerOfferOfTheLoadedHomeOpensFromItsWidgetWithItsRewards()
 		{
-			start.Home();
-			HomeProxy home = (HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy");
-			Answering("UserService.loadInfo", Overlay("beginner", "UserService.loadInfo"), () =>
+			start.StartingWith(() =>
 			{
-				home.loadInfo(true);
+				start.host.Send(R + "homePanel/BeginOfferRoot/2_BeginnerOffer", "onClick", null);
+				string shown = start.Show(R + "beginnerOfferView");
+				Assert.Contains("l_gemsRate label=\"2x\"", shown);
+				Assert.Contains("Fire Knight x 1", shown);
+				// the buy opens the gem payment screen
+				start.host.Send(R + "beginnerOfferView", "onBuy", null);
 				start.host.Wait(0.5f);
-			});
-			start.host.Send(R + "homePanel/BeginOfferRoot/2_BeginnerOffer", "onClick", null);
-			string shown = start.Show(R + "beginnerOfferView");
-			Assert.Contains("l_gemsRate label=\"2x\"", shown);
-			Assert.Contains("Fire Knight x 1", shown);
-			// the buy opens the gem payment screen
-			start.host.Send(R + "beginnerOfferView", "onBuy", null);
-			start.host.Wait(0.5f);
-			Assert.Contains("source=module_begginer_offer", start.Sent("PayService.payouts"));
-			Assert.Contains("gems label=\"500\"", start.Show(R + "paymentPanel/payoutRoot"));
-			start.host.Send(R + "paymentPanel", "OnCloseClick", null);
-			start.host.Send(R + "beginnerOfferView", "onClose", null);
-			Assert.False(MainContainer._instance.beginnerOfferView.gameObject.activeSelf);
-			MainContainer._instance.homePanel.bgwdt.gameObject.SetActive(false);
-			home.loadInfo(true);
-			start.host.Wait(0.5f);
-			start.Home();
+				Assert.Contains("source=module_begginer_offer", start.Sent("PayService.payouts"));
+				Assert.Contains("gems label=\"500\"", start.Show(R + "paymentPanel/payoutRoot"));
+				start.host.Send(R + "paymentPanel", "OnCloseClick", null);
+				start.host.Send(R + "beginnerOfferView", "onClose", null);
+				Assert.False(MainContainer._instance.beginnerOfferView.gameObject.activeSelf);
+			}, "UserService.loadInfo", start.Overlay("beginner", "UserService.loadInfo"));
 		}
 
 		[Fact]
 		public void SubscriptionChestShowsItsDaysAndOffersAnotherWhenClosed()
 		{
 			start.Home();
-			Answering("ItemService.getPrivateInventoryEx", Overlay("subscription", "ItemService.getPrivateInventoryEx"), () =>
+			Answering("ItemService.getPrivateInventoryEx", start.Overlay("subscription", "ItemService.getPrivateInventoryEx"), () =>
 			{
 				start.host.Send(R + "homePanel", "OnInventoryButtonClick", null);
 				start.host.Wait(0.5f);
@@ -602,7 +588,7 @@ namespace Game.Tests
 			start.host.Click(VIP + "/TabsContainer/Buy/buttonForVip");
 			start.host.Wait(0.5f);
 			PlayerInfo before = PlayerInfoProxy.GetPlayerInfo();
-			Answering("GameService.vipBuyVip", Overlay("vipup", "GameService.vipBuyVip"), () =>
+			Answering("GameService.vipBuyVip", start.Overlay("vipup", "GameService.vipBuyVip"), () =>
 			{
 				start.host.Send(VIP + "/TabsContainer/Buy/PacksContent/PacksRoot/PackPrefab(Clone)[0]", "Buy", null);
 				start.host.Wait(0.5f);

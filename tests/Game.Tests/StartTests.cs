@@ -83,8 +83,7 @@ namespace Game.Tests
 				before[file] = File.Exists(file) ? File.ReadAllText(file) : null;
 				Answer(answers[i], answers[i + 1]);
 			}
-			Application.LoadLevel(Player.Host.START_SCENE);
-			host.Wait(3f);
+			Restart();
 			try
 			{
 				steps();
@@ -102,9 +101,31 @@ namespace Game.Tests
 						File.WriteAllText(answer.Key, answer.Value);
 					}
 				}
-				Application.LoadLevel(Player.Host.START_SCENE);
-				host.Wait(3f);
+				Restart();
 			}
+		}
+
+		/** The game started again (its start scene loaded, as the player starts it), to the home screen. */
+		public void Restart()
+		{
+			Application.LoadLevel(Player.Host.START_SCENE);
+			host.Wait(3f);
+		}
+
+		/** The home screen's secretary message shown and its button followed. */
+		public void FollowSecretaryMessage()
+		{
+			host.Send("MainContainer/RootPanel/homePanel", "onSecretaryClick", null);
+			host.Wait(1f);
+			host.Send("MainContainer/RootPanel/homePanel/msgConPrefab(Clone)", "OnButtonClick", null);
+			host.Wait(1f);
+		}
+
+		/** An answer of the default data (overlay null), or of an overlay (stubs/GameServer/overlays/NAME). */
+		public string Overlay(string overlay, string action)
+		{
+			string root = Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer");
+			return File.ReadAllText(Path.Combine(root, overlay == null ? "data" : Path.Combine("overlays", overlay), action + ".json"));
 		}
 
 		/** The last request sent with the action, or null. */
