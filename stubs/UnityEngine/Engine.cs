@@ -354,16 +354,17 @@ namespace UnityEngine
 
 		internal static void Forget(Component c)
 		{
+			// c is already destroyed, and Unity's null test would pass it by: reference tests instead
 			Behaviour b = c as Behaviour;
-			if (b != null)
+			if (!ReferenceEquals(b, null))
 			{
 				live.Remove(b);
 			}
 			MonoBehaviour m = c as MonoBehaviour;
-			if (m != null)
+			if (!ReferenceEquals(m, null))
 			{
 				m.StopAllCoroutines();
-				timers.RemoveAll(t => t.owner == m);
+				timers.RemoveAll(t => ReferenceEquals(t.owner, m));
 			}
 		}
 
