@@ -734,44 +734,50 @@ namespace Game.Tests
 		public void AntiCheatQuestionOfAHighLevelPlayerBansAfterThreeWrongAnswersAndClosesOnARightOne()
 		{
 			const string A = R + "anticheatmediator/Anchor/";
-			start.Home();
-			HomeProxy home = (HomeProxy)ApplicationFacade.Instance.RetrieveProxy("HomeProxy");
-			Fenverix.AntiCheat.AntiCheatProxy proxy = (Fenverix.AntiCheat.AntiCheatProxy)ApplicationFacade.Instance.RetrieveProxy("AntiCheatProxy");
-			PlayerInfoProxy.GetPlayerInfo().level = 31;
-			// the clock asks every 5 seconds: the answers below fall between two of its questions
-			Answering("UserService.loadInfo", "{\"success\":true,\"action\":\"UserService.loadInfo\",\"subPack\":1,\"antiCheatTime\":5}", () =>
+			// a level-31 player whose clock asks every 5 seconds
+			string signin = File.ReadAllText(Path.Combine(start.data, "UserService.signin.json")).Replace("\"level\": 1,", "\"level\": 31,");
+			string loadInfo = "{\"success\":true,\"action\":\"UserService.loadInfo\",\"subPack\":1,\"antiCheatTime\":5}";
+			start.StartingWith(() =>
 			{
-				home.loadInfo(true);
-				start.host.Wait(0.5f);
-			});
-			start.host.Wait(5f);
-			Assert.Contains("Label label=\"@_anticheat.question." + proxy.CurQuestion.questionType + "\"", start.Show(A + "Question"));
-			UnityEngine.GameObject view = MainContainer._instance.RootPanel.transform.Find("anticheatmediator").gameObject;
-			Action<bool> answer = right =>
+				Fenverix.AntiCheat.AntiCheatProxy proxy = (Fenverix.AntiCheat.AntiCheatProxy)ApplicationFacade.Instance.RetrieveProxy("AntiCheatProxy");
+				UnityEngine.GameObject view = MainContainer._instance.RootPanel.transform.Find("anticheatmediator").gameObject;
+				// the answers follow the clock's question at once, well before its next one
+				Action asked = () =>
+				{
+					object before = proxy.CurQuestion;
+					for (int i = 0; i < 100 && (proxy.CurQuestion == before || !view.activeSelf); i++)
+					{
+						start.host.Wait(0.1f);
+					}
+				};
+				Action<bool> answer = right =>
+				{
+					// the question shows its type N; the icon of type N is the N-th
+					string shown = start.Show(A + "Question");
+					int type = int.Parse(shown.Substring(shown.IndexOf("@_anticheat.question.") + 21, 1));
+					start.host.Click(A + "Content/UISprite" + (right ? type - 1 : type % 6));
+					start.host.Click(A + "ImageButton");
+				};
+				asked();
+				answer(false);
+				answer(false);
+				Assert.True(view.activeSelf);
+				answer(false);
+				Assert.False(view.activeSelf);
+				Assert.NotNull(start.Sent("AntiCheatService.handleAnticheat"));
+				Assert.Contains("desc label=\"@_anticheat.wronganswer ()\"", start.Show(R + "confirmDialogPanel"));
+				start.host.Send(R + "confirmDialogPanel", "OnClickCancel", null);
+				// the clock's next question is answered right
+				asked();
+				answer(true);
+				Assert.False(view.activeSelf);
+			}, "UserService.signin", signin, "UserService.loadInfo", loadInfo);
+			// the feature off, the clock asks no question
+			start.StartingWith(() =>
 			{
-				// the icon of type N is the N-th
-				start.host.Click(A + "Content/UISprite" + (right ? proxy.CurQuestion.questionType - 1 : proxy.CurQuestion.questionType % 6));
-				start.host.Click(A + "ImageButton");
-			};
-			answer(false);
-			answer(false);
-			Assert.True(view.activeSelf);
-			answer(false);
-			Assert.False(view.activeSelf);
-			Assert.NotNull(start.Sent("AntiCheatService.handleAnticheat"));
-			Assert.Contains("desc label=\"@_anticheat.wronganswer ()\"", start.Show(R + "confirmDialogPanel"));
-			start.host.Send(R + "confirmDialogPanel", "OnClickCancel", null);
-			// the clock's next question is answered right
-			start.host.Wait(5f);
-			answer(true);
-			Assert.False(view.activeSelf);
-			// the feature off, the clock's next firing asks nothing and stops it
-			ApplicationVO.FeatureToggle[101] = 0;
-			start.host.Wait(5f);
-			ApplicationVO.FeatureToggle[101] = 1;
-			PlayerInfoProxy.GetPlayerInfo().level = 1;
-			Assert.Null(proxy.CurQuestion);
-			start.Home();
+				start.host.Wait(6f);
+				Assert.Contains("Label label=\"\"", start.Show(A + "Question"));
+			}, "UserService.signin", signin.Replace("\"101\": 1, ", ""), "UserService.loadInfo", loadInfo);
 		}
 
 		[Fact]
