@@ -223,16 +223,21 @@ namespace Game.Tests
 
 		const string Versus = "{\"success\":true,\"action\":\"VSService.getVSInfo\",\"name\":\"Player\",\"newSelf\":[{\"uid\":\"1001\",\"name\":\"Party\",\"totalCost\":5,\"hero\":{\"id\":1,\"baseId\":61,\"imgID\":61,\"ATK\":100,\"HP\":300,\"speed\":5}}],";
 
-		[Fact]
-		public void CastleWallIsFoughtAtTheChosenDifficulty()
+		/** The castle's wall against its guard, at the second difficulty's button, as its button message sends it. */
+		void FightWallAtTheSecondDifficulty()
 		{
 			EnterCastle();
 			start.Answer("VSService.getVSInfo", Versus + "\"rivalCastleNpc\":{\"uid\":\"9001\",\"name\":\"Wall guard\",\"totalCost\":5,\"hero\":{\"id\":2,\"baseId\":22,\"imgID\":22,\"ATK\":90,\"HP\":250,\"speed\":4}}}");
 			MainContainer._instance.castleEnterStateView.SendMessage("DealWall", MainContainer._instance.castleEnterStateView.upgradeCombatView.defenseItems[0].gameObject);
 			start.host.Wait(1f);
-			// the second difficulty's button, as its button message sends it
 			MainContainer._instance.castleSelectDifficultView.SendMessage("SelectDifficulty", MainContainer._instance.castleSelectDifficultView.difficultyButtons[1]);
 			start.host.Wait(3f);
+		}
+
+		[Fact]
+		public void CastleWallIsFoughtAtTheChosenDifficulty()
+		{
+			FightWallAtTheSecondDifficulty();
 			Assert.Contains("castleId=2&defenseType=1&difficulty=2&", start.Sent("VSService.getVSInfo"));
 			Assert.True(MainContainer._instance.versusAnimPanel.gameObject.activeInHierarchy);
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
@@ -255,12 +260,7 @@ namespace Game.Tests
 		[Fact]
 		public void CastleWallFightIsLeftBeforeItStarts()
 		{
-			EnterCastle();
-			start.Answer("VSService.getVSInfo", Versus + "\"rivalCastleNpc\":{\"uid\":\"9001\",\"name\":\"Wall guard\",\"totalCost\":5,\"hero\":{\"id\":2,\"baseId\":22,\"imgID\":22,\"ATK\":90,\"HP\":250,\"speed\":4}}}");
-			MainContainer._instance.castleEnterStateView.SendMessage("DealWall", MainContainer._instance.castleEnterStateView.upgradeCombatView.defenseItems[0].gameObject);
-			start.host.Wait(1f);
-			MainContainer._instance.castleSelectDifficultView.SendMessage("SelectDifficulty", MainContainer._instance.castleSelectDifficultView.difficultyButtons[1]);
-			start.host.Wait(3f);
+			FightWallAtTheSecondDifficulty();
 			int before = start.requests.Count;
 			// the versus screen's retreat
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[2]");
