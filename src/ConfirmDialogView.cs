@@ -46,8 +46,6 @@ public class ConfirmDialogView : MonoBehaviour
     }
 
 	
-    private ConfirmationVO shownData;
-
     /// <summary>
     /// Sets the content.
     /// </summary>
@@ -56,7 +54,6 @@ public class ConfirmDialogView : MonoBehaviour
     /// </param>
     public void SetContent(ConfirmationVO data)
     {
-        shownData = data;
         desc.text = data.description;
         bottomTips.text = data.bottomtips;
 
@@ -117,8 +114,7 @@ public class ConfirmDialogView : MonoBehaviour
 
         if (data.TimeOut > 0)
         {
-            // the time-out answers this confirmation only while it is still shown
-            FPSDisplay.SetTimeout(data.TimeOut, () => { if (shownData != data || !gameObject.activeInHierarchy) { return; } if (isCancel) { OnClickCancel(); } else { OnClickOK(); } });
+            FPSDisplay.SetTimeout(data.TimeOut, () => { if (isCancel) { OnClickCancel(); } else { OnClickOK(); } });
         }
 
 

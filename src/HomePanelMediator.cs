@@ -32,6 +32,8 @@ public class HomePanelMediator : GameModuleMediator
 
     private static int openTime = 0;
 
+    private static HomePanelMediator handlersOwner;
+
     public override string GetModuleName()
     {
         return "module_home";
@@ -44,6 +46,14 @@ public class HomePanelMediator : GameModuleMediator
         homePanelView.bossClickHandler += this.OnBossClick;
         homePanelView.playerInfoHandler += OnPlayerInfoClick;
         homePanelView.gameCenterHandler += OnGameCenterClick;
+        // the buttons' static events outlive a restart's scene: the home mediator before this one lets go of them
+        if (handlersOwner != null)
+        {
+            InboxButtonResponsor.InboxClickHandler -= handlersOwner.OnInboxClick;
+            GiftBoxButtonResponsor.GiftBoxClickHandler -= handlersOwner.OnGiftBoxClick;
+            PlayerInfoButtonResponsor.PlayerInfoHandler -= handlersOwner.OnPlayerInfoClick;
+        }
+        handlersOwner = this;
         InboxButtonResponsor.InboxClickHandler += OnInboxClick;
         GiftBoxButtonResponsor.GiftBoxClickHandler += OnGiftBoxClick;
         PlayerInfoButtonResponsor.PlayerInfoHandler += OnPlayerInfoClick;

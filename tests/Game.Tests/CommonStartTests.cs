@@ -226,6 +226,11 @@ namespace Game.Tests
 			Assert.Contains(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("action=UserService.signin") && r.Contains("naid=n-1001"));
 			Assert.Equal("100%", MainContainer._instance.loadPercentLabel.text);
 			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+			// nothing of the scene before the restart answers the home's buttons
+			int restarted = start.requests.Count;
+			start.host.Send("MainContainer/RootPanel/homePanel/inbox", "OnInboxButtonClick", null);
+			start.host.Wait(1f);
+			Assert.Single(start.requests.GetRange(restarted, start.requests.Count - restarted), r => r.Contains("action=MailService.getInbox"));
 		}
 
 		[Fact]

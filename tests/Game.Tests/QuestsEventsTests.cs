@@ -367,11 +367,15 @@ namespace Game.Tests
 		{
 			StartWithHome("gifts", () =>
 			{
+				// the home screen claims the gift a second after the load information
+				start.host.Wait(1f);
 				Assert.NotNull(start.Sent("MailService.claimSpecialGifts"));
 				Click("anniversaryGiftPrefab(Clone)");
 				start.host.Wait(4f);
 				Assert.Contains("number label=\"x1000\"", Show("anniversaryGiftPrefab(Clone)"));
-				Send("confirmDialogPanel", "OnClickOK");
+				// the reward's confirmation closes the gift by itself after its ten seconds
+				start.host.Wait(10f);
+				Assert.False(MainContainer._instance.confirmDialogPanel.gameObject.activeInHierarchy);
 			});
 		}
 
@@ -438,8 +442,6 @@ namespace Game.Tests
 		public void SnowballFightBuysHPWhenSpentAndASweepGoesOnToTheNextBattle()
 		{
 			start.Home();
-			// a confirmation's time-out left by another screen (ConfirmDialogView's TimeOut presses OK) passes first
-			start.host.Wait(10f);
 			string spent = File.ReadAllText(Path.Combine(start.data, "SnowFightService.enter.json")).Replace("\"current\": 80", "\"current\": 0");
 			Answering("SnowFightService.enter", spent, () =>
 			{
