@@ -34,6 +34,7 @@ namespace Player
 			chat = StartChat(dataDir);
 			PlayerPrefs.SetString("serverUrl", server.Url);
 			PlayerPrefs.Save();
+			PrivetorLab.KPay.KPayMgr.StoreFile = Path.Combine(dataDir, "store.json");
 			Application.levelLoader = (name, additive) => loading |= !additive && name == START_SCENE;
 		}
 

@@ -1,5 +1,6 @@
-// Stand-in for the maker's shared SDK, PrivetorLab.KPay: in-app billing. The store sells nothing here: a product request is answered with the products a test put in StoreProducts (none by default).
+// Stand-in for the maker's shared SDK, PrivetorLab.KPay: in-app billing. The store offers the products that its store file (StoreFile) lists and sells none: every purchase fails.
 using System.Collections.Generic;
+using System.IO;
 
 namespace PrivetorLab.KPay
 {
@@ -44,8 +45,8 @@ namespace PrivetorLab.KPay
 
 	public static class KPayMgr
 	{
-		/** What the store offers; empty, only a test would add to it. */
-		public static readonly List<KPayProduct> StoreProducts = new List<KPayProduct>();
+		/** The store file: a JSON list of the products the store offers (none when there is no file). */
+		public static string StoreFile;
 
 		/** Every product the game asked to buy, in order: each purchase failed. */
 		public static readonly List<string> Purchases = new List<string>();
@@ -75,7 +76,7 @@ namespace PrivetorLab.KPay
 			UnityEngine.Debug.Log("store: the purchase of " + productId + " failed (the store sells nothing)");
 			if (observer != null)
 			{
-				observer.purchaseFailedError("The store has no product " + productId);
+				observer.purchaseFailedError("The store sells nothing: " + productId);
 			}
 		}
 
@@ -84,11 +85,12 @@ namespace PrivetorLab.KPay
 		{
 		}
 
-		/** Asks the store for these products: the observer receives those it offers (none by default). */
+		/** Asks the store for these products: the observer receives those of them that the store file lists. */
 		public static void RequestProducts(IEnumerable<string> productIds)
 		{
 			HashSet<string> wanted = new HashSet<string>(productIds ?? new string[0]);
-			List<KPayProduct> found = StoreProducts.FindAll(p => p != null && wanted.Contains(p.productIdentifier));
+			List<KPayProduct> offered = StoreFile != null && File.Exists(StoreFile) ? Newtonsoft.Json.JsonConvert.DeserializeObject<List<KPayProduct>>(File.ReadAllText(StoreFile)) : new List<KPayProduct>();
+			List<KPayProduct> found = offered.FindAll(p => p != null && wanted.Contains(p.productIdentifier));
 			if (observer != null)
 			{
 				observer.productListReceived(found.ToArray());

@@ -237,12 +237,8 @@ namespace Game.Tests
 		public void OfferButtonShowsTheServersOffersWithTheStoresPriceAndBuysItThroughTheStore()
 		{
 			string offer = "MainContainer/RootPanel/offerToolView";
-			// the store offers the offer's package (a test's own product)
-			PrivetorLab.KPay.KPayProduct product = new PrivetorLab.KPay.KPayProduct { productIdentifier = "com.privetor.cncardgame.tier5", formattedPrice = "$4.99" };
-			PrivetorLab.KPay.KPayMgr.StoreProducts.Add(product);
 			start.host.Send("MainContainer/RootPanel/homePanel", "OnOfferToolClick", null);
 			start.host.Wait(1);
-			PrivetorLab.KPay.KPayMgr.StoreProducts.Remove(product);
 			Assert.NotNull(start.Sent("UserService.getNewOfferInfo"));
 			Assert.Contains("source=module_offertool", start.Sent("PayService.payouts"));
 			Assert.Contains("l_title label=\"Starter offer\"", start.Show(offer));

@@ -124,27 +124,23 @@ namespace Game.Tests
 		[Fact]
 		public void TooFewGemsOpenThePaymentScreenAndTheStoreRefusesThePurchase()
 		{
-			PrivetorLab.KPay.KPayProduct product = new PrivetorLab.KPay.KPayProduct { productIdentifier = "com.privetor.cncardgame.tier5", formattedPrice = "$4.99" };
-			PrivetorLab.KPay.KPayMgr.StoreProducts.Add(product);
-			try
-			{
-				OpenShop();
-				start.host.Send(R + "shopPanel/dragPanel_0/itemPrefab(Clone)[1]", "Buy", null);
-				start.host.Wait(0.5f);
-				Assert.Contains("source=module_shop", start.Sent("PayService.payouts"));
-				string shown = start.Show(R + "paymentPanel");
-				Assert.Contains("gems label=\"1100\"", shown);
-				Assert.Contains("cost label=\"$4.99\"", shown);
-				start.host.Send(R + "paymentPanel", "OnBuyClick", null);
-				start.host.Wait(0.5f);
-				Assert.False(MainContainer._instance.connecting.activeSelf);
-				Assert.Equal(100, PlayerInfoProxy.GetPlayerInfo().gems);
-			}
-			finally
-			{
-				PrivetorLab.KPay.KPayMgr.StoreProducts.Remove(product);
-				start.Home();
-			}
+			OpenShop();
+			start.host.Send(R + "shopPanel/dragPanel_0/itemPrefab(Clone)[1]", "Buy", null);
+			start.host.Wait(0.5f);
+			Assert.Contains("source=module_shop", start.Sent("PayService.payouts"));
+			string pack = R + "paymentPanel/payoutRoot/itemPrefab(Clone)[1]";
+			Assert.Contains("gems label=\"1100\"", start.Show(pack));
+			Assert.Contains("cost label=\"$9.99\"", start.Show(pack));
+			Assert.Contains("cost label=\"$4.99\"", start.Show(R + "paymentPanel/payoutRoot/itemPrefab(Clone)[0]"));
+			int purchases = PrivetorLab.KPay.KPayMgr.Purchases.Count;
+			start.host.Click(pack);
+			start.host.Send(R + "paymentPanel", "OnBuyClick", null);
+			start.host.Wait(0.5f);
+			Assert.Equal(new[] { "com.privetor.cncardgame.tier10" }, PrivetorLab.KPay.KPayMgr.Purchases.GetRange(purchases, PrivetorLab.KPay.KPayMgr.Purchases.Count - purchases));
+			Assert.False(MainContainer._instance.connecting.activeSelf);
+			Assert.True(MainContainer._instance.paymentPanel.gameObject.activeInHierarchy);
+			Assert.Equal(100, PlayerInfoProxy.GetPlayerInfo().gems);
+			start.Home();
 		}
 
 		[Fact]
