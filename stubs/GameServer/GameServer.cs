@@ -1,5 +1,5 @@
 // Stand-in for the game's HTTP server: answers each request's `action` with the file <dataDir>/<action>.json (<action>.<field>.json when the request carries
-// that field and the file is there), or a NO_SUCH_ACTION failure;
+// that field and the file is there), or a NO_SUCH_ACTION failure; "{F}" in an answer is the request's field F;
 // a request with no action is the CDN's (the data's "{server}/" names this server): it gets the file at its path under <dataDir>, or 404.
 using System;
 using System.Collections.Generic;
@@ -248,7 +248,14 @@ namespace GameServer
 
 			if (action != null)
 			{
-				answer = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(answer).Replace("{server}/", Url));
+				string text = Encoding.UTF8.GetString(answer).Replace("{server}/", Url);
+				// "{F}" stands for the request's field F, as a JSON string's text (a body field wins, as for the action)
+				for (int i = fields.Count - 1; i >= 0; i--)
+				{
+					string value = Quote(fields[i].Value);
+					text = text.Replace("{" + fields[i].Key + "}", value.Substring(1, value.Length - 2));
+				}
+				answer = Encoding.UTF8.GetBytes(text);
 			}
 
 			HttpListenerResponse response = context.Response;

@@ -388,11 +388,11 @@ namespace Game.Tests
 			start.Answer("UserService.changeName", DefaultAnswer("UserService.changeName"));
 			start.Home();
 			start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
-			start.host.Input(Root + "playerInfoPanel/in_name", "Hero");
+			start.host.Input(Root + "playerInfoPanel/in_name", "Quill");
 			start.host.Click(Root + "playerInfoPanel/btn_rename");
 			start.host.Wait(0.2f);
-			Assert.Contains("name=PlayerHero", start.Sent("UserService.changeName"));
-			Assert.Contains("userName label=\"PlayerHero\"", start.Show(Root + "playerInfoPanel"));
+			Assert.Contains("name=PlayerQuill", start.Sent("UserService.changeName"));
+			Assert.Contains("userName label=\"PlayerQuill\"", start.Show(Root + "playerInfoPanel"));
 			start.Answer("UserService.changeName", refused);
 			Game.SendNotification("userInfoUpdate", before);
 			start.Home();
