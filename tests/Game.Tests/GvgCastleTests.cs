@@ -221,13 +221,10 @@ namespace Game.Tests
 			start.Home();
 		}
 
-		const string Versus = "{\"success\":true,\"action\":\"VSService.getVSInfo\",\"name\":\"Player\",\"newSelf\":[{\"uid\":\"1001\",\"name\":\"Party\",\"totalCost\":5,\"hero\":{\"id\":1,\"baseId\":61,\"imgID\":61,\"ATK\":100,\"HP\":300,\"speed\":5}}],";
-
 		/** The castle's wall against its guard, at the second difficulty's button, as its button message sends it. */
 		void FightWallAtTheSecondDifficulty()
 		{
 			EnterCastle();
-			start.Answer("VSService.getVSInfo", Versus + "\"rivalCastleNpc\":{\"uid\":\"9001\",\"name\":\"Wall guard\",\"totalCost\":5,\"hero\":{\"id\":2,\"baseId\":22,\"imgID\":22,\"ATK\":90,\"HP\":250,\"speed\":4}}}");
 			MainContainer._instance.castleEnterStateView.SendMessage("DealWall", MainContainer._instance.castleEnterStateView.upgradeCombatView.defenseItems[0].gameObject);
 			start.host.Wait(1f);
 			MainContainer._instance.castleSelectDifficultView.SendMessage("SelectDifficulty", MainContainer._instance.castleSelectDifficultView.difficultyButtons[1]);
@@ -253,7 +250,6 @@ namespace Game.Tests
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
 			start.host.Wait(1f);
 			Assert.True(MainContainer._instance.castleEnterStateView.gameObject.activeInHierarchy);
-			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
 			start.Home();
 		}
 
@@ -269,7 +265,6 @@ namespace Game.Tests
 			// back to the wall's difficulties, the castle asked again
 			Assert.True(start.requests.FindLastIndex(r => r.Contains("action=CastleService.enter&")) >= before);
 			Assert.True(MainContainer._instance.castleSelectDifficultView.gameObject.activeInHierarchy);
-			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
 			start.Home();
 		}
 
@@ -399,7 +394,6 @@ namespace Game.Tests
 		public void CastleGarrisonIsFought()
 		{
 			EnterCastle();
-			start.Answer("VSService.getVSInfo", Versus + "\"rivalCastleGarrisons\":{\"uid\":\"3003\",\"name\":\"Keeper\",\"totalCost\":5,\"hero\":{\"id\":2,\"baseId\":22,\"imgID\":22,\"ATK\":90,\"HP\":250,\"speed\":4}}}");
 			start.host.Send(Castle, "DealGarrison", null);
 			start.host.Wait(3f);
 			Assert.Contains("castleId=2&defenseType=5&difficulty=&", start.Sent("VSService.getVSInfo"));
@@ -410,7 +404,6 @@ namespace Game.Tests
 			start.host.Wait(10f);
 			start.host.Click(Panels + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
-			start.Answer("VSService.getVSInfo", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "VSService.getVSInfo.json")));
 			start.Home();
 		}
 
