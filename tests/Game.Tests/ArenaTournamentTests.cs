@@ -114,6 +114,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RivalBattleIsSkippedToItsResult()
+		{
+			OpenSmallArena();
+			start.host.Send(ROOT + "smallArenaView/go_list/rivalPrefab(Clone)", "OnClickBattle", null);
+			start.host.Wait(2f);
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(2f);
+			start.host.Click(ROOT + "playerFightingPanel/btnSkip");
+			start.host.Wait(3f);
+			Assert.Contains("rivalType=rivalUser&rivalId=2001&", start.Sent("BIService.battleSkip"));
+			Assert.Contains("go_victory", start.Show(ROOT + "playerFightingPanel/go_result/resultPrefab(Clone)"));
+			start.host.Click(ROOT + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
+			start.host.Wait(2f);
+			start.Home();
+		}
+
+		[Fact]
 		public void TournamentListShowsTheLeaguesAndTheirPeriods()
 		{
 			OpenModeSelection();
