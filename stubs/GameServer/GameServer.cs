@@ -1,5 +1,5 @@
 // Stand-in for the game's HTTP server: answers each request's `action` with the file <dataDir>/<action>.json (<action>.<field>.json when the request carries
-// that field and the file is there), or a NO_SUCH_ACTION failure;
+// that field with a value and the file is there: the last such field), or a NO_SUCH_ACTION failure; "{F}" in an answer is the request's field F;
 // a request with no action is the CDN's (the data's "{server}/" names this server): it gets the file at its path under <dataDir>, or 404.
 using System;
 using System.Collections.Generic;
@@ -216,8 +216,8 @@ namespace GameServer
 			string file = action == null ? CdnFileFor(request.Url.AbsolutePath) : FileFor(action);
 			foreach (KeyValuePair<string, string> field in fields)
 			{
-				// a request that carries a field with an answer of its own (a rival's versus, by its "player") gets that one
-				string own = action == null ? null : FileFor(action + "." + field.Key);
+				// a request that carries a field with an answer of its own (a rival's versus, by its "player") gets that one; an empty field picks none
+				string own = action == null || field.Value.Length == 0 ? null : FileFor(action + "." + field.Key);
 				if (own != null && File.Exists(own))
 				{
 					file = own;
@@ -248,7 +248,14 @@ namespace GameServer
 
 			if (action != null)
 			{
-				answer = Encoding.UTF8.GetBytes(Encoding.UTF8.GetString(answer).Replace("{server}/", Url));
+				string text = Encoding.UTF8.GetString(answer).Replace("{server}/", Url);
+				// "{F}" stands for the request's field F, as a JSON string's text (a body field wins, as for the action)
+				for (int i = fields.Count - 1; i >= 0; i--)
+				{
+					string value = Quote(fields[i].Value);
+					text = text.Replace("{" + fields[i].Key + "}", value.Substring(1, value.Length - 2));
+				}
+				answer = Encoding.UTF8.GetBytes(text);
 			}
 
 			HttpListenerResponse response = context.Response;
