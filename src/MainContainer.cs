@@ -277,11 +277,11 @@ public class MainContainer : MonoBehaviour
 		settingView.BeforeLogin.AddComponent<ForgetPwdNew>();
 		// the guild main screen's prefab holds its main page as a GuildMainPageView
 		guildMainView.mainPageView = guildMainView.mainPageView.gameObject.AddComponent<GuildMainPageView>();
-		// the deck manager's prefab holds a top bar for each edit mode, in DeckEditMode's order: the main party's shows its totals and saves it, the wheel war's its groups, the guild war's saves a stronghold's party
+		// the deck manager's prefab holds a top bar for each edit mode, in DeckEditMode's order: the main party's shows its totals and saves it, the guild war's saves a stronghold's party
 		System.Array.Resize(ref deckManagerPanel.tops, System.Enum.GetValues(typeof(DeckEditMode)).Length);
 		for (int i = 0; i < deckManagerPanel.tops.Length; i++)
 		{
-			deckManagerPanel.tops[i] = deckManagerPanel.tops[i] ?? (DeckTopBaseInfo)deckManagerPanel.transform.Find("tops" + i).gameObject.AddComponent(i == (int)DeckEditMode.Normal ? typeof(DeckTopInfo) : i == (int)DeckEditMode.WheelWar ? typeof(DeckTopWheelWarInfo)
+			deckManagerPanel.tops[i] = deckManagerPanel.tops[i] ?? (DeckTopBaseInfo)deckManagerPanel.transform.Find("tops" + i).gameObject.AddComponent(i == (int)DeckEditMode.Normal ? typeof(DeckTopInfo)
 				: i == (int)DeckEditMode.GvG ? typeof(DeckTopGvGInfo) : i == (int)DeckEditMode.DuelChallenge || i == (int)DeckEditMode.DuelFight ? typeof(DeckTopDuelInfo) : typeof(DeckTopBaseInfo));
 		}
 		// the foil result's prefab holds the card before and after, no second card (a foil has one)

@@ -67,14 +67,18 @@ namespace UnityEngine
 			// the GvG enrolment's battle times, one a time the server offers
 			{ "GuildBattleEntryView.mCheckboxList", 3 }, { "GuildBattleEntryView.mSecondeCheckboxList", 3 },
 			{ "SortSelector.SortButtonList", 3 },
+			// the wheel war's three groups, a button each
+			{ "DeckTopWheelWarInfo.buttons", 3 },
 			// a list that the view fills itself
 			{ "SettingLangView.options", 0 },
 		};
 
-		/** Component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field): that kind. */
+		/** Component fields whose prefab holds a kind that neither the field's name nor its type tells (object/field, or object/fieldN for an array's N-th item): that kind. */
 		static readonly Dictionary<string, string> prefabKinds = new Dictionary<string, string>
 		{
 			{ "tables6/itemPrefab", "AbyssBossItem" },
+			// the deck editor's tops, one an edit mode: the main party's totals and the wheel war's groups
+			{ "newDeckEditPanelView/tops0", "DeckTopInfo" }, { "newDeckEditPanelView/tops7", "DeckTopWheelWarInfo" },
 			// the fighting panels' sides: the player's squads, against a rival's squads or a boss
 			{ "playerFightingPanel/host", "ArmyForce" }, { "playerFightingPanel/guest", "EnemyForce" },
 			{ "bossFightingPanel/host", "ArmyForce" }, { "bossFightingPanel/guest", "BossForce" },
@@ -670,7 +674,8 @@ namespace UnityEngine
 				GameObject child = GameObject.Placeholder(name + i, false, depth + 1);
 				child.isAsset = isAsset;
 				child.transform.SetParentQuiet(parent);
-				items.SetValue(et == typeof(GameObject) ? (object)child : child.GetComponent(Concrete(et)), i);
+				string kind;
+				items.SetValue(et == typeof(GameObject) ? (object)child : child.GetComponent(prefabKinds.TryGetValue(parent.name + "/" + name + i, out kind) ? et.Assembly.GetType(kind) : Concrete(et)), i);
 			}
 		}
 

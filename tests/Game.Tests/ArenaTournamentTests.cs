@@ -479,6 +479,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WheelWarGroupIsPickedFromTheEditorsTop()
+		{
+			OpenTournament();
+			start.host.Send(ROOT + "tournamentArenaViewObj", "OnClickEdit", null);
+			start.host.Wait(2f);
+			start.host.Send(ROOT + "newDeckEditPanelView", "OnAniEnd", null);
+			string squad = ROOT + "newDeckEditPanelView/editor/storage/slotRoot";
+			Assert.Contains("lb_name label=\"Fire Knight\"", start.Show(squad));
+			// the second attack group's party
+			start.host.Send(ROOT + "newDeckEditPanelView/tops7", "OnClickParty2", null);
+			Assert.Contains("lb_name label=\"Ice Archer\"", start.Show(squad));
+			start.Home();
+		}
+
+		[Fact]
 		public void WheelWarPartyIsSavedAsAPreset()
 		{
 			OpenTournament();
