@@ -209,9 +209,10 @@ public class PlayerBattleView : MonoBehaviour
 
 	public void ShowRewardView()
 	{
-		// the duel's own pages (PlayerBattleRewardPageType), no generic toggles
+		// the duel's four pages (PlayerBattleRewardPageType), a titled tab each
 		rewardView.SetConfig(new RankRewardConfig
 		{
+			leftToggleText = new string[] { "duel.rank.title.honor", "duel.rank.title.wealth", "duel.rank.title.betting", "duel.rank.title.wise" },
 			descriptionText = new string[] { "duel.rank.desc.honor", "duel.rank.desc.wealth", "duel.rank.desc.betting", "duel.rank.desc.wise" },
 			rankPointText = new string[] { "duel.rank.points.honor", "duel.rank.points.wealth", "duel.rank.points.betting", "duel.rank.points.wise" },
 		});

@@ -170,10 +170,14 @@ namespace UnityEngine
 		/** Fields that hold a prefab of its own, an asset in no scene, which the code copies (type.field). */
 		static readonly HashSet<string> prefabAssets = new HashSet<string> { "SettingLangView.itemPrefab" };
 
-		/** Parts that the game's prefabs hold on the object of another part of the same view (type.field, or object/field: that part's field). */
+		/** Parts that the game's prefabs hold on the object of another part of the same view, a component or an object (type.field, or object/field: that part's field; an array's: its items' parts, in order). */
 		static readonly Dictionary<string, string> prefabShared = new Dictionary<string, string>
 		{
 			{ "ClassView.classesCenter", "classesGrid" },
+			// the ranking's titled tabs are its pages' toggles
+			{ "PlayerBattleRewardView.toggles", "go_toggleHonor go_toggleWealth go_toggleBetting go_toggleWise" },
+			// the survey's commit button holds its tween and collider
+			{ "QuestionnaireView.tweenPos_Button", "go_commitButton" }, { "QuestionnaireView.imgButton_commitButton", "go_commitButton" },
 			// the boss views' guest is their boss force
 			{ "guildBossView/guest", "guildBossForce" }, { "castleBossView/guest", "guildBossForce" },
 		};
@@ -506,7 +510,8 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 			{
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				// parts held on other parts' objects come after those parts
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).OrderBy(x => prefabShared.ContainsKey(t.Name + "." + x.Name) || prefabShared.ContainsKey(parent.name + "/" + x.Name)))
 				{
 					object number;
 					if (prefabNumbers.TryGetValue(t.Name + "." + f.Name, out number) && Equals(f.GetValue(target), f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null))
@@ -536,7 +541,21 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					if (ft == typeof(string))
+					string[] others = prefabShared.TryGetValue(t.Name + "." + f.Name, out other) || prefabShared.TryGetValue(parent.name + "/" + f.Name, out other) ? other.Split(' ') : null;
+					if (others != null && type.GetField(others[0]).GetValue(target) != null)
+					{
+						// a part on the object of another (a component or an object); an array's items each on one of theirs, in order
+						Type et = ft.IsArray ? ft.GetElementType() : ft;
+						Array parts = Array.CreateInstance(et, others.Length);
+						for (int i = 0; i < others.Length; i++)
+						{
+							object part = type.GetField(others[i]).GetValue(target);
+							GameObject shared = part as GameObject ?? ((Component)part).gameObject;
+							parts.SetValue(et == typeof(GameObject) ? (object)shared : shared.GetComponent(et), i);
+						}
+						f.SetValue(target, ft.IsArray ? parts : parts.GetValue(0));
+					}
+					else if (ft == typeof(string))
 					{
 						f.SetValue(target, "");
 					}
@@ -598,10 +617,6 @@ namespace UnityEngine
 					else if (prefabOwn.Contains(t.Name + "." + f.Name))
 					{
 						f.SetValue(target, parent.gameObject.GetComponent(ft) ?? parent.gameObject.AddComponent(ft));
-					}
-					else if ((prefabShared.TryGetValue(t.Name + "." + f.Name, out other) || prefabShared.TryGetValue(parent.name + "/" + f.Name, out other)) && type.GetField(other).GetValue(target) != null)
-					{
-						f.SetValue(target, ((Component)type.GetField(other).GetValue(target)).gameObject.GetComponent(ft));
 					}
 					else if (typeof(Component).IsAssignableFrom(ft) && ft.Assembly != typeof(Engine).Assembly && Enclosing(parent, ft, target) != null)
 					{

@@ -228,6 +228,12 @@ namespace Game.Tests
 			start.host.Wait(1f);
 			Assert.Contains(start.requests, r => r.Contains("action=WorldBossService.getRankList&eventId=7&type=1&"));
 			Assert.Contains("lab_playerName label=\"Friend\"", start.Show(Panels + "rankRewardPrefab(Clone)"));
+			// the titled tabs ask their pages
+			Assert.Contains("l_title label=\"@_worldboss.button.killboss\"", start.Show(Panels + "rankRewardPrefab(Clone)/go_toggleWealth"));
+			start.host.Click(Panels + "rankRewardPrefab(Clone)/go_toggleWealth");
+			start.host.Wait(1f);
+			Assert.Contains("eventId=7&type=2&", start.Sent("WorldBossService.getRankList"));
+			Assert.Contains("lab_tips label=\"@_worldboss.rankhelp.killboss\"", start.Show(Panels + "rankRewardPrefab(Clone)"));
 			start.host.Send(Panels + "rankRewardPrefab(Clone)", "CloseView", null);
 			start.Home();
 		}

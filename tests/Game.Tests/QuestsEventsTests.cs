@@ -331,6 +331,9 @@ namespace Game.Tests
 			StartWithHome("survey", () =>
 			{
 				Assert.Contains("lab_Title label=\"@_questionnaire.ask.01\"", Show("questionView"));
+				// with nothing picked the commit is off
+				Click("questionView/go_commitButton");
+				Assert.Null(start.Sent("UserService.subSurvey"));
 				Click("questionView/Choose/Content/ChooseBoxItem1");
 				Assert.Contains("ChooseBoxItem1 checked=True", Show("questionView/Choose"));
 				Click("questionView/go_commitButton");
