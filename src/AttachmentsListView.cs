@@ -374,7 +374,7 @@ public class AttachmentsListView : MonoBehaviour
 	{
 		ItemsRoot.hideInactive = false;
 		
-		List<Transform> items = ItemsViewList.ConvertAll(v => v.transform);
+		List<Transform> items = ItemsRoot.children;
 		foreach (Transform item in items)
 		{
 			AttachmentItemView view = item.gameObject.GetComponent<AttachmentItemView> ();

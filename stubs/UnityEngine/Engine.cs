@@ -176,6 +176,8 @@ namespace UnityEngine
 			{ "ClassView.classesCenter", "classesGrid" },
 			// the ranking's titled tabs are its pages' toggles
 			{ "PlayerBattleRewardView.toggles", "go_toggleHonor go_toggleWealth go_toggleBetting go_toggleWise" },
+			// the inbox attachments' rows stand under the list's table
+			{ "AttachmentsListView.ItemsRootObj", "ItemsRoot" },
 			// the survey's commit button holds its tween and collider
 			{ "QuestionnaireView.tweenPos_Button", "go_commitButton" }, { "QuestionnaireView.imgButton_commitButton", "go_commitButton" },
 			// the boss views' guest is their boss force

@@ -174,7 +174,7 @@ namespace Game.Tests
 			string shown = start.Show(ATTACHMENTS);
 			Assert.Contains("lab_title label=\"Arena rewards\"", shown);
 			Assert.Contains("lab_title label=\"Boss rewards\"", shown);
-			AttachmentItemView[] items = GameObject.Find(ATTACHMENTS + "/ItemsRootObj").GetComponentsInChildren<AttachmentItemView>();
+			AttachmentItemView[] items = GameObject.Find(ATTACHMENTS + "/ItemsRoot").GetComponentsInChildren<AttachmentItemView>();
 			Assert.All(items, item => Assert.False(item.go_received.activeSelf));
 			start.host.Click(ATTACHMENTS + "/ReceiveAllTrigger");
 			Assert.NotNull(start.Sent("MailService.attachmentReceiveAll"));
@@ -187,7 +187,7 @@ namespace Game.Tests
 		{
 			OpenInbox();
 			start.host.Click(INBOX + "/btn_attachment");
-			start.host.Click(ATTACHMENTS + "/ItemsRootObj/ItemPrefab(Clone)");
+			start.host.Click(ATTACHMENTS + "/ItemsRoot/ItemPrefab(Clone)");
 			string shown = start.Show("MainContainer/RootPanel/readAttachMent");
 			Assert.Contains("lb_body label=\"Your arena rewards.\"", shown);
 			Assert.Contains("qnyLabel label=\"x500\"", shown);
