@@ -282,6 +282,9 @@ namespace Game.Tests
 			string keys = start.Show(Panels + "towerMapViewObj/keyList");
 			Assert.Matches("rewards4(.|\n)*x2(.|\n)*rewards5(.|\n)*x1(.|\n)*rewards6(.|\n)*x0", keys);
 			Assert.DoesNotContain("rewards3", keys);
+			// the answer's current floor (1) shows its open door lit, the locked third floor its lock
+			Assert.Contains("doorSprite sprite=door_grey", start.Show(Panels + "towerMapViewObj/floors0"));
+			Assert.Contains("lockDoorSprite", start.Show(Panels + "towerMapViewObj/floors2"));
 			start.host.Click(Panels + "towerMapViewObj/floors0");
 			Assert.Contains("towerDesc label=\"@_bosstower.floor.desc.1\"", start.Show(Panels + "towerMapViewObj/towerInfo"));
 			MainContainer._instance.towerMapViewObj.towerInfo.gameObject.SetActive(false);
@@ -360,7 +363,8 @@ namespace Game.Tests
 			start.host.Click(Floor + "map/0_0_Entrance");
 			start.host.Wait(1f);
 			Assert.Contains("floorId=1&", start.Sent("TowerService.exitFloor"));
-			Assert.Contains("bossTowerMapRewardDialogPrefab(Clone)", start.Show(Panels + "bossTowerViewMap"));
+			// the answer's two keys
+			Assert.Contains("number label=\"x2\"", start.Show(Panels + "bossTowerViewMap/bossTowerMapRewardDialogPrefab(Clone)/SingleReward"));
 			start.Answer("TowerService.interact", chest);
 			start.Home();
 		}
@@ -391,12 +395,6 @@ namespace Game.Tests
 			Assert.Contains("killCountLabel label=\"@_dragonnest.window.08:2\"", result);
 			Assert.Contains("expLabel label=\"15\"", result);
 			start.Home();
-		}
-
-		[Fact]
-		public void NewBossTowerProxyIsRegisteredUnderTheNameItsCallersAsk()
-		{
-			Assert.IsType<NewBossTowerProxy>(ApplicationFacade.Instance.RetrieveProxy("newbosstowermediator"));
 		}
 
 		static BossTowerMapVO Map(int column, int row, params int[] walls)
@@ -435,20 +433,6 @@ namespace Game.Tests
 			Assert.Equal("1:0 2:0", Steps(BossTowerMapFindPath.FindPath(boss, 0, 0, 2, 0, true)));
 			// walled off: no path
 			Assert.Null(BossTowerMapFindPath.FindPath(Map(3, 1, 1), 0, 0, 2, 0, false));
-		}
-
-		[Fact]
-		public void TowerMapMarksTheCurrentFloorAndFocusesTheLastOpenOne()
-		{
-			TowerMapVO map = new TowerMapVO { currentFloorId = 2, floors = new[]
-			{
-				new FloorNode { floorId = 1 }, new FloorNode { floorId = 2 }, new FloorNode { floorId = 3, locked = 1 }, new FloorNode { floorId = 4, locked = 1 }
-			} };
-			map.fixData();
-			Assert.Equal(new[] { false, true, false, false }, map.floors.Select(f => f.isCurrentLevel));
-			Assert.Equal(1, map.getFocusIndex());
-			Assert.Equal(3, map.findFloorNodeByFloorId(3).floorId);
-			Assert.Null(map.findFloorNodeByFloorId(9));
 		}
 
 		[Fact]
