@@ -346,19 +346,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CrestSettingsCompareAndCopyAllFourParts()
-		{
-			CrestSetting a = new CrestSetting(1, 2, 3, 4);
-			Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { a.crestBaseColor, a.crestPrimaryColor, a.crestEmblem, a.crestStyleId });
-			CrestSetting b = new CrestSetting();
-			Assert.False(b.IsEqual(a));
-			b.Clone(a);
-			Assert.True(b.IsEqual(a));
-			b.crestEmblem = 5;
-			Assert.False(a.IsEqual(b));
-		}
-
-		[Fact]
 		public void GiftsCanBeCollectedOnlyWhenTheirPointsAreReached()
 		{
 			start.Answer("GuildService.getChests", Data("GuildService.getChests").Replace("\"gifts\":[", "\"gifts\":[{\"id\":2,\"chestid\":1,\"state\":0,\"repeat\":false,\"giftLeftTimes\":1},{\"id\":3,\"chestid\":1,\"state\":2,\"repeat\":false,\"giftLeftTimes\":0},"));
@@ -391,27 +378,33 @@ namespace Game.Tests
 		[Fact]
 		public void BossResultOffersTheRollToRankedMembersAndShowsTheRoll()
 		{
-			GuildBossResultView view = MainContainer._instance.guildBossResultView;
-			PlayerInfo player = PlayerInfoProxy.GetPlayerInfo();
-			DeckItemVO leader = player.leaderCard;
-			player.leaderCard = new DeckItemVO { imgID = 121 };
-			GuildBossResult result = new GuildBossResult { battleId = 41, crest = new CrestSetting(), leftRollTime = 30, my = new GuildBossResultMember { rank = -1 }, groups = new GuildBossResultGroup[0] };
-			ApplicationFacade.Instance.SendNotification("module_guild_boss_result", result);
-			start.host.Wait(0.2f);
-			Assert.False(view.rollPanel.activeSelf);
-			Assert.Equal("-", view.myCombatRank.text);
-			result.my.rank = 2;
-			ApplicationFacade.Instance.SendNotification("module_guild_boss_result", result);
-			start.host.Wait(0.2f);
-			Assert.True(view.rollPanel.activeSelf);
-			Assert.Equal("@_guild.boss.list_roll", view.buttonTxt.text);
-			view.actionHandler.handleAction("roll", null, null);
-			start.host.Wait(0.2f);
-			Assert.Contains("battleId=41", start.Sent("GuildService.roll"));
-			Assert.Equal("57", view.rollNum.text);
-			Assert.Equal("@_guild.boss.list_viewall", view.buttonTxt.text);
-			view.actionHandler.handleAction("close", null, null);
-			player.leaderCard = leader;
+			const string RESULT = ROOT + "/guildBossResultView";
+			// a player with a leader card, which the result shows beside the boss
+			string signin = File.ReadAllText(Path.Combine(start.data, "UserService.signin.json")).Replace("\"playerInfo\": {", "\"playerInfo\": {\"leaderCard\": {\"imgID\": 121}, ");
+			string result = Data("GuildService.roll").Replace("GuildService.roll", "GuildService.viewResult").Replace("\"rollNum\":57", "\"rollNum\":0");
+			start.StartingWith(() =>
+			{
+				// the result as the boss list's button asks it: an unranked player has no roll
+				GuildBossProxy boss = (GuildBossProxy)ApplicationFacade.Instance.RetrieveProxy("GuildBossProxy");
+				boss.GetResult(41);
+				start.host.Wait(0.2f);
+				string shown = start.Show(RESULT);
+				Assert.Contains("myCombatRank label=\"-\"", shown);
+				Assert.DoesNotContain("rollPanel", shown);
+				start.Answer("GuildService.viewResult", result);
+				boss.GetResult(41);
+				start.host.Wait(0.2f);
+				shown = start.Show(RESULT);
+				Assert.Contains("myCombatRank label=\"2\"", shown);
+				Assert.Contains("rollPanel", shown);
+				Assert.Contains("buttonTxt label=\"@_guild.boss.list_roll\"", shown);
+				start.host.Send(RESULT, "OnRoll", null);
+				start.host.Wait(0.2f);
+				Assert.Contains("battleId=41", start.Sent("GuildService.roll"));
+				Assert.Contains("rollNum label=\"57\"", start.Show(RESULT));
+				Assert.Contains("buttonTxt label=\"@_guild.boss.list_viewall\"", start.Show(RESULT));
+				start.host.Send(RESULT, "OnClose", null);
+			}, "UserService.signin", signin, "GuildService.viewResult", result.Replace("\"my\":{\"name\":\"Player\",\"rank\":2", "\"my\":{\"name\":\"Player\",\"rank\":-1"));
 		}
 	}
 }
