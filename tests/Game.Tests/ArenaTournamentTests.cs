@@ -299,11 +299,14 @@ namespace Game.Tests
 			string file = System.IO.Path.Combine(start.data, "ArenaService.getTournamentArena.json");
 			string kept = System.IO.File.ReadAllText(file);
 			start.Answer("ArenaService.getTournamentArena", kept.Replace("\"arena3v3\":1", "\"arena3v3\":2"));
+			// the third squad in edit (2) locks the others: it is the one edited
+			string party = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "PvpFightingService.getParty.json"));
+			start.Answer("PvpFightingService.getParty", party.Replace("[0,1,1]", "[0,1,2]"));
 			OpenTeamLeague();
 			start.Answer("ArenaService.getTournamentArena", kept);
 			Assert.NotNull(start.Sent("PvpFightingService.getParty"));
 			Assert.True(MainContainer._instance.tournament3v3Obj.gameObject.activeInHierarchy);
-			Assert.Contains("squadIndex label=\"1\"", start.Show(ROOT + "tournament3v3Obj/partyView"));
+			Assert.Contains("squadIndex label=\"3\"", start.Show(ROOT + "tournament3v3Obj/partyView"));
 			start.host.Click(BAR + "[1]");
 			start.host.Wait(0.5f);
 			Assert.NotNull(start.Sent("PvpFightingService.getRewards"));
@@ -318,7 +321,8 @@ namespace Game.Tests
 			start.host.Drag(editor + "/cardPage/dragPage/New Game Object/itemPrefab(Clone)", editor + "/detectionAreaCollider");
 			start.host.Click(BAR + "[1]");
 			start.host.Wait(1f);
-			Assert.Contains("squad=0&party=%5B101%2C0%2C0%2C0%5D&", start.Sent("PvpFightingService.saveParty"));
+			Assert.Contains("squad=2&party=%5B101%2C0%2C0%2C0%5D&", start.Sent("PvpFightingService.saveParty"));
+			start.Answer("PvpFightingService.getParty", party);
 			start.Home();
 		}
 
@@ -422,6 +426,7 @@ namespace Game.Tests
 				start.host.Click(ROOT + "playerBattleView/collect/playerInfoPrefab(Clone)/btn_challenge");
 				start.host.Wait(0.5f);
 				Assert.Contains("userId=1001&rivalId=2005&", start.Sent("DuelService.getUserRanking"));
+				Assert.Contains("lab_knightLevel label=\"@_duel.silver.11\"", start.Show(ROOT + "playerBattleView/challengeView"));
 				start.host.Click(ROOT + "playerBattleView/challengeView/numberBatGem/PlusButton");
 				start.host.Click(ROOT + "playerBattleView/challengeView/go_confirm");
 				start.host.Wait(1f);
@@ -455,6 +460,25 @@ namespace Game.Tests
 			start.host.Click(ROOT + "playerBattleView/batView/go_ConfirmButton");
 			start.host.Wait(0.5f);
 			Assert.Contains("rivalId=2001&matchId=501&batGemCount=1&batGoldCount=0&", start.Sent("DuelService.betting"));
+			start.Home();
+		}
+
+		[Fact]
+		public void DuelBetOnAMatchOfThePlayersOwnIsRefusedOnTheRival()
+		{
+			string games = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "DuelService.notStartGame.json"));
+			// the player is the challenged one of the coming match; the bet's first pick is the challenger
+			start.Answer("DuelService.notStartGame", games.Replace("\"uid\":2002", "\"uid\":1001"));
+			OpenDuel();
+			start.Answer("DuelService.notStartGame", games);
+			int bets = start.requests.FindAll(r => r.Contains("action=DuelService.betting")).Count;
+			start.host.Click(ROOT + "playerBattleView/collect/matchInfoPrefab(Clone)/btn_bat");
+			start.host.Wait(0.5f);
+			start.host.Click(ROOT + "playerBattleView/batView/batGemNumAdjust/PlusButton");
+			start.host.Click(ROOT + "playerBattleView/batView/go_ConfirmButton");
+			Assert.Contains("desc label=\"@_error.10869\"", start.Show(ROOT + "confirmDialogPanel"));
+			Assert.Equal(bets, start.requests.FindAll(r => r.Contains("action=DuelService.betting")).Count);
+			start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
 			start.Home();
 		}
 
@@ -588,48 +612,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TeamLeaguePeriodsAndPartyLocks()
-		{
-			TournamentLeagueItemVO league = new TournamentLeagueItemVO { arena3v3 = Tournament3v3Period.Deploy };
-			Assert.True(league.isArena3v3);
-			league.arena3v3 = Tournament3v3Period.Settle;
-			Assert.False(league.isArena3v3);
-			Assert.Equal(string.Empty, league.arena3v3Period);
-
-			// a squad in edit (2) locks the others; else the free ones (0) are open and the first is edited
-			Tournament3v3PartyVO party = new Tournament3v3PartyVO { states = new[] { 1, 0, 0 } };
-			party.FixData();
-			Assert.Equal(new[] { true, false, false }, party.locked);
-			Assert.Equal(1, party.editIndex);
-			party = new Tournament3v3PartyVO { states = new[] { 0, 1, 2 } };
-			party.FixData();
-			Assert.Equal(new[] { true, true, false }, party.locked);
-			Assert.Equal(2, party.editIndex);
-		}
-
-		[Fact]
-		public void DuelPlayersAndReplaySlots()
-		{
-			PlayerBattleSigleMatchInfoVo match = new PlayerBattleSigleMatchInfoVo
-			{
-				challenger = new PlayerBattleSiglePlayerInfoVo { uid = 7, knightLevel = 2 },
-				beChallenger = new PlayerBattleSiglePlayerInfoVo { uid = 8 },
-			};
-			Assert.True(PlayerBattleUtil.HasTargetPlayerInMatch(match, 8));
-			Assert.False(PlayerBattleUtil.HasTargetPlayerInMatch(match, 9));
-			Assert.Equal((KnightLevel)2, PlayerBattleUtil.GetKnightLevel(match.challenger));
-			Assert.Equal(KnightLevel.Broze, PlayerBattleUtil.GetKnightLevel(null));
-
-			GetBattleReplayListVO replays = new GetBattleReplayListVO();
-			replays.Replace(new BattleReplayItemVO { id = "a", index = 0 });
-			replays.Replace(new BattleReplayItemVO { id = "b", index = 0 });
-			Assert.Equal("b", replays.Get(0).id);
-			Assert.Single(replays.replays);
-			replays.Remove(0);
-			Assert.Null(replays.Get(0));
-		}
-
-		[Fact]
 		public void WheelWarPartiesNeedLeadersAndChangeWithAPreset()
 		{
 			MirrorDeckItemVO[][] Party(int gid) { return new[] { new[] { new MirrorDeckItemVO { gid = gid } }, new[] { new MirrorDeckItemVO { gid = gid } }, new[] { new MirrorDeckItemVO { gid = gid } } }; }
@@ -671,7 +653,10 @@ namespace Game.Tests
 			start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
 			start.host.Wait(0.5f);
 			Assert.Contains("useGems=1&", start.Sent("RandomArenaService.enroll"));
-			Assert.StartsWith("ClanSelector", start.Show(ROOT + "RandomArenaModule(Clone)/MainView/ClanSelector"));
+			// the answer's clans to pick: the second one's details
+			start.host.Click(ROOT + "RandomArenaModule(Clone)/MainView/ClanSelector/btn_detail1");
+			Assert.Contains("desc label=\"@_chooseclan.tips.2 ()\"", start.Show(ROOT + "confirmDialogPanel"));
+			start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
 			start.Home();
 		}
 
@@ -684,13 +669,14 @@ namespace Game.Tests
 			OpenRandomArena();
 			start.Answer("RandomArenaService.enter", kept);
 			string module = ROOT + "RandomArenaModule(Clone)/MainView/";
-			// the clan's pick leads to the combos
+			// the clan's pick leads to the answer's combos
 			start.Answer("RandomArenaService.choose", "{\"success\":true,\"action\":\"RandomArenaService.choose\",\"status\":3,\"id\":\"RandomArena\",\"candidates\":[10001,10002,10003],\"selected\":[10000,0,0]}");
 			start.host.Click(module + "ClanSelector/clans1");
 			start.host.Wait(1.5f);
 			start.Answer("RandomArenaService.choose", choose);
 			Assert.Contains("type=1&targetId=2&", start.Sent("RandomArenaService.choose"));
-			Assert.StartsWith("ComboSelector", start.Show(module + "ComboSelector"));
+			start.host.Click(module + "ComboSelector/btn_detail0");
+			Assert.Contains("comboName label=\"@_skill.name.10001\"", start.Show(module + "ComboSelector/ComboDesc"));
 			// the last pick brings the drafted cards
 			start.host.Click(module + "ComboSelector/clans0");
 			start.host.Wait(1.5f);
