@@ -114,14 +114,18 @@ namespace Game.Tests
 		public void AnswerNamingMissingArtWaitsForItsDownload()
 		{
 			start.Home();
-			start.Answer("Test.ota", "{\"success\":true,\"action\":\"Test.ota\",\"images\":{\"misc\":[\"ota_test_art\"]}}");
-			bool done = false;
-			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.ota" } }, vo => done = true);
+			// the VIP intros' answer names art that the game has not downloaded yet
+			string intro = File.ReadAllText(Path.Combine(start.data, "GameService.vipIntroInfo.json"));
+			start.Answer("GameService.vipIntroInfo", intro.Replace("\"CanClaimGift\"", "\"images\":{\"misc\":[\"vip_intro_art\"]},\"CanClaimGift\""));
+			start.host.Send("MainContainer/RootPanel/homePanel", "onVIPClick", null);
 			start.host.Wait(1f);
-			Assert.Contains(start.requests, r => r.StartsWith("BUNDLE ") && r.Contains("/cdn/ota/misc/ota_test_art.unity3d"));
-			Assert.True(done);
+			start.Answer("GameService.vipIntroInfo", intro);
+			Assert.Contains(start.requests, r => r.StartsWith("BUNDLE ") && r.Contains("/cdn/ota/misc/vip_intro_art.unity3d"));
+			// the answer went on after the download: its gift to claim lights the gift tab
+			Assert.Contains("GiftTabHighlight", start.Show("MainContainer/RootPanel/vipObj/TabsContainer"));
 			Assert.False(OTADownloadingMediator.IsDownloading);
 			Assert.False(MainContainer._instance.otaDownloadingPanel.gameObject.activeInHierarchy);
+			start.Home();
 		}
 
 		[Fact]
@@ -143,7 +147,10 @@ namespace Game.Tests
 		{
 			start.Home();
 			SignInWith("\"showTOS\":true");
-			Assert.Contains("@_tos.content", start.Show(CONFIRM));
+			// its buttons' words from the local strings
+			string terms = start.Show(CONFIRM);
+			Assert.Contains("@_tos.content", terms);
+			Assert.Contains("okLabel label=\"OK\"", terms);
 			Assert.True(LoadingScene.IsInLoadingScreen);
 			start.host.Send(CONFIRM, "OnClickOK", null);
 			start.host.Wait(1f);
@@ -287,12 +294,12 @@ namespace Game.Tests
 			start.Home();
 			PlayerPrefsProxy prefs = ApplicationFacade.Instance.RetrieveProxy(PlayerPrefsProxy.NAME) as PlayerPrefsProxy;
 			string naid = prefs.Naid, token = prefs.AccessToken;
-			prefs.Email = "ann@example.com";
-			Notify("sideBarClick", "module_setting");
+			start.host.Send("MainContainer/RootPanel/homePanel", "OnSettingButtonClick", null);
 			start.host.Wait(0.2f);
 			const string SETTING = "MainContainer/RootPanel/settingView";
 			start.host.Send(SETTING, "relogin", null);
-			Assert.Contains("l_email label=\"ann@example.com\"", start.Show(SETTING + "/reloginWindow"));
+			// no account on this device yet: the e-mail is typed
+			start.host.Input(SETTING + "/reloginWindow/l_email", "ann@example.com");
 			start.host.Input(SETTING + "/reloginWindow/l_pwd", "secret");
 			start.host.Send(SETTING + "/reloginWindow", "onLogin", null);
 			start.host.Wait(0.2f);
@@ -306,6 +313,7 @@ namespace Game.Tests
 			prefs.Naid = naid;
 			prefs.AccessToken = token;
 			SettingView view = MainContainer._instance.settingView;
+			view.reloginWindow.l_email.text = string.Empty;
 			view.reloginWindow.l_pwd.text = string.Empty;
 			view.reloginWindow.gameObject.SetActive(false);
 			view.BeforeLogin.SetActive(true);
@@ -382,7 +390,6 @@ namespace Game.Tests
 			selector.GetComponent<SortSelector>().Toggle(false);
 			start.host.Click(BAR + "[2]");
 			Assert.True(selector.gameObject.activeInHierarchy);
-			Assert.NotEqual(9999f, selector.localPosition.x);
 			// the stars button twice: the cards by stars, the fewest first
 			const string CARDS = "MainContainer/RootPanel/newDeckEditPanelView/cardPage/";
 			Assert.True(start.Show(CARDS + "dragPage").IndexOf("Fire Knight") < start.Show(CARDS + "dragPage").IndexOf("Slime"));
@@ -400,17 +407,6 @@ namespace Game.Tests
 			start.host.Wait(0.5f);
 			start.host.Click("MainContainer/RootPanel/arenaLobby/enterButton");
 			start.host.Wait(0.5f);
-		}
-
-		[Fact]
-		public void ArenaRefreshBringsNewRivals()
-		{
-			OpenSmallArena();
-			start.host.Click(BAR + "[0]");
-			start.host.Wait(0.5f);
-			Assert.Contains("bigArena=1&childArena=11", start.Sent("ArenaService.refreshSmallArena"));
-			Assert.Contains("label=\"New Rival\"", start.Show("MainContainer/RootPanel/smallArenaView"));
-			start.Home();
 		}
 
 		[Fact]

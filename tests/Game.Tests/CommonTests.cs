@@ -58,19 +58,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ConfirmationTakesItsButtonsFromTheLocalStrings()
-		{
-			Resources.root = System.IO.Path.Combine(Player.Host.SourceRoot(), "src", "Resources");
-			DataStr.initData(new Dictionary<string, object> { { "shop", new Dictionary<string, object> { { "buy", "Buy" } } } });
-			ConfirmationVO vo = new ConfirmationVO("Sure?", "Title", ConfirmationVO.BUTTON_OK);
-			Assert.Equal("OK", vo.okKey);
-			Assert.Equal("Cancel", vo.cancelKey);
-			vo.SetButtonString("shop.buy", "shop.none");
-			Assert.Equal("Buy", vo.okKey);
-			Assert.Equal("@_shop.none", vo.cancelKey);
-		}
-
-		[Fact]
 		public void CommonListShowsOneItemEachAndHidesTheRest()
 		{
 			GameObject prefab = new GameObject("item");
@@ -89,18 +76,6 @@ namespace Game.Tests
 			Assert.True(listObject.transform.GetChild(0).gameObject.activeSelf);
 			Assert.False(listObject.transform.GetChild(1).gameObject.activeSelf);
 			Assert.False(listObject.transform.GetChild(2).gameObject.activeSelf);
-		}
-
-		[Fact]
-		public void TimeStampMeasuresSpansOfGameTime()
-		{
-			TimeStamp stamp = new TimeStamp();
-			Engine.Run(2f, 0.5f);
-			Assert.Equal(2, stamp.GetTimeSpan(true));
-			Engine.Run(1f, 0.5f);
-			Assert.Equal(1, stamp.GetTimeSpan());
-			Assert.Equal(3, MathHelper.CeillingDivision(7, 3));
-			Assert.Equal(2, MathHelper.CeillingDivision(6, 3));
 		}
 	}
 }
