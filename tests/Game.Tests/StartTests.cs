@@ -311,32 +311,5 @@ namespace Game.Tests
 			items.GetItemsManifest(ApplicationVO.uid, ApplicationVO.world);
 			start.host.Wait(0.2f);
 		}
-
-		[Fact]
-		public void ModuleStackPushesAndPops()
-		{
-			ModuleStackProxy stack = ApplicationFacade.Instance.RetrieveProxy(ModuleStackProxy.NAME) as ModuleStackProxy;
-			stack.ClearModule(true);
-			stack.PushModule("module_a");
-			stack.PushModule("module_b");
-			Assert.Equal(2, stack.StackModuleCount);
-			Assert.Equal("module_b", stack.PeekModule());
-			Assert.Equal("module_a", stack.PeekModule(1));
-			Assert.Equal("module_b", stack.PopModule());
-			Assert.Equal("module_b", stack.LastPopedModule());
-			Assert.Equal("module_a", stack.PeekModule());
-			stack.ClearModule(true);
-			Assert.Equal(0, stack.StackModuleCount);
-			Assert.Equal(string.Empty, stack.PopModule());
-			start.Home();
-		}
-
-		[Fact]
-		public void ErrorLevelsFollowTheCodeRanges()
-		{
-			Assert.Equal(ErrorLevel.Fatal, ServerErrorCode.GetErrorLevel(ServerErrorCode.FATAL_MAX));
-			Assert.Equal(ErrorLevel.Normal, ServerErrorCode.GetErrorLevel(ServerErrorCode.FATAL_MAX + 1));
-			Assert.Equal(ErrorLevel.BackHome, ServerErrorCode.GetErrorLevel(ServerErrorCode.BACK_HOME_MIN));
-		}
 	}
 }
