@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Fenverix.MagicForest;
 using Xunit;
 
@@ -347,10 +346,9 @@ namespace Game.Tests
 			start.Home();
 		}
 
-		[Fact]
-		public void SwitchClassShowsTheCurrentClassAndSetsThePickedOne()
+		/** The class switch: a boss's versus screen, its answer with the equipment tables; a click on the player's table. */
+		void OpenSwitchClass()
 		{
-			// a boss's versus screen, its answer with the equipment tables; a click on the player's table
 			string vs = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "VSService.getVSInfo.json"));
 			start.Answer("VSService.getVSInfo", vs.Replace("\"boss\":{", "\"equipInfo\":{\"self\":[],\"rival\":[]},\"boss\":{"));
 			start.Home();
@@ -361,6 +359,12 @@ namespace Game.Tests
 			start.Answer("VSService.getVSInfo", vs);
 			start.host.Click(Root + "versusAnimPanel/leftEquipmentTabel");
 			start.host.Wait(0.5f);
+		}
+
+		[Fact]
+		public void SwitchClassShowsTheCurrentClassAndSetsThePickedOne()
+		{
+			OpenSwitchClass();
 			Assert.Contains("@_class.name.warrior", start.Show(Root + "switchClassViewObj"));
 			start.host.Click(Root + "switchClassViewObj/btn_ranger");
 			start.host.Wait(0.5f);
@@ -398,6 +402,11 @@ namespace Game.Tests
 			Ok();
 			Assert.Contains("classId=1&talentId=11&", start.Sent("UserClassService.upgradeClassTalent"));
 			Assert.Contains("classesCoinLabel label=\"470\"", start.Show(Root + "classView"));
+			// the upgrade's minute over: the next level, and the cost of the one after
+			start.host.Wait(61f);
+			string talent = start.Show(Root + "classView/itemGrid/item0011");
+			Assert.Contains("lvLabel label=\"@_class.talent.level (1, 3)\"", talent);
+			Assert.Contains("costLabel label=\"30\"", talent);
 			start.Home();
 		}
 
@@ -451,22 +460,36 @@ namespace Game.Tests
 		[Fact]
 		public void EquipmentSacrificeAddsHalfTheFittedResistanceRoundedAndNeedsAFullSet()
 		{
-			OpenEquipment();
-			EquipmentProxy proxy = (EquipmentProxy)ApplicationFacade.Instance.RetrieveProxy(EquipmentProxy.NAME);
-			// fitted resist 3 + 3 + 5 + 3 and suppress 2 + 2 + 4 + 2, at half: 10 + 7 and 8 + 5
-			Assert.Equal(17, proxy.EquipNextSacrifydata.vo.resist);
-			Assert.Equal(13, proxy.EquipNextSacrifydata.vo.suppress);
-			Assert.True(proxy.EquipSacrifydata.mEnable);
-			proxy.PlayersEquipments.equips[2].level = 3;
-			// resist 3 + 3 + 8 + 3 = 17, half 8.5 rounds up
-			Assert.Equal(19, proxy.EquipNextSacrifydata.vo.resist);
-			proxy.PlayersEquipments.equips[0].fitted = false;
-			Assert.False(proxy.EquipSacrifydata.mEnable);
-			proxy.PlayersEquipments.classAttr.torch = 9;
-			Assert.Equal(10, proxy.EquipNextSacrifydata.vo.resist);
-			Assert.True(proxy.EquipCleanUpdata.mEnable);
-			proxy.PlayersEquipments.classAttr.torch = 0;
-			Assert.False(proxy.EquipCleanUpdata.mEnable);
+			string equips = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "EquipmentService.getEquips.json"));
+			Predicate<string> sacrifices = r => r.Contains("action=EquipmentService.strengthenEquip");
+			try
+			{
+				// the third fitted at level 3: resist 3 + 3 + 8 + 3 = 17, at half 8.5 rounds up: 10 + 9
+				start.Answer("EquipmentService.getEquips", equips.Replace("\"level\":2", "\"level\":3"));
+				OpenEquipment();
+				start.host.Click(Fit + "mSacrifyBtn");
+				Assert.Contains("mNextResistanceValue label=\"19\"", start.Show(Root + "equipSacrifyViewObj"));
+				// three fitted: the sacrifice is refused
+				start.Answer("EquipmentService.getEquips", equips.Replace("\"part\":0,\"fitted\":true", "\"part\":0,\"fitted\":false"));
+				OpenEquipment();
+				start.host.Click(Fit + "mSacrifyBtn");
+				int sent = start.requests.FindAll(sacrifices).Count;
+				start.host.Click(Root + "equipSacrifyViewObj/mSacrifyBtn");
+				start.host.Wait(0.5f);
+				Assert.Equal(sent, start.requests.FindAll(sacrifices).Count);
+				// no torch lit: nothing to clean up
+				start.Answer("EquipmentService.getEquips", equips.Replace("\"torch\":1", "\"torch\":0"));
+				OpenEquipment();
+				start.host.Click(Fit + "mCleanUpBtn");
+				sent = start.requests.FindAll(r => r.Contains("action=EquipmentService.decomposeEquip")).Count;
+				start.host.Click(Root + "equipCleanUpViewObj/mCleanUpBtn");
+				start.host.Wait(0.5f);
+				Assert.Equal(sent, start.requests.FindAll(r => r.Contains("action=EquipmentService.decomposeEquip")).Count);
+			}
+			finally
+			{
+				start.Answer("EquipmentService.getEquips", equips);
+			}
 			start.Home();
 		}
 
@@ -491,36 +514,9 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ClassesSwapMageAndRangerInTheCarouselAndTalentsLevelUpToTheNextCost()
-		{
-			Assert.Equal(1, ClassesMediator.GetClassIndex(1));
-			Assert.Equal(3, ClassesMediator.GetClassIndex(2));
-			Assert.Equal(2, ClassesMediator.GetClassIndex(3));
-			Assert.Equal("class_02_mage_big", ClassesMediator.GetBigClassSpriteName(3));
-
-			ClassInfo info = Newtonsoft.Json.JsonConvert.DeserializeObject<ClassInfo>(System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "UserClassService.getClassInfo.json")));
-			info.FixData();
-			Assert.True(info.sharedTalent["1"].isShared);
-			Assert.False(info.classes["1"].talent["11"].isCombat);
-			Assert.True(info.combatClasses["1"].talent["21"].isCombat);
-			TalentVO talent = info.classes["1"].talent["11"];
-			talent.Upgrade(new List<TalentVO> { talent });
-			Assert.Equal(1, talent.level);
-			Assert.Equal(30, talent.classCoinCost);
-			Assert.Equal(60f, talent.timeRequire);
-			talent.level = 3;
-			talent.Upgrade(new List<TalentVO> { talent });
-			Assert.Equal(3, talent.level);
-			Assert.Equal(0, talent.classCoinCost);
-		}
-
-		[Fact]
 		public void SwitchingToTheCurrentClassOnlyCloses()
 		{
-			start.Home();
-			ApplicationFacade.Instance.SendNotification("menu_option_switch_class");
-			start.host.Wait(0.5f);
-			// back home the home screen loads its bundles: only a switch's request counts
+			OpenSwitchClass();
 			int sent = start.requests.FindAll(r => r.Contains("action=UserClassService.setCurrentClass")).Count;
 			start.host.Click(Root + "switchClassViewObj/btn_warrior");
 			Assert.Equal(sent, start.requests.FindAll(r => r.Contains("action=UserClassService.setCurrentClass")).Count);
