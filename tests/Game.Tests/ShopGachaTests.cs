@@ -316,7 +316,11 @@ namespace Game.Tests
 			start.host.Send(R + "alchemymediator/FormulaList/Content/Container/formularPrefab(Clone)", "OnClickCompose", null);
 			start.host.Wait(0.5f);
 			Assert.Contains("magicCabinId=1", start.Sent("MagicCabinService.magicCabinItem"));
-			Assert.Contains("anniversaryGiftPrefab(Clone)", start.Show("MainContainer/RootPanel"));
+			// the answer's reward, and the formula's uses left
+			string reward = start.Show(R + "anniversaryGiftPrefab(Clone)");
+			Assert.Contains("name label=\"@_item.name.10038\"", reward);
+			Assert.Contains("number label=\"x1\"", reward);
+			Assert.Contains("leftTimesLabel label=\"2/3\"", start.Show(R + "alchemymediator/FormulaList/Content/Container/formularPrefab(Clone)"));
 			start.Home();
 		}
 
@@ -666,9 +670,11 @@ namespace Game.Tests
 		[Fact]
 		public void VIPWeeklyGiftIsClaimedByAVIPPlayer()
 		{
-			SignedInWith("\"VIPLV\":1,\"VIPLeftSecs\":86400", () =>
+			SignedInWith("\"VIPLV\":1,\"VIPLeftSecs\":86400,\"VIPEXPOfLV\":300,\"VIPEXP_RAW\":100", () =>
 			{
 				start.host.Send("MainContainer/RootPanel/homePanel", "onVIPClick", null);
+				// a third of the level's experience, to two decimals
+				Assert.Contains("EXPToNextLV label=\"33.33%\"", start.Show(VIP));
 				start.host.Click(VIP + "/TabsContainer/Gift");
 				start.host.Wait(0.5f);
 				start.host.Click(VIP + "/TabsContainer/Gift/WeeklyGiftView/ClaimTrigger");
@@ -778,14 +784,6 @@ namespace Game.Tests
 				start.host.Wait(6f);
 				Assert.Contains("Label label=\"\"", start.Show(A + "Question"));
 			}, "UserService.signin", signin.Replace("\"101\": 1, ", ""), "UserService.loadInfo", loadInfo);
-		}
-
-		[Fact]
-		public void VIPExperienceShowsAsAPercentWithUpToTwoDecimals()
-		{
-			Assert.Equal("50", VIPMainPage.Get1FactionFloatString(50f));
-			Assert.Equal("12.5", VIPMainPage.Get1FactionFloatString(12.5f).TrimEnd('0'));
-			Assert.Equal("33.33", VIPMainPage.Get1FactionFloatString(100f / 3));
 		}
 	}
 }
