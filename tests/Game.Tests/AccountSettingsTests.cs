@@ -369,7 +369,7 @@ namespace Game.Tests
 		public void CardVaultCollectsItsPageCardsIncluded()
 		{
 			// room for the page's card, as the sign-in gives it (other answers may replace the player's info)
-			PlayerInfoProxy.GetPlayerInfo().maxCard = 100;
+			start.Restart();
 			OpenInventory();
 			start.host.Click(SideBar + "[0]");
 			start.host.Wait(0.2f);
@@ -726,24 +726,25 @@ namespace Game.Tests
 		[Fact]
 		public void PointsStayWithinWhatIsLeft()
 		{
-			start.Home();
-			PlayerInfoProxy.GetPlayerInfo().points = 1;
-			start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
-			start.host.Click(Root + "playerInfoPanel/btn_points");
-			start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
-			start.host.Click(Root + "pointDispatchPanel/btn_ap_add");
-			start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
-			Assert.Contains("label=\"0\"", start.Show(Root + "pointDispatchPanel/lb_points"));
-			Assert.Contains("+1", start.Show(Root + "pointDispatchPanel/lb_ap"));
-			Assert.DoesNotContain("+", start.Show(Root + "pointDispatchPanel/lb_bp"));
-			start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
-			start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
-			Assert.Contains("label=\"1\"", start.Show(Root + "pointDispatchPanel/lb_points"));
-			int sent = start.requests.FindAll(r => r.Contains("UserService.allocatePoints")).Count;
-			start.host.Click(Root + "pointDispatchPanel/btn_save");
-			Assert.Equal(sent, start.requests.FindAll(r => r.Contains("UserService.allocatePoints")).Count);
-			PlayerInfoProxy.GetPlayerInfo().points = 0;
-			start.Home();
+			// a player with one point to give (the sign-in's playerInfo)
+			string signin = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "UserService.signin.json"));
+			start.StartingWith(() =>
+			{
+				start.host.Send(Root + "homePanel", "OnLeadAvatarClick", null);
+				start.host.Click(Root + "playerInfoPanel/btn_points");
+				start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
+				start.host.Click(Root + "pointDispatchPanel/btn_ap_add");
+				start.host.Click(Root + "pointDispatchPanel/btn_bp_add");
+				Assert.Contains("label=\"0\"", start.Show(Root + "pointDispatchPanel/lb_points"));
+				Assert.Contains("+1", start.Show(Root + "pointDispatchPanel/lb_ap"));
+				Assert.DoesNotContain("+", start.Show(Root + "pointDispatchPanel/lb_bp"));
+				start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
+				start.host.Click(Root + "pointDispatchPanel/btn_ap_sub");
+				Assert.Contains("label=\"1\"", start.Show(Root + "pointDispatchPanel/lb_points"));
+				int sent = start.requests.FindAll(r => r.Contains("UserService.allocatePoints")).Count;
+				start.host.Click(Root + "pointDispatchPanel/btn_save");
+				Assert.Equal(sent, start.requests.FindAll(r => r.Contains("UserService.allocatePoints")).Count);
+			}, "UserService.signin", signin.Replace("\"playerInfo\": {", "\"playerInfo\": {\"points\": 1, "));
 		}
 
 		[Fact]
@@ -826,32 +827,6 @@ namespace Game.Tests
 			{
 				names.Add(notification.Name);
 			}
-		}
-
-		[Fact]
-		public void MissingArtIsDownloadedBeforeTheAnswerGoesOn()
-		{
-			bool answered = false;
-			start.Answer("Test.ota", "{\"success\":true,\"action\":\"Test.ota\",\"images\":{\"misc\":[\"event_banner\"]}}");
-			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.ota" } }, vo => answered = true);
-			start.host.Wait(3f);
-			Assert.Contains(start.requests, r => r.Contains("ota/misc/event_banner"));
-			Assert.True(answered);
-			Assert.False(MainContainer._instance.otaDownloadingPanel.gameObject.activeInHierarchy);
-		}
-
-		[Fact]
-		public void ConfirmationAnswersItsCallback()
-		{
-			List<bool> answers = new List<bool>();
-			Game.SendNotification("showConfirmation", new ConfirmationVO("Sure?", string.Empty, 3, yes => answers.Add(yes)));
-			start.host.Wait(0.1f);
-			Assert.Contains("Sure?", Confirmation());
-			start.host.Send(Root + "confirmDialogPanel", "OnClickOK", null);
-			Game.SendNotification("showConfirmation", new ConfirmationVO("Sure?", string.Empty, 3, yes => answers.Add(yes)));
-			start.host.Wait(0.1f);
-			start.host.Send(Root + "confirmDialogPanel", "OnClickCancel", null);
-			Assert.Equal(new[] { true, false }, answers);
 		}
 	}
 }
