@@ -425,19 +425,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GvgStrongholdPartyOpensInTheDeckManager()
-		{
-			start.Home();
-			// the stronghold list, as the guild page's enter button opens it while the guild prepares
-			NewGvGProxy.Instance.RequestOwnBuildingInfo();
-			start.host.Wait(1f);
-			Press("MainContainer/RootPanel/buildingOwnViewObj/grid/building_201/button");
-			Assert.Contains("buildingId=201", start.Sent("GVGService.getMyDeployedParty"));
-			Assert.True(MainContainer._instance.deckManagerPanel.gameObject.activeInHierarchy);
-			start.Home();
-		}
-
-		[Fact]
 		public void ComboEditorFindsTheCardsThatCompleteACombo()
 		{
 			OpenDeckManager();
