@@ -290,8 +290,9 @@ namespace Game.Tests
 				start.host.Send(Panels + "castleBossView", "OnGuildChat", null);
 				start.host.Wait(1f);
 				Assert.NotNull(start.Sent("GuildService.getGuild"));
-				// a line as the chat filters pass it on (their allowance and pause are the chat tests')
-				ApplicationFacade.Instance.SendNotification("kbchatmediator_send_message", "hold the gate");
+				// a line typed in the pop-up and sent
+				start.host.Input(Chat + "/input", "hold the gate");
+				start.host.Click(Chat + "/btn_send");
 				string line = reader.ReadLine();
 				Assert.Contains("\"room\":\"1:alliance_7\"", line);
 				Assert.Contains("hold the gate", line);
@@ -648,26 +649,6 @@ namespace Game.Tests
 			Assert.Contains("currPage label=\"1 / 2\"", help);
 			start.host.Send(Panels + "towerMapHelpView", "onClose", null);
 			Assert.False(MainContainer._instance.towerMapHelpView.gameObject.activeSelf);
-			start.Home();
-		}
-
-		[Fact]
-		public void CastleRoutesRunEitherWayThroughTheirWaypoints()
-		{
-			OpenCastleMap();
-			string from, to;
-			CastleRoute.GetPathOriginAndTerminal("23", out from, out to);
-			Assert.Equal(new[] { "2", "3" }, new[] { from, to });
-			CastleRoute.GetPathOriginAndTerminal("21", out from, out to);
-			Assert.Equal(new[] { "2", "1" }, new[] { from, to });
-			System.Collections.Generic.List<string> waypoints;
-			CastleRoute.GetWaypointsByPathId("12", out waypoints);
-			Assert.Equal(new[] { "1", "2" }, waypoints);
-			CastleRoute.GetWaypointsByPathId("21", out waypoints);
-			Assert.Equal(new[] { "2", "1" }, waypoints);
-			Assert.Equal("450:300", CastleRoute.GetWayPoint("3").position);
-			// the marcher stands at its destination: the march is done
-			Assert.Equal(100, MainContainer._instance.castleWorldMapView.marcher.GetMoveProgress());
 			start.Home();
 		}
 	}

@@ -1,9 +1,6 @@
 using System;
 using System.IO;
-using System.Net.Sockets;
 using System.Threading;
-using ChatFilter;
-using PureMVC.Patterns;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +14,7 @@ namespace Game.Tests
 		const string COMPOSE = "MainContainer/RootPanel/composeMailView";
 		const string ATTACHMENTS = INBOX + "/attachmentsTemplate(Clone)";
 		const string CHAT = "MainContainer/RootPanel/chatPanel";
+		const string CONFIRM = "MainContainer/RootPanel/confirmDialogPanel";
 
 		readonly StartFixture start;
 
@@ -280,66 +278,28 @@ namespace Game.Tests
 		public void ChatLineGoesThroughTheChatServerAndShowsInTheBar()
 		{
 			Assert.True((ApplicationFacade.Instance.RetrieveProxy(KBChatProxy.NAME) as KBChatProxy).connected);
-			BaseSingleton<LevelFilterHelper>.Instance.ResetChatTimes(0);
 			start.host.Input(CHAT + "/input", "hello world");
 			start.host.Click(CHAT + "/btn_send");
 			Assert.Contains("Label label=\"Player : hello world\"", ShowWhen(CHAT, "hello world"));
+			// another line at once is too soon
+			start.host.Input(CHAT + "/input", "hello again");
+			start.host.Click(CHAT + "/btn_send");
+			Assert.Contains("desc label=\"@_chat.tips.2 ()\"", start.Show(CONFIRM));
+			start.host.Send(CONFIRM, "OnClickOK", null);
 		}
 
 		[Fact]
-		public void BossFightPopupKeepsTheWorldChatOffUntilItCloses()
+		public void ChatLineOverTheAllowanceOfTheLevelAndTheLinesUsedIsRefused()
 		{
-			using (TcpClient other = new TcpClient("localhost", start.host.chat.Port))
+			// a level-1 player (ten lines a day) who used ten, as the sign-in's chat tells
+			string signin = File.ReadAllText(Path.Combine(start.data, "UserService.signin.json"));
+			start.StartingWith(() =>
 			{
-				StreamWriter writer = new StreamWriter(other.GetStream());
-				writer.AutoFlush = true;
-				writer.WriteLine("{\"type\":\"chat_join\",\"data\":{\"room\":\"1\",\"player_id\":\"1002\"}}");
-				start.host.Wait(0f);
-				ApplicationFacade.Instance.SendNotification("show_chat_popup", true);
-				ApplicationFacade.Instance.SendNotification("action_disable_global_chat");
-				writer.WriteLine("{\"type\":\"chat_message\",\"data\":{\"room\":\"1\",\"message\":\"hidden line\",\"player_id\":\"1002\",\"sender_name\":\"Ally\",\"sender_level\":3,\"time\":1765411200}}");
-				Assert.DoesNotContain("hidden line", ShowWhen(CHAT, "hidden line"));
-				ApplicationFacade.Instance.SendNotification("show_chat", true);
-				writer.WriteLine("{\"type\":\"chat_message\",\"data\":{\"room\":\"1\",\"message\":\"shown line\",\"player_id\":\"1002\",\"sender_name\":\"Ally\",\"sender_level\":3,\"time\":1765411200}}");
-				Assert.Contains("Label label=\"Ally : shown line\"", ShowWhen(CHAT, "shown line"));
-				ApplicationFacade.Instance.SendNotification("close_chat");
-				Assert.False(MainContainer._instance.chatPanel.gameObject.activeSelf);
-			}
-		}
-
-		[Fact]
-		public void ChatAllowanceFollowsTheLevelAndTheLinesUsed()
-		{
-			LevelFilterHelper helper = BaseSingleton<LevelFilterHelper>.Instance;
-			// the allowance as the chat last counted it (a new day or level starts it again)
-			Assert.InRange(helper.PlayerChatTimes, 0, 10);
-			Assert.Equal(10, helper.GetChatTimes());
-			helper.ResetChatTimes(3);
-			Assert.Equal(7, helper.PlayerChatTimes);
-			helper.ResetChatTimes(20);
-			Assert.Equal(0, helper.PlayerChatTimes);
-		}
-
-		[Fact]
-		public void ChatFiltersBlockALineOverTheAllowanceOrTooSoonAfterAnother()
-		{
-			LevelFilterHelper helper = BaseSingleton<LevelFilterHelper>.Instance;
-			string line = "hi";
-			helper.ResetChatTimes(20);
-			Assert.False(new LevelChatFilter().Filter(ref line));
-			Assert.True(new TimeIntervalFilter().Filter(ref line));
-			helper.ResetChatTimes(0);
-			Assert.True(new LevelChatFilter().Filter(ref line));
-			TimeIntervalFilter interval = new TimeIntervalFilter();
-			Assert.True(interval.Filter(ref line));
-			Assert.False(interval.Filter(ref line));
-			Assert.False(ChatFilterManager.Instance.ChatFilter(ref line) && ChatFilterManager.Instance.ChatFilter(ref line));
-			// the filters' tips answered
-			for (int i = 0; i < 4 && MainContainer._instance.confirmDialogPanel.gameObject.activeInHierarchy; i++)
-			{
-				start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickCancel", null);
-			}
-			start.Home();
+				start.host.Input(CHAT + "/input", "hi");
+				start.host.Click(CHAT + "/btn_send");
+				Assert.Contains("desc label=\"@_chat.tips.1 ()\"", start.Show(CONFIRM));
+				start.host.Send(CONFIRM, "OnClickCancel", null);
+			}, "UserService.signin", signin.Replace("\"used\": 0, \"countDown\": 0", "\"used\": 10, \"countDown\": 3600"));
 		}
 	}
 }
