@@ -517,6 +517,7 @@ namespace Game.Tests
 		public void SwitchingToTheCurrentClassOnlyCloses()
 		{
 			OpenSwitchClass();
+			Assert.Contains("@_class.name.warrior", start.Show(Root + "switchClassViewObj"));
 			int sent = start.requests.FindAll(r => r.Contains("action=UserClassService.setCurrentClass")).Count;
 			start.host.Click(Root + "switchClassViewObj/btn_warrior");
 			Assert.Equal(sent, start.requests.FindAll(r => r.Contains("action=UserClassService.setCurrentClass")).Count);
