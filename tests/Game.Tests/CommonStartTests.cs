@@ -99,11 +99,11 @@ namespace Game.Tests
 			Notify("hotfix_download_config");
 			start.host.Wait(0.5f);
 			File.Delete(config);
-			Assert.Contains(start.requests, r => r.StartsWith("GET ") && r.EndsWith("/cdn/ota/hotfix/HotFixConfig.txt"));
+			Assert.Contains(start.Requests, r => r.StartsWith("GET ") && r.EndsWith("/cdn/ota/hotfix/HotFixConfig.txt"));
 			Assert.Contains("1.00 mb", start.Show(CONFIRM));
 			start.host.Send(CONFIRM, "OnClickOK", null);
 			start.host.Wait(0.5f);
-			Assert.Contains(start.requests, r => r.StartsWith("BUNDLE ") && r.Contains("/cdn/ota/hotfix/ui.unity3d"));
+			Assert.Contains(start.Requests, r => r.StartsWith("BUNDLE ") && r.Contains("/cdn/ota/hotfix/ui.unity3d"));
 			Fenverix.HotFix.HotfixDownloadView view = Object.FindObjectOfType<Fenverix.HotFix.HotfixDownloadView>();
 			Assert.Equal(1f, view.transform.Find("Process").GetComponent<UISlider>().sliderValue);
 			Assert.Equal("1", view.transform.Find("Process/Label/LabelCurSize").GetComponent<UILabel>().text);
@@ -120,7 +120,7 @@ namespace Game.Tests
 			start.host.Send("MainContainer/RootPanel/homePanel", "onVIPClick", null);
 			start.host.Wait(1f);
 			start.Answer("GameService.vipIntroInfo", intro);
-			Assert.Contains(start.requests, r => r.StartsWith("BUNDLE ") && r.Contains("/cdn/ota/misc/vip_intro_art.unity3d"));
+			Assert.Contains(start.Requests, r => r.StartsWith("BUNDLE ") && r.Contains("/cdn/ota/misc/vip_intro_art.unity3d"));
 			// the answer went on after the download: its gift to claim lights the gift tab
 			Assert.Contains("GiftTabHighlight", start.Show("MainContainer/RootPanel/vipObj/TabsContainer"));
 			Assert.False(OTADownloadingMediator.IsDownloading);
@@ -225,10 +225,11 @@ namespace Game.Tests
 			start.host.Send("MainContainer/RootPanel/homePanel", "OnGiftBoxClicked", null);
 			start.Answer("GiftBoxService.getGifts", gifts);
 			Assert.Contains("@_error.fatal.default (1001)", start.Show(CONFIRM));
+			// the game server's requests (the CDN's bundle fetches go on)
 			int sent = start.requests.Count;
 			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "GameService.getTime" } }, vo => { });
 			start.host.Wait(0.2f);
-			Assert.Equal(sent, start.requests.Count);
+			Assert.DoesNotContain(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("action="));
 			start.ConfirmRestart();
 			Assert.Contains(start.requests.GetRange(sent, start.requests.Count - sent), r => r.Contains("action=UserService.signin") && r.Contains("naid=n-1001"));
 			Assert.Equal("100%", MainContainer._instance.loadPercentLabel.text);

@@ -22,6 +22,9 @@ namespace Game.Tests
 		public readonly Player.Host host;
 		public readonly string data;
 		public readonly List<string> requests = new List<string>();
+		/** Where the running test's requests begin in requests. */
+		public static int testBegan;
+		internal static StartFixture started;
 		public readonly RecordingMediator errors = new RecordingMediator();
 		/** The exceptions that frames threw (the engine stand-in logs each and goes on, as Unity does) since the running test began. */
 		public static readonly List<string> thrown = new List<string>();
@@ -52,6 +55,7 @@ namespace Game.Tests
 					thrown.Add(text);
 				}
 			};
+			started = this;
 			host = new Player.Host(data, prefs);
 			Action<string> print = WWW.OnRequest;
 			WWW.OnRequest = s => { requests.Add(s); print(s); };
@@ -128,10 +132,16 @@ namespace Game.Tests
 			return File.ReadAllText(Path.Combine(root, overlay == null ? "data" : Path.Combine("overlays", overlay), action + ".json"));
 		}
 
-		/** The last request sent with the action, or null. */
+		/** The requests sent since the running test began. */
+		public List<string> Requests
+		{
+			get { return requests.GetRange(testBegan, requests.Count - testBegan); }
+		}
+
+		/** The last request sent with the action since the running test began, or null. */
 		public string Sent(string action)
 		{
-			return requests.FindLast(r => r.Contains("action=" + action + "&") || r.EndsWith("action=" + action));
+			return Requests.FindLast(r => r.Contains("action=" + action + "&") || r.EndsWith("action=" + action));
 		}
 
 		/** Back to the home screen, as the side bar's home button goes. */
@@ -165,6 +175,7 @@ namespace Game.Tests
 		public override void Before(System.Reflection.MethodInfo test)
 		{
 			StartFixture.thrown.Clear();
+			StartFixture.testBegan = StartFixture.started == null ? 0 : StartFixture.started.requests.Count;
 		}
 
 		public override void After(System.Reflection.MethodInfo test)
