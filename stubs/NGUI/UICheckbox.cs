@@ -56,12 +56,37 @@ public class UICheckbox : MonoBehaviour
 	UISprite mCheckSprite;
 	bool mStarted;
 
+	/** The radio group of a placeholder that its prefab puts in one (Engine's table, with its place among the parent's children of its name), else null. */
+	string prefabGroup
+	{
+		get
+		{
+			string group;
+			if (radioButtonRoot != null || gameObject.placeholderDepth < 0 || transform.parent == null || !Engine.prefabRadioGroups.TryGetValue(name, out group))
+			{
+				return null;
+			}
+			int n = 0;
+			for (int i = 0; transform.parent.GetChild(i) != transform; i++)
+			{
+				n += transform.parent.GetChild(i).name == name ? 1 : 0;
+			}
+			return group + n;
+		}
+	}
+
+	/** The radio group's root: the one set, or the parent of a placeholder in its prefab's group. */
+	Transform groupRoot
+	{
+		get { return radioButtonRoot ?? (prefabGroup != null ? transform.parent : null); }
+	}
+
 	public bool isChecked
 	{
 		get { return mStarted ? mChecked : startsChecked; }
 		set
 		{
-			if (radioButtonRoot == null || value || optionCanBeNone || !mStarted)
+			if (groupRoot == null || value || optionCanBeNone || (prefabGroup != null && Engine.prefabRadioNone.Contains(Engine.prefabRadioGroups[name])) || !mStarted)
 			{
 				Set(value);
 			}
@@ -120,11 +145,12 @@ public class UICheckbox : MonoBehaviour
 		{
 			return;
 		}
-		if (radioButtonRoot != null && state)
+		Transform root = groupRoot;
+		if (root != null && state)
 		{
-			foreach (UICheckbox cb in radioButtonRoot.GetComponentsInChildren<UICheckbox>(true))
+			foreach (UICheckbox cb in root.GetComponentsInChildren<UICheckbox>(true))
 			{
-				if (cb != this && cb.radioButtonRoot == radioButtonRoot)
+				if (cb != this && cb.groupRoot == root && cb.prefabGroup == prefabGroup)
 				{
 					cb.Set(false);
 				}

@@ -165,6 +165,20 @@ namespace UnityEngine
 		};
 
 		/** Objects that the game's scene names otherwise than the field that holds them, where the code finds them by that name (type.field: the name). */
+		/** Checkboxes that the game's prefabs put in one radio group under their parent (their object's name: the group's; where a view holds several such groups, as the settings' on and off switches, the N-th of each name together), as tabs are: checking one unchecks the others. */
+		internal static readonly Dictionary<string, string> prefabRadioGroups = new Dictionary<string, string>
+		{
+			{ "go_toggleHonor", "rankPages" }, { "go_toggleWealth", "rankPages" }, { "go_toggleBetting", "rankPages" }, { "go_toggleWise", "rankPages" },
+			{ "toggle_toggleRank", "rankContent" }, { "toggle_toggleReward", "rankContent" },
+			{ "leftPlayerCheckBox", "betSide" }, { "rightPlayerCheckBox", "betSide" },
+			{ "togMight", "guildRanks" }, { "togWar", "guildRanks" }, { "togAttack", "gvgSlots" }, { "togDefend", "gvgSlots" },
+			{ "freeJoinCheckbox", "joinType" }, { "requestJoinCheckbox", "joinType" },
+			{ "checkboxOn", "settingSwitch" }, { "checkboxOff", "settingSwitch" },
+		};
+
+		/** Radio groups whose code unchecks them all, which their prefab lets be left with none checked (optionCanBeNone). */
+		internal static readonly HashSet<string> prefabRadioNone = new HashSet<string> { "rankPages", "betSide" };
+
 		static readonly Dictionary<string, string> prefabNames = new Dictionary<string, string> { { "MainContainer.screenMask", "ScreenMask" } };
 
 		/** Fields that hold a prefab of its own, an asset in no scene, which the code copies (type.field). */

@@ -72,8 +72,10 @@ namespace Game.Tests
 		{
 			OpenSettings();
 			Assert.Contains("checkboxOn checked=True", start.Show(Root + "settingView/checkboxOn[0]"));
-			start.host.Click(Root + "settingView/checkboxOn[0]");
+			// the music's on and off are one switch
+			start.host.Click(Root + "settingView/checkboxOff[0]");
 			Assert.False(Prefs.Music);
+			Assert.Contains("checkboxOn checked=False", start.Show(Root + "settingView/checkboxOn[0]"));
 			start.host.Click(Root + "settingView/checkboxOn[0]");
 			Assert.True(Prefs.Music);
 			start.Home();

@@ -234,6 +234,12 @@ namespace Game.Tests
 			start.host.Wait(1f);
 			Assert.Contains("eventId=7&type=2&", start.Sent("WorldBossService.getRankList"));
 			Assert.Contains("lab_tips label=\"@_worldboss.rankhelp.killboss\"", start.Show(Panels + "rankRewardPrefab(Clone)"));
+			// the tabs are one group: a tab touched again after another asks its page again
+			start.host.Click(Panels + "rankRewardPrefab(Clone)/go_toggleBetting");
+			start.host.Click(Panels + "rankRewardPrefab(Clone)/go_toggleWealth");
+			start.host.Wait(1f);
+			Assert.Contains("eventId=7&type=2&", start.Sent("WorldBossService.getRankList"));
+			Assert.Contains("go_toggleBetting checked=False", start.Show(Panels + "rankRewardPrefab(Clone)"));
 			start.host.Send(Panels + "rankRewardPrefab(Clone)", "CloseView", null);
 			start.Home();
 		}

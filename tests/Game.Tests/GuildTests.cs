@@ -82,7 +82,7 @@ namespace Game.Tests
 			start.host.Click(GATE + "/createButton");
 			Assert.Contains("costLabel label=\"5000\"", start.Show(ROOT + "/guildCreateView"));
 			start.host.Input(ROOT + "/guildCreateView/nameInput", "Wolves");
-			start.host.Click(ROOT + "/guildCreateView/joinTypeItem/freeJoinCheckbox");
+			start.host.Click(ROOT + "/guildCreateView/joinTypeItem/requestJoinCheckbox");
 			start.host.Click(ROOT + "/guildCreateView/createButton");
 			Assert.Contains("name=Wolves&description=&type=2", start.Sent("GuildService.createGuild"));
 			Assert.True(MainContainer._instance.guildEditCrestView.gameObject.activeSelf);
@@ -240,7 +240,7 @@ namespace Game.Tests
 			start.host.Input(OPTIONS + "/guildDesc", "Hunters");
 			Assert.Contains("guildId=7&desc=Hunters", start.Sent("GuildService.editDesc"));
 			Assert.Contains("descLabel label=\"Hunters\"", start.Show(OPTIONS));
-			start.host.Click(OPTIONS + "/joinTypeItem/freeJoinCheckbox");
+			start.host.Click(OPTIONS + "/joinTypeItem/requestJoinCheckbox");
 			start.host.Send(MAIN, "OnMainPageClicked", "true");
 			Assert.Contains("joinType=2", start.Sent("GuildService.saveOption"));
 			// leaving the page sends no description that undoes the typed one
