@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -164,7 +165,6 @@ namespace UnityEngine
 			"buttonDecompose", "buttonExtract",
 		};
 
-		/** Objects that the game's scene names otherwise than the field that holds them, where the code finds them by that name (type.field: the name). */
 		/** Checkboxes that the game's prefabs put in one radio group under their parent (their object's name: the group's; where a view holds several such groups, as the settings' on and off switches, the N-th of each name together), as tabs are: checking one unchecks the others. */
 		internal static readonly Dictionary<string, string> prefabRadioGroups = new Dictionary<string, string>
 		{
@@ -179,10 +179,112 @@ namespace UnityEngine
 		/** Radio groups whose code unchecks them all, which their prefab lets be left with none checked (optionCanBeNone). */
 		internal static readonly HashSet<string> prefabRadioNone = new HashSet<string> { "rankPages", "betSide" };
 
+		/** Objects that the game's scene names otherwise than the field that holds them, where the code finds them by that name (type.field: the name). */
 		static readonly Dictionary<string, string> prefabNames = new Dictionary<string, string> { { "MainContainer.screenMask", "ScreenMask" } };
 
-		/** Fields that hold a prefab of its own, an asset in no scene, which the code copies (type.field). */
-		static readonly HashSet<string> prefabAssets = new HashSet<string> { "SettingLangView.itemPrefab" };
+		/** Fields that hold a prefab of its own, an asset in no scene, which the code copies (type.field): read from the game's code: each field whose object it hands to a copy (Instantiate's original, AddChild's prefab) and uses no other way than to test that it is there or read its name. */
+		static HashSet<string> prefabAssets;
+
+		internal static HashSet<string> PrefabAssets()
+		{
+			if (prefabAssets != null)
+			{
+				return prefabAssets;
+			}
+			prefabAssets = new HashSet<string>();
+			HashSet<FieldInfo> copies = new HashSet<FieldInfo>(), others = new HashSet<FieldInfo>();
+			OpCode[] one = new OpCode[256], two = new OpCode[256];
+			foreach (FieldInfo f in typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static))
+			{
+				OpCode op = (OpCode)f.GetValue(null);
+				(op.Size == 1 ? one : two)[op.Value & 0xff] = op;
+			}
+			Assembly game = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == "Game");
+			Type[] types = game == null ? new Type[0] : game.GetTypes();
+			foreach (MethodBase m in types.SelectMany(t => t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Cast<MethodBase>()
+				.Concat(t.GetConstructors(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))))
+			{
+				byte[] il = m.GetMethodBody() == null ? null : m.GetMethodBody().GetILAsByteArray();
+				// each stack slot: the field its object came from, or null
+				List<FieldInfo> stack = new List<FieldInfo>();
+				for (int i = 0; il != null && i < il.Length;)
+				{
+					OpCode op = il[i] == 0xfe ? two[il[i + 1]] : one[il[i]];
+					i += op.Size;
+					int size = op.OperandType == OperandType.InlineNone ? 0 : op.OperandType == OperandType.ShortInlineBrTarget || op.OperandType == OperandType.ShortInlineI || op.OperandType == OperandType.ShortInlineVar ? 1
+						: op.OperandType == OperandType.InlineVar ? 2 : op.OperandType == OperandType.InlineI8 || op.OperandType == OperandType.InlineR ? 8
+						: op.OperandType == OperandType.InlineSwitch ? 4 + 4 * BitConverter.ToInt32(il, i) : 4;
+					int token = size == 4 ? BitConverter.ToInt32(il, i) : 0;
+					i += size;
+					MemberInfo member = null;
+					try
+					{
+						member = op.OperandType == OperandType.InlineField || op.OperandType == OperandType.InlineMethod ? m.Module.ResolveMember(token, m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null, m.IsGenericMethod ? m.GetGenericArguments() : null) : null;
+					}
+					catch (Exception)
+					{
+						stack.Clear();
+						continue;
+					}
+					MethodBase called = member as MethodBase;
+					int pops = called != null ? called.GetParameters().Length + (!called.IsStatic && op != OpCodes.Newobj ? 1 : 0)
+						: op.StackBehaviourPop == StackBehaviour.Pop0 || op.StackBehaviourPop == StackBehaviour.Varpop ? 0 : op.StackBehaviourPop.ToString().Split('_').Length;
+					int pushes = called != null ? (op == OpCodes.Newobj || (called is MethodInfo && ((MethodInfo)called).ReturnType != typeof(void)) ? 1 : 0)
+						: op.StackBehaviourPush == StackBehaviour.Push0 || op.StackBehaviourPush == StackBehaviour.Varpush ? 0 : op.StackBehaviourPush == StackBehaviour.Push1_push1 ? 2 : 1;
+					FieldInfo[] args = new FieldInfo[pops];
+					for (int k = pops - 1; k >= 0; k--)
+					{
+						args[k] = stack.Count > 0 ? stack[stack.Count - 1] : null;
+						if (stack.Count > 0)
+						{
+							stack.RemoveAt(stack.Count - 1);
+						}
+					}
+					FieldInfo pushed = null;
+					ParameterInfo[] ps = called != null ? called.GetParameters() : new ParameterInfo[0];
+					for (int k = 0; k < pops; k++)
+					{
+						int p = k - (pops - ps.Length);
+						if (args[k] == null)
+						{
+							continue;
+						}
+						if (p >= 0 && (called.Name == "Instantiate" || called.Name == "AddChild") && (ps[p].Name == "original" || ps[p].Name == "prefab"))
+						{
+							copies.Add(args[k]);
+						}
+						else if (k == 0 && (called == null ? op.Name.StartsWith("ldelem") || op == OpCodes.Castclass || op == OpCodes.Isinst || op == OpCodes.Dup : called.Name == "get_gameObject" || called.Name == "get_transform"))
+						{
+							// the object's own part, or an array's item, comes from the same field
+							pushed = args[0];
+						}
+						else if (!(called != null ? called.Name == "op_Equality" || called.Name == "op_Inequality" || called.Name == "op_Implicit" || called.Name == "get_name"
+							: op.FlowControl == FlowControl.Cond_Branch || op == OpCodes.Ceq || op == OpCodes.Cgt_Un || op == OpCodes.Pop))
+						{
+							// a use other than a copy or a test of whether it is there: an object of the scene
+							others.Add(args[k]);
+						}
+					}
+					if (op == OpCodes.Ldfld || op == OpCodes.Ldsfld)
+					{
+						pushed = member as FieldInfo;
+					}
+					for (int k = 0; k < pushes; k++)
+					{
+						stack.Add(pushed);
+					}
+					if (op.FlowControl == FlowControl.Branch || op.FlowControl == FlowControl.Return || op.FlowControl == FlowControl.Throw)
+					{
+						stack.Clear();
+					}
+				}
+			}
+			foreach (FieldInfo f in copies.Except(others))
+			{
+				prefabAssets.Add(f.DeclaringType.Name + "." + f.Name);
+			}
+			return prefabAssets;
+		}
 
 		/** Parts that the game's prefabs hold on the object of another part of the same view, a component or an object (type.field, or object/field: that part's field; an array's: its items' parts, in order). */
 		static readonly Dictionary<string, string> prefabShared = new Dictionary<string, string>
@@ -550,7 +652,7 @@ namespace UnityEngine
 						&& ((Array)had).Length > 0 && Array.TrueForAll((object[])had, e => e == null))
 					{
 						// an array the code declares with its length (new UIInput[3]): the prefab fills each slot
-						FillSlots((Array)had, ft.GetElementType(), f.Name, parent, isAsset, depth);
+						FillSlots((Array)had, ft.GetElementType(), f.Name, parent, isAsset || PrefabAssets().Contains(t.Name + "." + f.Name), depth);
 						continue;
 					}
 					if (had != null)
@@ -591,7 +693,7 @@ namespace UnityEngine
 						Array items = Array.CreateInstance(et, objects || values || fixedLength ? length : 0);
 						if (objects)
 						{
-							FillSlots(items, et, f.Name, parent, isAsset, depth);
+							FillSlots(items, et, f.Name, parent, isAsset || PrefabAssets().Contains(t.Name + "." + f.Name), depth);
 						}
 						f.SetValue(target, items);
 					}
@@ -648,7 +750,7 @@ namespace UnityEngine
 					{
 						string name;
 						GameObject child = GameObject.Placeholder(prefabNames.TryGetValue(t.Name + "." + f.Name, out name) ? name : f.Name, false, depth + 1);
-						child.isAsset = isAsset || prefabAssets.Contains(t.Name + "." + f.Name);
+						child.isAsset = isAsset || PrefabAssets().Contains(t.Name + "." + f.Name);
 						child.transform.SetParentQuiet(parent);
 						Vector3 place;
 						if (prefabPlaces.TryGetValue(t.Name + "." + f.Name, out place))

@@ -36,7 +36,8 @@ namespace Game.Tests
 			Assert.Contains("bossLv label=\"10\"", start.Show(Panels + "bossListPanel"));
 			start.host.Click(Panels + "bossListPanel/bossListItemPrefab(Clone)/btn_battle");
 			start.host.Wait(3f);
-			Assert.Contains("boss=501&source=bossList", start.Sent("VSService.getVSInfo"));
+			// the list's items are copies of a prefab: one touch asks once
+			Assert.Contains("boss=501&source=bossList", Assert.Single(start.Requests, r => r.Contains("action=VSService.getVSInfo&")));
 			Assert.True(MainContainer._instance.versusAnimPanel.gameObject.activeInHierarchy);
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
 			start.host.Wait(12f);

@@ -306,7 +306,7 @@ namespace Game.Tests
 			start.host.Wait(0.5f);
 			Assert.Contains("lb_RawMaterialA label=\"50\"", start.Show(Root + "EquipResolve(Clone)"));
 			// the unfitted equipment dragged into the resolve table adds its level's shards
-			start.host.Drag(Resolve + "/CandidatesPagesRoot/EquipmentsPoolPrefab(Clone)/pages/storageTable(Clone)/slotRoot/template(Clone)", Resolve + "/SacrificesAreaDetectionCollider");
+			start.host.Drag(Resolve + "/CandidatesPagesRoot/EquipmentsPoolPrefab(Clone)/pages/storageTable(Clone)/slotRoot/itemPrefab(Clone)(Clone)", Resolve + "/SacrificesAreaDetectionCollider");
 			Assert.Contains("lb_RawMaterialA label=\"50[00FF00] +5\"", start.Show(Resolve + "/lb_RawMaterialA"));
 			start.host.Send(Resolve, "HandleResolve", null);
 			start.host.Wait(0.5f);
