@@ -1,5 +1,5 @@
-// Stand-in for the game's HTTP server: answers each request's `action` with the file <dataDir>/<action>.json (<action>.<field>.json when the request carries
-// that field with a value and the file is there: the last such field), or a NO_SUCH_ACTION failure; "{F}" in an answer is the request's field F;
+// Stand-in for the game's HTTP server: answers each request's `action` with the file <dataDir>/<action>.json (<action>.<field>=<value>.json, else
+// <action>.<field>.json, when the request carries that field with a value and the file is there: the last such field), or a NO_SUCH_ACTION failure; "{F}" in an answer is the request's field F;
 // a request with no action is the CDN's (the data's "{server}/" names this server): it gets the file at its path under <dataDir>, or 404.
 using System;
 using System.Collections.Generic;
@@ -216,9 +216,15 @@ namespace GameServer
 			string file = action == null ? CdnFileFor(request.Url.AbsolutePath) : FileFor(action);
 			foreach (KeyValuePair<string, string> field in fields)
 			{
-				// a request that carries a field with an answer of its own (a rival's versus, by its "player") gets that one; an empty field picks none
+				// a request that carries a field with an answer of its own (a rival's versus, by its "player") gets that one, or the one of the field's value
+				// (the ten draws, by "batch=1"); an empty field picks none
 				string own = action == null || field.Value.Length == 0 ? null : FileFor(action + "." + field.Key);
-				if (own != null && File.Exists(own))
+				string valued = own == null ? null : FileFor(action + "." + field.Key + "=" + field.Value);
+				if (valued != null && File.Exists(valued))
+				{
+					file = valued;
+				}
+				else if (own != null && File.Exists(own))
 				{
 					file = own;
 				}

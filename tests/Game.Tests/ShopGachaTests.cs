@@ -427,12 +427,8 @@ namespace Game.Tests
 			{
 				start.host.Send(R + "miniGameView", "ChangeGameMode", null);
 				Assert.Contains("lab_tenDrawButton label=\"@_mg.harvestmain.tenre (1)\"", start.Show(R + "miniGameView"));
-				string reward = "{\"extra\":[{\"type\":1,\"subtype\":12,\"count\":1}]}";
-				Answering("MiniGameService.playMiniGame", "{\"success\":true,\"action\":\"MiniGameService.playMiniGame\",\"type\":1,\"token\":5,\"gems\":10,\"rewards\":[" + string.Join(",", Enumerable.Repeat(reward, 9)) + ",{\"extra\":[{\"type\":1,\"subtype\":12,\"count\":2}]}]}", () =>
-				{
-					start.host.Send(R + "miniGameView/tenDrawsView", "OnSeleceClick", null);
-					start.host.Wait(0.5f);
-				});
+				start.host.Send(R + "miniGameView/tenDrawsView", "OnSeleceClick", null);
+				start.host.Wait(0.5f);
 				Assert.Contains("position=1&batch=1", start.Sent("MiniGameService.playMiniGame"));
 				Assert.Contains("number label=\"x2\"", start.Show(R + "miniGameView/tenDrawsView/MiniGameItems9"));
 				// a touched item is marked to be let go: the others are kept
