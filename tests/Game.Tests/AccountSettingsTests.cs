@@ -274,7 +274,7 @@ namespace Game.Tests
 			{
 				start.host.Click(Root + "storyBoardPanel");
 			}
-			Assert.Contains(start.requests, r => r.Contains("action=BIService.fte&fte=0&step=30"));
+			Assert.Contains(start.Requests, r => r.Contains("action=BIService.fte&fte=0&step=30"));
 			Assert.Contains("label=\"@_common.faction1.name\"", start.Show(Root + "factionPanel/facrionName0"));
 			start.host.Click(Root + "factionPanel/factionList0");
 			Assert.Contains("lb_hp label=\"100\"", start.Show(Root + "factionDescPanel/cardRoot"));
@@ -632,23 +632,6 @@ namespace Game.Tests
 			Assert.Equal("trigger_GrailKnight", MainContainer._instance.OTATextureDialogViewObj.AdPicName);
 			start.host.Click(Root + "OTATextureDialogViewObj/closeObj");
 			Assert.False(MainContainer._instance.OTATextureDialogViewObj.gameObject.activeInHierarchy);
-			start.Home();
-		}
-
-		[Fact]
-		public void GuildFlagStepsToAnotherFlagAndSavesIt()
-		{
-			start.Home();
-			start.Answer("GuildService.getGuild", System.IO.File.ReadAllText(System.IO.Path.Combine(Player.Host.SourceRoot(), "stubs", "GameServer", "data", "GuildService.getGuild.json")));
-			start.host.Click(SideBar + "[5]");
-			start.host.Wait(1f);
-			start.host.Click(Root + "guildMainView/guildMainInfo/guildFlag");
-			Assert.Contains("flagLabel label=\"1 / 20\"", start.Show(Root + "flagObj"));
-			start.host.Click(Root + "flagObj/nextButton");
-			start.host.Click(Root + "flagObj/saveButton");
-			start.host.Wait(1f);
-			Assert.Contains("id=2&", start.Sent("GuildService.setFlag"));
-			Assert.False(MainContainer._instance.flagObj.gameObject.activeInHierarchy);
 			start.Home();
 		}
 

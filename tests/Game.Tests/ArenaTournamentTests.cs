@@ -783,6 +783,11 @@ namespace Game.Tests
 			start.host.Send(ROOT + "confirmDialogPanel", "OnClickOK", null);
 			start.host.Wait(0.5f);
 			Assert.NotNull(start.Sent("RandomArenaService.quit"));
+			// the answer's rewards come out of the gift box
+			start.host.Click(ROOT + "anniversaryGiftPrefab(Clone)");
+			start.host.Wait(2f);
+			Assert.Contains("number label=\"x3\"", start.Show(ROOT + "anniversaryGiftPrefab(Clone)/rewardItems0"));
+			start.host.Wait(3f);
 			start.Home();
 		}
 	}

@@ -227,7 +227,7 @@ namespace Game.Tests
 			OpenWorldBossMap();
 			start.host.Send(Panels + "questPanel/worldBossDetail", "OnClickRewards", null);
 			start.host.Wait(1f);
-			Assert.Contains(start.requests, r => r.Contains("action=WorldBossService.getRankList&eventId=7&type=1&"));
+			Assert.Contains(start.Requests, r => r.Contains("action=WorldBossService.getRankList&eventId=7&type=1&"));
 			Assert.Contains("lab_playerName label=\"Friend\"", start.Show(Panels + "rankRewardPrefab(Clone)"));
 			// the titled tabs ask their pages
 			Assert.Contains("l_title label=\"@_worldboss.button.killboss\"", start.Show(Panels + "rankRewardPrefab(Clone)/go_toggleWealth"));

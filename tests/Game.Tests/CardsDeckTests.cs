@@ -127,6 +127,10 @@ namespace Game.Tests
 			start.host.Send("MainContainer/RootPanel/newDeckEditPanelView", "OnAniEnd", null);
 			start.host.Drag(Cards("newDeckEditPanelView/cardPage") + "[3]", "MainContainer/RootPanel/newDeckEditPanelView/detectionAreaCollider");
 			Assert.Contains("totalATK label=\"163\"", start.Show("MainContainer/RootPanel/newDeckEditPanelView/editor"));
+			// the editor's top totals the party anew
+			string top = start.Show("MainContainer/RootPanel/newDeckEditPanelView/tops0");
+			Assert.Contains("totalHP label=\"363\"", top);
+			Assert.Contains("teamCost label=\"13\"", top);
 			// the side bar's inventory button saves the party first
 			Press(Bar + "[1]");
 			Assert.Contains("deck=[101,102,103,106,0", System.Uri.UnescapeDataString(start.Sent("CardService.saveDeck")));

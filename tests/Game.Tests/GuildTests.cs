@@ -131,8 +131,8 @@ namespace Game.Tests
 		public void FlagScreenSavesTheGuildFlagAndTheMainInfoShowsIt()
 		{
 			OpenGuild();
-			start.host.Send(MAIN + "/guildMainInfo", "OnFlagClicked", null);
-			Assert.True(MainContainer._instance.flagObj.gameObject.activeSelf);
+			start.host.Click(MAIN + "/guildMainInfo/guildFlag");
+			Assert.Contains("flagLabel label=\"1 / 20\"", start.Show(ROOT + "/flagObj"));
 			start.host.Click(ROOT + "/flagObj/nextButton");
 			start.host.Click(ROOT + "/flagObj/saveButton");
 			Assert.Contains("id=2&", start.Sent("GuildService.setFlag"));
@@ -277,7 +277,7 @@ namespace Game.Tests
 		{
 			OpenGuild();
 			start.host.Send(MAIN, "OnLeaderboardPageClicked", "true");
-			Assert.Contains(start.requests, r => r.Contains("action=GuildService.lookupGuild") && r.Contains("searchType=5"));
+			Assert.Contains(start.Requests, r => r.Contains("action=GuildService.lookupGuild") && r.Contains("searchType=5"));
 			Assert.Contains("nameLabel label=\"Night Owls\"", start.Show(MAIN + "/leaderboardPageView/warPage/table"));
 			start.host.Click(MAIN + "/leaderboardPageView/warPage/table/itemPrefab(Clone)[1]");
 			Assert.Contains("Red Foxes", start.Show(MAIN + "/leaderboardPageView/warPage/guildProfile"));

@@ -84,6 +84,8 @@ namespace Game.Tests
 			string notice = start.Show(READ + "/comp_header");
 			Assert.Contains("lab_title label=\"Maintenance\"", notice);
 			Assert.Contains("lab_name label=\"\"", notice);
+			Assert.Contains("lb_body label=\"The servers rest on Friday at 02:00.\"", start.Show(READ));
+			Assert.Contains("updateIds=31", start.Sent("MailService.getNotification"));
 			start.host.Click(READ + "/btn_close");
 			start.host.Key("Escape");
 			start.host.Wait(0.5f);
@@ -133,17 +135,6 @@ namespace Game.Tests
 				start.Answer("MailService.getBlackList", none);
 				start.host.Click(READ + "/btn_close");
 			}
-		}
-
-		[Fact]
-		public void NoticeTabShowsTheNoticesAndOneOpens()
-		{
-			OpenInbox();
-			start.host.Click(INBOX + "/btn_notice");
-			start.host.Click(INBOX + "/grid/itemTemplate(Clone)[0]");
-			Assert.Contains("lb_body label=\"The servers rest on Friday at 02:00.\"", start.Show(READ));
-			Assert.Contains("updateIds=31", start.Sent("MailService.getNotification"));
-			start.host.Click(READ + "/btn_close");
 		}
 
 		[Fact]

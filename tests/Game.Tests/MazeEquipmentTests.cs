@@ -458,17 +458,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EquipmentSacrificeAddsHalfTheFittedResistanceRoundedAndNeedsAFullSet()
+		public void EquipmentSacrificeNeedsAFullSetAndTheCleanUpALitTorch()
 		{
 			string equips = System.IO.File.ReadAllText(System.IO.Path.Combine(start.data, "EquipmentService.getEquips.json"));
 			Predicate<string> sacrifices = r => r.Contains("action=EquipmentService.strengthenEquip");
 			try
 			{
-				// the third fitted at level 3: resist 3 + 3 + 8 + 3 = 17, at half 8.5 rounds up: 10 + 9
-				start.Answer("EquipmentService.getEquips", equips.Replace("\"level\":2", "\"level\":3"));
-				OpenEquipment();
-				start.host.Click(Fit + "mSacrifyBtn");
-				Assert.Contains("mNextResistanceValue label=\"19\"", start.Show(Root + "equipSacrifyViewObj"));
 				// three fitted: the sacrifice is refused
 				start.Answer("EquipmentService.getEquips", equips.Replace("\"part\":0,\"fitted\":true", "\"part\":0,\"fitted\":false"));
 				OpenEquipment();

@@ -532,7 +532,16 @@ namespace Game.Tests
 			Assert.Contains("daysLabel label=\"0\"", start.Show(R + "monthlyCardViewObj"));
 			start.host.Click(R + "monthlyCardViewObj/buyButton");
 			start.host.Wait(0.5f);
-			Assert.NotNull(start.Sent("PayService.payouts"));
+			Assert.Contains("source=module_monthly_card", start.Sent("PayService.payouts"));
+			// the month pack stands apart from the gem packs, at the store's price; its buy reaches the store, which refuses it
+			string pack = R + "paymentPanel/offerRoot/itemPrefab(Clone)";
+			Assert.Contains("cost label=\"$4.99\"", start.Show(pack));
+			int purchases = PrivetorLab.KPay.KPayMgr.Purchases.Count;
+			start.host.Click(pack);
+			start.host.Send(R + "paymentPanel", "OnBuyClick", null);
+			start.host.Wait(0.5f);
+			Assert.Equal(new[] { "com.privetor.cncardgame.month" }, PrivetorLab.KPay.KPayMgr.Purchases.GetRange(purchases, PrivetorLab.KPay.KPayMgr.Purchases.Count - purchases));
+			Assert.True(MainContainer._instance.paymentPanel.gameObject.activeInHierarchy);
 			start.Home();
 		}
 
@@ -549,7 +558,14 @@ namespace Game.Tests
 				start.host.Send(R + "beginnerOfferView", "onBuy", null);
 				start.host.Wait(0.5f);
 				Assert.Contains("source=module_begginer_offer", start.Sent("PayService.payouts"));
-				Assert.Contains("gems label=\"500\"", start.Show(R + "paymentPanel/payoutRoot"));
+				string pack = R + "paymentPanel/payoutRoot/itemPrefab(Clone)[0]";
+				Assert.Contains("gems label=\"500\"", start.Show(pack));
+				Assert.Contains("cost label=\"$4.99\"", start.Show(pack));
+				int purchases = PrivetorLab.KPay.KPayMgr.Purchases.Count;
+				start.host.Click(pack);
+				start.host.Send(R + "paymentPanel", "OnBuyClick", null);
+				start.host.Wait(0.5f);
+				Assert.Equal(new[] { "com.privetor.cncardgame.tier5" }, PrivetorLab.KPay.KPayMgr.Purchases.GetRange(purchases, PrivetorLab.KPay.KPayMgr.Purchases.Count - purchases));
 				start.host.Send(R + "paymentPanel", "OnCloseClick", null);
 				start.host.Send(R + "beginnerOfferView", "onClose", null);
 				Assert.False(MainContainer._instance.beginnerOfferView.gameObject.activeSelf);
