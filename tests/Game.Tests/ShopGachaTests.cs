@@ -28,6 +28,16 @@ namespace Game.Tests
 		}
 
 		/** Runs the steps while the server stand-in answers the action with this JSON, then puts the answer back. */
+		/** The payment screen's pack bought: the purchase of its product reaches the store, which refuses it. */
+		void BuyIsRefused(string pack, string product)
+		{
+			int purchases = PrivetorLab.KPay.KPayMgr.Purchases.Count;
+			start.host.Click(pack);
+			start.host.Send(R + "paymentPanel", "OnBuyClick", null);
+			start.host.Wait(0.5f);
+			Assert.Equal(new[] { product }, PrivetorLab.KPay.KPayMgr.Purchases.GetRange(purchases, PrivetorLab.KPay.KPayMgr.Purchases.Count - purchases));
+		}
+
 		void Answering(string action, string json, Action steps)
 		{
 			string file = Path.Combine(start.data, action + ".json");
@@ -132,11 +142,7 @@ namespace Game.Tests
 			Assert.Contains("gems label=\"1100\"", start.Show(pack));
 			Assert.Contains("cost label=\"$9.99\"", start.Show(pack));
 			Assert.Contains("cost label=\"$4.99\"", start.Show(R + "paymentPanel/payoutRoot/itemPrefab(Clone)[0]"));
-			int purchases = PrivetorLab.KPay.KPayMgr.Purchases.Count;
-			start.host.Click(pack);
-			start.host.Send(R + "paymentPanel", "OnBuyClick", null);
-			start.host.Wait(0.5f);
-			Assert.Equal(new[] { "com.privetor.cncardgame.tier10" }, PrivetorLab.KPay.KPayMgr.Purchases.GetRange(purchases, PrivetorLab.KPay.KPayMgr.Purchases.Count - purchases));
+			BuyIsRefused(pack, "com.privetor.cncardgame.tier10");
 			Assert.False(MainContainer._instance.connecting.activeSelf);
 			Assert.True(MainContainer._instance.paymentPanel.gameObject.activeInHierarchy);
 			Assert.Equal(100, PlayerInfoProxy.GetPlayerInfo().gems);
@@ -536,11 +542,7 @@ namespace Game.Tests
 			// the month pack stands apart from the gem packs, at the store's price; its buy reaches the store, which refuses it
 			string pack = R + "paymentPanel/offerRoot/itemPrefab(Clone)";
 			Assert.Contains("cost label=\"$4.99\"", start.Show(pack));
-			int purchases = PrivetorLab.KPay.KPayMgr.Purchases.Count;
-			start.host.Click(pack);
-			start.host.Send(R + "paymentPanel", "OnBuyClick", null);
-			start.host.Wait(0.5f);
-			Assert.Equal(new[] { "com.privetor.cncardgame.month" }, PrivetorLab.KPay.KPayMgr.Purchases.GetRange(purchases, PrivetorLab.KPay.KPayMgr.Purchases.Count - purchases));
+			BuyIsRefused(pack, "com.privetor.cncardgame.month");
 			Assert.True(MainContainer._instance.paymentPanel.gameObject.activeInHierarchy);
 			start.Home();
 		}
@@ -561,11 +563,7 @@ namespace Game.Tests
 				string pack = R + "paymentPanel/payoutRoot/itemPrefab(Clone)[0]";
 				Assert.Contains("gems label=\"500\"", start.Show(pack));
 				Assert.Contains("cost label=\"$4.99\"", start.Show(pack));
-				int purchases = PrivetorLab.KPay.KPayMgr.Purchases.Count;
-				start.host.Click(pack);
-				start.host.Send(R + "paymentPanel", "OnBuyClick", null);
-				start.host.Wait(0.5f);
-				Assert.Equal(new[] { "com.privetor.cncardgame.tier5" }, PrivetorLab.KPay.KPayMgr.Purchases.GetRange(purchases, PrivetorLab.KPay.KPayMgr.Purchases.Count - purchases));
+				BuyIsRefused(pack, "com.privetor.cncardgame.tier5");
 				start.host.Send(R + "paymentPanel", "OnCloseClick", null);
 				start.host.Send(R + "beginnerOfferView", "onClose", null);
 				Assert.False(MainContainer._instance.beginnerOfferView.gameObject.activeSelf);
