@@ -78,8 +78,12 @@ public class DeckManagerPanelMediator : GameModuleMediator
 				innerView.OnSave(notification.Body as string);
 				break;
 			case "deckEdirOver":
-				innerView.SetContent();
-				innerView.OnEditBack();
+				// an edit that came back to the party screen (the wheel war's and 3v3's editors go back to their own screens)
+				if ((Facade.RetrieveProxy(ModuleStackProxy.NAME) as ModuleStackProxy).PeekModule() == GetModuleName())
+				{
+					innerView.SetContent();
+					innerView.OnEditBack();
+				}
 				break;
 			case "refresh_decks_view":
 				innerView.SetContent();

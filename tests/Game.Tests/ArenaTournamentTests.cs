@@ -516,6 +516,10 @@ namespace Game.Tests
 			start.host.Click(BAR + "[2]");
 			start.host.Wait(0.5f);
 			Assert.Contains("%22attackDepend%22%3A0%2C", start.Sent("ArenaService.editRoundParty"));
+			// the saved editor goes back to the tournament, which was never the party screen's
+			start.host.Send(ROOT + "newDeckEditPanelView", "OnAniEnd", null);
+			start.host.Wait(0.5f);
+			Assert.True(MainContainer._instance.tournamentArenaViewObj.gameObject.activeInHierarchy);
 			start.Home();
 		}
 
