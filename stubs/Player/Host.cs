@@ -225,11 +225,11 @@ namespace Player
 			Wait(0f);
 		}
 
-		/** SendMessage with the argument; an argument that is the path of an active object passes that object, as a UIButtonMessage passes its own. */
+		/** SendMessage with the argument; an argument that is the path of an active object (read as Find reads one) passes that object, as a UIButtonMessage passes its own. */
 		public void Send(string path, string method, string arg)
 		{
-			object value = arg != null && arg.Contains("/") && GameObject.Find(arg) != null ? (object)GameObject.Find(arg) : arg;
-			Find(path).SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
+			GameObject target = arg == null || !arg.Contains("/") ? null : arg.Contains("[") ? FindIndexed(arg) : GameObject.Find(arg);
+			Find(path).SendMessage(method, target != null ? (object)target : arg, SendMessageOptions.DontRequireReceiver);
 			Wait(0f);
 		}
 

@@ -115,9 +115,21 @@ namespace UnityEngine
 		/** Views whose prefab holds a tween on the view's own object that sends its end to the view (view type: the method). */
 		static readonly Dictionary<string, string> prefabOwnTweens = new Dictionary<string, string> { { "QuestionnaireView", "OnClosed" } };
 
-		/** A tween that a placeholder gets on its own object: its end goes where the view's prefab sends it. */
-		internal static void OwnTween(GameObject go, Component c)
+		/** List items whose prefab holds a button message that the code points at the view listing them (item type: the view's handler, which takes the touched item). */
+		static readonly Dictionary<string, string> prefabMessages = new Dictionary<string, string> { { "CastleMinimapItem", "ItemClicked" }, { "ServerMigrationItem", "OnClickItem" } };
+
+		/** A part that a placeholder gets on its own object: a tween's end goes where the view's prefab sends it, a list item's button message calls its view's handler. */
+		internal static void OwnPart(GameObject go, Component c)
 		{
+			UIButtonMessage message = c as UIButtonMessage;
+			foreach (Component item in message == null ? new Component[0] : go.GetComponents(typeof(Component)))
+			{
+				string function;
+				if (prefabMessages.TryGetValue(item.GetType().Name, out function))
+				{
+					message.functionName = function;
+				}
+			}
 			UITweener tween = c as UITweener;
 			foreach (Component view in tween == null ? new Component[0] : go.GetComponents(typeof(Component)))
 			{
@@ -284,6 +296,22 @@ namespace UnityEngine
 				prefabAssets.Add(f.DeclaringType.Name + "." + f.Name);
 			}
 			return prefabAssets;
+		}
+
+		/** Whether a component of the object holds a prefab of that kind in a field of its own. */
+		internal static bool HoldsPrefab(GameObject go, Type type)
+		{
+			foreach (Component c in go.components)
+			{
+				for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+				{
+					if (t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(f => type.IsAssignableFrom(f.FieldType) && PrefabAssets().Contains(t.Name + "." + f.Name)))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		/** Parts that the game's prefabs hold on the object of another part of the same view, a component or an object (type.field, or object/field: that part's field; an array's: its items' parts, in order). */
@@ -652,7 +680,7 @@ namespace UnityEngine
 						&& ((Array)had).Length > 0 && Array.TrueForAll((object[])had, e => e == null))
 					{
 						// an array the code declares with its length (new UIInput[3]): the prefab fills each slot
-						FillSlots((Array)had, ft.GetElementType(), f.Name, parent, isAsset || PrefabAssets().Contains(t.Name + "." + f.Name), depth);
+						FillSlots((Array)had, ft.GetElementType(), f.Name, parent, isAsset, PrefabAssets().Contains(t.Name + "." + f.Name), depth);
 						continue;
 					}
 					if (had != null)
@@ -693,7 +721,7 @@ namespace UnityEngine
 						Array items = Array.CreateInstance(et, objects || values || fixedLength ? length : 0);
 						if (objects)
 						{
-							FillSlots(items, et, f.Name, parent, isAsset || PrefabAssets().Contains(t.Name + "." + f.Name), depth);
+							FillSlots(items, et, f.Name, parent, isAsset, PrefabAssets().Contains(t.Name + "." + f.Name), depth);
 						}
 						f.SetValue(target, items);
 					}
@@ -750,7 +778,8 @@ namespace UnityEngine
 					{
 						string name;
 						GameObject child = GameObject.Placeholder(prefabNames.TryGetValue(t.Name + "." + f.Name, out name) ? name : f.Name, false, depth + 1);
-						child.isAsset = isAsset || PrefabAssets().Contains(t.Name + "." + f.Name);
+						bool asset = PrefabAssets().Contains(t.Name + "." + f.Name);
+						child.isAsset = isAsset || asset;
 						child.transform.SetParentQuiet(parent);
 						Vector3 place;
 						if (prefabPlaces.TryGetValue(t.Name + "." + f.Name, out place))
@@ -779,6 +808,11 @@ namespace UnityEngine
 						{
 							ft.GetProperty(setting.Key).SetValue(f.GetValue(target), setting.Value);
 						}
+						if (asset)
+						{
+							// a prefab that a field holds is no child of the object that holds it (its kind was told by where it stands)
+							child.transform.SetParentQuiet(null);
+						}
 					}
 					else if (depth < PlaceholderDepth && IsFillable(ft))
 					{
@@ -799,16 +833,20 @@ namespace UnityEngine
 			}
 		}
 
-		/** Each slot of the array gets a blank child named after the field and its index. */
-		static void FillSlots(Array items, Type et, string name, Transform parent, bool isAsset, int depth)
+		/** Each slot of the array gets a blank child named after the field and its index (prefabs: a blank asset each, no child). */
+		static void FillSlots(Array items, Type et, string name, Transform parent, bool isAsset, bool assets, int depth)
 		{
 			for (int i = 0; i < items.Length; i++)
 			{
 				GameObject child = GameObject.Placeholder(name + i, false, depth + 1);
-				child.isAsset = isAsset;
+				child.isAsset = isAsset || assets;
 				child.transform.SetParentQuiet(parent);
 				string kind;
 				items.SetValue(et == typeof(GameObject) ? (object)child : child.GetComponent(prefabKinds.TryGetValue(parent.name + "/" + name + i, out kind) ? et.Assembly.GetType(kind) : Concrete(et)), i);
+				if (assets)
+				{
+					child.transform.SetParentQuiet(null);
+				}
 			}
 		}
 

@@ -176,7 +176,7 @@ namespace UnityEngine
 			if (placeholderDepth >= 0 && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type))
 			{
 				Component added = AddComponent(Engine.ItemKind(this, type));
-				Engine.OwnTween(this, added);
+				Engine.OwnPart(this, added);
 				return added;
 			}
 			if (placeholderDepth >= 0 && type.IsAbstract && typeof(Component).IsAssignableFrom(type))
@@ -245,7 +245,8 @@ namespace UnityEngine
 					return child.gameObject.GetComponent(type);
 				}
 			}
-			return all.Length > 0 ? all[0] : GetComponent(type);
+			// a prefab that holds the kind as a prefab of its own to copy holds none of it
+			return all.Length > 0 ? all[0] : placeholderDepth >= 0 && Engine.HoldsPrefab(this, type) ? null : GetComponent(type);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
