@@ -1,4 +1,4 @@
-// Stand-in for the Unity player: `dotnet run --project stubs/Player [-- --data DIR]` starts the game and reads typed commands.
+// Stand-in for the Unity player: `dotnet run --project stubs/Player -- [--data DIR] [--prefs DIR]` starts the game and reads typed commands.
 using System;
 using System.IO;
 

@@ -27,7 +27,6 @@ namespace Game.Tests
 			start.CheckAnswers();
 		}
 
-		/** Runs the steps while the server stand-in answers the action with this JSON, then puts the answer back. */
 		/** The payment screen's pack bought: the purchase of its product reaches the store, which refuses it. */
 		void BuyIsRefused(string pack, string product)
 		{
@@ -38,6 +37,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { product }, PrivetorLab.KPay.KPayMgr.Purchases.GetRange(purchases, PrivetorLab.KPay.KPayMgr.Purchases.Count - purchases));
 		}
 
+		/** Runs the steps while the server stand-in answers the action with this JSON, then puts the answer back. */
 		void Answering(string action, string json, Action steps)
 		{
 			string file = Path.Combine(start.data, action + ".json");
