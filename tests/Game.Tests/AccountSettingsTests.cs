@@ -72,10 +72,12 @@ namespace Game.Tests
 		{
 			OpenSettings();
 			Assert.Contains("checkboxOn checked=True", start.Show(Root + "settingView/checkboxOn[0]"));
-			// the music's on and off are one switch
+			// the music's on and off are one switch, apart from the sound's
 			start.host.Click(Root + "settingView/checkboxOff[0]");
 			Assert.False(Prefs.Music);
+			Assert.True(Prefs.Sfx);
 			Assert.Contains("checkboxOn checked=False", start.Show(Root + "settingView/checkboxOn[0]"));
+			Assert.Contains("checkboxOn checked=True", start.Show(Root + "settingView/checkboxOn[1]"));
 			start.host.Click(Root + "settingView/checkboxOn[0]");
 			Assert.True(Prefs.Music);
 			start.Home();

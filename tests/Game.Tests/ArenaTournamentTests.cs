@@ -473,10 +473,12 @@ namespace Game.Tests
 			start.host.Click(ROOT + "playerBattleView/collect/matchInfoPrefab(Clone)/btn_bat");
 			start.host.Wait(0.5f);
 			Assert.Contains("lab_leftPlayerGem", start.Show(ROOT + "playerBattleView/batView"));
+			// the right duelist picked
+			start.host.Click(ROOT + "playerBattleView/batView/rightPlayerCheckBox");
 			start.host.Click(ROOT + "playerBattleView/batView/batGemNumAdjust/PlusButton");
 			start.host.Click(ROOT + "playerBattleView/batView/go_ConfirmButton");
 			start.host.Wait(0.5f);
-			Assert.Contains("rivalId=2001&matchId=501&batGemCount=1&batGoldCount=0&", start.Sent("DuelService.betting"));
+			Assert.Contains("rivalId=2002&matchId=501&batGemCount=1&batGoldCount=0&", start.Sent("DuelService.betting"));
 			start.Home();
 		}
 

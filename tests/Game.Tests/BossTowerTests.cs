@@ -229,6 +229,18 @@ namespace Game.Tests
 			start.host.Wait(1f);
 			Assert.Contains(start.Requests, r => r.Contains("action=WorldBossService.getRankList&eventId=7&type=1&"));
 			Assert.Contains("lab_playerName label=\"Friend\"", start.Show(Panels + "rankRewardPrefab(Clone)"));
+			// reopened, it starts again on Honor and asks its page
+			start.host.Send(Panels + "rankRewardPrefab(Clone)", "CloseView", null);
+			int asked = start.Requests.Count;
+			start.host.Send(Panels + "questPanel/worldBossDetail", "OnClickRewards", null);
+			start.host.Wait(1f);
+			Assert.Contains(start.Requests.GetRange(asked, start.Requests.Count - asked), r => r.Contains("action=WorldBossService.getRankList&eventId=7&type=1&"));
+			Assert.Contains("go_toggleHonor checked=True", start.Show(Panels + "rankRewardPrefab(Clone)"));
+			// the rewards, then the ranks again, a touch each
+			start.host.Click(Panels + "rankRewardPrefab(Clone)/toggle_toggleReward");
+			Assert.DoesNotContain("go_rank\n", start.Show(Panels + "rankRewardPrefab(Clone)"));
+			start.host.Click(Panels + "rankRewardPrefab(Clone)/toggle_toggleRank");
+			Assert.Contains("go_rank\n", start.Show(Panels + "rankRewardPrefab(Clone)"));
 			// the titled tabs ask their pages
 			Assert.Contains("l_title label=\"@_worldboss.button.killboss\"", start.Show(Panels + "rankRewardPrefab(Clone)/go_toggleWealth"));
 			start.host.Click(Panels + "rankRewardPrefab(Clone)/go_toggleWealth");

@@ -322,8 +322,9 @@ namespace Game.Tests
 		{
 			OpenUpgrade(7);
 			start.host.Drag(Cards("sellCardView/cardPagePrefab(Clone)") + "[0]", "MainContainer/RootPanel/sellCardView/detectionAreaCollider");
-			// the sale total: the card's gold
+			// the sale total: the card's gold; the slot shows the card
 			Assert.Contains("lb_cost label=\"+50\"", start.Show("MainContainer/RootPanel/sellCardView"));
+			Assert.Contains("lb_name label=\"Slime\"", start.Show("MainContainer/RootPanel/sellCardView/storage"));
 			// a card already taken for sale is not taken again
 			start.host.Drag(Cards("sellCardView/cardPagePrefab(Clone)") + "[0]", "MainContainer/RootPanel/sellCardView/detectionAreaCollider");
 			// the screen's own sell button (the side bar's stays grey)

@@ -182,11 +182,13 @@ namespace Game.Tests
 			string choice = start.Show("MainContainer/RootPanel/serverMigrationObj");
 			Assert.Contains("Ann", choice);
 			Assert.Contains("Bob", choice);
+			// the second character touched is the one kept
+			start.host.Click("MainContainer/RootPanel/serverMigrationObj/tableRoot/itemPrefab(Clone)[1]");
 			start.host.Click("MainContainer/RootPanel/toolBarPanel/train/template(Clone)[0]");
-			Assert.Contains("@_datamigration.window.04 (ann, 20)", start.Show(CONFIRM).ToLower());
+			Assert.Contains("@_datamigration.window.04 (bob, 50)", start.Show(CONFIRM).ToLower());
 			start.host.Send(CONFIRM, "OnClickOK", null);
 			start.host.Wait(0.2f);
-			Assert.Contains("selectWorld=1", start.Sent("UserService.askTransData2NewWorld"));
+			Assert.Contains("selectWorld=2", start.Sent("UserService.askTransData2NewWorld"));
 			Assert.Contains("@_datamigration.window.06 (20)", start.Show(CONFIRM));
 			start.ConfirmRestart();
 		}

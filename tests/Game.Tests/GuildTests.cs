@@ -363,8 +363,10 @@ namespace Game.Tests
 			const string MIGHT = MAIN + "/leaderboardPageView/mightPage";
 			OpenGuild();
 			start.host.Send(MAIN, "OnLeaderboardPageClicked", "true");
-			start.host.Send(MAIN + "/leaderboardPageView", "OnTabMightSelect", "true");
+			// one touch on a tab shows its page
+			start.host.Click(MAIN + "/leaderboardPageView/togMight");
 			Assert.Contains("searchType=1", start.Sent("GuildService.lookupGuild"));
+			Assert.False(MainContainer._instance.guildMainView.leaderboardPageView.warPage.gameObject.activeSelf);
 			int asked = start.requests.Count;
 			start.host.Send(MIGHT, "OnSelectionChange", "@_guild.leaderboard.weekly");
 			start.host.Send(MIGHT, "OnSelectionChange", "@_guild.leaderboard.weekly");
@@ -373,6 +375,9 @@ namespace Game.Tests
 			Assert.Equal(2, sent.Length);
 			Assert.Contains("searchType=2", sent[0]);
 			Assert.Contains("searchType=3", sent[1]);
+			start.host.Click(MAIN + "/leaderboardPageView/togWar");
+			Assert.True(MainContainer._instance.guildMainView.leaderboardPageView.warPage.gameObject.activeSelf);
+			Assert.False(MainContainer._instance.guildMainView.leaderboardPageView.mightPage.gameObject.activeSelf);
 		}
 
 		[Fact]

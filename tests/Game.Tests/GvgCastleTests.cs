@@ -353,12 +353,12 @@ namespace Game.Tests
 			Assert.NotNull(start.Sent("CastleService.getCastleStatus"));
 			string minimap = Panels + "castleMarchingView/minimap/";
 			Assert.Contains("itemPrefab(Clone)", start.Show(minimap + "grid"));
-			// the first castle's item, as its button message sends it
-			MainContainer._instance.castleMarchingView.minimap.ItemClicked(MainContainer._instance.castleMarchingView.minimap.grid.transform.GetChild(0).gameObject);
-			start.host.Send(Panels + "castleMarchingView/minimap", "OnOKClicked", null);
+			// the second castle touched
+			start.host.Click(minimap + "grid/itemPrefab(Clone)[1]");
+			start.host.Click(minimap + "okBtn");
 			start.host.Wait(1f);
-			Assert.Contains("from=2&to=1&destination=1&", start.Sent("CastleService.saveDest"));
-			Assert.Contains("destinationLabel label=\"@_northwatch\"", start.Show(Panels + "castleMarchingView"));
+			Assert.Contains("from=2&to=3&destination=3&", start.Sent("CastleService.saveDest"));
+			Assert.Contains("destinationLabel label=\"@_redcliff\"", start.Show(Panels + "castleMarchingView"));
 			start.Home();
 		}
 
@@ -446,6 +446,13 @@ namespace Game.Tests
 			Assert.Contains("buildId=11&status=1&", start.Sent("GuildBaseService.getWarBuildInfo"));
 			string info = Ground + "DropPanel/mGvGBuildingInfoPrefab(Clone)/";
 			Assert.Contains("buildingLifepointValue label=\"400/500\"", start.Show(info + "buildingLifepointValue"));
+			// the attackers' tab and the defenders', each again after the other, a touch each
+			start.host.Click(info + "togAttack");
+			start.host.Click(info + "togDefend");
+			start.host.Click(info + "togAttack");
+			Assert.DoesNotContain("defendListRoot", start.Show(info.TrimEnd('/')));
+			start.host.Click(info + "togDefend");
+			Assert.DoesNotContain("attackListRoot", start.Show(info.TrimEnd('/')));
 			start.host.Click(info + "defendListRoot/itemPrefab(Clone)/texIcon");
 			start.host.Wait(3f);
 			Assert.Contains("rival=3002&", start.Sent("GVGService.getVSInfo"));
