@@ -537,6 +537,20 @@ public class MainContainer : MonoBehaviour
 		DisableTouch(false);
 	}
 
+	/** The screen covered and uncovered again over the time (the castle march's new destination). */
+	System.Collections.IEnumerator FadeInAndOut(float time)
+	{
+		return ScreenFadeOut(time);
+	}
+
+	/** The screen covered, the cover taken away after the time (the castle entered). */
+	System.Collections.IEnumerator ScreenFadeOut(float time)
+	{
+		ShowScreeMaskWhitCounter("ScreenFade", true, true);
+		yield return new WaitForSeconds(time);
+		ShowScreeMaskWhitCounter("ScreenFade", false);
+	}
+
 	public const string DEFAULT_BACKGROUND = "Bg/bg_deck";
 
 	public static void SetBackground(string path = null)

@@ -90,6 +90,9 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> prefabItemKinds = new Dictionary<string, string>
 		{
 			{ "StorageDeck/StorageItem", "StorageItem_Card" }, { "SellCardView/StorageItem", "StorageItem_Card" },
+			// the card slots: the leaders and followers of the upgrades, the enhance's sacrifices, the evolve's two cards and its sell list
+			{ "StorageLeader/StorageItem", "StorageItem_Card" }, { "StorageFollower/StorageItem", "StorageItem_Card" },
+			{ "EnhanceView/StorageItem", "StorageItem_Card" }, { "EvolveCardItem/StorageItem", "StorageItem_Card" }, { "EvolveSellView/StorageItem", "StorageItem_Card" },
 			// the equipment screens' pages and slot tables hold equipment
 			{ "EquipmentPage/StorageItem", "StorageItem_Equipment" }, { "EquipmentFitView/StorageItem", "StorageItem_Equipment" },
 			{ "EquipmentUpgradeView/StorageItem", "StorageItem_Equipment" }, { "EquipmentResolveView/StorageItem", "StorageItem_Equipment" },
@@ -159,6 +162,9 @@ namespace UnityEngine
 
 		/** Fields that the game's prefabs hold inside a container of their own, which the code shows and hides through their parent (type.field). */
 		static readonly HashSet<string> prefabHeld = new HashSet<string> { "MiniGameView.otaCostIcon" };
+
+		/** Parts that the game's prefabs hold hidden, which the code shows on a touch (type.field). */
+		static readonly HashSet<string> prefabHidden = new HashSet<string> { "CastleMinimapItem.highBG", "CastleWorldMapView.rankingDialog" };
 
 		/** Parts that the game's prefabs place beside the slot their items are dragged to, whose code tells a drag from a scroll by its direction (type.field): their local place. */
 		static readonly Dictionary<string, Vector3> prefabPlaces = new Dictionary<string, Vector3>
@@ -778,6 +784,7 @@ namespace UnityEngine
 					{
 						string name;
 						GameObject child = GameObject.Placeholder(prefabNames.TryGetValue(t.Name + "." + f.Name, out name) ? name : f.Name, false, depth + 1);
+						child.SetActive(!prefabHidden.Contains(t.Name + "." + f.Name));
 						bool asset = PrefabAssets().Contains(t.Name + "." + f.Name);
 						child.isAsset = isAsset || asset;
 						child.transform.SetParentQuiet(parent);

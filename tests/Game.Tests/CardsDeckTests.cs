@@ -248,8 +248,12 @@ namespace Game.Tests
 			// the first card dragged in is the one to enhance; a card tapped then feeds it
 			start.host.Drag(Cards("EnhanceViewObj/picker") + "[3]", Enhance + "/BaseCard");
 			Press(Cards("EnhanceViewObj/picker") + "[3]");
+			Assert.Contains("lb_name label=\"Earth Golem\"", start.Show(Enhance + "/BaseCard"));
+			Assert.Contains("lb_name label=\"Slime\"", start.Show(Enhance + "/SacrificesList"));
 			Press(Enhance + "/EnhanceTrigger");
 			Assert.Contains("enhanced=103&enhancer=105", start.Sent("CardService.enhanceCard"));
+			// the card's animation, then a touch on it: the result
+			Press("MainContainer/RootPanel/upgradeCardAnimPanel");
 			string result = start.Show("MainContainer/RootPanel/cardMergeResultPanel");
 			Assert.Contains("lb_name label=\"Earth Golem\"", result);
 			Assert.Contains("lb_level label=\"3\"", result);
@@ -263,6 +267,8 @@ namespace Game.Tests
 			OpenUpgrade(4);
 			start.host.Drag(Evolve + "/cardPickerPrefab(Clone)/grid/0002", Evolve + "/ec_far");
 			start.host.Drag(Evolve + "/cardPickerPrefab(Clone)/grid/0001", Evolve + "/ec_mom");
+			Assert.Contains("lb_name label=\"Slime\"", start.Show(Evolve + "/ec_far"));
+			Assert.Contains("lb_name label=\"Slime\"", start.Show(Evolve + "/ec_mom"));
 			Assert.Contains("label=\"250\"", start.Show(Evolve + "/l_cost"));
 			Press(Bar + "[0]");
 			Assert.Contains("father=105&mother=106", start.Sent("CardService.evolve"));
@@ -290,6 +296,7 @@ namespace Game.Tests
 			OpenUpgrade(6);
 			start.host.Drag(Cards("cardDecomposeView/prefabCardPage(Clone)") + "[1]", Decompose + "/colliderDetect");
 			Assert.Contains("labelDecomposeCount label=\"501\"", start.Show(Decompose));
+			Assert.Contains("lb_name label=\"Fire Knight\"", start.Show(Decompose + "/cardStorage"));
 			// the decompose tab's button, then the warning's OK
 			start.host.Send(Decompose, "OnClickDecompose", Decompose + "/buttonDecompose");
 			start.host.Send("MainContainer/RootPanel/confirmDialogPanel", "OnClickOK", null);

@@ -355,6 +355,10 @@ namespace Game.Tests
 			Assert.Contains("itemPrefab(Clone)", start.Show(minimap + "grid"));
 			// the second castle touched
 			start.host.Click(minimap + "grid/itemPrefab(Clone)[1]");
+			// the touched castle alone shows its highlight
+			string grid = start.Show(minimap + "grid");
+			Assert.Equal(grid.IndexOf("highBG"), grid.LastIndexOf("highBG"));
+			Assert.True(grid.IndexOf("highBG") > grid.IndexOf("@_redcliff"));
 			start.host.Click(minimap + "okBtn");
 			start.host.Wait(1f);
 			Assert.Contains("from=2&to=3&destination=3&", start.Sent("CastleService.saveDest"));
