@@ -59,7 +59,7 @@ public class CardEnhancelMediator : GameModuleMediator
 			case "save_merge":
 				if (isActive)
 				{
-					CardMergeResultMediator.animCard = enhanceView.BaseCard.GetData();
+					CardMergeResultMediator.animCard = enhanceView.GetASacrifice();
 					enhanceView.SaveContent();
 				}
 				break;

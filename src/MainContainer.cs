@@ -213,6 +213,8 @@ public class MainContainer : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
+		// the mask's owners went with the scene before a restart
+		maskOwners.Clear();
 		foreach (MonoBehaviour panel in Panels())
 		{
 			initPanel(panel, panel.name, false);

@@ -252,7 +252,8 @@ namespace Game.Tests
 			Assert.Contains("lb_name label=\"Slime\"", start.Show(Enhance + "/SacrificesList"));
 			Press(Enhance + "/EnhanceTrigger");
 			Assert.Contains("enhanced=103&enhancer=105", start.Sent("CardService.enhanceCard"));
-			// the card's animation, then a touch on it: the result
+			// the card's animation shows the sacrifice, then a touch on it: the result
+			Assert.Contains("lb_name label=\"Slime\"", start.Show("MainContainer/RootPanel/upgradeCardAnimPanel/cardHolder0"));
 			Press("MainContainer/RootPanel/upgradeCardAnimPanel");
 			string result = start.Show("MainContainer/RootPanel/cardMergeResultPanel");
 			Assert.Contains("lb_name label=\"Earth Golem\"", result);

@@ -244,28 +244,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void MaintenanceCountsDownTheTimeLeft()
+		public void MaintenanceCountsDownTheTimeLeftAndStartsTheGameAgain()
 		{
 			start.Home();
-			start.Answer("Test.maintenance", "{\"success\":false,\"code\":2002,\"action\":\"Test.maintenance\",\"extra\":{\"maintainanceRemain\":600}}");
+			start.Answer("Test.maintenance", "{\"success\":false,\"code\":2002,\"action\":\"Test.maintenance\",\"extra\":{\"maintainanceRemain\":3}}");
 			DServerConnection.instance.Post<BaseVO>("gateway.php", new Dictionary<string, string> { { "action", "Test.maintenance" } }, vo => { });
-			try
-			{
-				start.host.Wait(0.2f);
-				string first = start.Show(CONFIRM);
-				Assert.Contains("@_game.maintainance (0:", first);
-				start.host.Wait(2f);
-				string later = start.Show(CONFIRM);
-				Assert.Contains("@_game.maintainance (0:09:", later);
-				Assert.NotEqual(first, later);
-			}
-			finally
-			{
-				// the maintenance is over as the test leaves
-				typeof(MainMediator).GetField("isMaintainance", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-					.SetValue(ApplicationFacade.Instance.RetrieveMediator(MainMediator.NAME), false);
-				start.ConfirmRestart();
-			}
+			start.host.Wait(0.2f);
+			string first = start.Show(CONFIRM);
+			Assert.Contains("@_game.maintainance (0:00:0", first);
+			start.host.Wait(2f);
+			Assert.NotEqual(first, start.Show(CONFIRM));
+			// the maintenance over, the game starts again to the home screen, which the dialog's mask no longer covers
+			start.host.Wait(4.5f);
+			Assert.True(MainContainer._instance.homePanel.gameObject.activeInHierarchy);
+			Assert.DoesNotContain("ScreenMask", start.Show("MainContainer"));
 		}
 
 		[Fact]

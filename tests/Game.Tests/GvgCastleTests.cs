@@ -328,6 +328,7 @@ namespace Game.Tests
 		public void CastleRankingListsThePlayers()
 		{
 			OpenCastleMap();
+			Assert.DoesNotContain("rankingDialog", start.Show(Panels + "castleWorldMapView"));
 			start.host.Click(Panels + "castleWorldMapView/rankButton");
 			start.host.Wait(1f);
 			Assert.NotNull(start.Sent("CastleService.getRankList"));
@@ -360,7 +361,10 @@ namespace Game.Tests
 			Assert.Equal(grid.IndexOf("highBG"), grid.LastIndexOf("highBG"));
 			Assert.True(grid.IndexOf("highBG") > grid.IndexOf("@_redcliff"));
 			start.host.Click(minimap + "okBtn");
-			start.host.Wait(1f);
+			// the screen's mask covers it for the fade's time
+			Assert.Contains("ScreenMask", start.Show("MainContainer"));
+			start.host.Wait(1.5f);
+			Assert.DoesNotContain("ScreenMask", start.Show("MainContainer"));
 			Assert.Contains("from=2&to=3&destination=3&", start.Sent("CastleService.saveDest"));
 			Assert.Contains("destinationLabel label=\"@_redcliff\"", start.Show(Panels + "castleMarchingView"));
 			start.Home();
