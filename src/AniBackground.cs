@@ -129,7 +129,7 @@ public class AniBackground : MonoBehaviour {
 
 	private void _SetBackground(int clan)
 	{
-		string prefabPath = clan == (int)ClanType.ClanType_Druid ? "Prefabs/Camelot": "Prefabs/Druid";
+		string prefabPath = clan == (int)ClanType.ClanType_Druid ? "Prefabs/Druid": "Prefabs/Camelot";
 		_SetBackground(prefabPath);
 	}
 
