@@ -226,8 +226,8 @@ public class ApplicationProxy : Proxy {
         }
         if (playerPrefProxy.useNaidLogin())
         {
-            param.Add("naid", playerPrefProxy.Naid);
-            param.Add("access_token", playerPrefProxy.AccessToken);
+            param["naid"] = playerPrefProxy.Naid;
+            param["access_token"] = playerPrefProxy.AccessToken;
         }
 
         param.Add("gameVersion", ApplicationVO.gameVersion);
