@@ -176,7 +176,7 @@ public class Army : MonoBehaviour
                 mSoldiers[i].SetContent(mArmy.cards[i], manager.GetActor());
             } 
 
-            int count = Mathf.Min(4, comboList.Length);
+            int count = comboList == null ? 0 : Mathf.Min(4, comboList.Length);
             for (int i = 0; i < count; ++i)
             {
                 comboTable.GetItem(i).SetContent(comboList[i]);
