@@ -86,12 +86,30 @@ public class BinaryWebRequest<T>
             return;
         }
 
-        response = httpRequest.EndGetResponse(ar) as HttpWebResponse;
+        try
+        {
+            response = httpRequest.EndGetResponse(ar) as HttpWebResponse;
+        }
+        catch (WebException e)
+        {
+            response = e.Response as HttpWebResponse;
+            if (response != null)
+            {
+                _code = (int)response.StatusCode;
+                response.Close();
+            }
+            else
+            {
+                _code = 1;
+            }
+            _done = true;
+            return;
+        }
 
         if (response.StatusCode != HttpStatusCode.OK)
         {
-            response.Close();
             _code = (int)response.StatusCode;
+            response.Close();
             _done = true;
             return;
         }
