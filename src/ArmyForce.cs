@@ -287,7 +287,7 @@ public class ArmyForce : BaseForce
 		{
 			fightArmy.DisableCombo();
 		}
-		if(skill.skillDetail.percentAttack != null)
+		if(skill.skillDetail != null && skill.skillDetail.percentAttack != null)
 		{
 			if(skill.targetTeam == "boss")
 			{
@@ -360,7 +360,7 @@ public class ArmyForce : BaseForce
 
 	public override void UseSkill(PkSkill skill)
 	{
-		if(skill.skillDetail.showList != null)
+		if(skill.skillDetail != null && skill.skillDetail.showList != null)
 		{
 			PkSkillHasTarget[] hasTargets = skill.skillDetail.showList;
 			for(int i = 0, size = hasTargets.Length; i < size; i++ )

@@ -165,7 +165,7 @@ public class BossForce : BaseForce {
 
     public override void UseSkill( PkSkill skill ) {
         SkillHandler( skill.skillDetail );
-        AoeSkillHandler( skill.skillDetail.showList );
+        AoeSkillHandler( skill.skillDetail != null ? skill.skillDetail.showList : null );
     }
 
     #region SkillEffect
@@ -196,7 +196,10 @@ public class BossForce : BaseForce {
     public override void OnDefeated() {
         StartCoroutine( PlayBossDieAni() );
         
-        go_smokeRoot.Play();
+        if (go_smokeRoot != null)
+        {
+            go_smokeRoot.Play();
+        }
     }
 
     public IEnumerator PlayBossDieAni() {
