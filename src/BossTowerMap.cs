@@ -416,7 +416,7 @@ public class BossTowerMap : MonoBehaviour
         nextPosition = steps.Dequeue();
 
         Vector3 dst = new Vector3(nextPosition.x * BossTowerMapConfig.width + BossTowerMapConfig.width / 2, -nextPosition.y * BossTowerMapConfig.height - BossTowerMapConfig.height / 2, 0);
-        playerMove = TweenPosition.Begin(player, moveTime, dst);
+        playerMove = TweenPosition.Begin(player, moveTime, dst + BossTowerMapConfig.mapStartPos);
         playerMove.onFinished = DoWait;
 
         SoundHelper.PlaySFX("SFX/BossTower/Move");
