@@ -175,9 +175,9 @@ public class ButtonsChain : MonoBehaviour
 	public void Switch()
 	{
 		bSwitch = true;
-		if (CrtMoveDuration != DesiredMoveDuration && CrtMoveDuration != 0)
+		if (IsFixedVelocity && CrtMoveDuration != 0)
 		{
-			DesiredMoveDuration = CrtMoveDuration;
+			DesiredMoveDuration = (ChainLength - RestLengthAfterClosed) / OpenVelocityOrTime - DesiredMoveDuration + CrtMoveDuration;
 		}
 		CrtMoveDuration = 0;
 		CrtMovement.x = CrtMovement.y = 0;
