@@ -95,7 +95,7 @@ public class BuyMultiItemView : MonoBehaviour {
         numberAdjustment.Max = viewData.maxBuyCount == 0 ? 999 : viewData.maxBuyCount;
         numberAdjustment.Min = viewData.minBuyCount == 0 ? 1 : viewData.minBuyCount;
         numberAdjustment.SetCurrent(numberAdjustment.Min);
-        currentCount.text = viewData.defaultBuyCount + "";
+        currentCount.text = numberAdjustment.CurrentValue + "";
 
         UpdateCost();
 
