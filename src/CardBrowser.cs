@@ -360,8 +360,8 @@ public class CardBrowser:MonoBehaviour
 				vipRetryPanel.SetActive(false);
 			}
 		}
-		bonusGroup.SetActive(vo.foilBonus != 0);
-		if (vo.foilBonus != 0)
+		bonusGroup.SetActive(vo != null && vo.foilBonus != 0);
+		if (vo != null && vo.foilBonus != 0)
 		{
 			lb_foilBonus.text = DataStr.getString("foil.foil.name") + " +" + vo.foilBonus + "%";
 			lb_hpBonus.text = "+(" + vo.foilExtraHP + ")";
@@ -543,7 +543,7 @@ public class CardBrowser:MonoBehaviour
 		StopCoroutine("Card_Stats_FTE");
 		cancelAble = true;
 		if (FTEMediator.bIsInFTEScreen && FTEProxy.curStageID == "6" && !FTEProxy.IsStageComplete(6)
-		    && obj != comboList[0].gameObject)
+		    && obj != comboList[0].transform.parent.gameObject)
 		{
 			return;
 		}
