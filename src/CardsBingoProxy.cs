@@ -107,7 +107,7 @@ public class CardsBingoProxy : Proxy
     {
         var timeSpan = eventEndStamp.GetTimeSpan(true);
         entranceVO.endCountDown -= timeSpan;
-        entranceVO.hideCountDown -= entranceVO.endCountDown > 0 ? entranceVO.endCountDown : 0;//消失时间必须小于等于结束时间
+        entranceVO.hideCountDown -= timeSpan > 0 ? timeSpan : 0;//消失时间必须小于等于结束时间
         EntranceVO = entranceVO;
         SendNotification("cards_bingo_mediator_entrance_module", entranceVO, "server_response");
     }

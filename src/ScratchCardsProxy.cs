@@ -119,7 +119,8 @@ public class ScratchCardsProxy : PureMVC.Patterns.Proxy
 	{
 		var targetTime = timeStamp.GetTimeSpan (true);
 		mainVO.endCountDown -= targetTime;
-		mainVO.hideCountDown -= (mainVO.endCountDown > 0 ? mainVO.endCountDown : 0);
+		if (mainVO != this.mainVO)
+			mainVO.hideCountDown -= (mainVO.endCountDown > 0 ? mainVO.endCountDown : 0);
 		this.mainVO = mainVO;
 		this.SendNotification ("sctch_cards__get_info", mainVO, "server_response");
 	}

@@ -434,6 +434,9 @@ namespace Game.Tests
 			Assert.Contains("pos=0&gid=102", start.Sent("CardsBingoService.capture"));
 			// the capture made a reward to claim
 			Assert.Contains("@_cards_bingo_mediator_claim_reward", start.Show(Bar + "[1]"));
+			// the event stays open for its time after the capture
+			start.host.Wait(5f);
+			Assert.Contains("cellItems0", start.Show(Bingo));
 			start.Home();
 		}
 
