@@ -70,7 +70,10 @@ public class CastleRoute : MonoBehaviour {
 				pathid = from + resList[0].Name;
 			}
 			CreatePath(pathid, 0);
-			marcherParent.UpdateRouteTerminal(resList[0].Name);
+			if(resList.Count > 0)
+			{
+				marcherParent.UpdateRouteTerminal(resList[0].Name);
+			}
 		}
 		else
 		{
