@@ -99,7 +99,7 @@ public class ClassTalentItem : MonoBehaviour
 			}
 		}
 
-		if (totalCoin < talentInfo.classCoinCost || talentInfo.classCoinCost == 0 ||
+		if (totalCoin < cost || cost == 0 ||
 		     ( !anyClassesSatisfy && myclassVo.level < tlvo.levelRequire))
 		{
 			btnEvent.isEnabled = false;			
@@ -189,7 +189,7 @@ public class ClassTalentItem : MonoBehaviour
 			progressGroup.gameObject.SetActive(true);
 			leftTimeLabel.text = GetUpgradeTimeContent((int)leftTime);
 			timeLabel.gameObject.SetActive(false);
-			progressGroup.GetComponent<UISlider>().sliderValue = talentInfo.leftTime / talentlevelvo[(talentInfo.level+1).ToString()].timeRequire;
+			progressGroup.GetComponent<UISlider>().sliderValue = (float)(talentlevelvo[(talentInfo.level+1).ToString()].timeRequire - leftTime) / talentlevelvo[(talentInfo.level+1).ToString()].timeRequire;
 		}
 		else
 		{
