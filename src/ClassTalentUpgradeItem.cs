@@ -23,7 +23,7 @@ public class ClassTalentUpgradeItem : MonoBehaviour
             if(talentInfo.leftTime > 0 && talentInfo.talentId == talentId)
             {
                 leftTime.text = formatTime;
-                progress.fillAmount = talentInfo.leftTime/talentInfo.timeRequire;
+                progress.fillAmount = (talentInfo.timeRequire - talentInfo.leftTime)/talentInfo.timeRequire;
             }
         }
     }
