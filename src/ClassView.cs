@@ -310,9 +310,9 @@ public class ClassView : MonoBehaviour
         if (lVal.index == rVal.index)
         {
             if (left.talentId > right.talentId) return -1;
-            return 0;
+            return left.talentId < right.talentId ? 1 : 0;
         }
-        return 0;
+        return 1;
     }
     void ClearIcons()
     {
