@@ -120,7 +120,7 @@ public class ClassesProxy : BaseProxy
     {
         classInfo = info;
         classInfo.FixData();
-        classInfo.clickClass = info.selectedClass - 1;
+        classInfo.clickClass = (clickClass == -1 ? info.selectedClass : ClassesMediator.GetClassIndex(clickClass + 1)) - 1;
         info.isInit = isInit;
         SendNotification("command_class_ok", info);
     }
