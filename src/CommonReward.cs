@@ -579,6 +579,7 @@ public class CommonReward : CommonListItem
     }
     public void SetNumberLabel(string _text, Color _color = default(Color)){
         number.text = _text;
-        number.color = _color;
+        if(_color != default(Color))
+            number.color = _color;
     }
 }
