@@ -86,35 +86,37 @@ public class ConfirmDialogMediator : Mediator
 
     public void ClickOK(object obj, EventArgs arg)
     {
+        ConfirmationVO current = data;
         _PopSelf();
-        if (data != null && data.confirmCallBack != null)
+        if (current != null && current.confirmCallBack != null)
         {
-            data.confirmCallBack(true);
+            current.confirmCallBack(true);
         }
-        if (data != null && data.OkClickHandler != null)
+        if (current != null && current.OkClickHandler != null)
         {
-            data.OkClickHandler();
+            current.OkClickHandler();
         }
-        if (data != null && data.confirmWithSenderCB != null)
+        if (current != null && current.confirmWithSenderCB != null)
         {
-            data.confirmWithSenderCB(obj, true);
+            current.confirmWithSenderCB(obj, true);
         }
     }
 
     public void ClickCancel(object obj, EventArgs arg)
     {
+        ConfirmationVO current = data;
         _PopSelf();
-        if (data != null && data.confirmCallBack != null)
+        if (current != null && current.confirmCallBack != null)
         {
-            data.confirmCallBack(false);
+            current.confirmCallBack(false);
         }
-        if (data != null && data.confirmWithSenderCB != null)
+        if (current != null && current.confirmWithSenderCB != null)
         {
-            data.confirmWithSenderCB(obj, false);
+            current.confirmWithSenderCB(obj, false);
         }
-        if (data != null && data.CancleClickHandler != null)
+        if (current != null && current.CancleClickHandler != null)
         {
-            data.CancleClickHandler();
+            current.CancleClickHandler();
         }
     }
 
