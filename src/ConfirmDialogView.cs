@@ -118,8 +118,11 @@ public class ConfirmDialogView : MonoBehaviour
         }
 
 
-        toggle_dontShowAgain.gameObject.SetActive(data.ShowToggle);
-        toggle_dontShowAgain.isChecked = false;
+        if (toggle_dontShowAgain != null)
+        {
+            toggle_dontShowAgain.gameObject.SetActive(data.ShowToggle);
+            toggle_dontShowAgain.isChecked = false;
+        }
     }
 
     public void adjustFrame(float wOffset, float hOffset)
