@@ -55,8 +55,8 @@ public class CountDown : MonoBehaviour {
 	}
 
 	public CountDown SetCountDown(int second, Action<GameObject> TimeUpEvent = null){
-		CountDownSecond = second;
 		OnTimeUp = TimeUpEvent;
+		CountDownSecond = second;
 		return this;
 	}
 
@@ -71,7 +71,7 @@ public class CountDown : MonoBehaviour {
 		if(bRealTime){
 			flag = baseTime + countDown < Time.realtimeSinceStartup;
 		} else {
-			flag = countDown > 0;
+			flag = countDown <= 0;
 			countDown -= Time.deltaTime;
 		}
 		if (flag) {

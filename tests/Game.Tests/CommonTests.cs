@@ -55,6 +55,10 @@ namespace Game.Tests
 			Assert.False(countDown.enabled);
 			countDown.CountDownSecond = 0;
 			Assert.Same(go, ended);
+			// a count-down set with no time left calls its own callback at once
+			GameObject atOnce = null;
+			countDown.SetCountDown(0, g => atOnce = g);
+			Assert.Same(go, atOnce);
 		}
 
 		[Fact]
