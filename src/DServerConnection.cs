@@ -301,17 +301,6 @@ public class DServerConnection
 
 	void request<T>(string url, WWWForm form, string query_string, string action, CompleteCallBack<T> completeCallBack = null, ErrorCallBack errorCallBack = null, int retryTimes = 0, bool bNeedShowNetErrorNotice = false)
 	{
-		container.StartCoroutine(WaitForRequest<T>(url, form, query_string, action, completeCallBack, errorCallBack, retryTimes, bNeedShowNetErrorNotice));
-	}
-
-	IEnumerator WaitForRequest<T>(string url, WWWForm form, string query_string, string action, CompleteCallBack<T> completeCallBack = null, ErrorCallBack errorCallBack = null, int retryTimes = 0, bool bNeedShowNetErrorNotice = false)
-	{ 
-		string url_with_query_string = url;
-		if (query_string != null)
-		{
-			url_with_query_string = url + "?" + query_string;
-		}
-
 		if(null != form)
 		{
 			byte[] vkeyArray = new byte[32];
@@ -323,6 +312,17 @@ public class DServerConnection
 				vkeyLength++;
 			}
 			form.AddField("timeSeq", System.Text.Encoding.UTF8.GetString(vkeyArray, 0, vkeyLength));
+		}
+
+		container.StartCoroutine(WaitForRequest<T>(url, form, query_string, action, completeCallBack, errorCallBack, retryTimes, bNeedShowNetErrorNotice));
+	}
+
+	IEnumerator WaitForRequest<T>(string url, WWWForm form, string query_string, string action, CompleteCallBack<T> completeCallBack = null, ErrorCallBack errorCallBack = null, int retryTimes = 0, bool bNeedShowNetErrorNotice = false)
+	{ 
+		string url_with_query_string = url;
+		if (query_string != null)
+		{
+			url_with_query_string = url + "?" + query_string;
 		}
 
 		ConfirmationVO.ConfirmCallback retryCallback = (ok) => {
@@ -359,7 +359,7 @@ public class DServerConnection
 		}
 		else
 		{
-			long connId1 = SSLRequest.StartRequest (ApplicationVO.apiServer + url_with_query_string, form.data);
+			long connId1 = SSLRequest.StartRequest (ApplicationVO.apiServer + url_with_query_string, form == null ? null : form.data);
 			while (!SSLRequest.IsSSLRequestFinished (connId1)) {
 				yield return 1;
 			}
@@ -457,7 +457,7 @@ public class DServerConnection
 
 			if(FuncGetBase().requsettime != 0)
 			{
-				requestNo = ((object)vo as BaseVO).requsettime;
+				requestNo = FuncGetBase().requsettime;
 			}
 
 			if(connectSuccessCallBack(FuncGetBase()))

@@ -72,6 +72,9 @@ namespace Game.Tests
 			start.host.Wait(0.2f);
 			Assert.Equal(1765411200L, answer.time);
 			Assert.False(MainContainer._instance.connecting.activeSelf);
+			// the retry sends the request as it went the first time
+			string retried = start.Sent("GameService.getTime");
+			Assert.Equal(retried.IndexOf("timeSeq="), retried.LastIndexOf("timeSeq="));
 		}
 
 		[Fact]
