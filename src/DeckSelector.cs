@@ -153,6 +153,7 @@ public class DeckSelector : MonoBehaviour {
     {
         if (activeOption == null) return;
 
+        activeOption.UpdateOption();
         ApplicationFacade.Instance.SendNotification("command_save_deck_profile", activeOption.mIndex);
         activeOption.Refresh();
 
