@@ -104,6 +104,7 @@ public class DonateCardsProxy : Proxy
 		parames.Add ("cardId", cardId.ToString ());
 		parames.Add ("pos", cardPosition.ToString ());
 		DServerConnection.instance.Post<DonateSingleCardVO> (Url_GateWay, parames, (DonateSingleCardVO vo) => {
+			donateCardsVO.donateCards [cardPosition] = vo.donateCard;
 			AddDonateCard (new DonateCardBeginVO (vo.donateCard, cardPosition));
 		});
 	}
@@ -113,6 +114,7 @@ public class DonateCardsProxy : Proxy
 	}
 	private void RefreshSingleCard (DonateSingleCardVO donateSingleCardVO)
 	{
+		UpdateCardItemVO (donateSingleCardVO.donateCard);
 		SendNotification ("donate_cards_refresh_single_card", donateSingleCardVO, "server_response");
 	}
 	//-------------------------------------------------

@@ -388,6 +388,9 @@ namespace Game.Tests
 			Press(Donate + "/infoCards0");
 			Assert.Contains("cardId=2&pos=1", start.Sent("DonateCardsService.start"));
 			Assert.DoesNotContain("go_plus", start.Show(Donate + "/cardItems1"));
+			// the started card takes donations
+			Press(Donate + "/cardItems1/go_donateBtn");
+			Assert.Contains("cardId=2&", start.Sent("DonateCardsService.donate"));
 			start.Home();
 		}
 
