@@ -127,6 +127,7 @@ public class EquipmentFitView : MonoBehaviour
             {
                 foreach (var clicker in clickers)
                 {
+                    clicker.singleClickHandler -= OnSingleClicked;
                     clicker.singleClickHandler += OnSingleClicked;
                 }
             }

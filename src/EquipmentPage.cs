@@ -254,6 +254,7 @@ public class EquipmentPage : MonoBehaviour
 				{
 					foreach(UIClicker clicker in clickers)
 					{
+						clicker.singleClickHandler -= OnSingleClicked;
 						clicker.singleClickHandler += OnSingleClicked;
 					}
 				}
@@ -273,6 +274,7 @@ public class EquipmentPage : MonoBehaviour
 				{
 					foreach(UIClicker clicker in clickers)
 					{
+						clicker.singleClickHandler -= OnSingleClicked;
 						clicker.singleClickHandler += OnSingleClicked;
 					}
 				}

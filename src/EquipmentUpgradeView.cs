@@ -103,6 +103,7 @@ public class EquipmentUpgradeView : MonoBehaviour {
             {
                 foreach ( var i in clickers )
                 {
+                    i.singleClickHandler -= OnFitSlotSingleClicked;
                     i.singleClickHandler += OnFitSlotSingleClicked;
                 }
             }
