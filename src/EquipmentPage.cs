@@ -120,7 +120,7 @@ public class EquipmentPage : MonoBehaviour
     		this.currentPage = _currentPage;
     	}
     	
-    	pages.SetCurrentPage(Math.Min(_currentPage, pageCount));
+    	pages.SetCurrentPage(Math.Min(_currentPage, pageCount - 1));
     }
 
     public bool HasEmptySlot()
