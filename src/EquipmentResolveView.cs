@@ -120,6 +120,8 @@ public class EquipmentResolveView : MonoBehaviour {
 				UIClicker[] cls = slot.gameObject.GetComponents<UIClicker>();
 				if (cls != null) {
 					foreach (UIClicker cl in cls) {
+						cl.singleClickHandler -= 
+							new EventHandler<SimpleEventArgs>(OnSacrificeSlotSingleClicked);
 						cl.singleClickHandler += 
 							new EventHandler<SimpleEventArgs>(OnSacrificeSlotSingleClicked);
 					}
