@@ -102,8 +102,8 @@ public class EquipmentPreview : MonoBehaviour
 		}
 		
 		GDS_EquipmentLevelInfo infoOfLevel = GDSProxy.Instance.GetEquipmentLevelInfo(equip.subtype, equip.level);
-		Restriction.text = DataStr.getString("eq.bonus.suppress") + " [0017B0] + "+infoOfLevel.suppress;
-		Resistance.text = DataStr.getString("eq.bonus.resist") + " [0017B0] + "+infoOfLevel.resist;
+		Restriction.text = DataStr.getString("eq.bonus.suppress") + " [0017B0] + "+(infoOfLevel == null ? 0 : infoOfLevel.suppress);
+		Resistance.text = DataStr.getString("eq.bonus.resist") + " [0017B0] + "+(infoOfLevel == null ? 0 : infoOfLevel.resist);
 		
 		ClassIcon.SetMiscRes(ClassesMediator.GetSmallClassSpriteName(equip.equipClass), true, AssetPoolId.DEFAULT, true, null);
 		SetPosition(targetPos, offset, trans);

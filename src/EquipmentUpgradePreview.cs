@@ -39,8 +39,8 @@ public class EquipmentUpgradePreview : MonoBehaviour {
 
     void SetContent(GDS_EquipmentLevelInfo curInfo, GDS_EquipmentLevelInfo nextInfo)
     {
-        labelCurrentLevel.text = DataStr.getString("eq.upgrade.level") + curInfo.level;
-        labelNextLevel.text = DataStr.getString("eq.upgrade.level") + ((nextInfo == null) ? curInfo.level.ToString() : (curInfo.level + 1).ToString());
+        labelCurrentLevel.text = DataStr.getString("eq.upgrade.level") + (curInfo == null ? string.Empty : curInfo.level.ToString());
+        labelNextLevel.text = DataStr.getString("eq.upgrade.level") + ((nextInfo == null) ? (curInfo == null ? string.Empty : curInfo.level.ToString()) : (curInfo == null ? nextInfo.level.ToString() : (curInfo.level + 1).ToString()));
 
         SetUpgradeDesc(0, DataStr.getString("eq.bonus.atk"), curInfo == null ? 0f : curInfo.percentAtk, nextInfo == null ? 0f : nextInfo.percentAtk,true);
         SetUpgradeDesc(1, DataStr.getString("eq.bonus.atk"), curInfo == null ? 0 : curInfo.atk, nextInfo == null ? 0 : nextInfo.atk, false);
