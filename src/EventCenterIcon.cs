@@ -55,7 +55,7 @@ public class EventCenterIcon : MonoBehaviour
       string strhh = _getFormatString(hh);
       string strmm = _getFormatString(mm);
       string strss = _getFormatString(ss);
-      if (remain / (86400) > 1) {
+      if (remain / (86400) >= 1) {
         Utils.SetLabel(countDownLbl, day);
       } else {
         Utils.SetLabel(countDownLbl, strhh + ":" + strmm + ":" + strss);
