@@ -59,7 +59,7 @@ public class EventItem : MonoBehaviour
 			this.countDownObj.SetActive(false);
 			CancelInvoke("UpdateTime");
 		} else {
-			if(this.countDownObj.activeSelf) {
+			if(!this.countDownObj.activeSelf) {
 				this.countDownObj.SetActive(true);
 			}
 			if (dc > 24 * 3600) {
