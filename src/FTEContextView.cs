@@ -32,6 +32,7 @@ public class FTEContextView : MonoBehaviour {
 	bool bEnableGuideMsgClick = false;
 
 	List<FTEContentView> highLightContents = new List<FTEContentView>();
+	List<TweenAlpha> flashTweens = new List<TweenAlpha>();
 
 	FTEStepVO stepData_ = null;
 
@@ -94,6 +95,7 @@ public class FTEContextView : MonoBehaviour {
 				tweenAlpha.style = UITweener.Style.PingPong;
 			}
 			tweenAlpha.Play(true);
+			flashTweens.Add(tweenAlpha);
 		}
 
 		if (bDrag && stepData_.IsDraging) {
@@ -142,6 +144,13 @@ public class FTEContextView : MonoBehaviour {
 			UnityEngine.Object.DestroyObject(content.gameObject);
 		}
 		highLightContents.Clear();
+		foreach(TweenAlpha tween in flashTweens) {
+			if (tween != null) {
+				tween.ResetToBegin();
+				tween.enabled = false;
+			}
+		}
+		flashTweens.Clear();
 	}
 
 	public void SetGuideText(string desc)
