@@ -757,7 +757,11 @@ public class FTEProxy : Proxy
     {
         if (curStageID.Equals(stageId.ToString()))
         {
-            return stages[stageId].GetCurrentStepID().Equals(stepId.ToString());
+            foreach (FTEStage st in stages)
+            {
+                if (st.stageVO.stageID == curStageID)
+                    return st.GetCurrentStepID().Equals(stepId.ToString());
+            }
         }
         return false;
     }
