@@ -82,7 +82,10 @@ namespace Fenverix.AntiCheat
                 (_ab) =>
                 {
                     if (_ab == null || _ab.mainAsset == null)
+                    {
+                        _container.gameObject.SetActive(true);
                         return;
+                    }
                     var tmpTexture = _ab.mainAsset as Texture;
                     foreach (var _spr in spr_icons)
                     {
