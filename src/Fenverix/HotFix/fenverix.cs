@@ -443,6 +443,7 @@ namespace PrideRo {
             try {
                 InStream = new GZipInputStream(new MemoryStream(gzip, 0, length));
             }catch(Exception) {
+                throw;
             }
             byte[] writeData = new byte[4096];
             MemoryStream OutStream = new MemoryStream();
@@ -452,7 +453,7 @@ namespace PrideRo {
                 try {
                     size = InStream.Read(writeData, 0, 4096);
                 } catch(Exception) {
-                    size = 0;
+                    throw;
                 }
                 if (size > 0) {
                     OutStream.Write(writeData, 0, size);
