@@ -212,10 +212,10 @@ public class GVGBattleGroundSide : MonoBehaviour
 
 			building.gameObject.transform.localPosition = new Vector3(
                 x, 
-                (RowNum / 2 - index / RowNum) * gridSize.y,
+                (RowNum / 2 - index / ColNum) * gridSize.y,
                 0);
 
-			var absoluteBounds = NGUIMath.CalculateAbsoluteWidgetBounds (BuildingsRoot.transform);
+			var absoluteBounds = NGUIMath.CalculateRelativeWidgetBounds (BuildingsRoot.transform);
 
 			BuildingsAreaInLocal.Encapsulate (absoluteBounds.max);
 			BuildingsAreaInLocal.Encapsulate (absoluteBounds.min);
