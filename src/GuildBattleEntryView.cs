@@ -64,7 +64,7 @@ public class GuildBattleEntryView : MonoBehaviour
 			if(custom!=null && custom.n_value1 == mSelectedId)// get local time by selection
 			{
 				strResult = GetLocalTime(custom.strValue);
-                if (hasSecondTime)
+                if (hasSecondTime && mSecondeCheckboxList[i].gameObject.activeSelf)
                 {
                     strResult += "  " + GetLocalTime(CustomDataComponent.Get(mSecondeCheckboxList[i].gameObject).strValue);
                 }
