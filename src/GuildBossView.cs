@@ -736,7 +736,10 @@ public class GuildBossView : BaseFighting
             www.Dispose();
             www = null;
 
-            SetContentDelay();
+            if (!callDelaySetContent || IsInvoking("SetContentDelay"))
+            {
+                SetContentDelay();
+            }
             yield break;
         }
 
@@ -744,7 +747,10 @@ public class GuildBossView : BaseFighting
 
         if (bundle == null)
         {
-            SetContentDelay();
+            if (!callDelaySetContent || IsInvoking("SetContentDelay"))
+            {
+                SetContentDelay();
+            }
             yield break;
         }
 
@@ -769,7 +775,7 @@ public class GuildBossView : BaseFighting
             www = null;
         }
 
-        if (callDelaySetContent)
+        if (callDelaySetContent && IsInvoking("SetContentDelay"))
         {
             SetContentDelay();
         }
