@@ -15,7 +15,7 @@ public class GuildChestGiftView : MonoBehaviour
 
 	void Awake ()
 	{
-
+		OnStart ();
 	}
 
 	void OnStart ()

@@ -259,6 +259,9 @@ namespace Game.Tests
 			start.host.Click("MainContainer/RootPanel/toolBarPanel/train/template(Clone)[0]");
 			Assert.NotNull(start.Sent("GiftBoxService.receiveAllGifts"));
 			Assert.Contains("itemCount label=\"x 2\"", start.Show("MainContainer/RootPanel/chestGiftView"));
+			start.host.Click("MainContainer/RootPanel/chestGiftView/OKBtn");
+			start.host.Wait(0.5f);
+			Assert.DoesNotContain("chestGiftView", start.Show("MainContainer/RootPanel"));
 		}
 
 		[Fact]
