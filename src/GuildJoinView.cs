@@ -173,7 +173,9 @@ public class GuildJoinView : MonoBehaviour {
 
 
 	public void ClickHappened(GuildItem voValue){
+		string searchedPrefix = lastPrefix;
 		ResetSerachInput();
+		lastPrefix = searchedPrefix;
 		chooseClickedItem = voValue;
 		detail.SetContent(voValue);
 		joinGuildName.text = voValue.name;
