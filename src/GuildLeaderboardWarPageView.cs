@@ -165,7 +165,7 @@ public class GuildLeaderboardWarPageView : MonoBehaviour
 		{
 			return;
 		}
-		GuildWarLeaderboardItem[] guilds = vo.guilds;
+		GuildWarLeaderboardItem[] guilds = vo.guilds ?? new GuildWarLeaderboardItem[0];
 		foreach (GuildWarLeaderboardItem guild in guilds)
 		{
 			if (guild != null)
