@@ -106,7 +106,7 @@ public class GuildMemberScrollViewItem : MonoBehaviour
 
         SetLastLoginLabel();
 
-		otaFlag.SetMiscRes( "flag_" + voValue.flagId.ToString(), false, AssetPoolId.FLAG, true, null );
+		otaFlag.SetMiscRes( "flag_" + vo.flagId.ToString(), false, AssetPoolId.FLAG, true, null );
 
 	}
 
