@@ -297,7 +297,7 @@ public class GvGBuilding : MonoBehaviour
 
             string modelName = GetBodyImageName(CurImageState);
             Vector4 v = GDSProxy.Instance.GetGvGBuildingCollision(modelName)*aa;
-            bc.center = new Vector3(v.x, v.y, -buildingVO.index * 0.1f);
+            bc.center = new Vector3(v.x, v.y, buildingVO != null ? -buildingVO.index * 0.1f : 0f);
             bc.size = new Vector3(v.w, v.z, 1);
         }
     }
