@@ -83,6 +83,18 @@ public class HalloweenProxy : Proxy
         {
             gdsData = claimVO.syncGDS;
         }
+        // Random range
+        maxRandomRange = 1;
+        if (gdsData != null && gdsData.list != null)
+        {
+            foreach (HallweenItemVO item in gdsData.list)
+            {
+                if (item != null)
+                {
+                    maxRandomRange += item.weight;
+                }
+            }
+        }
 
         ShowReward(claimVO.rewards);
     }
