@@ -123,7 +123,10 @@ public class HomePanelMediator : GameModuleMediator
         homePanelView.SetBossAppear(loadInfoVO, inforProxy.data);
         SoundHelper.PlayDefaultBG();
         homePanelView.UpdatePlayerInfo();
-        homePanelView.UpdateFestivalActivity(loadInfoVO, true);
+        if (loadInfoVO != null)
+        {
+            homePanelView.UpdateFestivalActivity(loadInfoVO, true);
+        }
 
         if (homePanelView.aBP != null)
         {
@@ -189,7 +192,7 @@ public class HomePanelMediator : GameModuleMediator
             proxy.loadInfo(true);
         }
 
-        if (loadInfoVO.haveNewAchievement)
+        if (loadInfoVO != null && loadInfoVO.haveNewAchievement)
         {
             homePanelView.NumberTipOfAchievement.SetContent(-1);
         }
@@ -215,8 +218,11 @@ public class HomePanelMediator : GameModuleMediator
             SendNotification("set_side_bar_tip", new SideButtonTipVO("guild", -1));
         }
         PlayerInfoProxy.Instance().CheckQuestionnarie(false);
-        SendNotification("set_side_bar_tip", new SideButtonTipVO("module_player_battle", loadInfoVO.duelNew ? -1 : 0));
-        SendNotification("set_side_bar_tip", new SideButtonTipVO("upgrade", loadInfoVO.sacrificeLeft));
+        if (loadInfoVO != null)
+        {
+            SendNotification("set_side_bar_tip", new SideButtonTipVO("module_player_battle", loadInfoVO.duelNew ? -1 : 0));
+            SendNotification("set_side_bar_tip", new SideButtonTipVO("upgrade", loadInfoVO.sacrificeLeft));
+        }
         CheckDailyQuest();
 
         bCheckActivity = true;
