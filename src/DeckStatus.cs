@@ -60,11 +60,11 @@ public class DeckStatus : UnityEngine.MonoBehaviour
 
         if (isNotExp)
         {
-            vip_icon.spriteName = "vip_lv_0" + lv;
+            vip_icon.spriteName = lv >= 10 ? "vip_lv_" + lv : "vip_lv_0" + lv;
         }
         else
         {
-            vip_icon.spriteName = "vip_lv_0" + lv + "_grey";
+            vip_icon.spriteName = (lv >= 10 ? "vip_lv_" + lv : "vip_lv_0" + lv) + "_grey";
         }
 
         vip_icon.gameObject.SetActive(isShow);

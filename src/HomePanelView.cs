@@ -237,7 +237,7 @@ public class HomePanelView : MonoBehaviour, IActionHandler {
         if (ApplicationVO.IsFeatureOn(Feature.TITLE_VIP))
         {
             VIPInfo.SetActive(true);
-            this.VIPLVIcon.spriteName = pInfo.VIPLV > 10 ? "vip_lv_" + pInfo.VIPLV : "vip_lv_0" + pInfo.VIPLV;
+            this.VIPLVIcon.spriteName = pInfo.VIPLV >= 10 ? "vip_lv_" + pInfo.VIPLV : "vip_lv_0" + pInfo.VIPLV;
 
             if(pInfo.VIPEXPOfLV != 0)
             {
@@ -465,9 +465,12 @@ public class HomePanelView : MonoBehaviour, IActionHandler {
 	{
 		MainContainer.ShowScreenMask(false, false, false);
 		
+		if (FTECardRewardIntroViewObj != null)
+		{
+			Destroy((UnityEngine.Object)FTECardRewardIntroViewObj.gameObject);
+		}
 		FTECardRewardIntroViewObj = null;
 		FTECardRewardIntroViewPrefab = null;
-		Destroy((UnityEngine.Object)FTECardRewardIntroViewObj);
 		Destroy((UnityEngine.Object)FTECardRewardIntroViewPrefab);
 		
 		UpdateBossAppeared(bBossAppeared);
