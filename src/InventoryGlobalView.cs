@@ -13,6 +13,7 @@ public class InventoryGlobalView : MonoBehaviour
     public InventoryBackpackPage PagePrefab;
     List<InventoryBackpackPage> Pages;
     QuestRewardNewVO[] StackData;
+    QuestRewardNewVO[] StackDataOrigin;// stack order that NumbersOfGlobal follows
 
     List<QuestRewardNewVO> StackDataCache;
     List<QuestRewardNewVO> StackDataCacheAccessor
@@ -145,6 +146,7 @@ public class InventoryGlobalView : MonoBehaviour
     public void SetContent(InventoryVO vo)
     {
         StackData = null;
+        StackDataOrigin = null;
         StackDataCacheAccessor.Clear();
         if (vo != null)
         {
@@ -153,6 +155,7 @@ public class InventoryGlobalView : MonoBehaviour
             ExpandStackData(vo.properties, ref StackData);
             if(StackData != null)
                 StackDataCacheAccessor.AddRange(StackData);
+            StackDataOrigin = StackData == null ? null : (QuestRewardNewVO[])StackData.Clone();
 
             InventoryView.ExpandGlobalNumbersForStack(vo.properties, vo.numbersOfGlobal, ref NumbersOfGlobal);
         }
@@ -161,7 +164,7 @@ public class InventoryGlobalView : MonoBehaviour
             sortSelector.SetRareSortSprite(0);
         }
         CurrentSelectedData = null;
-        if(sortSelector.cfgList == null)
+        if(sortSelector == null || sortSelector.cfgList == null)
             return;
         for (int i = 0; i < sortSelector.cfgList.Count; i++)
         {
@@ -323,6 +326,11 @@ public class InventoryGlobalView : MonoBehaviour
         InventoryView.ExpandStackData(src, ref result);
     }
 
+    private int GlobalIndex(QuestRewardNewVO data)
+    {
+        return StackDataOrigin == null ? -1 : Array.FindIndex(StackDataOrigin, (e) => ReferenceEquals(e, data));
+    }
+
     bool CreatePageView(int pageIdx, ref GameObject pageViewObj)
     {
         bool bCreated = false;
@@ -440,11 +448,12 @@ public class InventoryGlobalView : MonoBehaviour
             int localItem = 0;
             if (NumbersOfGlobal != null)
             {
-                localItem = NumbersOfGlobal[CurrentSelectedDataIndex];
+                int globalIndex = GlobalIndex(CurrentSelectedData);
+                localItem = NumbersOfGlobal[globalIndex];
                 if (CurrentSelectedData.count <= localItem)
                 {
                     //server sys item reduce , make local exchange configurable item to sys
-                    NumbersOfGlobal[CurrentSelectedDataIndex] = CurrentSelectedData.count;
+                    NumbersOfGlobal[globalIndex] = CurrentSelectedData.count;
                 }
             }
 
@@ -684,7 +693,7 @@ public class InventoryGlobalView : MonoBehaviour
                 string skillName = DataStr.getString("skill.name." + CurrentSelectedData.card.skillId);
                 string skillDesc = DataStr.getString("skill.desc." + CurrentSelectedData.card.skillId);
                 
-                int originCount = NumbersOfGlobal[index];// origin local item count
+                int originCount = NumbersOfGlobal != null ? NumbersOfGlobal[GlobalIndex(CurrentSelectedData)] : 0;// origin local item count
                 int localCount = CurrentSelectedData.count - originCount;
                 
                 string tooltip = string.Concat("[FFF1A4]",
@@ -726,7 +735,9 @@ public class InventoryGlobalView : MonoBehaviour
         
         DescriptionPanel.resetPosition = true;
         bool enable = (item != null && index >= 0);
-        LootTrigger.isEnabled = enable;
+        LootTrigger.isEnabled = enable && !(CurrentSelectedData != null && CurrentSelectedData.extra != null
+                                    && (ItemProxy.isSpecialItem(CurrentSelectedData.extra.specialType)
+                                        || (HAS_SUBSRIPTION_BOX && CurrentSelectedData.extra.specialType == SpecialItemType.SubscriptionBox)));
         this.sellBoxImageButton.isEnabled = enable;
     }
     
