@@ -876,7 +876,7 @@ public class InventoryView : MonoBehaviour
 		{
 			CurrentSelectedData = StackData[index];
 			
-			int crossRealmItemNum = NumbersOfGlobal[index];
+			int crossRealmItemNum = NumbersOfGlobal != null ? NumbersOfGlobal[index] : 0;
 			int localItemNum = CurrentSelectedData.count - crossRealmItemNum;
 			
 			ItemPreviewObj.SetContentCustomly(CurrentSelectedData, true, false, true);
