@@ -67,7 +67,10 @@ public static class ItemHelper
 
             int _count = 1;
 
-            int.TryParse(_itemVoStringValue.Last(), out _count);
+            if (_itemVoStringValue.Length > 1)
+            {
+                int.TryParse(_itemVoStringValue.Last(), out _count);
+            }
 
             BaseItemVO _baseItem = new BaseItemVO()
             {
