@@ -663,6 +663,8 @@ public class ItemProxy : PureMVC.Patterns.Proxy
 					{
 						if (newItem.subtype == mItemList[iCurrent].itemId)
 						{
+							newItem.fixData();
+							mItemList[iCurrent].itemCount += newItem.count;
 							items[iNew] = null;
 							removeCount++;
 							break;
