@@ -139,13 +139,21 @@ public class KBChatProxy : Proxy
 			string line;
 			while ((line = reader.ReadLine()) != null)
 			{
-				ChatLineVO vo = JsonReader.Deserialize<ChatLineVO>(line);
-				if (vo != null && vo.type == SocketConstants.MESSAGE_NOTIFICATION_FLAG && vo.data != null)
+				try
 				{
-					lock (received)
+					ChatLineVO vo = JsonReader.Deserialize<ChatLineVO>(line);
+					if (vo != null && vo.type == SocketConstants.MESSAGE_NOTIFICATION_FLAG && vo.data != null)
 					{
-						received.Enqueue(toMessage(vo.data));
+						ChatMessageVO message = toMessage(vo.data);
+						lock (received)
+						{
+							received.Enqueue(message);
+						}
 					}
+				}
+				catch (Exception e)
+				{
+					KDebug.Log("chat line skipped: {0}", e.Message);
 				}
 			}
 		}
