@@ -35,9 +35,9 @@ public class LoginStatusVO : BaseVO
                         {
                             LoginRewardVO r = g.rewards[j];
                             r.fixData();
-                            r.getted = r.isEqual(p);
-                            if (r.getted)
+                            if (r.isEqual(p))
                             {
+                                r.getted = true;
                                 fix_reward = r;
                             }
                         }
