@@ -389,9 +389,10 @@ public class MagicBoatMergeView : MonoBehaviour {
         this.mergeCount = this.list_InMerge.Count / this.mergeNeedCount;
         this.mergeCount += this.list_InMerge.Count % this.mergeNeedCount == 0 ? 0 : 1;
         bool countEnough = this.list_InMerge.Count >= 6;
-        bool moneyEnough = this.playerInfo.data.gold >= this.oncePrice * this.mergeCount;
-        bool timeEnple = this.magicBoatProxy.GetTimeUseTimeStamp() > this.onceTime * this.mergeCount;
-        this.needTime = this.onceTime * this.mergeCount;
+        int fullCount = this.list_InMerge.Count / this.mergeNeedCount;
+        bool moneyEnough = this.playerInfo.data.gold >= this.oncePrice * fullCount;
+        bool timeEnple = this.magicBoatProxy.GetTimeUseTimeStamp() > this.onceTime * fullCount;
+        this.needTime = this.onceTime * fullCount;
         bool isEnable = countEnough && moneyEnough && timeEnple;
 
 
