@@ -157,6 +157,8 @@ public class MagicBoatProxy : Proxy
         deckProfile = vo.profileObj;
         deckProfile.Parse();
 
+        list_InPary.Clear();
+
         for (int i = 0, count = vo.deck.Length; i < count; i++)
         {
             list_InPary.Add(vo.deck[i]);
