@@ -88,7 +88,7 @@ public class MagicForestSelectorAnimation : MonoBehaviour
         _delta = Mathf.Clamp(_delta, -0.1f, 0.1f);
         delta += _delta;
 
-        bool isClockWise = _delta > 0;
+        bool isClockWise = delta > 0;
         RealMove(delta, isClockWise);
     }
 
