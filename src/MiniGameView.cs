@@ -630,7 +630,7 @@ public class MiniGameView : MonoBehaviour {
     }
 
     private void InitTenDrawView(bool forece = false) {
-        tenDrawsView.SetIcon(GetMiniGameIconName(MiniGameProxy.miniGameID));
+        tenDrawsView.SetIcon(GetMiniGameIconName(data.type));
         tenDrawsView.ShowItem();
 
         if(forece) {
