@@ -122,13 +122,20 @@ public class ModuleStackProxy : Proxy {
         if(indexFromTop < 0 || indexFromTop >= moduleStack_.Count)
             return;
         Stack<string> tmp = new Stack<string>();
+        Stack<bool> tmpState = new Stack<bool>();
         for (int i = 0; i <= indexFromTop; ++i) {
             tmp.Push(moduleStack_.Pop());
+            tmpState.Push(moduleStackBottomState_.Pop());
         }
         if (tmp.Count > 0)
             tmp.Pop();
+        if (tmpState.Count > 0)
+            tmpState.Pop();
         while(tmp.Count > 0) {
             moduleStack_.Push(tmp.Pop());
+        }
+        while(tmpState.Count > 0) {
+            moduleStackBottomState_.Push(tmpState.Pop());
         }
     }
 
@@ -136,7 +143,8 @@ public class ModuleStackProxy : Proxy {
         if (modulename == moduleStack_.Peek()) {
             moduleStackBottomState_.Pop();
             moduleStackBottomState_.Push(needbottom);
-            CloseBottomModules(1);
+            if (!needbottom)
+                CloseBottomModules(1);
         }
     }
 
