@@ -159,7 +159,7 @@ namespace NewBossTower
 
             while (curIndex < mapVO.Length) {
 				// 跳过已交互过的事件点位,三种类型的 态势、镜头、聚灵石
-				if(enterTowerVO.landState != null && !enterTowerVO.landState.Contains(curIndex))
+				if(enterTowerVO.landState == null || !enterTowerVO.landState.Contains(curIndex))
 				{
 	                curRow = curIndex / columns;
 	                curCol = curIndex % columns;
@@ -268,15 +268,15 @@ namespace NewBossTower
             barrier.transform.localPosition = (Vector2)diffrenceVector * 0.5f;
 
             if (barrierVO.type == 2) {//single direction door
-                var normalize = diffrenceVector.normalized;
+                var normalize = ((Vector2)cell2.transform.localPosition - (Vector2)cell1.transform.localPosition).normalized;
                 var euler = Vector3.zero;
-                if (normalize.y - 1 < float.Epsilon) {
+                if (Mathf.Abs(normalize.y - 1) < float.Epsilon) {
                     euler.z = -90;
                 }
-                else if (normalize.y + 1 < float.Epsilon) {
+                else if (Mathf.Abs(normalize.y + 1) < float.Epsilon) {
                     euler.z = 90;
                 }
-                else if (normalize.x + 1 < float.Epsilon) {
+                else if (Mathf.Abs(normalize.x + 1) < float.Epsilon) {
                     euler.z = 180;
                 }
 
