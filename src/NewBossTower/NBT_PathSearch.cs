@@ -22,7 +22,7 @@ namespace NewBossTower
 
 			Queue<IPathNode> path = new Queue<IPathNode>();
 
-			IPathNode cur = curPos;
+			IPathNode cur = new DungeonNode(curPos);
 			IPathNode target = targetPos;
 
 			int toX = target.X > cur.X ? Step : -Step;
