@@ -74,7 +74,7 @@ public class OTAFabricSoundsManager
 			if (!IsValid ())
 				return false;
 				
-			return LastStopTime > LastPlayingTime && SoundComponent.IsPlaying(); 
+			return LastPlayingTime >= LastStopTime && SoundComponent.IsPlaying(); 
         }
 
         void OnSoundInstanceCreated(string objName)
@@ -263,21 +263,19 @@ public class OTAFabricSoundsManager
 			//before which : the quantity reaches the uplimit, order by playing state and last playing time
 
 			SortedSoundInstances[poolIdx].Sort(delegate(CachedSoundInstance x, CachedSoundInstance y) {
+				if (x.IsValid() != y.IsValid())
+					return x.IsValid() ? 1 : -1;
 				if (!x.IsValid())
-					return -1;
-				if (!y.IsValid())
-					return 1;
+					return 0;
 
-				if (!x.IsPlaying ())
-					return -1;
-				if (!y.IsPlaying ())
-					return 1;
+				if (x.IsPlaying () != y.IsPlaying ())
+					return x.IsPlaying () ? 1 : -1;
 
 				if (x.LastPlayingTime == y.LastPlayingTime)
-					return (x.CreateTime - y.CreateTime > 0.0001f) ? 1 : -1;
+					return x.CreateTime.CompareTo(y.CreateTime);
 
 
-				return (x.LastPlayingTime - y.LastPlayingTime > 0.0001f) ? 1 : -1;
+				return x.LastPlayingTime.CompareTo(y.LastPlayingTime);
 			});
 
 			int count = SortedSoundInstances[poolIdx].Count;
@@ -308,9 +306,23 @@ public class OTAFabricSoundsManager
 	static void ReuseSoundInstance(string soundFileNameForNew, ref CachedSoundInstance replacableInstance, int poolIdx)
 	{
 		string oldSoundName = replacableInstance.SoundFileName;
+		if (oldSoundName == null)
+		{
+			foreach (KeyValuePair<string, CachedSoundInstance> kv in SoundInstancePool [poolIdx])
+			{
+				if (kv.Value == replacableInstance)
+				{
+					oldSoundName = kv.Key;
+					break;
+				}
+			}
+		}
 		//remove the old one
-		SoundInstancePool [poolIdx].Remove (oldSoundName);
+		if (oldSoundName != null)
+			SoundInstancePool [poolIdx].Remove (oldSoundName);
 		replacableInstance.Release ();
+		if (oldSoundName != null)
+			ReleaseRawBundleBySoundFileName (oldSoundName, poolIdx);
 		replacableInstance.Reset ();
 
 		//add the new one
