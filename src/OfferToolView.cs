@@ -391,6 +391,7 @@ public class OfferToolView : MonoBehaviour {
         currentOffer = offerVO.offers[0];
         currentPage = 1;
       } else {
+        currentPage = 1;
         for (int i = 0; i < offerVO.offers.Length; i++) {
           if (offerVO.offers[i] == currentOffer) {
             currentPage = i + 1;
@@ -407,6 +408,9 @@ public class OfferToolView : MonoBehaviour {
     if (currentOffer == null) {
       return;
     }
+    currentPayout = null;
+    currentProduct = null;
+    priceLabel.text = string.Empty;
     if (PaymentProxy.payoutResponse == null || PaymentProxy.payoutResponse.result == null || PaymentProxy.payoutResponse.result.packages == null) {
       return;
     }
@@ -418,6 +422,9 @@ public class OfferToolView : MonoBehaviour {
         currentPayout = payout;
         break;
       }
+    }
+    if (currentPayout == null) {
+      return;
     }
     foreach (KPayProduct product in PaymentProxy.allProducts) {
       if (product.productIdentifier == currentPayout.itunes_productid) {
