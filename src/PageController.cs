@@ -80,7 +80,7 @@ public class PageController : IPageController
 			case LoopType.Ciecle:
 				if ( MinBoard( _newVale ) )
 				{
-					_newVale = MAX_PAGE;
+					_newVale = MAX_PAGE - 1;
 				}
 
 				if ( MaxBoard( _newVale ) )
