@@ -200,7 +200,7 @@ public class PlayerFightingPanelMediator : ModuleMediator
 	{
 		Pop(false);
 
-		if (pvpInfoVO != null && pvpInfoVO.bossTowerMapInfo != null && pvpInfoVO.battle.winner == "self")
+		if (innerView.PVPMODE == PVPMode.PVP_ARENA && pvpInfoVO != null && pvpInfoVO.bossTowerMapInfo != null && pvpInfoVO.battle.winner == "self")
 		{
 			SendNotification ("show_boss_tower_reward", pvpInfoVO.bossTowerMapInfo);
 		}	  
