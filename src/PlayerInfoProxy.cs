@@ -166,7 +166,7 @@ public class PlayerInfoProxy:Proxy
         else
         {
             //容積還夠
-            int curBP = (PlayerPrefsProxy.crtQuestMode == QuestMode.EQM_Nightmare) ? mData.maxNBP : mData.maxBP;
+            int curBP = (PlayerPrefsProxy.crtQuestMode == QuestMode.EQM_Nightmare) ? mData.curNBP : mData.curBP;
             if (curBP < num)
             {
                 //斷了
