@@ -32,7 +32,7 @@ public class PrefabReplaceManager : BaseSingleton<PrefabReplaceManager>
 		AssetBundleDownloader.Instance.RequestAssetBundle(dic_prefabFromAssetBundleReplaceMap[_moduleName], 1);
 
 
-		return _replacePrefabGameObject.GetComponent<HomePanelView>();
+		return _replacePrefabGameObject.GetComponent(typeof(MainContainer).GetField(_moduleName).FieldType) as MonoBehaviour;
 	}
 
 
