@@ -55,7 +55,10 @@ public class QuestPanelMediator : GameModuleMediator
         {
             case NameHelper.module_quest:
             case "module_enter_quest":
-                mAreaData = null;
+                if (!mReopenArea)
+                {
+                    mAreaData = null;
+                }
                 questProxy.GetMaps();
                 break;
 

@@ -93,6 +93,15 @@ namespace Game.Tests
 		const string WorldBoss = Panels + "worldBossPanel/";
 
 		[Fact]
+		public void BackFromTheWorldBossTheEventMapShowsItsAreasAgain()
+		{
+			OpenWorldBoss();
+			start.host.Key("Escape");
+			start.host.Wait(2f);
+			Assert.Contains("areaListItemPrefab(Clone)", start.Show(Panels + "questPanel/areaList"));
+		}
+
+		[Fact]
 		public void WorldBossMapOfTheQuestMapOpensTheFoundBossesAndTheirFight()
 		{
 			OpenWorldBoss();
