@@ -106,15 +106,15 @@ public class QuestProxy : Proxy
             _parameter.Add("action", "CityEventService.getAreas");
             _parameter.Add("eventId", id);
             if (QUEST_SERVICE_POST)
-                DServerConnection.instance.Post<AreaListVO>("api/cityevent/getareas.php", _parameter, GetAreasComplteHandler);
+                DServerConnection.instance.Post<AreaListVO>("api/cityevent/getareas.php", _parameter, callback);
             else
-                DServerConnection.instance.Post<AreaListVO>("gateway.php", _parameter, GetAreasComplteHandler);
+                DServerConnection.instance.Post<AreaListVO>("gateway.php", _parameter, callback);
         }
         else if (type == QuestType.worldBoss)
 		{
 			_parameter.Add("action","WorldBossService.getAreas");
 			_parameter.Add("id",id);
-			DServerConnection.instance.Post<AreaListVO>("api/worldboss/getareas.php", _parameter, GetAreasComplteHandler);
+			DServerConnection.instance.Post<AreaListVO>("api/worldboss/getareas.php", _parameter, callback);
 		}
         else
 		{
