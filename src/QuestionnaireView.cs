@@ -280,6 +280,10 @@ public class QuestionnaireView : MonoBehaviour
 
     private void OnCommitClick(GameObject go)
     {
+        if (curQuestion == null)
+        {
+            return;
+        }
         SubmitSurveyVO submitVO = new SubmitSurveyVO();
         submitVO.qid = curQuestion.qid;
         submitVO.ans = curChooseQuestion == null ? 1 : curChooseQuestion.id;

@@ -342,6 +342,8 @@ namespace Game.Tests
 				Assert.Contains("lab_Title label=\"@_questionnaire.ask.02\"", Show("questionView"));
 				Click("questionView/Choose/Content/ChooseBoxItem0");
 				Click("questionView/go_commitButton");
+				// a tap more while the survey closes has no question to answer
+				Click("questionView/go_commitButton");
 				start.host.Wait(1f);
 				Assert.Contains("qId=2&ans=1", start.Sent("UserService.subSurvey"));
 				Assert.False(MainContainer._instance.questionView.gameObject.activeSelf);
