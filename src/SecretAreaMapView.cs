@@ -68,12 +68,21 @@ public class SecretAreaMapView : MonoBehaviour
             if (int.TryParse(drop.Key, out iconID) && i < itemsIcon.Length)
             {
                 Image_Helper.SetItemTexture(iconID, ref itemsIcon[i], ref useless);
+                itemsIcon[i].enabled = true;
             }
             if (i < itemsLabel.Length)
             {
                 itemsLabel[i].text = drop.Value.ToString();
             }
             i++;
+        }
+        for (int j = i; j < itemsIcon.Length; j++)
+        {
+            itemsIcon[j].enabled = false;
+        }
+        for (int j = i; j < itemsLabel.Length; j++)
+        {
+            itemsLabel[j].text = "";
         }
     }
 
@@ -87,6 +96,7 @@ public class SecretAreaMapView : MonoBehaviour
         if (repos && playerMove != null)
         {
             playerMove.ResetToBegin();
+            playerMove.enabled = false;
         }
         if (repos)
         {
