@@ -104,6 +104,9 @@ public class SigleCard : MonoBehaviour {
 	/// Sets the merge time.
 	/// </summary>
     private void SetMergeTime() {
+        if (this.mRemainTime <= 0) {
+            return;
+        }
         this.mRemainTime --;
         this.UpdateStatus();
 
