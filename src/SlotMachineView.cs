@@ -194,6 +194,7 @@ public class SlotMachineView : MonoBehaviour
         SoundHelper.PlaySFX("SFX/Slotmachine/Roll");
 
         rollState = RollState.IN_ROLL;
+        rollResult = null;
         isWinCountAnim = false;
         go_tipArrow.SetActive(false);
         animController.PlayAnim(true);
@@ -337,6 +338,11 @@ public class SlotMachineView : MonoBehaviour
 
     void RueultCalculation(bool isForceQuit = false)
     {
+        if (rollResult == null)
+        {
+            UpdateJetonCount();
+            return;
+        }
         int landing = rollResult.SlotMachineRewards.rewardJeton;
         int rate = rollResult.SlotMachineRewards.rate;
         landing = jetonCost * rate;
