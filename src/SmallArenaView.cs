@@ -169,10 +169,11 @@ public class SmallArenaView : MonoBehaviour {
 
 	public void SetRivals(ArenaRivalItemVO[] rivals, bool isglobal)
 	{
-		if (rivalItems.Count == 0) {
-			int idx = 0;
-			foreach(ArenaRivalItemVO vo in rivals)
+		if (rivalItems.Count < rivals.Length) {
+			int idx = rivalItems.Count;
+			while (idx < rivals.Length)
 			{
+				ArenaRivalItemVO vo = rivals[idx];
 				ArenaRivalListItem item = Instantiate(rivalPrefab) as ArenaRivalListItem;
 				item.transform.parent = go_list.transform;
 				item.transform.localScale = Vector3.one;

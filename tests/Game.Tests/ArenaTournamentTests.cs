@@ -84,6 +84,14 @@ namespace Game.Tests
 			start.host.Wait(0.5f);
 			Assert.Contains("bigArena=1&childArena=11&", start.Sent("ArenaService.refreshSmallArena"));
 			Assert.Contains("lb_name label=\"New Rival\"", start.Show(ROOT + "smallArenaView/go_list"));
+			// a refresh with more rivals than the room had shows them all
+			string file = System.IO.Path.Combine(start.data, "ArenaService.refreshSmallArena.json");
+			string kept = System.IO.File.ReadAllText(file);
+			start.Answer("ArenaService.refreshSmallArena", kept.Replace("\"name\":\"Rival Two\"", "\"name\":\"Rival Two\"},{\"uid\":2003,\"serverId\":1,\"name\":\"Rival Three\""));
+			start.host.Click(BAR + "[0]");
+			start.host.Wait(0.5f);
+			start.Answer("ArenaService.refreshSmallArena", kept);
+			Assert.Contains("lb_name label=\"Rival Three\"", start.Show(ROOT + "smallArenaView/go_list"));
 			start.Home();
 		}
 
