@@ -50,6 +50,7 @@ public class SmartAssetBundle
 		}
 		if (mLoading)
 		{
+			mReleasedWhileLoading = false;
 			return;
 		}
 
