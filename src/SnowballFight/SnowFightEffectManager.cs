@@ -7,10 +7,14 @@ namespace SnowballFight
     {
         public BaseEffect monsterEffect;
 
-        private GameObject[] DeadSkillEffects = BaseMonoSingleton<WorldParticleManager>.Instance.CreateParticle(Resources.LoadAll<GameObject>("Atlas/SnowFight/FENVERIX_effect"), false);
+        private GameObject[] DeadSkillEffects;
 
         public void PlayEffect(int effectType, Action callback)
         {
+            if (DeadSkillEffects == null)
+            {
+                DeadSkillEffects = BaseMonoSingleton<WorldParticleManager>.Instance.CreateParticle(Resources.LoadAll<GameObject>("Atlas/SnowFight/FENVERIX_effect"), false);
+            }
             GameObject _effect = DeadSkillEffects[effectType];
             _effect.SetActive(false);
             _effect.SetActive(true);
