@@ -91,6 +91,7 @@ namespace SnowballFight
                     this.lab_atk.text = fieldVO.ATK.ToString();
                     this.lab_hp.text = fieldVO.HP.ToString();
                     int icon = fieldVO.InSleep() ? 0 : fieldVO.icon;
+                    this.spr_icon.gameObject.SetActive(true);
                     this.spr_icon.spriteName = SnowballFightUtils.GetMonsterSpriteName(icon);
                 }
                 else
