@@ -662,7 +662,7 @@ namespace SnowballFight{
 				if (this.HasEmptyWeapons())
 				{
 					WeaponVO WeaponVO = sender.SkillVo;
-					if((sender.SkillLeagal || this.alreadyCofirmSkill.Contains(sender.SkillVo.id) || !timeWathcer_dontShow.IsTimesUp())){
+					if((sender.SkillLeagal || this.alreadyCofirmSkill.Contains(sender.SkillVo.id) || (timeWathcer_dontShow != null && !timeWathcer_dontShow.IsTimesUp()))){
 						this.SetAtkSequnce(WeaponVO.type, WeaponVO.id, !sender.SkillLeagal);
 						sender.SkillAddINAtkSqeunce(true);
 					}else{
@@ -910,7 +910,6 @@ namespace SnowballFight{
 				respwanTime.gameObject.SetActive(true);
 				float tmpTime = Time.realtimeSinceStartup;
 				this.respwanTime.CountDownSecond = this.data.respawnCountDown - (tmpTime - this.timeStamp) ;
-				this.timeStamp = tmpTime;
 
             }      
 			if(tween_refreshTime != null){
