@@ -20,7 +20,7 @@ public class SpecialGiftsVO:BaseVO
     {
         return (giftList == null ||
                giftList.Length == 0) &&
-               specialGift.countDown>0;
+               (specialGift == null || specialGift.countDown>0);
     }
 
     public int GetNextCountDown()
