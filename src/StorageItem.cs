@@ -20,6 +20,7 @@ public class StorageItem : UIClicker {
     public bool bCheckCanDrag = false;
 
     private bool bDragging = false;
+    private bool bDragStarted = false;
     void OnEnable()
     {
         TurnOffHighLight();
@@ -248,6 +249,7 @@ public class StorageItem : UIClicker {
         if (bDragging == false && enableDrag == true)
         {
             bDragging = true;
+            bDragStarted = false;
             if (bCheckCanDrag && checkCanDragHandler != null && !checkCanDragHandler(this))
             {
                 return;
@@ -256,6 +258,7 @@ public class StorageItem : UIClicker {
             {
                 return;
             }
+            bDragStarted = true;
             if (data != null)
             {
                 //build the ghost image 
@@ -304,6 +307,11 @@ public class StorageItem : UIClicker {
         }
         bDragging = false;
         KbUICursor.ClearCursor();
+        if (!bDragStarted)
+        {
+            return;
+        }
+        bDragStarted = false;
         if (border != null)
         {
             border.spriteName = BorderSpriteName.normal1;
