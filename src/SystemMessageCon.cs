@@ -18,8 +18,8 @@ public class SysMessageSummary : MonoBehaviour
     public void SetCotent(SystemMessageVO messageVo){
         this.messageVo = messageVo;
         lab_title.text = messageVo.title;
-        int startTime = (int)Utils.getUnixTime_UTC_NOW()  - messageVo.leftTime;
-        go_waringTip.gameObject.SetActive(startTime < 120);   
+        int startTime = messageVo.leftTime;
+        go_waringTip.gameObject.SetActive(startTime >= 0 && startTime < 120);   
         go_newTip.SetActive(IsNewMsg(messageVo.id));     
     }
 
