@@ -84,7 +84,14 @@ public class TargetGachaMediator : GameModuleMediator
                 TargetGachaMarkedVO paramClear = new TargetGachaMarkedVO();
                 paramClear.gachaId = tgvo.gachaID;
                 paramClear.targetCardVO = null;
-                this.SendNotification("notification_confirm_target_gacha_card", paramClear);
+                if (tgvo.isInVipGacha)
+                {
+                    this.SendNotification("notification_confirm_target_gacha_card_vip", paramClear);
+                }
+                else
+                {
+                    this.SendNotification("notification_confirm_target_gacha_card", paramClear);
+                }
                 break;
             case "tg_close":
                 this.ClearMarkedCard();
