@@ -64,7 +64,7 @@ public class TournamentArenaMediator : ModuleMediator {
 			if (data.id == "3v3") {
 				TournamentProxy.Instance.Get3v3Reward();
 			}
-			if (data.id == "RandomArena") {
+			else if (data.id == "RandomArena") {
 				Fenverix.RandomAreana.RandomArenaProxy mRvProxy=Facade.RetrieveProxy("module_random_arena") as Fenverix.RandomAreana.RandomArenaProxy;
 				mRvProxy.ReqGetRewards();
 			} else {
