@@ -73,6 +73,11 @@ public class TowerInfo : MonoBehaviour {
 					}
 				}
 			}
+		}else{
+			foreach(CommonReward reward in rewards){
+				reward.gameObject.SetActive(false);
+			}
+			centerReward.gameObject.SetActive(false);
 		}
 		
 		if(f.keys != null){
@@ -93,6 +98,11 @@ public class TowerInfo : MonoBehaviour {
 					}
 				}
 			}
+		}else{
+			foreach(CommonReward key in keys){
+				key.gameObject.SetActive(false);
+			}
+			centerKey.gameObject.SetActive(false);
 		}
 		
 		GDSProxy gds = ApplicationFacade.Instance.RetrieveProxy("gds_proxy") as GDSProxy;
