@@ -190,7 +190,7 @@ public class UICardPage : MonoBehaviour
             SetCurrentPage(GetCurPage());
         }
 
-        if (sortSelector.SortButtonList == null)
+        if (sortSelector == null || sortSelector.SortButtonList == null)
         {
             return;
         }
@@ -513,7 +513,7 @@ public class UICardPage : MonoBehaviour
     // 取消由DeckItemVO表示的卡片的标记状态
     public bool CancelSigleItemMarked(DeckItemVO data, bool show = false)
     {
-        UICardPageItemVO result = itemsVo.Find((UICardPageItemVO vo) => { return vo.data == data; });
+        UICardPageItemVO result = itemsVo == null ? null : itemsVo.Find((UICardPageItemVO vo) => { return vo.data == data; });
 
         // Found it in data
         if (result != null)
@@ -570,7 +570,7 @@ public class UICardPage : MonoBehaviour
 
     public void RemoveMarkedCards()
     {
-        SetItemsList(voList => { voList.RemoveAll(vo => vo.isMarked); });
+        SetItemsList(voList => { voList.RemoveAll(vo => vo.isMarked); }, true);
     }
 
     public static string GetErrorStr(ECardPageErrorType errkey)
