@@ -184,8 +184,11 @@ public class UIDraggablePages : MonoBehaviour
                     if (oldIdx == -1)
                     {
                         OnNewPageView(idx, ref aGO);
-                        aGO.transform.parent = transform;
-                        aGO.transform.localScale = UnityEngine.Vector3.one;
+                        if (aGO != null)
+                        {
+                            aGO.transform.parent = transform;
+                            aGO.transform.localScale = UnityEngine.Vector3.one;
+                        }
                     }
                     else
                     {
@@ -215,8 +218,9 @@ public class UIDraggablePages : MonoBehaviour
         }
 
 
-		if (OnSwitchPage != null) {
-			OnSwitchPage(CurrentPage,PagesViewsMap[CurrentPage]);
+		GameObject crtView = null;
+		if (OnSwitchPage != null && PagesViewsMap.TryGetValue(CurrentPage, out crtView)) {
+			OnSwitchPage(CurrentPage,crtView);
 		}
     }
 
