@@ -5,19 +5,21 @@ using System;
 public sealed class UILabelNumberJumper : UILabelEffect
 {
     bool inJumper = false;
+    bool selfSet = false;
     [SerializeField]
     int effectFrames = 10;
 
     public override void LabelValueChanged(string lastValue, string curValue)
     {
-        if (lastValue.Equals(curValue))
+        if (selfSet || lastValue.Equals(curValue))
         {
             return;
         }
 
         if (inJumper)
         {
-            return;
+            StopAllCoroutines();
+            inJumper = false;
         }
         int iLastValue = 0;
         int.TryParse(lastValue, out iLastValue);
@@ -38,12 +40,16 @@ public sealed class UILabelNumberJumper : UILabelEffect
         while (frame < effectFrames && inJumper)
         {
             lastValue = Mathf.FloorToInt(Mathf.Lerp(lastValue, curNum, perValue));
+            selfSet = true;
             lab.text = lastValue.ToString();
+            selfSet = false;
             ++frame;
             perValue += deltatime;
             yield return null;
         }
+        selfSet = true;
         lab.text = curNum.ToString();
+        selfSet = false;
         inJumper = false;
     }
 }
