@@ -28,7 +28,7 @@ public class UIToggleController : MonoBehaviour {
 
     public void ChooseToggle(int idx = 0)
     {
-        toggles[0].isChecked = true;
+        toggles[idx].isChecked = true;
     }
 
     public void ShowChildToggle(int count)
