@@ -59,7 +59,7 @@ public class VIPGetNewCardMediator : ModuleMediator
 				}
 			}
 			
-			cardList = new List<DeckItemVO>(rewards);
+			cardList = new List<DeckItemVO>(rewards ?? new DeckItemVO[0]);
 			if(cardList.Count > 0)
 			{
 				
