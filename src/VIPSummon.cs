@@ -323,7 +323,7 @@ public class VIPSummon : MonoBehaviour
 
     void OnSummon(GameObject obj)
     {
-        if (!isCanSummon)
+        if (!isCanSummon && !openPayment)
         {
 
             if (costCurrentPayType.IndexOf("item:") == 0)
