@@ -129,7 +129,7 @@ public class VIPSwitchTabItem_Gacha : SwitchTabItem
         InfoRoot.SetActive(false);
 		
 		VIPGachaVO vipData = (VIPGachaVO)content;
-		if (vipData.VipGacha != null) {
+		if (vipData != null && vipData.VipGacha != null) {
 			// change rate to percentage
 			vipData.VipGacha.addRate /= 10000.0f;
 		}
