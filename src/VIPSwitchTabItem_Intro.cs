@@ -149,6 +149,7 @@ public class VIPSwitchTabItem_Intro : SwitchTabItem
 			if (item.ItemType == VIPIntroItem.EItemType.Type_Rule)
 			{
 				ShowBenefitMiniWindow(false);
+				WeeklyGiftImg.gameObject.SetActive(true);
 				WeeklyGiftImg.SetMiscRes("vip_weekly_gift_bg_rules", false, AssetPoolId.DEFAULT, true, null);
 				text = DataStr.getString("vip.gift.title.rules");
 				WeeklyGiftTitle.text = text;
@@ -158,6 +159,7 @@ public class VIPSwitchTabItem_Intro : SwitchTabItem
 			else if (item.ItemType == VIPIntroItem.EItemType.Type_VIP)
 			{
 				ShowBenefitMiniWindow(false);
+				WeeklyGiftImg.gameObject.SetActive(true);
 				WeeklyGiftImg.SetMiscRes("vip_weekly_gift_bg_" + item.VIPLV, true, AssetPoolId.DEFAULT, true, null);
 				text = DataStr.getString("vip.gift.title.level" + item.VIPLV);
 				WeeklyGiftTitle.text = text;
