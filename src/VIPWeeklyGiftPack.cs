@@ -39,7 +39,7 @@ public class VIPWeeklyGiftPack : MonoBehaviour
 		}
 		SelectedMark.SetActive(bClaimed);
 		MyLevel = LV;
-		VIPIconForLVs.spriteName = LV > 10 ? "vip_lv_" + LV : "vip_lv_0" + LV;
+		VIPIconForLVs.spriteName = LV >= 10 ? "vip_lv_" + LV : "vip_lv_0" + LV;
 
 		int num = 0;
 		if (items != null)
