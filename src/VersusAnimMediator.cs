@@ -475,8 +475,9 @@ public class VersusAnimMediator : ModuleMediator
             }
             else if (data_.robotBoss != null)
             {
+                NewBossTowerData.BattleVO detail = data_ as NewBossTowerData.BattleVO;
                 BossTowerMapProxy bossTowerMapProxy = Facade.RetrieveProxy(BossTowerMapProxy.NAME) as BossTowerMapProxy;
-                bossTowerMapProxy.BattleRobot(data_.bosstower.floorId, data_.bosstower.target, GDSProxy.Instance.GetBossTowerVSBg(1, data_.bosstower.floorId), currentDeckId);
+                bossTowerMapProxy.BattleRobot(detail.newBossTower.floorId, detail.newBossTower.target, GDSProxy.Instance.GetBossTowerVSBg(1, detail.newBossTower.floorId), currentDeckId);
             }
         }
         else
