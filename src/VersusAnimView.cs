@@ -384,9 +384,12 @@ public class VersusAnimView : MonoBehaviour
     {
         VersusSideVO self = versusTeams[1].selfVO;
 
-        leftATK.text = self.hero.ATK.ToString();
-        leftHP.text = self.hero.HP.ToString();
-        leftSpeed.text = self.hero.speed.ToString();
+        if (self != null)
+        {
+            leftATK.text = self.hero.ATK.ToString();
+            leftHP.text = self.hero.HP.ToString();
+            leftSpeed.text = self.hero.speed.ToString();
+        }
 
         //combo
         for (int i = 0; i < 3; ++i)
