@@ -81,6 +81,7 @@ public class VipSummonDial : MonoBehaviour
 	{
 		if (!animaStarted) {
 			CanReturnBack = false;
+			isRolling = true;
 			ShowTapToGo (false);
 			StartCoroutine (StartToRoll ());
 			SoundHelper.PlaySFX ("SFX/VIP/Wheel/Start");
