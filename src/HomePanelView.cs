@@ -467,11 +467,11 @@ public class HomePanelView : MonoBehaviour, IActionHandler {
 		
 		if (FTECardRewardIntroViewObj != null)
 		{
-			Destroy((UnityEngine.Object)FTECardRewardIntroViewObj.gameObject);
+			Destroy(FTECardRewardIntroViewObj.gameObject);
 		}
 		FTECardRewardIntroViewObj = null;
 		FTECardRewardIntroViewPrefab = null;
-		Destroy((UnityEngine.Object)FTECardRewardIntroViewPrefab);
+		Destroy(FTECardRewardIntroViewPrefab);
 		
 		UpdateBossAppeared(bBossAppeared);
 	}
