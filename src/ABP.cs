@@ -95,7 +95,7 @@ public class ABP : MonoBehaviour
 		{
 			if (showFullTip)
 			{
-				ConfirmationVO confirmVO = new ConfirmationVO(DataStr.getString(fullKey), string.Empty, 1, null, false);
+				ConfirmationVO confirmVO = new ConfirmationVO(DataStr.getString(fullKey), string.Empty, ConfirmationVO.BUTTON_OK, null, false);
 				ApplicationFacade.Instance.SendNotification(ViewNotification.SHOW_CONFIRMATION, confirmVO);
 			}
 			if (callback != null)

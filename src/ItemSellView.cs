@@ -131,9 +131,9 @@ public class ItemSellView : MonoBehaviour
 		if (sellFrom == 2)
 		{
 			if (sellData.card != null)
-				itemProxy.SellGlobalInventoryItem(2, sellData.card.id, SellCount, sellData.card.level);
+				itemProxy.SellGlobalInventoryItem(ItemType.IT_FELLOW, sellData.card.id, SellCount, sellData.card.level);
 			else
-				itemProxy.SellGlobalInventoryItem(1, sellData.extra.subtype, SellCount);
+				itemProxy.SellGlobalInventoryItem(ItemType.IT_ITEM, sellData.extra.subtype, SellCount);
 		}
 		else
 		{
