@@ -20,10 +20,10 @@ public class ChestGiftItem : MonoBehaviour
 				itemName.text = DataStr.getString("item.name." + item.id);
 				break;
 			case "2":
-				GDS_CardVO card = (GDS_CardVO)GDSProxy.Instance.gds_GetCard(item.id);
+				GDS_CardVO card = GDSProxy.Instance.gds_GetCard(item.id);
 				if (card != null)
 				{
-					int version = (int)GDSProxy.Instance.GetOTAResVersion(card.imgID.ToString());
+					int version = GDSProxy.Instance.GetOTAResVersion(card.imgID.ToString());
 					ota_icon.SetCardRes(card.imgID.ToString(), Card.CardSizeT.SIZE_126_126, version, AssetPoolId.CARD_126);
 					itemName.text = DataStr.getString("card.name." + item.id);
 				}

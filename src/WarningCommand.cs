@@ -19,10 +19,9 @@ public class WarningCommand : SimpleCommand
 			{
 				continue;
 			}
-			WarningVO shown = warning;
-			ConfirmationVO confVO = new ConfirmationVO(shown.msg, "Tip", ConfirmationVO.BUTTON_OK, delegate(bool yes)
+			ConfirmationVO confVO = new ConfirmationVO(warning.msg, "Tip", ConfirmationVO.BUTTON_OK, delegate(bool yes)
 			{
-				ServerProxy.ReportClientWarning(new WarningVO[] { shown });
+				ServerProxy.ReportClientWarning(new WarningVO[] { warning });
 			}, false);
 			SendNotification("showConfirmation", confVO);
 		}
