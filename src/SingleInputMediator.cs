@@ -49,13 +49,14 @@ public class SingleInputMediator : Mediator
 	{
 		MainContainer.ShowScreenMask(false);
 		singleInputView.gameObject.SetActive(false);
-		if (data.confirmWithSenderCB != null)
+		ConfirmationVO current = data;
+		if (current.confirmWithSenderCB != null)
 		{
-			data.confirmWithSenderCB(sender, yes);
+			current.confirmWithSenderCB(sender, yes);
 		}
-		if (data.confirmCallBack != null)
+		if (current.confirmCallBack != null)
 		{
-			data.confirmCallBack(yes);
+			current.confirmCallBack(yes);
 		}
 	}
 

@@ -52,27 +52,29 @@ public class WarningDialogMediator : Mediator
 
 	void ClickOK(object sender, EventArgs args)
 	{
+		ConfirmationVO current = data;
 		Hide();
-		if (data.confirmCallBack != null)
+		if (current.confirmCallBack != null)
 		{
-			data.confirmCallBack(true);
+			current.confirmCallBack(true);
 		}
-		if (data.OkClickHandler != null)
+		if (current.OkClickHandler != null)
 		{
-			data.OkClickHandler();
+			current.OkClickHandler();
 		}
 	}
 
 	void ClickCancel(object sender, EventArgs args)
 	{
+		ConfirmationVO current = data;
 		Hide();
-		if (data.confirmCallBack != null)
+		if (current.confirmCallBack != null)
 		{
-			data.confirmCallBack(false);
+			current.confirmCallBack(false);
 		}
-		if (data.CancleClickHandler != null)
+		if (current.CancleClickHandler != null)
 		{
-			data.CancleClickHandler();
+			current.CancleClickHandler();
 		}
 	}
 }
