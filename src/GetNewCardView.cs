@@ -11,6 +11,9 @@ public class GetNewCardView : MonoBehaviour
 	public GameObject lightEffect;
 	public Animator getNewCardAnimator;
 
+	/** how long the chest takes to open, and the next card to spin out of it */
+	const float CARD_OUT_TIME = 1f;
+
 	protected Card card;
 
 	public event Action onClick;
@@ -40,10 +43,11 @@ public class GetNewCardView : MonoBehaviour
 	{
 		getNewCardAnimator.SetBool("showNextCardAnimation", true);
 		this.collider.enabled = false;
-		OnLight();
+		CancelInvoke("OnLight");
+		Invoke("OnLight", CARD_OUT_TIME);
 	}
 
-	/** opens the chest, then the light shows the card */
+	/** opens the chest; once it has opened, the light shows the card */
 	public virtual void OpenBox()
 	{
 		getNewCardAnimator.SetTrigger("openBox");
@@ -51,7 +55,7 @@ public class GetNewCardView : MonoBehaviour
 		{
 			onChestOpen();
 		}
-		OnLight();
+		Invoke("OnLight", CARD_OUT_TIME);
 	}
 
 	/** the light of the opened chest: the card comes out and may be clicked */

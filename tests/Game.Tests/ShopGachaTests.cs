@@ -335,6 +335,9 @@ namespace Game.Tests
 			start.host.Click(R + "gamblingShopObj/grid/itemPrefab(Clone)[0]/buyButton");
 			start.host.Wait(0.5f);
 			Assert.Contains("id=1", start.Sent("PirateboatService.buy"));
+			// the card comes out once the chest has opened
+			Assert.DoesNotContain("lb_name", start.Show(R + "getNewCardPanel"));
+			start.host.Wait(1f);
 			Assert.Contains("lb_name label=\"@_card.name.21\"", start.Show(R + "getNewCardPanel"));
 			start.Home();
 		}
