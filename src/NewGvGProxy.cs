@@ -234,7 +234,7 @@ public class NewGvGProxy : Proxy
         param.Add("deckId", deckId.ToString());
         if (ApplicationProxy.GAME_SERVICE_POST)
         {
-            DServerConnection.instance.Post<NewGVGBattleInfoVO>(api_pve_battle, param, BattleComplteHandler);
+            DServerConnection.instance.Post<NewGVGBattleInfoVO>(api_gvg_battle, param, BattleComplteHandler);
         }
         else
         {
@@ -242,7 +242,7 @@ public class NewGvGProxy : Proxy
         }
     }
 
-    const string api_pve_battle = "api/pve/battle.php";
+    const string api_gvg_battle = "api/gvg/battle.php";
 
     private void BattleComplteHandler(NewGVGBattleInfoVO vo)
     {

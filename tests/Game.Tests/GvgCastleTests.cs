@@ -597,7 +597,7 @@ namespace Game.Tests
 			start.Answer("GVGService.getVSInfo", start.Overlay(null, "GVGService.getVSInfo"));
 			start.host.Click(Panels + "toolBarPanel/train/template(Clone)[0]");
 			start.host.Wait(5f);
-			Assert.Contains("buildingId=301&deckId=", start.Sent("GVGService.battle"));
+			Assert.Contains("api/gvg/battle.php action=GVGService.battle&buildingId=301&deckId=", start.Sent("GVGService.battle"));
 			start.host.Wait(10f);
 			start.host.Click(Panels + "playerFightingPanel/go_result/resultPrefab(Clone)/go_exit");
 			start.host.Wait(1f);
