@@ -96,8 +96,8 @@ public class GuildBattleEntryView : MonoBehaviour
 		TimeZone timeZone = TimeZone.CurrentTimeZone;
 		TimeSpan utcOffset = timeZone.GetUtcOffset(DateTime.Now);
 		int clientZoneHours = utcOffset.Hours;
-		string time = Utils.ts2HMTime(hours*3600+minutes*60,clientZoneHours);
-		if(clientZoneHours + serverTimePara <0) //a monday server date will be changed to sunday while client is in eastern timezone(less hour)
+		string time = Utils.ts2HMTime(hours*3600+minutes*60+utcOffset.Minutes*60,clientZoneHours);
+		if(utcOffset.TotalHours + serverTimePara <0) //a monday server date will be changed to sunday while client is in eastern timezone(less hour)
 		{
 			if(weekDay - 1 <0)
 			{
@@ -105,7 +105,7 @@ public class GuildBattleEntryView : MonoBehaviour
 			}else{
 				weekDay -= 1;
 			}
-		}else if(clientZoneHours + serverTimePara >=24) // a sunday server date will be changed to monday while client is in weatern timezone
+		}else if(utcOffset.TotalHours + serverTimePara >=24) // a sunday server date will be changed to monday while client is in weatern timezone
 		{
 			if(weekDay + 1 >= weekDays.Length)
 			{

@@ -444,15 +444,17 @@ public class GuildNewMain : BaseMainPageView
         if (timeVO == null || warInfo == null) {
             return;
         }
-        ltitle.text = DataStr.getString("gvg.guildMainPageSchedule.text.info", Utils.ts2HMTime(timeVO.time * 3600, curTimeZone));
+        ltitle.text = DataStr.getString("gvg.guildMainPageSchedule.text.info", Utils.ts2HMTime(timeVO.time * 3600 + curTimeZoneMinutes * 60, curTimeZone));
     }
 
     int curTimeZone = 0;
+    int curTimeZoneMinutes = 0;
     protected void UpdateSchedule() {
 		timeTip.gameObject.SetActive (false);
         System.TimeZone zone = System.TimeZone.CurrentTimeZone;
         System.TimeSpan span = zone.GetUtcOffset(System.DateTime.Now);
         curTimeZone = span.Hours;
+        curTimeZoneMinutes = span.Minutes;
         GvGGetTimeVO vo = guildVO.timeInfo;
 		if(vo == null)
 		{
@@ -500,7 +502,7 @@ public class GuildNewMain : BaseMainPageView
             item = timeItemList[i];
             item.GetComponent<UICheckbox>().radioButtonRoot = timeListContainer;
 			vo2 = vo.optionalTimes[i];
-            item.SetContent(vo2.timeId,  DataStr.getString("gvg.guildMainPageSchedule.text.localtime", Utils.ts2HMTime(vo2.time * 3600, curTimeZone)), vo2.timeId == vo.selectedTimeId,  !isOther);
+            item.SetContent(vo2.timeId,  DataStr.getString("gvg.guildMainPageSchedule.text.localtime", Utils.ts2HMTime(vo2.time * 3600 + curTimeZoneMinutes * 60, curTimeZone)), vo2.timeId == vo.selectedTimeId,  !isOther);
         }
         timeListContainer.GetComponent<UITable>().Reposition();
 

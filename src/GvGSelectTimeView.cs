@@ -30,7 +30,8 @@ public class GvGSelectTimeView : DropDownItem
 		GvGGetTimeVO vo = content as GvGGetTimeVO;
 		if (vo == null)
 			return;
-		int timeZone = System.TimeZone.CurrentTimeZone.GetUtcOffset(System.DateTime.Now).Hours;
+		System.TimeSpan offset = System.TimeZone.CurrentTimeZone.GetUtcOffset(System.DateTime.Now);
+		int timeZone = offset.Hours;
 		int count = vo.optionalTimes == null ? 0 : vo.optionalTimes.Count;
 		for (int i = 0; i < count; i++)
 		{
@@ -46,7 +47,7 @@ public class GvGSelectTimeView : DropDownItem
 			}
 			GvGTimeVO time = vo.optionalTimes[i];
 			items[i].gameObject.SetActive(true);
-			items[i].SetContent(time.timeId, DataStr.getString("gvg.guildMainPageSchedule.text.localtime", Utils.ts2HMTime(time.time * 3600, timeZone)), time.timeId == vo.selectedTimeId);
+			items[i].SetContent(time.timeId, DataStr.getString("gvg.guildMainPageSchedule.text.localtime", Utils.ts2HMTime(time.time * 3600 + offset.Minutes * 60, timeZone)), time.timeId == vo.selectedTimeId);
 		}
 		for (int i = count; i < items.Count; i++)
 			items[i].gameObject.SetActive(false);
