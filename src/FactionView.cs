@@ -22,8 +22,8 @@ public class FactionView : MonoBehaviour
         facrionName[1].text = StringCommon.GetFactionNameByID(2);
 
         dialog = GameObject.Instantiate(dialogPrefab) as FTEDialogView;
-        dialog.gameObject.transform.localPosition = Vector3.zero;
         dialog.gameObject.transform.parent = dialogRoot.transform;
+        dialog.gameObject.transform.localPosition = Vector3.zero;
 	}
 
 

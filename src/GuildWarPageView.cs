@@ -49,9 +49,9 @@ public class GuildWarPageView : MonoBehaviour {
 		//setup Slider
 		if(InfoSlider == null){
 			InfoSlider = (GuildWarInfoSlider)GameObject.Instantiate(this.InfoSliderPrefab);
+			InfoSlider.gameObject.transform.parent = this.InfoRoot.transform;
 			InfoSlider.gameObject.transform.localScale = Vector3.one;
 			InfoSlider.gameObject.transform.localPosition = Vector3.zero;
-			InfoSlider.gameObject.transform.parent = this.InfoRoot.transform;
 
 
 		}

@@ -11,8 +11,8 @@ public class StoryBoardView : MonoBehaviour
     private void Awake()
     {
         dialog = GameObject.Instantiate(dialogPrefab) as FTEDialogView;
-        dialog.gameObject.transform.localPosition = Vector3.zero;
         dialog.gameObject.transform.parent = dialogRoot.transform;
+        dialog.gameObject.transform.localPosition = Vector3.zero;
 
         UIEventListener.Get(this.gameObject).onClick = OnNext;
     }
