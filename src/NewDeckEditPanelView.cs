@@ -281,13 +281,13 @@ public class NewDeckEditPanelView : MonoBehaviour
             
             availabelSlot.ReplaceData(item.GetData().data);
             ApplicationFacade.Instance.SendNotification("fte_finish_draging");
+            AddInPartyCard(item.GetInnerData());
         }
         else
         {
             result.errorId = PageEventHandlerResultId.ERROR;
             result.arguments = new SimpleEventArgs(ECardPageErrorType.CARD_FULL);
         }
-        AddInPartyCard(item.GetInnerData());
         storage.ResetAddSelectedState();
         return result;
     }
