@@ -383,8 +383,8 @@ public class GuildMembersPageView : MonoBehaviour
 		if (guildRankTypeDict.ContainsKey (item)&&rankType!=guildRankTypeDict[item]) {
 			rankType = guildRankTypeDict[item];
 			gp.getGuildMembers ( _vo.guildInfo.id.ToString (), "0", rankType );
+			ClearList ();
 		}
-		ClearList ();
 
 	}
 }
