@@ -81,7 +81,7 @@ public class ComboTableView : MonoBehaviour
         for (int i = 0, len = mComboList.Count; i < len; i ++ )
         {
             mComboList[i].SetContent(null, showBoarder);
-            mComboList[i].ClearSkillIcon();
+            mComboList[i].ClearSkillIcon(true);
         }
         m_skillMap.Clear();
     }
