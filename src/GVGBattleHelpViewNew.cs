@@ -10,7 +10,7 @@ public class GVGBattleHelpViewNew : MonoBehaviour {
     {
         get {
             if (_instance == null) {
-                Object prefab = UnityEngine.Resources.Load("Prefabs/Equipment/EquipmentPreview");
+                Object prefab = UnityEngine.Resources.Load("Prefabs/GVG/GVGBattleHelpViewNew");
                 GameObject go = Instantiate(prefab) as GameObject;
 
                 go.transform.parent = MainContainer._instance.RootPanel.transform;
