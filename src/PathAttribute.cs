@@ -40,7 +40,7 @@ public class PathAttribute : Attribute
         get;
         set;
     }
-    private static void Init( MonoBehaviour mb ,  string path = "")
+    public static void Init( MonoBehaviour mb ,  string path = "")
     {
         Type type = mb.GetType();
         FieldInfo[] fs =  type.GetFields( BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
