@@ -68,6 +68,7 @@ public class QuestionnaireView : MonoBehaviour
 
     public void SetQuestion(int qid) 
     {
+        hide = false;
         qid = qid == 0 ? 1 : qid;
         dic_QuestionController.TryGetValue(qid , out curQuestion);
         UpdateContent();

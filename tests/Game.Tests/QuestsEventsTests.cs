@@ -347,6 +347,11 @@ namespace Game.Tests
 				start.host.Wait(1f);
 				Assert.Contains("qId=2&ans=1", start.Sent("UserService.subSurvey"));
 				Assert.False(MainContainer._instance.questionView.gameObject.activeSelf);
+				// asked again on the way home, the survey stays until it is answered
+				Click("toolBarPanel/train/template(Clone)[1]");
+				start.Home();
+				start.host.Wait(3f);
+				Assert.True(MainContainer._instance.questionView.gameObject.activeSelf);
 			});
 		}
 
